@@ -1,0 +1,16 @@
+namespace ZalsaNia.Kernel.TX.Pdm
+{
+    using Kernel.SX;
+    using System;
+
+    /// <summary>
+    /// The members are numbered implicitly from 0. Insert new ones only at the end.
+    /// </summary>
+    [Serializable]
+    public enum DocumentLinkSearch : byte
+    {
+        Ascending,
+        Descending,
+        BiDirectional
+    }
+}

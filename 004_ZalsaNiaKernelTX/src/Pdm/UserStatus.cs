@@ -1,0 +1,14 @@
+namespace ZalsaNia.Kernel.TX.Pdm
+{
+    using Kernel.SX;
+
+    /// <summary>
+    /// NormalUser is 0, so the default value gives no special status.
+    /// </summary>
+    public enum UserStatus
+    {
+        NormalUser = 0,
+        ZalsaNiaDesigner = 1,
+        ZalsaNiaDebugger = 2,
+    }
+}

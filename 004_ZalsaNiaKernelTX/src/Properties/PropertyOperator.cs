@@ -1,0 +1,25 @@
+namespace ZalsaNia.Kernel.TX.Properties
+{
+    using Kernel.SX;
+    /// <summary>
+    /// PropertyOperator defines the relational operator type.
+    /// The option are equals, different, less than, less than or equals, greater than, greater than or equals, like, not like, start with and end with.
+    /// </summary>
+    public enum PropertyOperator : byte
+    {
+        /// <summary>
+        /// The values are implicit from 0 in the listed order. Keep the order if the values are
+        /// stored.
+        /// </summary>
+        Equals,
+        Different,
+        LessThan,
+        LessThanOrEquals,
+        GreaterThan,
+        GreaterThanOrEquals,
+        Like,
+        NotLike,
+        StartWith,
+        EndWith
+    }
+}

@@ -1,0 +1,60 @@
+using System.Windows.Forms;
+using ZalsaNia.Kernel.SX;
+using ZalsaNia.Kernel.WX.Menus;
+
+namespace ZalsaNia.Kernel.WX.Pdm.Menus
+{
+  /// <summary>
+  /// Context menu section with no visible caption, priority 10. The section is created and
+  /// registered lazily, on first name access or Declare.
+  /// </summary>
+  public class CopyCutPasteContextMenuSectionMaker : ContextMenuSectionMaker
+  {
+    private static CopyCutPasteContextMenuSectionMaker declaredSection;
+
+    public static string SectionName
+    {
+      get
+      {
+        if (declaredSection == null)
+          Declare ();
+
+        return declaredSection.Name;
+      }
+    }
+
+    public static string LocalizedSectionName
+    {
+      get
+      {
+        if (declaredSection == null)
+          Declare ();
+
+        return declaredSection.LocalizedName;
+      }
+    }
+
+    /// <summary>
+    /// Calling Declare again creates and registers another instance.
+    /// </summary>
+    internal static void Declare ()
+    {
+      declaredSection = new CopyCutPasteContextMenuSectionMaker ();
+      ContextMenuSectionMakerStore.AddContextMenuSectionMaker (declaredSection);
+    }
+
+    public CopyCutPasteContextMenuSectionMaker () : base ()
+    {
+    }
+
+    public override bool IsTextVisible
+    {
+      get { return false;  }
+    }
+
+    public override int Priority
+    {
+      get { return 10; }
+    }
+  }
+}

@@ -1,0 +1,61 @@
+using System.Windows.Forms;
+
+using ZalsaNia.Kernel.SX;
+using ZalsaNia.Kernel.WX.Menus;
+
+namespace ZalsaNia.Kernel.WX.Pdm.Menus
+{
+  /// <summary>
+  /// Context menu section with no visible caption, priority 13, the same as the part numbering
+  /// section; registered lazily on first name access.
+  /// </summary>
+  public class LibraryDesignContextMenuSectionMaker : ContextMenuSectionMaker
+  {
+    private static LibraryDesignContextMenuSectionMaker declaredSection;
+
+    public static string SectionName
+    {
+      get
+      {
+        if (declaredSection == null)
+          Declare ();
+
+        return declaredSection.Name;
+      }
+    }
+
+    public static string LocalizedSectionName
+    {
+      get
+      {
+        if (declaredSection == null)
+          Declare ();
+
+        return declaredSection.LocalizedName;
+      }
+    }
+
+    /// <summary>
+    /// Calling Declare again creates and registers another instance.
+    /// </summary>
+    internal static void Declare ()
+    {
+      declaredSection = new LibraryDesignContextMenuSectionMaker ();
+      ContextMenuSectionMakerStore.AddContextMenuSectionMaker (declaredSection);
+    }
+
+    public LibraryDesignContextMenuSectionMaker () : base ()
+    {
+    }
+
+    public override bool IsTextVisible
+    {
+      get { return false;  }
+    }
+
+    public override int Priority
+    {
+      get { return 13; }
+    }
+  }
+}

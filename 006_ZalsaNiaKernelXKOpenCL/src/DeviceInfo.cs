@@ -1,0 +1,130 @@
+namespace ZalsaNia.Kernel.XK.OpenCL
+{
+  /// <summary>
+  /// Parameter names for device queries; each value is passed unchanged to the native device info
+  /// call, so it must match the header.
+  /// </summary>
+  public enum DeviceInfo : uint
+  {
+    DEVICE_TYPE = 4096u,
+    DEVICE_VENDOR_ID = 4097u,
+    DEVICE_MAX_COMPUTE_UNITS = 4098u,
+    DEVICE_MAX_WORK_ITEM_DIMENSIONS = 4099u,
+    DEVICE_MAX_WORK_GROUP_SIZE = 4100u,
+    DEVICE_MAX_WORK_ITEM_SIZES = 4101u,
+    DEVICE_PREFERRED_VECTOR_WIDTH_CHAR = 4102u,
+    DEVICE_PREFERRED_VECTOR_WIDTH_SHORT = 4103u,
+    DEVICE_PREFERRED_VECTOR_WIDTH_INT = 4104u,
+    DEVICE_PREFERRED_VECTOR_WIDTH_LONG = 4105u,
+    DEVICE_PREFERRED_VECTOR_WIDTH_FLOAT = 4106u,
+    DEVICE_PREFERRED_VECTOR_WIDTH_DOUBLE = 4107u,
+    DEVICE_MAX_CLOCK_FREQUENCY = 4108u,
+    DEVICE_ADDRESS_BITS = 4109u,
+    DEVICE_MAX_READ_IMAGE_ARGS = 4110u,
+    DEVICE_MAX_WRITE_IMAGE_ARGS = 4111u,
+    DEVICE_MAX_MEM_ALLOC_SIZE = 4112u,
+    DEVICE_IMAGE2D_MAX_WIDTH = 4113u,
+    DEVICE_IMAGE2D_MAX_HEIGHT = 4114u,
+    DEVICE_IMAGE3D_MAX_WIDTH = 4115u,
+    DEVICE_IMAGE3D_MAX_HEIGHT = 4116u,
+    DEVICE_IMAGE3D_MAX_DEPTH = 4117u,
+    DEVICE_IMAGE_SUPPORT = 4118u,
+    DEVICE_MAX_PARAMETER_SIZE = 4119u,
+    DEVICE_MAX_SAMPLERS = 4120u,
+    DEVICE_MEM_BASE_ADDR_ALIGN = 4121u,
+    /// <summary>
+    /// Deprecated from 1.2 onward, so newer runtimes may reject this query.
+    /// </summary>
+    [PlatformVersion(10, Deprecated = 12)]
+    DEVICE_MIN_DATA_TYPE_ALIGN_SIZE = 4122u,
+    DEVICE_SINGLE_FP_CONFIG = 4123u,
+    DEVICE_GLOBAL_MEM_CACHE_TYPE = 4124u,
+    DEVICE_GLOBAL_MEM_CACHELINE_SIZE = 4125u,
+    DEVICE_GLOBAL_MEM_CACHE_SIZE = 4126u,
+    DEVICE_GLOBAL_MEM_SIZE = 4127u,
+    DEVICE_MAX_CONSTANT_BUFFER_SIZE = 4128u,
+    DEVICE_MAX_CONSTANT_ARGS = 4129u,
+    DEVICE_LOCAL_MEM_TYPE = 4130u,
+    DEVICE_LOCAL_MEM_SIZE = 4131u,
+    DEVICE_ERROR_CORRECTION_SUPPORT = 4132u,
+    DEVICE_PROFILING_TIMER_RESOLUTION = 4133u,
+    DEVICE_ENDIAN_LITTLE = 4134u,
+    DEVICE_AVAILABLE = 4135u,
+    DEVICE_COMPILER_AVAILABLE = 4136u,
+    DEVICE_EXECUTION_CAPABILITIES = 4137u,
+    DEVICE_QUEUE_PROPERTIES = 4138u,
+    DEVICE_NAME = 4139u,
+    DEVICE_VENDOR = 4140u,
+    DRIVER_VERSION = 4141u,
+    DEVICE_PROFILE = 4142u,
+    DEVICE_VERSION = 4143u,
+    DEVICE_EXTENSIONS = 4144u,
+    DEVICE_PLATFORM = 4145u,
+    DEVICE_DOUBLE_FP_CONFIG = 4146u,
+    DEVICE_HALF_FP_CONFIG = 4147u,
+    DEVICE_PREFERRED_VECTOR_WIDTH_HALF = 4148u,
+    [PlatformVersion(11)]
+    DEVICE_HOST_UNIFIED_MEMORY = 4149u,
+    [PlatformVersion(11)]
+    DEVICE_NATIVE_VECTOR_WIDTH_CHAR = 4150u,
+    [PlatformVersion(11)]
+    DEVICE_NATIVE_VECTOR_WIDTH_SHORT = 4151u,
+    [PlatformVersion(11)]
+    DEVICE_NATIVE_VECTOR_WIDTH_INT = 4152u,
+    [PlatformVersion(11)]
+    DEVICE_NATIVE_VECTOR_WIDTH_LONG = 4153u,
+    [PlatformVersion(11)]
+    DEVICE_NATIVE_VECTOR_WIDTH_FLOAT = 4154u,
+    [PlatformVersion(11)]
+    DEVICE_NATIVE_VECTOR_WIDTH_DOUBLE = 4155u,
+    [PlatformVersion(11)]
+    DEVICE_NATIVE_VECTOR_WIDTH_HALF = 4156u,
+    [PlatformVersion(11)]
+    DEVICE_OPENCL_C_VERSION = 4157u,
+    [PlatformVersion(12)]
+    DEVICE_LINKER_AVAILABLE = 4158u,
+    [PlatformVersion(12)]
+    DEVICE_BUILT_IN_KERNELS = 4159u,
+    [PlatformVersion(12)]
+    DEVICE_IMAGE_MAX_BUFFER_SIZE = 4160u,
+    [PlatformVersion(12)]
+    DEVICE_IMAGE_MAX_ARRAY_SIZE = 4161u,
+    [PlatformVersion(12)]
+    DEVICE_PARENT_DEVICE = 4162u,
+    [PlatformVersion(12)]
+    DEVICE_PARTITION_MAX_SUB_DEVICES = 4163u,
+    [PlatformVersion(12)]
+    DEVICE_PARTITION_PROPERTIES = 4164u,
+    [PlatformVersion(12)]
+    DEVICE_PARTITION_AFFINITY_DOMAIN = 4165u,
+    [PlatformVersion(12)]
+    DEVICE_PARTITION_TYPE = 4166u,
+    [PlatformVersion(12)]
+    DEVICE_REFERENCE_COUNT = 4167u,
+    [PlatformVersion(12)]
+    DEVICE_PREFERRED_INTEROP_USER_SYNC = 4168u,
+    [PlatformVersion(12)]
+    DEVICE_PRINTF_BUFFER_SIZE = 4169u,
+    [PlatformVersion(12)]
+    DEVICE_IMAGE_PITCH_ALIGNMENT = 4170u,
+    [PlatformVersion(12)]
+    DEVICE_IMAGE_BASE_ADDRESS_ALIGNMENT = 4171u,
+    /// <summary>
+    /// This extension query sits outside the core range and only works where the device reports the
+    /// matching extension.
+    /// </summary>
+    [PlatformVersion(12)]
+    DEVICE_TERMINATE_CAPABILITY_KHR = 8207u,
+    /// <summary>
+    /// Vendor extension queries in their own range; devices without that extension return an error
+    /// instead of a value.
+    /// </summary>
+    DEVICE_COMPUTE_CAPABILITY_MAJOR_NV = 16384u,
+    DEVICE_COMPUTE_CAPABILITY_MINOR_NV = 16385u,
+    DEVICE_REGISTERS_PER_BLOCK_NV = 16386u,
+    DEVICE_WARP_SIZE_NV = 16387u,
+    DEVICE_GPU_OVERLAP_NV = 16388u,
+    DEVICE_KERNEL_EXEC_TIMEOUT_NV = 16389u,
+    DEVICE_INTEGRATED_MEMORY_NV = 16390u
+  }
+}

@@ -1,0 +1,6 @@
+namespace TopTrack.Business.Models
+{
+    public partial class Application
+    {
+    }
+}
