@@ -5,7 +5,7 @@
 set -e
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
-if [ -d stubs/native ]; then make -s -C stubs/native; fi
+for mk in stubs/*/Makefile; do [ -f "$mk" ] && make -s -C "$(dirname "$mk")"; done
 dotnet build ZalsaNia.sln -nologo -v:q -clp:NoSummary -c Release
 [ "$1" = "test" ] || exit 0
 
