@@ -318,7 +318,7 @@ namespace ZalsaNia.Kernel.XK.OpenCL
 			// READ_WRITE | HOST_READ_ONLY becomes READ_WRITE.
 			if (platformVersion >= 12) return inFlags;
 
-			return inFlags & ~(MemFlags.HOST_WRITE_ONLY | MemFlags.HOST_READ_ONLY | MemFlags.HOST_NO_ACCESS);
+			return inFlags & ~(MemFlags.MEM_HOST_WRITE_ONLY | MemFlags.MEM_HOST_READ_ONLY | MemFlags.MEM_HOST_NO_ACCESS);
 		}
 
 		/// <summary>
