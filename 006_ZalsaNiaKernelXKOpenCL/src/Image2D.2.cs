@@ -16,10 +16,11 @@ namespace ZalsaNia.Kernel.XK.OpenCL
 			try
 			{
 				int errcode;
-				ulong flags = (ulong)inContext.GetVersionedMemFlags(inFlags);
 				// The generic image call exists from platform version 12; older platforms have the
-				// 2D-specific one.
-				if (inContext.PlatformVersion >= 12)
+				// 2D-specific one. The version is read before the flags are filtered by it.
+				bool generic = inContext.PlatformVersion >= 12;
+				ulong flags = (ulong)inContext.GetVersionedMemFlags(inFlags);
+				if (generic)
 				{
 					ImageDescription description = new ImageDescription();
 					description.image_type = MemObjectType.MEM_OBJECT_IMAGE2D;
