@@ -8,7 +8,7 @@ namespace TopTrack.Business.Models
     /// attributes.
     /// </summary>
     [MetadataType(typeof(ApplicationMetaData))]
-    public class Application
+    public partial class Application
     {
         public Application()
         {

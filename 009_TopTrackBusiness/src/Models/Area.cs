@@ -7,7 +7,7 @@ namespace TopTrack.Business.Models
     /// Validation and display attributes come from AreaMetaData.
     /// </summary>
     [MetadataType(typeof(AreaMetaData))]
-    public class Area
+    public partial class Area
     {
         public int Id { get; set; }
         public int ApplicationId { get; set; }

@@ -6,8 +6,7 @@ namespace TopTrack.Business.Models
     /// <summary>
     /// Validation attributes come from CompanyMetaData.
     /// </summary>
-    [MetadataType(typeof(CompanyMetaData))]
-    public class Company
+    public partial class Company
     {
         /// <summary>
         /// Collections start empty so contacts and requests can be added to a new company without a

@@ -595,7 +595,7 @@ namespace TopTrack.Business.Services
 
             // Passing null as the first argument to SendEmail, with the address as the only
             // explicit recipient.
-            Services.MailService.SendEmail(null, "patchmaker@vendor.example", messageSubject, messageBody);
+            Services.MailService.SendEmail(null, "patchmaker@vendor.example", messageSubject, messageBody, null);
         }
 
         #endregion

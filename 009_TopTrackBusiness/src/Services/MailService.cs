@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Mail;
 using System.Threading.Tasks;
 using TopTrack.Business.Models;
+using LanguageType = TopTrack.Business.Models.Language;
 
 namespace TopTrack.Business.Services
 {
@@ -144,10 +145,10 @@ namespace TopTrack.Business.Services
             {
                 switch (inContactToNotify.Company.Type)
                 {
-                    case (byte)CompanyType.Internal:
+                    case (byte)CompanyType.Aldaria:
                         companyType = "collègue";
                         break;
-                    case (byte)CompanyType.Partner:
+                    case (byte)CompanyType.Reseller:
                         companyType = "revendeur";
                         break;
                     case (byte)CompanyType.Customer:
@@ -161,7 +162,7 @@ namespace TopTrack.Business.Services
                 {
                     // Moving into Taken gets a fixed acknowledgement instead of the old-to-new
                     // state sentence.
-                    if (inNewState == (byte)State.Taken)
+                    if (inNewState == (byte)State.Checked)
                         mailBody += "Nous vous remercions d’avoir utilisé TopTrack." + Environment.NewLine +
                                     "Votre demande a été prise en compte par le service support et sera traitée dans les meilleurs délais.";
                     else
@@ -207,10 +208,10 @@ namespace TopTrack.Business.Services
             {
                 switch (inContactToNotify.Company.Type)
                 {
-                    case (byte)CompanyType.Internal:
+                    case (byte)CompanyType.Aldaria:
                         companyType = "colleague";
                         break;
-                    case (byte)CompanyType.Partner:
+                    case (byte)CompanyType.Reseller:
                         companyType = "reseller";
                         break;
                     case (byte)CompanyType.Customer:
@@ -222,7 +223,7 @@ namespace TopTrack.Business.Services
                 // when changing one.
                 if (inNewState != inOldState)
                 {
-                    if (inNewState == (byte)State.Taken)
+                    if (inNewState == (byte)State.Checked)
                         mailBody += "Thank you for using TopTrack." + Environment.NewLine +
                                     "Your request has been taken into account by the support team, it’ll be processed soon.";
                     else

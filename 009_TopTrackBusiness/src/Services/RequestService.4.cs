@@ -83,8 +83,8 @@ namespace TopTrack.Business.Services
                         // RequestLightEqualityComparer. Both queries run when the result is
                         // enumerated, and each later enumeration runs them again.
                         enumerableWaitingRequests =
-                            queryableFilteredRequests.Where(r => r.State == (byte)State.Open ||
-                                                                 r.State == (byte)State.Wait)
+                            queryableFilteredRequests.Where(r => r.State == (byte)State.Submitted ||
+                                                                 r.State == (byte)State.ResolutionInfo)
                                                      .AsEnumerable()
                                                      .Union(queryableUnreadRequests, new RequestLightEqualityComparer());
 
@@ -126,11 +126,11 @@ namespace TopTrack.Business.Services
                 // Filter
                 if (inFilter == "Open")
                 {
-                    // Open excludes New as well as the finished states.
+                    // Open excludes Draft as well as the finished states.
                     queryableFilteredRequests = queryableFilteredRequests.Where(r => r.State != (byte)State.Closed &&
-                                                                                     r.State != (byte)State.Validated &&
-                                                                                     r.State != (byte)State.Cancelled &&
-                                                                                     r.State != (byte)State.New);
+                                                                                     r.State != (byte)State.Resolved &&
+                                                                                     r.State != (byte)State.Deleted &&
+                                                                                     r.State != (byte)State.Draft);
                 }
                 else if (inFilter == "SupportPending")
                 {
@@ -144,8 +144,8 @@ namespace TopTrack.Business.Services
                     if (enumerableWaitingRequests == null)
                     {
                         enumerableWaitingRequests =
-                            queryableFilteredRequests.Where(r => r.State == (byte)State.Open ||
-                                                                 r.State == (byte)State.Wait)
+                            queryableFilteredRequests.Where(r => r.State == (byte)State.Submitted ||
+                                                                 r.State == (byte)State.ResolutionInfo)
                                                      .AsEnumerable()
                                                      .Union(queryableUnreadRequests, new RequestLightEqualityComparer());
                     }

@@ -4,6 +4,7 @@ using System.Data.SqlTypes;
 using System.Linq;
 using System.Security.Principal;
 using TopTrack.Business.Models;
+using TTState = TopTrack.Business.Models.State;
 
 namespace TopTrack.Business.Services
 {
