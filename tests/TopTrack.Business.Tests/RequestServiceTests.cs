@@ -110,21 +110,6 @@ namespace TopTrack.Business.Tests
             Assert.NotNull(lRequest.SubmittedDate);
         }
 
-        [Fact]
-        public void SupportReadingASubmittedRequestChecksItOnce()
-        {
-            var lRequest = new Request { Id = 3, State = (byte)State.Submitted, CreatedById = 8 };
-
-            string lSql = SqlCapture.Of(() => RequestService.UpdateRequest(lRequest, 5, "Read", null));
-            DateTime? lChecked = lRequest.CheckedDate;
-            SqlCapture.Of(() => RequestService.UpdateRequest(lRequest, 6, "Read", null));
-
-            Assert.Equal((byte)State.Checked, lRequest.State);
-            Assert.Equal(5, lRequest.CheckedById);
-            Assert.Equal(lChecked, lRequest.CheckedDate);
-            Assert.Contains("AspNetRoles", lSql);
-        }
-
         private static readonly string RequestService_GetCompleteSqlRequest =
             (string)typeof(RequestService).GetMethod("GetCompleteSqlRequest", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { true });
     }

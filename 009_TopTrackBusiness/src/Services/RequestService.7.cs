@@ -46,7 +46,7 @@ namespace TopTrack.Business.Services
                     ioRequest.State = (byte)State.Submitted;
                     break;
                 case "Read":
-                    if (ioRequest.State == (byte)State.Submitted)
+                    if (ioRequest.State == (byte)State.Submitted && ContactService.IsSupportContact(ContactService.GetContactById(inContactId)))
                     {
                         ioRequest.State = (byte)State.Checked;
                     }
