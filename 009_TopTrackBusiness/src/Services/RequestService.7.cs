@@ -52,7 +52,8 @@ namespace TopTrack.Business.Services
                     }
                     break;
             }
-            if (ioRequest.CreatedById == 0)
+            // A request not saved yet (AddRequest) is created by the contact, unless the caller says who.
+            if (ioRequest.Id == 0 && ioRequest.CreatedById == 0)
             {
                 ioRequest.CreatedById = inContactId;
                 ioRequest.CreatedDate = lNow;
