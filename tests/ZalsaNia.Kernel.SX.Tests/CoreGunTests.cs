@@ -1,0 +1,44 @@
+using Xunit;
+
+namespace ZalsaNia.Kernel.SX.Tests
+{
+	public class CoreGunTests
+	{
+		[Fact]
+		public void GunWrittenThenReadBackIsEqual()
+		{
+			Gun lGun = new Gun("$ZalsaNia.Kernel.TX.Templates", "ProjectTemplates");
+			CoreBinaryStreams lStreams = new CoreBinaryStreams();
+			lGun.Write(lStreams);
+			Gun.Empty.Write(lStreams);
+			lStreams.Position = 0;
+
+			Gun lRead = new Gun(lStreams);
+			Assert.True(lRead == lGun);
+			Assert.Equal(lGun.GetHashCode(), lRead.GetHashCode());
+			Assert.True(new Gun(lStreams).IsEmpty);
+		}
+
+		[Fact]
+		public void FormattedGunParsesBackAndOtherTextsParseEmpty()
+		{
+			Gun lGun = new Gun("$ZalsaNia.Kernel.TX.Pdm", "Configurations");
+
+			Assert.Equal(lGun, Gun.Parse(lGun.Format()));
+			Assert.True(Gun.Parse("DefaultColumn").IsEmpty);
+			Assert.True(Gun.Parse(null).IsEmpty);
+		}
+
+		[Fact]
+		public void GunsOrderByDomainThenName()
+		{
+			Gun lA = new Gun("$A", "Z");
+			Gun lB = new Gun("$B", "A");
+
+			Assert.True(lA.CompareTo(lB) < 0);
+			Assert.True(new Gun("$A", "Y").CompareTo(lA) < 0);
+			Assert.True(lA != lB);
+			Assert.False(lA.Equals(null));
+		}
+	}
+}
