@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace ZalsaNia.Kernel.SX.Tests
+{
+	public class CoreConfigTests : IDisposable
+	{
+		private readonly string folder = Path.Combine(Path.GetTempPath(), "sx-config-" + System.Guid.NewGuid().ToString("N"));
+		private readonly string previousConfigHome = System.Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
+		public CoreConfigTests()
+		{
+			// Mono takes the user's application data folder from XDG_CONFIG_HOME.
+			System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+			Config.UserConfigData = null;
+			Config.CompanyConfigData = null;
+		}
+
+		public void Dispose()
+		{
+			System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", previousConfigHome);
+			Config.UserConfigData = null;
+			Config.CompanyConfigData = null;
+			if (Directory.Exists(folder))
+				Directory.Delete(folder, true);
+		}
+
+		[Fact]
+		public void ValueWrittenIsReadBackAfterAReload()
+		{
+			Assert.False(Config.GetBoolValue(typeof(CoreConfigTests), "NewYear", false));
+			Config.SetBoolValue(typeof(CoreConfigTests), "NewYear", true);
+			Config.SetFolderStringValue(typeof(CoreConfigTests), "PinState", "Doc1", "1");
+			Config.SetDoubleValue(typeof(CoreConfigTests), 2, "Scales", 1.0, 0.5);
+			Config.Write();
+
+			Assert.StartsWith(folder, Config.UserConfigPath);
+			Config.UserConfigData = null;
+
+			Assert.True(Config.GetBoolValue(typeof(CoreConfigTests), "NewYear", false));
+			Assert.Equal("1", Config.GetFolderStringValue(typeof(CoreConfigTests), "PinState", "Doc1", null));
+			Assert.Equal(0.5, Config.GetDoubleValue(typeof(CoreConfigTests), 2, "Scales", 1.0));
+			Assert.Equal(new[] { "Doc1" }, Config.UserConfigData.GetFolderNames(typeof(CoreConfigTests), "PinState"));
+		}
+
+		[Fact]
+		public void ValueOfAnotherTypeIsNotTakenAndDefaultDeletes()
+		{
+			Config.SetStringValue(typeof(CoreConfigTests), "Count", "3");
+			Assert.False(Config.IsIntValue(typeof(CoreConfigTests), "Count", out int lCount));
+			Assert.Equal(7, Config.GetIntValue(typeof(CoreConfigTests), "Count", 7));
+
+			Config.SetIntValue(typeof(CoreConfigTests), "Width", 100, 250);
+			Assert.True(Config.ValueExists(typeof(CoreConfigTests), "Width"));
+			Config.SetIntValue(typeof(CoreConfigTests), "Width", 100, 100);
+			Assert.False(Config.ValueExists(typeof(CoreConfigTests), "Width"));
+		}
+
+		[Fact]
+		public void CompanyValueHoldsUntilTheUserSetsHisOwn()
+		{
+			Config.SetIntValue(typeof(CoreConfigTests), "Rules", 0, 4, true, false);
+			Assert.Equal(4, Config.GetIntValue(typeof(CoreConfigTests), "Rules", 0));
+
+			Config.SetIntValue(typeof(CoreConfigTests), "Rules", 2);
+			Assert.Equal(2, Config.GetIntValue(typeof(CoreConfigTests), "Rules", 0));
+			Assert.False(Config.MergeCompanyAndUserConfig());
+		}
+
+		[Fact]
+		public void ScopesKeepTheirOwnValues()
+		{
+			using (new ConfigurationScopeSelector(ConfigurationScope.Domain))
+			{
+				Config.SetIntValue(typeof(CoreConfigTests), "Location.X", 12);
+				using (new ConfigurationScopeSelector(ConfigurationScope.User))
+					Assert.False(Config.ValueExists(typeof(CoreConfigTests), "Location.X"));
+				Assert.Equal(12, Config.GetIntValue(typeof(CoreConfigTests), "Location.X", -1));
+				Config.DeleteValue(typeof(CoreConfigTests), "Location.X");
+			}
+		}
+	}
+}
