@@ -1,0 +1,58 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Security.Principal;
+
+namespace ZalsaNia.Kernel.SX.Diagnostics
+{
+	/// <summary>
+	/// The current process and the starting of others.
+	/// </summary>
+	public static class Process
+	{
+		[DllImport("libc")]
+		private static extern uint geteuid();
+
+		/// <summary>
+		/// Whether this process has administrator rights: on Unix, whether it runs as root.
+		/// </summary>
+		public static bool IsProcessElevated
+		{
+			get
+			{
+				if (System.Environment.OSVersion.Platform == PlatformID.Unix || System.Environment.OSVersion.Platform == PlatformID.MacOSX)
+					return geteuid() == 0;
+				using (WindowsIdentity lIdentity = WindowsIdentity.GetCurrent())
+					return new WindowsPrincipal(lIdentity).IsInRole(WindowsBuiltInRole.Administrator);
+			}
+		}
+
+		/// <summary>
+		/// Whether this is a 32-bit process on a 64-bit system.
+		/// </summary>
+		public static bool IsWow64 => System.Environment.Is64BitOperatingSystem && !System.Environment.Is64BitProcess;
+
+		/// <summary>
+		/// Whether the shell can open <paramref name="inPath"/>: an existing file or folder, or a web address.
+		/// </summary>
+		public static bool CanStartWithShellExecute(string inPath)
+		{
+			return !string.IsNullOrEmpty(inPath) && (File.Exists(inPath) || Directory.Exists(inPath)
+				|| (Uri.TryCreate(inPath, UriKind.Absolute, out Uri lUri) && !lUri.IsFile));
+		}
+
+		/// <summary>
+		/// Opens <paramref name="inPath"/> (a program, document or address) with the shell.
+		/// </summary>
+		public static void StartWithShellExecute(string inPath)
+		{
+			StartWithShellExecute(inPath, string.Empty);
+		}
+
+		public static void StartWithShellExecute(string inPath, string inArguments)
+		{
+			System.Diagnostics.Process.Start(new ProcessStartInfo(inPath, inArguments) { UseShellExecute = true });
+		}
+	}
+}
