@@ -1,0 +1,34 @@
+using System;
+
+namespace ZalsaNia.Kernel.SX
+{
+	/// <summary>
+	/// Math helpers System.Math lacks.
+	/// </summary>
+	public static class Math
+	{
+		/// <summary>
+		/// <paramref name="inValue"/> brought into [<paramref name="inMinimum"/>, <paramref name="inMaximum"/>].
+		/// </summary>
+		public static T Fit<T>(T inMinimum, T inMaximum, T inValue) where T : IComparable<T>
+		{
+			if (inValue.CompareTo(inMinimum) < 0)
+				return inMinimum;
+			return inValue.CompareTo(inMaximum) > 0 ? inMaximum : inValue;
+		}
+
+		public static double Sqr(double inValue)
+		{
+			return inValue * inValue;
+		}
+
+		/// <summary>
+		/// Swaps the values when needed so that <paramref name="ioFirst"/> is the smaller.
+		/// </summary>
+		public static void Sort<T>(ref T ioFirst, ref T ioSecond) where T : IComparable<T>
+		{
+			if (ioFirst.CompareTo(ioSecond) > 0)
+				Object.Swap(ref ioFirst, ref ioSecond);
+		}
+	}
+}

@@ -1,0 +1,90 @@
+using System;
+using System.Drawing;
+using System.IO;
+
+namespace ZalsaNia.Kernel.SX
+{
+	/// <summary>
+	/// The resources of a type: the strings and images of its resources file ("[type full name].resources"), and the
+	/// files embedded in its namespace ("[namespace].[file name]").
+	/// </summary>
+	public static class ResourceDictionary
+	{
+		private static readonly System.Collections.Concurrent.ConcurrentDictionary<Type, Resources.ResourceManager> managers = new System.Collections.Concurrent.ConcurrentDictionary<Type, Resources.ResourceManager>();
+
+		/// <summary>
+		/// The string of the key in the type's resources; the key itself when there is none.
+		/// </summary>
+		public static string GetString(Type inType, string inKey)
+		{
+			return GetString(inType, inKey, false) ?? inKey;
+		}
+
+		/// <summary>
+		/// The string of the key in the type's resources, or in those of its base types when <paramref name="inSearchesBaseTypes"/>;
+		/// null when there is none.
+		/// </summary>
+		public static string GetString(Type inType, string inKey, bool inSearchesBaseTypes)
+		{
+			for (Type lType = inType; lType != null; lType = inSearchesBaseTypes ? lType.BaseType : null)
+			{
+				if (GetObject(lType, inKey) is string lString)
+					return lString;
+			}
+			return null;
+		}
+
+		public static Bitmap GetResourceBitmap(Type inType, Size inSize)
+		{
+			return GetResourceBitmap(inType, string.Empty, inSize);
+		}
+
+		public static Bitmap GetResourceBitmap(Type inType, string inName)
+		{
+			return GetResourceBitmap(inType, inName, Size.Empty);
+		}
+
+		/// <summary>
+		/// The image of that name in the type's resources (an empty name: the type's own image, named after the type), else the
+		/// embedded "[name].png" or "[name].ico", at <paramref name="inSize"/> (empty: its own size); null when there is none.
+		/// </summary>
+		public static Bitmap GetResourceBitmap(Type inType, string inName, Size inSize)
+		{
+			string lName = string.IsNullOrEmpty(inName) ? inType.Name : inName;
+			Image lImage = GetObject(inType, lName) as Image ?? (GetObject(inType, lName) as Icon)?.ToBitmap();
+			if (lImage == null)
+			{
+				using (Stream lStream = GetManifestStream(inType, lName + ".png") ?? GetManifestStream(inType, lName + ".ico"))
+				{
+					if (lStream == null)
+						return null;
+					lImage = Image.FromStream(lStream);
+				}
+			}
+			return inSize.IsEmpty || lImage.Size == inSize ? new Bitmap(lImage) : new Bitmap(lImage, inSize);
+		}
+
+		/// <summary>
+		/// The icon embedded in the type's namespace under that file name, at the size nearest <paramref name="inSize"/>.
+		/// </summary>
+		public static Icon GetIconWithExtension(Type inType, string inFileName, Size inSize)
+		{
+			using (Stream lStream = GetManifestStream(inType, inFileName))
+			{
+				if (lStream == null)
+					throw new FileNotFoundException("No embedded icon " + inFileName + " for " + inType.FullName);
+				return new Icon(lStream, inSize);
+			}
+		}
+
+		private static object GetObject(Type inType, string inKey)
+		{
+			return managers.GetOrAdd(inType, inNewType => new Resources.ResourceManager(inNewType)).GetObject(inKey);
+		}
+
+		private static Stream GetManifestStream(Type inType, string inFileName)
+		{
+			return inType.Assembly.GetManifestResourceStream(inType.Namespace + "." + inFileName);
+		}
+	}
+}
