@@ -168,6 +168,14 @@ namespace ZalsaNia.Kernel.SX
 		}
 
 		/// <summary>
+		/// Whether this version is after major.minor.build: a later build (its revisions are of that build).
+		/// </summary>
+		public bool IsAfter(int inMajor, int inMinor, int inBuild)
+		{
+			return new Version(mMajor, mMinor, mBuild, 0).CompareTo(new Version(inMajor, inMinor, inBuild, 0)) > 0;
+		}
+
+		/// <summary>
 		/// Whether this version is of major.minor with a build before the given one.
 		/// </summary>
 		public bool IsBuildBefore(int inMajor, int inMinor, int inBuild)
