@@ -16,10 +16,8 @@ namespace ZalsaNia.Kernel.SX.Collections
 		/// <summary>
 		/// inCount times inValue.
 		/// </summary>
-		public BoolList(int inCount, bool inValue) : base(inCount)
+		public BoolList(int inCount, bool inValue) : base(inCount, inValue)
 		{
-			for (int i = 0; i < inCount; i++)
-				Add(inValue);
 		}
 	}
 }

@@ -57,6 +57,19 @@ namespace ZalsaNia.Kernel.SX.Collections
 		}
 
 		/// <summary>
+		/// Whether inOther has as many values, each within inPrecision of this one's.
+		/// </summary>
+		public bool Equals(DoubleList inOther, double inPrecision)
+		{
+			if (inOther.Count != Count)
+				return false;
+			for (int i = 0; i < Count; i++)
+				if (System.Math.Abs(Array[i] - inOther.Array[i]) > inPrecision)
+					return false;
+			return true;
+		}
+
+		/// <summary>
 		/// Largest absolute value, 0 for an empty list.
 		/// </summary>
 		public double FindMaxValueAbs()

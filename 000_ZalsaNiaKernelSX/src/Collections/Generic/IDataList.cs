@@ -9,6 +9,6 @@ namespace ZalsaNia.Kernel.SX.Collections.Generic
 	{
 		int Count { get; }
 
-		T this[int inIndex] { get; }
+		T this[int inIndex] { get; set; }
 	}
 }

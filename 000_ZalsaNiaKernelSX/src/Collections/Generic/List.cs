@@ -25,6 +25,13 @@ namespace ZalsaNia.Kernel.SX.Collections.Generic
 		}
 
 		/// <summary>
+		/// inCount times inObject.
+		/// </summary>
+		public List(int inCount, T inObject) : base(inCount, inObject)
+		{
+		}
+
+		/// <summary>
 		/// Copies inOriginal; with copyMode the elements that are <see cref="ICloneable"/> are cloned, else shared.
 		/// </summary>
 		public List(IEnumerable<T> inOriginal, bool copyMode) : base(inOriginal, copyMode)

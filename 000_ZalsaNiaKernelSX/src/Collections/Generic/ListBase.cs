@@ -43,8 +43,16 @@ namespace ZalsaNia.Kernel.SX.Collections.Generic
 		/// </summary>
 		public ListBase(IEnumerable<T> inOriginal, bool copyMode) : this()
 		{
-			foreach (T lItem in inOriginal)
-				Add(copyMode && lItem is ICloneable lCloneable ? (T)lCloneable.Clone() : lItem);
+			Set(inOriginal, copyMode);
+		}
+
+		/// <summary>
+		/// inCount times inObject.
+		/// </summary>
+		public ListBase(int inCount, T inObject) : this(inCount)
+		{
+			for (int i = 0; i < inCount; i++)
+				Add(inObject);
 		}
 
 		/// <summary>
@@ -103,7 +111,7 @@ namespace ZalsaNia.Kernel.SX.Collections.Generic
 
 		public bool IsEmpty => mCount == 0;
 
-		bool ICollection<T>.IsReadOnly => false;
+		public bool IsReadOnly => false;
 
 		public T this[int inIx]
 		{
@@ -173,6 +181,24 @@ namespace ZalsaNia.Kernel.SX.Collections.Generic
 		{
 			System.Array.Clear(mItems, 0, mCount);
 			mCount = 0;
+		}
+
+		/// <summary>
+		/// Replaces the content by the elements of inItems.
+		/// </summary>
+		public void Set(IEnumerable<T> inItems)
+		{
+			Set(inItems, false);
+		}
+
+		/// <summary>
+		/// Replaces the content by the elements of inOriginal, cloned when copyMode is set and they are <see cref="ICloneable"/>.
+		/// </summary>
+		public void Set(IEnumerable<T> inOriginal, bool copyMode)
+		{
+			Clear();
+			foreach (T lItem in inOriginal)
+				Add(copyMode && lItem is ICloneable lCloneable ? (T)lCloneable.Clone() : lItem);
 		}
 
 		public void Add(T inObject)
@@ -341,6 +367,16 @@ namespace ZalsaNia.Kernel.SX.Collections.Generic
 			System.Array.Sort(mItems, 0, mCount, Comparer<T>.Create(inComparison));
 		}
 
+		/// <summary>
+		/// Sorts the elements in the order of the keys inKeys holds for them, index by index; the keys are sorted along.
+		/// </summary>
+		public void Sort<TKey>(ListBase<TKey> inKeys)
+		{
+			if (inKeys.Count != mCount)
+				throw new ArgumentException("One key is needed per element.", nameof(inKeys));
+			System.Array.Sort(inKeys.Array, mItems, 0, mCount);
+		}
+
 		#endregion
 
 		#region Queries
@@ -404,13 +440,17 @@ namespace ZalsaNia.Kernel.SX.Collections.Generic
 		/// </summary>
 		public bool HasSameContent(IList<T> inOther)
 		{
-			if (inOther == null || inOther.Count != mCount)
-				return false;
-			EqualityComparer<T> lComparer = EqualityComparer<T>.Default;
-			for (int i = 0; i < mCount; i++)
-				if (!lComparer.Equals(mItems[i], inOther[i]))
-					return false;
-			return true;
+			return inOther != null && ListEditor.HaveSameContent(this, inOther);
+		}
+
+		/// <summary>
+		/// Whether both lists hold equal elements in the same order (two null lists count as equal).
+		/// </summary>
+		public static bool HaveSameContent(IList<T> inList1, IList<T> inList2)
+		{
+			if (inList1 == null || inList2 == null)
+				return inList1 == inList2;
+			return ListEditor.HaveSameContent(inList1, inList2);
 		}
 
 		/// <summary>
