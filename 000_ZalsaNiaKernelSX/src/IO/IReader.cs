@@ -1,9 +1,9 @@
 namespace ZalsaNia.Kernel.SX.IO
 {
 	/// <summary>
-	/// Reads the values an <see cref="IWriter"/> wrote, in the same order.
+	/// Reads the values an <see cref="IWriter"/> wrote, in the same order. Disposing it closes it.
 	/// </summary>
-	public interface IReader
+	public interface IReader : System.IDisposable
 	{
 		/// <summary>
 		/// Version of the product that wrote the stream; readers branch on it for older layouts.

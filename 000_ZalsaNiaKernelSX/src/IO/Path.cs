@@ -1,0 +1,86 @@
+using System;
+using System.Globalization;
+using System.Text;
+
+namespace ZalsaNia.Kernel.SX.IO
+{
+	/// <summary>
+	/// Folders of the installation and the process, and path helpers.
+	/// </summary>
+	public static class Path
+	{
+		#region Fields
+
+		/// <summary>
+		/// Characters no file name may hold on Windows, where documents are also shared, besides those of the running system.
+		/// </summary>
+		private const string WindowsInvalidFileNameCharacters = "\\/:*?\"<>|";
+
+		#endregion
+
+		#region Directories
+
+		/// <summary>
+		/// The folder the kernel is installed in, holding Templates, Libraries, Documentation...
+		/// </summary>
+		public static string InstallDirectory => System.IO.Path.GetDirectoryName(typeof(Path).Assembly.Location);
+
+		/// <summary>
+		/// The folder of the program started.
+		/// </summary>
+		public static string ExeDirectory => System.Windows.Forms.Application.StartupPath;
+
+		/// <summary>
+		/// The base folder of the running process, where its add-in libraries are looked for.
+		/// </summary>
+		public static string ProcessDirectory => AppDomain.CurrentDomain.BaseDirectory;
+
+		#endregion
+
+		#region Methods
+
+		/// <summary>
+		/// The path of documentation file <paramref name="inFileName"/> in the language of the user interface, looked for
+		/// in Documentation\&lt;culture&gt; of <see cref="InstallDirectory"/>, then in its parent cultures, then in Documentation.
+		/// </summary>
+		/// <returns>The path, or null when the file is not installed.</returns>
+		public static string GetLocalizedDocumentationPath(string inFileName)
+		{
+			string lDocumentationDirectory = System.IO.Path.Combine(InstallDirectory, "Documentation");
+			for (CultureInfo lCulture = CultureInfo.CurrentUICulture; !lCulture.Equals(CultureInfo.InvariantCulture); lCulture = lCulture.Parent)
+			{
+				string lPath = System.IO.Path.Combine(lDocumentationDirectory, lCulture.Name, inFileName);
+				if (System.IO.File.Exists(lPath))
+					return lPath;
+			}
+			string lNeutralPath = System.IO.Path.Combine(lDocumentationDirectory, inFileName);
+			return System.IO.File.Exists(lNeutralPath) ? lNeutralPath : null;
+		}
+
+		/// <summary>
+		/// <paramref name="inName"/> without the characters a file name can not hold.
+		/// </summary>
+		public static string GetFileNameWithoutInvalidCharacter(string inName)
+		{
+			char[] lInvalidCharacters = System.IO.Path.GetInvalidFileNameChars();
+			StringBuilder lName = new StringBuilder(inName.Length);
+			foreach (char lCharacter in inName)
+			{
+				if (WindowsInvalidFileNameCharacters.IndexOf(lCharacter) < 0 && Array.IndexOf(lInvalidCharacters, lCharacter) < 0)
+					lName.Append(lCharacter);
+			}
+			return lName.ToString();
+		}
+
+		/// <summary>
+		/// The path, starting with a separator, of file <paramref name="inFileName"/> in the folder kept for
+		/// <paramref name="inType"/>, to be appended to a base folder.
+		/// </summary>
+		public static string MakeRelativeFilePath(Type inType, string inFileName)
+		{
+			return System.IO.Path.DirectorySeparatorChar + inType.FullName + System.IO.Path.DirectorySeparatorChar + inFileName;
+		}
+
+		#endregion
+	}
+}
