@@ -73,6 +73,21 @@ namespace ZalsaNia.Kernel.SX.IO
 		}
 
 		/// <summary>
+		/// <paramref name="inPath"/> cut to <paramref name="inMaximumLength"/> characters, for display: the folders after
+		/// the root are replaced by "..." up to the end of the path that fits, from a separator when one is in it.
+		/// </summary>
+		public static string MakeShortFilePath(string inPath, int inMaximumLength)
+		{
+			if (inPath.Length <= inMaximumLength)
+				return inPath;
+			const string lEllipsis = "...";
+			string lRoot = System.IO.Path.GetPathRoot(inPath) ?? string.Empty;
+			int lStart = inPath.Length - System.Math.Max(inMaximumLength - lRoot.Length - lEllipsis.Length, 0);
+			int lSeparator = inPath.IndexOfAny(new char[] { '\\', '/' }, System.Math.Max(lStart, lRoot.Length));
+			return lRoot + lEllipsis + inPath.Substring(lSeparator >= 0 ? lSeparator : lStart);
+		}
+
+		/// <summary>
 		/// The path, starting with a separator, of file <paramref name="inFileName"/> in the folder kept for
 		/// <paramref name="inType"/>, to be appended to a base folder.
 		/// </summary>
