@@ -11,7 +11,7 @@ using ZalsaNia.Kernel.SX.ResourcesManagement;
 using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.WX.Dialogs;
-using ZalsaNia.Kernel.WX.Resources;
+using static ZalsaNia.Kernel.WX.Resources;
 
 namespace ZalsaNia.Kernel.WX.Commands
 {

@@ -7,7 +7,7 @@ using ZalsaNia.Kernel.SX;
 
 using ZalsaNia.Kernel.WX.Dialogs;
 using ZalsaNia.Kernel.WX.Drawing;
-using ZalsaNia.Kernel.WX.Resources;
+using static ZalsaNia.Kernel.WX.Resources;
 
 using System.ComponentModel;
 

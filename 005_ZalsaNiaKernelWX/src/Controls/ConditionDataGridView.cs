@@ -12,7 +12,7 @@ using ZalsaNia.Kernel.TX.Properties;
 using ZalsaNia.Kernel.TX.Properties.Conditions;
 using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.Pdm.Search.Commands;
-using ZalsaNia.Kernel.WX.Resources;
+using static ZalsaNia.Kernel.WX.Resources;
 using ZalsaNia.Kernel.WX.Pdm.Search.Controls;
 using ZalsaNia.Kernel.WX.Properties;
 using ZalsaNia.Kernel.WX.ToolStrips;
@@ -1046,7 +1046,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			if (this.SelectedRows != null && this.SelectedRows.Count > 0)
 			{
 				ToolStripMenuItem itemDelete = new ToolStripMenuItem();
-				itemDelete.Text = Resources.Resources.Manager.GetString("Delete");
+				itemDelete.Text = WX.Resources.Manager.GetString("Delete");
 				itemDelete.Click += new System.EventHandler(this.DeleteConditionsMenuItem_Click);
 				contextMenuStrip.Items.Add(itemDelete);
 			}

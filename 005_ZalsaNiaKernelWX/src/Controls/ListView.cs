@@ -8,7 +8,7 @@ using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.TX;
 
 using ZalsaNia.Kernel.WX.Drawing;
-using ZalsaNia.Kernel.WX.Resources;
+using static ZalsaNia.Kernel.WX.Resources;
 using ZalsaNia.Kernel.WX.Win32;
 using ZalsaNia.Kernel.WX.Dialogs;
 

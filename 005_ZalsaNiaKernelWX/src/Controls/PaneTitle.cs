@@ -16,7 +16,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 	using ZalsaNia.Kernel.WX.DragDrop;
 	using ZalsaNia.Kernel.WX.Drawing;
 	using ZalsaNia.Kernel.WX.EnhancedContainers;
-	using ZalsaNia.Kernel.WX.Resources;
+	using static ZalsaNia.Kernel.WX.Resources;
 
 	using DpiHelper = ZalsaNia.Kernel.SX.Drawing.DpiHelper;
 	using ResourceDictionary = ZalsaNia.Kernel.SX.ResourceDictionary;

@@ -9,7 +9,7 @@ using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.Forms;
 using ZalsaNia.Kernel.WX.Win32;
-using WK = ZalsaNia.Kernel.WX.Keys;
+using WK = System.Windows.Forms.Keys;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {
