@@ -1227,7 +1227,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		/// </summary>
 		/// <param name="inDataGridViewCellStyle">The cell style to apply.</param>
 		/// <filterpriority>1</filterpriority> 
-		public void ApplyCellStyleToEditingControl(DataGridViewCellStyle inDataGridViewCellStyle)
+		public void ApplyCellStyleToEditingControl(System.Windows.Forms.DataGridViewCellStyle inDataGridViewCellStyle)
 		{
 		}
 		

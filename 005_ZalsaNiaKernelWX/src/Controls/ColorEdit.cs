@@ -425,11 +425,11 @@ namespace ZalsaNia.Kernel.WX.Controls
 			RequiresValue=colorPickerTextBox.RequiresValue;
 		}
 
-		DataGridView dataGridView;
+		System.Windows.Forms.DataGridView dataGridView;
 		
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		[Browsable(false)]
-		public DataGridView EditingControlDataGridView
+		public System.Windows.Forms.DataGridView EditingControlDataGridView
 		{
 			get { return dataGridView; }
 			set { dataGridView=value; }
@@ -479,7 +479,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		[Browsable(false)]
 		public Cursor EditingPanelCursor { get { return Cursor; } }
 
-		public virtual void ApplyCellStyleToEditingControl(DataGridViewCellStyle inDataGridViewCellStyle)
+		public virtual void ApplyCellStyleToEditingControl(System.Windows.Forms.DataGridViewCellStyle inDataGridViewCellStyle)
 		{
 		}
 

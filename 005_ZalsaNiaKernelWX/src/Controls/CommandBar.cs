@@ -593,7 +593,7 @@ namespace ZalsaNia.Kernel.WX.Controls
         var textRect = new Rectangle(iconX + CommandBar.ItemMargin, CommandBar.ItemMargin, (this.Width - iconX + CommandBar.ItemMargin), this.Height);
         var textFont = StringFormat.GenericTypographic;
         textFont.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces | StringFormatFlags.DisplayFormatControl;
-        var textSize = e.Graphics.MeasureString(text, ZalsaNia.Kernel.WX.Controls.Application.Font, textRect.Width, textFont);
+        var textSize = e.Graphics.MeasureString(text, ZalsaNia.Kernel.WX.Application.Font, textRect.Width, textFont);
 
         // The match is found ignoring case so the highlight lines up with what the user typed,
         // e.g. "line" in "Draw Line" starts at 5.
@@ -605,11 +605,11 @@ namespace ZalsaNia.Kernel.WX.Controls
           if (searchIndex >= 1)
           {
             var commandTextLeft = text.Substring(0, searchIndex);
-            measuredText = e.Graphics.MeasureString(commandTextLeft, ZalsaNia.Kernel.WX.Controls.Application.Font, textRect.Width, textFont);
+            measuredText = e.Graphics.MeasureString(commandTextLeft, ZalsaNia.Kernel.WX.Application.Font, textRect.Width, textFont);
           }
 
           // draw searched text with background color
-          var searchText = e.Graphics.MeasureString(text.Substring(searchIndex, CommandBar.currentSearch.Length), ZalsaNia.Kernel.WX.Controls.Application.Font, textRect.Width, textFont);
+          var searchText = e.Graphics.MeasureString(text.Substring(searchIndex, CommandBar.currentSearch.Length), ZalsaNia.Kernel.WX.Application.Font, textRect.Width, textFont);
 
           var spaceWidth = 2;
           // The highlight starts after the width of the text left of the match, plus a small
@@ -623,13 +623,13 @@ namespace ZalsaNia.Kernel.WX.Controls
           }
         }
 
-        TextRenderer.DrawText(e.Graphics, text, ZalsaNia.Kernel.WX.Controls.Application.Font, textRect, (System.Drawing.Color)Colors.DialogTextColor, TextFormatFlags.EndEllipsis | TextFormatFlags.VerticalCenter);
+        TextRenderer.DrawText(e.Graphics, text, ZalsaNia.Kernel.WX.Application.Font, textRect, (System.Drawing.Color)Colors.DialogTextColor, TextFormatFlags.EndEllipsis | TextFormatFlags.VerticalCenter);
 
         // The category is drawn in grey just after the measured width of the name, with a gap of
         // four margins.
         textRect = new Rectangle(textRect.Left + (int)textSize.Width + 4 * CommandBar.ItemMargin, CommandBar.ItemMargin, textRect.Width - (int)textSize.Width - CommandBar.ItemMargin, textRect.Height);
 
-        TextRenderer.DrawText(e.Graphics, this.command.Category, ZalsaNia.Kernel.WX.Controls.Application.Font, textRect, (System.Drawing.Color)Colors.DarkGray, TextFormatFlags.EndEllipsis | TextFormatFlags.VerticalCenter);
+        TextRenderer.DrawText(e.Graphics, this.command.Category, ZalsaNia.Kernel.WX.Application.Font, textRect, (System.Drawing.Color)Colors.DarkGray, TextFormatFlags.EndEllipsis | TextFormatFlags.VerticalCenter);
       }
     }
   }

@@ -124,7 +124,7 @@ namespace ZalsaNia.Kernel.WX.Controls
         /// <param name="context">A bitwise combination of <see cref="System.Windows.Forms.DataGridViewDataErrorContexts" />
         /// values describing the context.</param>
         /// <returns>The cell value converted to the specified value type.</returns>
-        protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+        protected override object GetFormattedValue(object value, int rowIndex, ref System.Windows.Forms.DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
         {
             if (value == null)
             {
@@ -143,7 +143,7 @@ namespace ZalsaNia.Kernel.WX.Controls
         /// </summary>
         protected override void Paint(Graphics inGraphics, Rectangle inClipBounds, Rectangle inCellBounds,
             int inRowIndex, DataGridViewElementStates inCellState, object inValue,
-            object inFormattedValue, string inErrorText, DataGridViewCellStyle inCellStyle,
+            object inFormattedValue, string inErrorText, System.Windows.Forms.DataGridViewCellStyle inCellStyle,
             DataGridViewAdvancedBorderStyle inAdvancedBorderStyle, DataGridViewPaintParts inPaintParts)
         {
             // Clear cell

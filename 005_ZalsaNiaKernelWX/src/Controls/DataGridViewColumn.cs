@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Collections.Generic;
-using ZalsaNia.Kernel.WX.Controls.Tools;
+using static ZalsaNia.Kernel.WX.Controls.Tools;
 
 namespace ZalsaNia.Kernel.WX.Controls {
 	/// <summary>

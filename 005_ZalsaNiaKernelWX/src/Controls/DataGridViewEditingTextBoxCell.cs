@@ -33,7 +33,7 @@ namespace ZalsaNia.Kernel.WX.Controls {
 		/// <see cref="DataGridViewTextBoxCell"/> override.
 		/// </summary>
 		protected override object GetFormattedValue(object value, int rowIndex, 
-													ref DataGridViewCellStyle cellStyle, 
+													ref System.Windows.Forms.DataGridViewCellStyle cellStyle, 
 													TypeConverter valueTypeConverter, 
 													TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context) {
 			// When an editing control is registered for this cell, it decides the display text;
@@ -50,7 +50,7 @@ namespace ZalsaNia.Kernel.WX.Controls {
 		/// <see cref="DataGridViewTextBoxCell"/> override.
 		/// </summary>
 		public override object ParseFormattedValue(object formattedValue, 
-												   DataGridViewCellStyle cellStyle, 
+												   System.Windows.Forms.DataGridViewCellStyle cellStyle, 
 												   TypeConverter formattedValueTypeConverter,
 												   TypeConverter valueTypeConverter) {
 			// Parsing uses the same editing control as formatting, so the two conversions stay
@@ -68,7 +68,7 @@ namespace ZalsaNia.Kernel.WX.Controls {
 		/// </summary>
 		public override void InitializeEditingControl(	int inRowIndex, 
 														object inInitialFormattedValue, 
-														DataGridViewCellStyle inDataGridViewCellStyle) {
+														System.Windows.Forms.DataGridViewCellStyle inDataGridViewCellStyle) {
 			// Set the value of the editing control to the current cell value.
 			base.InitializeEditingControl(inRowIndex, inInitialFormattedValue, inDataGridViewCellStyle);
 
@@ -130,7 +130,7 @@ namespace ZalsaNia.Kernel.WX.Controls {
 										object value, 
 										object formattedValue, 
 										string errorText, 
-										DataGridViewCellStyle cellStyle, 
+										System.Windows.Forms.DataGridViewCellStyle cellStyle, 
 										DataGridViewAdvancedBorderStyle advancedBorderStyle, 
 										DataGridViewPaintParts paintParts) {
 			string valueToDisplay = String.Empty;		// Value to be displayed, it can be different from formattedValue

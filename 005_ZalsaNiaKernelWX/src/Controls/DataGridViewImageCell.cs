@@ -4,7 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using ZalsaNia.Kernel.SX.Drawing;
-using ZalsaNia.Kernel.WX.Controls.Tools;
+using static ZalsaNia.Kernel.WX.Controls.Tools;
 
 namespace ZalsaNia.Kernel.WX.Controls {
 	/// <summary>
@@ -70,7 +70,7 @@ namespace ZalsaNia.Kernel.WX.Controls {
 									 object value, 
 									 object formattedValue, 
 									 string errorText, 
-									 DataGridViewCellStyle cellStyle, 
+									 System.Windows.Forms.DataGridViewCellStyle cellStyle, 
 									 DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts) {
 			Bitmap bitmap = null;
 
@@ -126,7 +126,7 @@ namespace ZalsaNia.Kernel.WX.Controls {
 		/// <summary>
 		/// Gets the value of the cell as formatted for display.
 		/// </summary>
-		protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, 
+		protected override object GetFormattedValue(object value, int rowIndex, ref System.Windows.Forms.DataGridViewCellStyle cellStyle, 
 													TypeConverter valueTypeConverter, 
 													TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context) {
 			// Read-only cells skip the editing control and return the raw value, so the image
@@ -145,7 +145,7 @@ namespace ZalsaNia.Kernel.WX.Controls {
 		/// Converts a value formatted for display to an actual cell value.
 		/// </summary>
 		public override object ParseFormattedValue(object formattedValue, 
-												   DataGridViewCellStyle cellStyle, 
+												   System.Windows.Forms.DataGridViewCellStyle cellStyle, 
 												   TypeConverter formattedValueTypeConverter,
 												   TypeConverter valueTypeConverter) {
 
@@ -173,7 +173,7 @@ namespace ZalsaNia.Kernel.WX.Controls {
 		/// <summary>
 		/// <see cref="DataGridViewImageCell"/> override.
 		/// </summary>
-		public override void InitializeEditingControl(int inRowIndex, object inInitialFormattedValue, DataGridViewCellStyle inDataGridViewCellStyle) {
+		public override void InitializeEditingControl(int inRowIndex, object inInitialFormattedValue, System.Windows.Forms.DataGridViewCellStyle inDataGridViewCellStyle) {
 			base.InitializeEditingControl(inRowIndex, inInitialFormattedValue, inDataGridViewCellStyle);
 
 			IDataGridViewGenericEditingControl editor = this.DataGridView.EditingControl as IDataGridViewGenericEditingControl;	// Type that implements IDataGridViewGenericEditingControl (i.e DataGridViewComboBoxEditingControl)

@@ -51,7 +51,7 @@ namespace ZalsaNia.Kernel.WX.Controls
                                       object inValue,
                                       object inFormattedValue,
                                       string inErrorText,
-                                      DataGridViewCellStyle inCellStyle,
+                                      System.Windows.Forms.DataGridViewCellStyle inCellStyle,
                                       DataGridViewAdvancedBorderStyle inAdvancedBorderStyle,
                                       DataGridViewPaintParts inPaintParts)
         {

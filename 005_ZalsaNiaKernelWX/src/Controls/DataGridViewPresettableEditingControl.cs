@@ -13,7 +13,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		where ColumnTypeT : IDataGridViewColumn
 		where CellTypeT : IDataGridViewCell
 	{
-		private DataGridView _DataGridView;
+		private System.Windows.Forms.DataGridView _DataGridView;
 		private int _RowIndex;
 		private bool _EditingControlValueChanged;
 		private Control _TemplateControl;
@@ -130,7 +130,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 
 		[Browsable( false )]
 		[DesignerSerializationVisibility( DesignerSerializationVisibility.Hidden )]
-		public virtual DataGridView EditingControlDataGridView
+		public virtual System.Windows.Forms.DataGridView EditingControlDataGridView
 		{
 			get
 			{
@@ -213,7 +213,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 				return Cursor;
 			}
 		}
-		public virtual void ApplyCellStyleToEditingControl( DataGridViewCellStyle inDataGridViewCellStyle )
+		public virtual void ApplyCellStyleToEditingControl( System.Windows.Forms.DataGridViewCellStyle inDataGridViewCellStyle )
 		{
 		}
 		[Browsable( false )]

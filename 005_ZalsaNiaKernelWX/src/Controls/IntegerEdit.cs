@@ -367,7 +367,7 @@ namespace ZalsaNia.Kernel.WX.Controls
         /// Gets or sets the DataGridView.
         /// </summary>
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-        public override DataGridView EditingControlDataGridView
+        public override System.Windows.Forms.DataGridView EditingControlDataGridView
         {
             get
             {

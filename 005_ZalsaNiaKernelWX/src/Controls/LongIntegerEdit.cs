@@ -354,7 +354,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
     [Browsable(false)]
-    public override DataGridView EditingControlDataGridView
+    public override System.Windows.Forms.DataGridView EditingControlDataGridView
     {
       get
       {

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using ZalsaNia.Kernel.SX.Graph;
-using ZalsaNia.Kernel.WX.Controls.Tools;
+using static ZalsaNia.Kernel.WX.Controls.Tools;
 using ZalsaNia.Kernel.WX.Dialogs;
 using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.ToolStrips;

@@ -17,7 +17,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		/// When null, only the keys the base control accepts are treated as input.
 		/// </summary>
 		private Keys[] regularInputKeys;
-		private DataGridView dataGridView;
+		private System.Windows.Forms.DataGridView dataGridView;
 		private int rowIndex;
 		private bool valueChanged;
 		private bool presetsValue;
@@ -558,7 +558,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		/// </summary>
 		[Browsable(false)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-		public DataGridView EditingControlDataGridView
+		public System.Windows.Forms.DataGridView EditingControlDataGridView
 		{
 			get { return this.dataGridView; }
 			set { this.dataGridView = value; }
@@ -641,7 +641,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		/// when cell export starts.
 		/// </summary>
 		/// <param name="inDataGridViewCellStyle">The updated cell style.</param>
-		public virtual void ApplyCellStyleToEditingControl(DataGridViewCellStyle inDataGridViewCellStyle)
+		public virtual void ApplyCellStyleToEditingControl(System.Windows.Forms.DataGridViewCellStyle inDataGridViewCellStyle)
 		{
 		}
 
