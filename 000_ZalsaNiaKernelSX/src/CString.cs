@@ -144,7 +144,7 @@ namespace ZalsaNia.Kernel.SX
 		/// </summary>
 		public int CompareTo(CString inOther)
 		{
-			int lLength = Math.Min(Length, inOther.Length);
+			int lLength = System.Math.Min(Length, inOther.Length);
 			for (int lIx = 0; lIx < lLength; lIx++)
 			{
 				if (mArray[lIx] != inOther.mArray[lIx])

@@ -21,7 +21,7 @@ namespace ZalsaNia.Kernel.SX.IO
 		/// <summary>
 		/// The persistent types by GUID, of the assemblies in <see cref="sSearchedAssemblies"/>.
 		/// </summary>
-		private static readonly Dictionary<Guid, Type> sTypes = new Dictionary<Guid, Type>();
+		private static readonly Dictionary<System.Guid, Type> sTypes = new Dictionary<System.Guid, Type>();
 
 		private static readonly HashSet<Assembly> sSearchedAssemblies = new HashSet<Assembly>();
 
@@ -36,7 +36,7 @@ namespace ZalsaNia.Kernel.SX.IO
 		{
 			if (inObject == null)
 			{
-				inWriter.Write(Guid.Empty.ToByteArray());
+				inWriter.Write(System.Guid.Empty.ToByteArray());
 				return;
 			}
 			inWriter.Write(inObject.GetType().GUID.ToByteArray());
@@ -64,7 +64,7 @@ namespace ZalsaNia.Kernel.SX.IO
 		/// </summary>
 		public static object ReadNew(IReader inReader, object inParent, ConstructorInfo inReadConstructor)
 		{
-			Guid lGuid = new Guid(inReader.ReadBytes(16));
+			System.Guid lGuid = new System.Guid(inReader.ReadBytes(16));
 			return Read(inReader, inParent, lGuid, inReadConstructor);
 		}
 
@@ -72,18 +72,18 @@ namespace ZalsaNia.Kernel.SX.IO
 		/// Like <see cref="ReadNew(IReader, object)"/>, except that an object whose type GUID is one of <paramref name="inExceptions"/>
 		/// is not read: null is returned, with <paramref name="outIsException"/> set, and the reader stands after the GUID.
 		/// </summary>
-		public static object ReadNewWithExceptions(IReader inReader, object inParent, ICollection<Guid> inExceptions, out Guid outGuid, out bool outIsException)
+		public static object ReadNewWithExceptions(IReader inReader, object inParent, ICollection<System.Guid> inExceptions, out System.Guid outGuid, out bool outIsException)
 		{
-			outGuid = new Guid(inReader.ReadBytes(16));
+			outGuid = new System.Guid(inReader.ReadBytes(16));
 			outIsException = inExceptions.Contains(outGuid);
 			if (outIsException)
 				return null;
 			return Read(inReader, inParent, outGuid, null);
 		}
 
-		private static object Read(IReader inReader, object inParent, Guid inGuid, ConstructorInfo inReadConstructor)
+		private static object Read(IReader inReader, object inParent, System.Guid inGuid, ConstructorInfo inReadConstructor)
 		{
-			if (inGuid == Guid.Empty)
+			if (inGuid == System.Guid.Empty)
 				return null;
 
 			ConstructorInfo lConstructor = inReadConstructor ?? FindReadConstructor(FindType(inGuid));
@@ -117,7 +117,7 @@ namespace ZalsaNia.Kernel.SX.IO
 		/// <summary>
 		/// Finds the persistent type of GUID <paramref name="inGuid"/>, searching the assemblies loaded since the last search.
 		/// </summary>
-		internal static Type FindType(Guid inGuid)
+		internal static Type FindType(System.Guid inGuid)
 		{
 			lock (sLock)
 			{
