@@ -51,9 +51,8 @@ namespace ZalsaNia.Kernel.SX.Collections
 		{
 			int lCount = Count;
 			Count = lCount + inCount;
-			if (inValue != 0.0)
-				for (int i = lCount; i < lCount + inCount; i++)
-					Array[i] = inValue;
+			for (int i = lCount; i < lCount + inCount; i++)
+				Array[i] = inValue;
 		}
 
 		/// <summary>

@@ -87,8 +87,10 @@ namespace ZalsaNia.Kernel.SX.Collections.Generic
 					throw new ArgumentOutOfRangeException(nameof(value));
 				if (value > mItems.Length)
 					Capacity = System.Math.Max(value, mItems.Length * 2);
-				else if (value < mCount)
+				if (value < mCount)
 					System.Array.Clear(mItems, value, mCount - value);
+				else
+					System.Array.Clear(mItems, mCount, value - mCount);
 				mCount = value;
 			}
 		}

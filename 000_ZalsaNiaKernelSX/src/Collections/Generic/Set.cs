@@ -14,6 +14,10 @@ namespace ZalsaNia.Kernel.SX.Collections.Generic
 		{
 		}
 
+		public Set(int inCapacity) : base(inCapacity)
+		{
+		}
+
 		public Set(IEqualityComparer<T> inComparer) : base(inComparer)
 		{
 		}
