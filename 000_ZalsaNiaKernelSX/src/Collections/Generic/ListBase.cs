@@ -12,7 +12,7 @@ namespace ZalsaNia.Kernel.SX.Collections.Generic
 	/// virtual <see cref="Insert"/>, <see cref="RemoveAt"/>, <see cref="ReplaceAt"/> and <see cref="Clear"/>.
 	/// </summary>
 	[Serializable]
-	public class ListBase<T> : IList<T>, IReadOnlyList<T>, IWritable, ICloneable, IMemoryUsage
+	public class ListBase<T> : IList<T>, IWritable, ICloneable, IMemoryUsage
 	{
 		#region Fields
 
@@ -39,7 +39,7 @@ namespace ZalsaNia.Kernel.SX.Collections.Generic
 		}
 
 		/// <summary>
-		/// Copies inOriginal; with inCopyMode the elements that are <see cref="ICloneable"/> are cloned too, else they are shared.
+		/// Copies inOriginal; with copyMode the elements that are <see cref="ICloneable"/> are cloned too, else they are shared.
 		/// </summary>
 		public ListBase(IEnumerable<T> inOriginal, bool copyMode) : this()
 		{
