@@ -156,6 +156,8 @@ namespace ZalsaNia.Kernel.SX.Tests
 			}
 		}
 
+		// The GUID lets SX.IO.Persistence find the type, should the list write its elements with their type.
+		[System.Runtime.InteropServices.Guid("6A0E3D52-8C1B-4F0B-9D0C-3C2F4B7E1A55")]
 		private sealed class Item : IWritable
 		{
 			public readonly string Name;
