@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using ZalsaNia.Kernel.SX.IO;
 
 namespace ZalsaNia.Kernel.SX.Collections.Generic
@@ -526,7 +525,7 @@ namespace ZalsaNia.Kernel.SX.Collections.Generic
 		}
 
 		/// <summary>
-		/// Reads one element: a value of a simple type, else an object built by its (IReader, object) or (IReader) constructor.
+		/// Reads one element: a value of a simple type, else an object of the type recorded by <see cref="Persistence"/>.
 		/// To be overriden where the element type needs another way.
 		/// </summary>
 		protected virtual T ReadNewObject(IReader inReader, object inParent)
@@ -544,14 +543,7 @@ namespace ZalsaNia.Kernel.SX.Collections.Generic
 			}
 			if (typeof(T) == typeof(System.Guid))
 				return (T)(object)new System.Guid(inReader.ReadBytes(16));
-			const BindingFlags lFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-			ConstructorInfo lConstructor = typeof(T).GetConstructor(lFlags, null, new[] { typeof(IReader), typeof(object) }, null);
-			if (lConstructor != null)
-				return (T)lConstructor.Invoke(new[] { inReader, inParent });
-			lConstructor = typeof(T).GetConstructor(lFlags, null, new[] { typeof(IReader) }, null);
-			if (lConstructor == null)
-				throw new NotSupportedException("No reading constructor for " + typeof(T) + ".");
-			return (T)lConstructor.Invoke(new object[] { inReader });
+			return (T)Persistence.ReadNew(inReader, inParent);
 		}
 
 		/// <summary>
@@ -574,8 +566,7 @@ namespace ZalsaNia.Kernel.SX.Collections.Generic
 				case float lValue: inWriter.Write(lValue); break;
 				case double lValue: inWriter.Write(lValue); break;
 				case System.Guid lValue: inWriter.Write(lValue.ToByteArray()); break;
-				case IWritable lValue: lValue.Write(inWriter); break;
-				default: throw new NotSupportedException("Cannot write " + typeof(T) + ".");
+				default: Persistence.Write((IWritable)inObject, inWriter); break;
 			}
 		}
 
