@@ -11,11 +11,14 @@ namespace ZalsaNia.Kernel.SX.UI
 	/// </summary>
 	public class MessageBoxForm : Form
 	{
-		private readonly TableLayoutPanel panel = new TableLayoutPanel();
+		private const int margin = 12;
+		private readonly Panel messagePanel = new Panel();
 		private readonly PictureBox iconBox = new PictureBox();
 		private readonly Label messageLabel = new Label();
+		private readonly Panel bottomPanel = new Panel();
 		private readonly FlowLayoutPanel buttonsPanel = new FlowLayoutPanel();
 		private System.Windows.Forms.MessageBoxDefaultButton defaultButton;
+		private bool showsCheckBox;
 
 		public MessageBoxForm()
 		{
@@ -25,29 +28,26 @@ namespace ZalsaNia.Kernel.SX.UI
 			ShowInTaskbar = false;
 			StartPosition = FormStartPosition.CenterParent;
 
-			CheckBox = new CheckBox { Text = "Don't show this message again", AutoSize = true, Visible = false, Margin = new Padding(12, 6, 12, 0) };
-			iconBox.SizeMode = PictureBoxSizeMode.AutoSize;
-			iconBox.Margin = new Padding(12);
-			messageLabel.AutoSize = true;
-			messageLabel.MaximumSize = new Size(480, 0);
-			messageLabel.Margin = new Padding(0, 12, 12, 12);
+			messageLabel.Location = new Point(0, margin);
+			messagePanel.Dock = DockStyle.Fill;
+			messagePanel.AutoScroll = true;
+			messagePanel.Controls.Add(messageLabel);
+			iconBox.Dock = DockStyle.Left;
+			iconBox.SizeMode = PictureBoxSizeMode.CenterImage;
+			CheckBox = new CheckBox { Text = "Don't show this message again", AutoSize = true, Visible = false, Location = new Point(margin, 0) };
+			buttonsPanel.Dock = DockStyle.Bottom;
 			buttonsPanel.FlowDirection = FlowDirection.RightToLeft;
-			buttonsPanel.AutoSize = true;
-			buttonsPanel.Dock = DockStyle.Fill;
-			buttonsPanel.Padding = new Padding(6);
+			buttonsPanel.Height = 23 + margin;
+			buttonsPanel.Padding = new Padding(margin / 2, 0, margin / 2, 0);
+			bottomPanel.Dock = DockStyle.Bottom;
+			bottomPanel.Controls.Add(CheckBox);
+			bottomPanel.Controls.Add(buttonsPanel);
 
-			panel.Dock = DockStyle.Fill;
-			panel.AutoScroll = true;
-			panel.ColumnCount = 2;
-			panel.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
-			panel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
-			panel.Controls.Add(iconBox, 0, 0);
-			panel.Controls.Add(messageLabel, 1, 0);
-			panel.Controls.Add(CheckBox, 0, 1);
-			panel.SetColumnSpan(CheckBox, 2);
-			panel.Controls.Add(buttonsPanel, 0, 2);
-			panel.SetColumnSpan(buttonsPanel, 2);
-			Controls.Add(panel);
+			// Docked last to first: the bottom strip spans the width, the icon takes the left of
+			// the rest and the message fills what remains.
+			Controls.Add(messagePanel);
+			Controls.Add(iconBox);
+			Controls.Add(bottomPanel);
 
 			MessageBoxButtons = System.Windows.Forms.MessageBoxButtons.OK;
 		}
@@ -164,13 +164,24 @@ namespace ZalsaNia.Kernel.SX.UI
 		/// </summary>
 		public void SetDontShowAgain(Type inType, string inKey, System.Windows.Forms.DialogResult inDefaultResult)
 		{
-			CheckBox.Visible = inType != null;
+			showsCheckBox = inType != null;
+			CheckBox.Visible = showsCheckBox;
 			FitToContent();
 		}
 
+		/// <summary>
+		/// Sizes the window to the message (wrapped at 480 pixels), the icon, the check box and the buttons.
+		/// </summary>
 		private void FitToContent()
 		{
-			ClientSize = panel.GetPreferredSize(Size.Empty);
+			Size lText = TextRenderer.MeasureText(messageLabel.Text, Font, new Size(480, int.MaxValue), TextFormatFlags.WordBreak);
+			messageLabel.Size = lText;
+			iconBox.Width = iconBox.Image == null ? margin : iconBox.Image.Width + 2 * margin;
+			int lIconHeight = iconBox.Image == null ? 0 : iconBox.Image.Height;
+			bottomPanel.Height = buttonsPanel.Height + (showsCheckBox ? CheckBox.PreferredSize.Height + margin / 2 : 0);
+			int lButtonsWidth = buttonsPanel.Controls.Count * 81 + margin;
+			int lCheckBoxWidth = showsCheckBox ? CheckBox.PreferredSize.Width + 2 * margin : 0;
+			ClientSize = new Size(System.Math.Max(iconBox.Width + lText.Width + margin, System.Math.Max(lButtonsWidth, lCheckBoxWidth)), System.Math.Max(lIconHeight, lText.Height) + 2 * margin + bottomPanel.Height);
 		}
 	}
 }
