@@ -152,6 +152,23 @@ namespace ZalsaNia.Kernel.SX.Drawing
 			return new Color((int)System.Math.Round(inColor.R * lKeep), (int)System.Math.Round(inColor.G * lKeep), (int)System.Math.Round(inColor.B * lKeep));
 		}
 
+		/// <summary>
+		/// Lightens by adding <paramref name="inAmount"/> to each channel (capped at 255).
+		/// </summary>
+		public static Color Lighten(Color inColor, int inAmount)
+		{
+			return new Color(System.Math.Min(255, inColor.R + inAmount), System.Math.Min(255, inColor.G + inAmount), System.Math.Min(255, inColor.B + inAmount));
+		}
+
+		/// <summary>
+		/// Lightens by a fraction of the way to white: 0 keeps the color, 1 gives white.
+		/// </summary>
+		public static Color Lighten(Color inColor, double inFactor)
+		{
+			double lFactor = System.Math.Min(1.0, System.Math.Max(0.0, inFactor));
+			return new Color((int)System.Math.Round(inColor.R + (255 - inColor.R) * lFactor), (int)System.Math.Round(inColor.G + (255 - inColor.G) * lFactor), (int)System.Math.Round(inColor.B + (255 - inColor.B) * lFactor));
+		}
+
 		#region Equality and conversions
 
 		public bool Equals(Color inOther)

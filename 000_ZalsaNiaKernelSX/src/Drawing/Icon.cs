@@ -47,6 +47,22 @@ namespace ZalsaNia.Kernel.SX.Drawing
 		}
 
 		/// <summary>
+		/// Gets the icon the system shows for that file, small (16x16) or large (32x32); null when
+		/// the file does not exist.
+		/// </summary>
+		public static System.Drawing.Icon GetIconFromFile(string inPath, bool inIsSmall)
+		{
+			if (!File.Exists(inPath))
+			{
+				return null;
+			}
+			using (System.Drawing.Icon lIcon = System.Drawing.Icon.ExtractAssociatedIcon(inPath))
+			{
+				return new System.Drawing.Icon(lIcon, inIsSmall ? new Size(16, 16) : new Size(32, 32));
+			}
+		}
+
+		/// <summary>
 		/// Gets the icon the system shows for files of that extension, small (16x16) or large (32x32).
 		/// </summary>
 		public static System.Drawing.Icon GetIconFromFileExtension(string inExtension, bool inIsSmall)
@@ -56,10 +72,7 @@ namespace ZalsaNia.Kernel.SX.Drawing
 			{
 				File.WriteAllBytes(lPath, new byte[0]);
 			}
-			using (System.Drawing.Icon lIcon = System.Drawing.Icon.ExtractAssociatedIcon(lPath))
-			{
-				return new System.Drawing.Icon(lIcon, inIsSmall ? new Size(16, 16) : new Size(32, 32));
-			}
+			return GetIconFromFile(lPath, inIsSmall);
 		}
 	}
 }
