@@ -15,6 +15,7 @@ namespace ZalsaNia.Kernel.SX.Protection
 		private const string SystemUuidFile = "/sys/class/dmi/id/product_uuid";
 
 		private static List<string> dongleIdentifiers;
+		private static readonly Lazy<string> systemUuid = new Lazy<string>(ReadSystemUuid);
 
 		private readonly LicenseText text;
 
@@ -85,6 +86,11 @@ namespace ZalsaNia.Kernel.SX.Protection
 		/// UUID of this computer (SMBIOS), or null when it cannot be read.
 		/// </summary>
 		public static string GetSystemUuidIdentifier()
+		{
+			return systemUuid.Value;
+		}
+
+		private static string ReadSystemUuid()
 		{
 			try
 			{
