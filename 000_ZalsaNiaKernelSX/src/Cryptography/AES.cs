@@ -6,7 +6,8 @@ using System.Text;
 namespace ZalsaNia.Kernel.SX.Cryptography
 {
 	/// <summary>
-	/// AES encryption of the secrets the product keeps in its settings (passwords), with the product's key.
+	/// AES encryption of the secrets the product keeps in its settings (passwords), with a key fixed in the product
+	/// (the SHA-256 of this type's name), so that the product reads them back.
 	/// </summary>
 	public static class AES
 	{

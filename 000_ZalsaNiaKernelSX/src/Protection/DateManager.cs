@@ -36,7 +36,7 @@ namespace ZalsaNia.Kernel.SX.Protection
 				DateTime lNow = DateTime.UtcNow;
 				if (lNow < lStart)
 					return 0;
-				return Math.Max(0, (int)Math.Ceiling((lStart.AddDays(EvaluationDays) - lNow).TotalDays));
+				return System.Math.Max(0, (int)System.Math.Ceiling((lStart.AddDays(EvaluationDays) - lNow).TotalDays));
 			}
 		}
 

@@ -112,7 +112,7 @@ namespace ZalsaNia.Kernel.SX.Protection
 		/// <summary>
 		/// The file the licences of this computer are kept in, for this user.
 		/// </summary>
-		internal static string LicensesFilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "ZalsaNia", "Licenses.txt");
+		internal static string LicensesFilePath => Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "ZalsaNia", "Licenses.txt");
 
 		#endregion
 
@@ -342,7 +342,7 @@ namespace ZalsaNia.Kernel.SX.Protection
 			{
 				ClsStandaloneLicense lLicense = ClsStandaloneLicense.Create(lToken, inAcquisitionDate, out string lError);
 				if (lLicense == null || !AddNewLicense(lLicense))
-					ioErrorMessage += " - " + (lError ?? Resources.GetString("This license is installed already.")) + Environment.NewLine;
+					ioErrorMessage += " - " + (lError ?? Resources.GetString("This license is installed already.")) + System.Environment.NewLine;
 			}
 		}
 
