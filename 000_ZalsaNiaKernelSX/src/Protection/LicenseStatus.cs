@@ -11,11 +11,6 @@ namespace ZalsaNia.Kernel.SX.Protection
 		Active,
 
 		/// <summary>
-		/// The name the command predictions use for <see cref="Active"/>.
-		/// </summary>
-		Valid = Active,
-
-		/// <summary>
 		/// In force, but expiring soon.
 		/// </summary>
 		Warning,
