@@ -225,7 +225,7 @@ namespace ZalsaNia.Kernel.SX.Protection
 
 		/// <summary>
 		/// Asks the started servers, in turn, for a lease of the licence (commuted for inCommuteDays days when not 0),
-		/// and keeps the first one signed by the provider.
+		/// and keeps the first one signed by the provider in place of the lease held, which is given back.
 		/// </summary>
 		internal void Request(int inCommuteDays)
 		{
@@ -237,6 +237,7 @@ namespace ZalsaNia.Kernel.SX.Protection
 				LicenseText lLease = LicenseText.Parse(lToken, out _, out _);
 				if (lLease != null && lLease.Module == Module && lLease.Group == Group && !lLease.Version.IsBefore(Version.Major, Version.Minor, 0))
 				{
+					Release();
 					lease = lLease;
 					leaseServer = lServer;
 					return;
