@@ -116,7 +116,7 @@ namespace ZalsaNia.Kernel.SX.Reflection
 					{
 						Visit(System.Reflection.Assembly.Load(lReference));
 					}
-					catch (System.IO.FileNotFoundException)
+					catch (Exception e) when (e is System.IO.IOException || e is BadImageFormatException)
 					{
 					}
 				}
