@@ -31,6 +31,17 @@ namespace ZalsaNia.Kernel.SX
 
 		#endregion
 
+		#region Constructors
+
+		static Config()
+		{
+			// Values set and not written yet are kept for the next run, at the end of the process or of its application domain.
+			AppDomain.CurrentDomain.ProcessExit += (inSender, inArguments) => WriteModified();
+			AppDomain.CurrentDomain.DomainUnload += (inSender, inArguments) => WriteModified();
+		}
+
+		#endregion
+
 		#region Events
 
 		/// <summary>
@@ -234,6 +245,31 @@ namespace ZalsaNia.Kernel.SX
 			{
 				lUserData.Write(UserConfigPath);
 				UserConfigurationWriting?.Invoke(null, EventArgs.Empty);
+			}
+		}
+
+		/// <summary>
+		/// Writes the configurations changed since they were read or written, at the end of the process.
+		/// </summary>
+		private static void WriteModified()
+		{
+			try
+			{
+				lock (syncRoot)
+				{
+					if (applicationConfigData?.IsModified == true)
+						applicationConfigData.Write(ApplicationConfigPath);
+					if (domainConfigData?.IsModified == true)
+						domainConfigData.Write(DomainConfigPath);
+					if (companyConfigData?.IsModified == true)
+						companyConfigData.Write(CompanyConfigPath);
+					if (userConfigData?.IsModified == true)
+						userConfigData.Write(UserConfigPath);
+				}
+			}
+			catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+			{
+				Diagnostics.Trace.WriteTimeAndLine("Config: the configuration could not be written: " + e.Message);
 			}
 		}
 

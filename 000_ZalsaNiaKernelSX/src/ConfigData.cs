@@ -19,6 +19,15 @@ namespace ZalsaNia.Kernel.SX
 
 		#endregion
 
+		#region Properties
+
+		/// <summary>
+		/// Whether values changed since the set was read or written.
+		/// </summary>
+		internal bool IsModified { get; private set; }
+
+		#endregion
+
 		#region Methods
 
 		/// <summary>
@@ -59,6 +68,7 @@ namespace ZalsaNia.Kernel.SX
 			}
 			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(inPath)));
 			new XDocument(lRoot).Save(inPath);
+			IsModified = false;
 		}
 
 		/// <summary>
@@ -74,6 +84,7 @@ namespace ZalsaNia.Kernel.SX
 		public void SetValue(Type inType, string inFolder, string inName, object inValue)
 		{
 			values[(inType.FullName, inFolder, inName)] = inValue;
+			IsModified = true;
 		}
 
 		public bool ValueExists(Type inType, string inFolder, string inName)
@@ -83,7 +94,7 @@ namespace ZalsaNia.Kernel.SX
 
 		public void DeleteValue(Type inType, string inFolder, string inName)
 		{
-			values.Remove((inType.FullName, inFolder, inName));
+			IsModified |= values.Remove((inType.FullName, inFolder, inName));
 		}
 
 		/// <summary>
@@ -95,6 +106,7 @@ namespace ZalsaNia.Kernel.SX
 			{
 				values.Remove((inType.FullName, inFolder, inName));
 				values[(inType.FullName, inFolder, inNewName)] = lValue;
+				IsModified = true;
 			}
 		}
 
@@ -138,7 +150,7 @@ namespace ZalsaNia.Kernel.SX
 				if (!values.ContainsKey(lPair.Key))
 				{
 					values.Add(lPair.Key, lPair.Value);
-					lAdded = true;
+					lAdded = IsModified = true;
 				}
 			}
 			return lAdded;
@@ -147,7 +159,7 @@ namespace ZalsaNia.Kernel.SX
 		private void RemoveWhere(Func<(string Type, string Folder, string Name), bool> inPredicate)
 		{
 			foreach ((string, string, string) lKey in values.Keys.Where(inPredicate).ToArray())
-				values.Remove(lKey);
+				IsModified |= values.Remove(lKey);
 		}
 
 		#endregion

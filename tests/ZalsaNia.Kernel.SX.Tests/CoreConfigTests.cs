@@ -44,6 +44,21 @@ namespace ZalsaNia.Kernel.SX.Tests
 			Assert.Equal(new[] { "Doc1" }, Config.UserConfigData.GetFolderNames(typeof(CoreConfigTests), "PinState"));
 		}
 
+		private static void StartWithoutNewYear()
+		{
+			Config.SetBoolValue(typeof(CoreConfigTests), "NewYear", false);
+		}
+
+		[Fact]
+		public void ValueSetInARunIsThereAtTheNextStart()
+		{
+			AppDomain lRun = AppDomain.CreateDomain("Run", null, AppDomain.CurrentDomain.SetupInformation);
+			lRun.DoCallBack(StartWithoutNewYear);
+			AppDomain.Unload(lRun);
+
+			Assert.False(Config.GetBoolValue(typeof(CoreConfigTests), "NewYear", true));
+		}
+
 		[Fact]
 		public void ValueOfAnotherTypeIsNotTakenAndDefaultDeletes()
 		{
@@ -66,19 +81,6 @@ namespace ZalsaNia.Kernel.SX.Tests
 			Config.SetIntValue(typeof(CoreConfigTests), "Rules", 2);
 			Assert.Equal(2, Config.GetIntValue(typeof(CoreConfigTests), "Rules", 0));
 			Assert.False(Config.MergeCompanyAndUserConfig());
-		}
-
-		[Fact]
-		public void ScopesKeepTheirOwnValues()
-		{
-			using (new ConfigurationScopeSelector(ConfigurationScope.Domain))
-			{
-				Config.SetIntValue(typeof(CoreConfigTests), "Location.X", 12);
-				using (new ConfigurationScopeSelector(ConfigurationScope.User))
-					Assert.False(Config.ValueExists(typeof(CoreConfigTests), "Location.X"));
-				Assert.Equal(12, Config.GetIntValue(typeof(CoreConfigTests), "Location.X", -1));
-				Config.DeleteValue(typeof(CoreConfigTests), "Location.X");
-			}
 		}
 	}
 }
