@@ -40,10 +40,12 @@ namespace ZalsaNia.Kernel.SX.Tests
 		}
 
 		[Fact]
-		public void IsBuildBeforeOnlyHoldsInTheSameMajorMinor()
+		public void BuildComparisonsLeaveTheRevisionOut()
 		{
 			Assert.True(new Version(7, 15, 21, 0).IsBuildBefore(7, 15, 22));
 			Assert.False(new Version(7, 14, 500, 0).IsBuildBefore(7, 15, 22));
+			Assert.False(new Version(7, 1, 63, 5).IsAfter(7, 1, 63));
+			Assert.True(new Version(7, 1, 64, 0).IsAfter(7, 1, 63));
 		}
 	}
 }

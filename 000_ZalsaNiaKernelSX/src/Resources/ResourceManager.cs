@@ -32,6 +32,11 @@ namespace ZalsaNia.Kernel.SX.Resources
 			}
 		}
 
+		public override object GetObject(string inName)
+		{
+			return GetObject(inName, null);
+		}
+
 		public override object GetObject(string inName, CultureInfo inCulture)
 		{
 			try
