@@ -17,7 +17,7 @@ namespace ZalsaNia.Kernel.SX.Diagnostics
 		/// <summary>
 		/// Number of last lines kept for error reports.
 		/// </summary>
-		private const int LastEntriesCount = 200;
+		private const int LastEntriesCount = 2000;
 
 		private static readonly object syncRoot = new object();
 
