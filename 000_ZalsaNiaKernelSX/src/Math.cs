@@ -3,7 +3,7 @@ using System;
 namespace ZalsaNia.Kernel.SX
 {
 	/// <summary>
-	/// Math helpers System.Math lacks.
+	/// Math helpers System.Math lacks, and the System.Math functions code that imports this namespace inside its own calls.
 	/// </summary>
 	public static class Math
 	{
@@ -16,6 +16,16 @@ namespace ZalsaNia.Kernel.SX
 				return inMinimum;
 			return inValue.CompareTo(inMaximum) > 0 ? inMaximum : inValue;
 		}
+
+		public static double Abs(double inValue) => System.Math.Abs(inValue);
+
+		public static double Floor(double inValue) => System.Math.Floor(inValue);
+
+		public static double Round(double inValue) => System.Math.Round(inValue);
+
+		public static double Max(double inFirst, double inSecond) => System.Math.Max(inFirst, inSecond);
+
+		public static double Log(double inValue) => System.Math.Log(inValue);
 
 		public static double Sqr(double inValue)
 		{
