@@ -9,7 +9,7 @@ namespace ZalsaNia.Kernel.SX
 {
 	/// <summary>
 	/// A set of configuration values (bool, byte, int, double, string), each keyed by the type that owns it,
-	/// a folder (empty for none) and a name; read from and written to an XML file.
+	/// a folder (empty for none) and a name; read from and written to an XML file. Safe to use from several threads.
 	/// </summary>
 	public sealed class ConfigData
 	{
@@ -59,16 +59,19 @@ namespace ZalsaNia.Kernel.SX
 		/// </summary>
 		public void Write(string inPath)
 		{
-			XElement lRoot = new XElement("Config");
-			foreach (KeyValuePair<(string Type, string Folder, string Name), object> lPair in values)
+			lock (values)
 			{
-				lRoot.Add(new XElement("Value",
-					new XAttribute("Type", lPair.Key.Type), new XAttribute("Folder", lPair.Key.Folder), new XAttribute("Name", lPair.Key.Name),
-					new XAttribute("Kind", lPair.Value.GetType().Name), Convert.ToString(lPair.Value, CultureInfo.InvariantCulture)));
+				XElement lRoot = new XElement("Config");
+				foreach (KeyValuePair<(string Type, string Folder, string Name), object> lPair in values)
+				{
+					lRoot.Add(new XElement("Value",
+						new XAttribute("Type", lPair.Key.Type), new XAttribute("Folder", lPair.Key.Folder), new XAttribute("Name", lPair.Key.Name),
+						new XAttribute("Kind", lPair.Value.GetType().Name), Convert.ToString(lPair.Value, CultureInfo.InvariantCulture)));
+				}
+				Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(inPath)));
+				new XDocument(lRoot).Save(inPath);
+				IsModified = false;
 			}
-			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(inPath)));
-			new XDocument(lRoot).Save(inPath);
-			IsModified = false;
 		}
 
 		/// <summary>
@@ -76,25 +79,37 @@ namespace ZalsaNia.Kernel.SX
 		/// </summary>
 		public bool TryGetValue<T>(Type inType, string inFolder, string inName, out T outValue)
 		{
-			bool lFound = values.TryGetValue((inType.FullName, inFolder, inName), out object lValue) && lValue is T;
-			outValue = lFound ? (T)lValue : default(T);
-			return lFound;
+			lock (values)
+			{
+				bool lFound = values.TryGetValue((inType.FullName, inFolder, inName), out object lValue) && lValue is T;
+				outValue = lFound ? (T)lValue : default(T);
+				return lFound;
+			}
 		}
 
 		public void SetValue(Type inType, string inFolder, string inName, object inValue)
 		{
-			values[(inType.FullName, inFolder, inName)] = inValue;
-			IsModified = true;
+			lock (values)
+			{
+				values[(inType.FullName, inFolder, inName)] = inValue;
+				IsModified = true;
+			}
 		}
 
 		public bool ValueExists(Type inType, string inFolder, string inName)
 		{
-			return values.ContainsKey((inType.FullName, inFolder, inName));
+			lock (values)
+			{
+				return values.ContainsKey((inType.FullName, inFolder, inName));
+			}
 		}
 
 		public void DeleteValue(Type inType, string inFolder, string inName)
 		{
-			IsModified |= values.Remove((inType.FullName, inFolder, inName));
+			lock (values)
+			{
+				IsModified |= values.Remove((inType.FullName, inFolder, inName));
+			}
 		}
 
 		/// <summary>
@@ -102,11 +117,14 @@ namespace ZalsaNia.Kernel.SX
 		/// </summary>
 		public void RenameValue(Type inType, string inFolder, string inName, string inNewName)
 		{
-			if (values.TryGetValue((inType.FullName, inFolder, inName), out object lValue))
+			lock (values)
 			{
-				values.Remove((inType.FullName, inFolder, inName));
-				values[(inType.FullName, inFolder, inNewName)] = lValue;
-				IsModified = true;
+				if (values.TryGetValue((inType.FullName, inFolder, inName), out object lValue))
+				{
+					values.Remove((inType.FullName, inFolder, inName));
+					values[(inType.FullName, inFolder, inNewName)] = lValue;
+					IsModified = true;
+				}
 			}
 		}
 
@@ -115,12 +133,18 @@ namespace ZalsaNia.Kernel.SX
 		/// </summary>
 		public IEnumerable<string> GetFolderNames(Type inType, string inFolder)
 		{
-			return values.Keys.Where(inKey => inKey.Type == inType.FullName && inKey.Folder == inFolder).Select(inKey => inKey.Name).OrderBy(inName => inName, StringComparer.Ordinal).ToArray();
+			lock (values)
+			{
+				return values.Keys.Where(inKey => inKey.Type == inType.FullName && inKey.Folder == inFolder).Select(inKey => inKey.Name).OrderBy(inName => inName, StringComparer.Ordinal).ToArray();
+			}
 		}
 
 		public void DeleteFolder(Type inType, string inFolder)
 		{
-			RemoveWhere(inKey => inKey.Type == inType.FullName && inKey.Folder == inFolder);
+			lock (values)
+			{
+				RemoveWhere(inKey => inKey.Type == inType.FullName && inKey.Folder == inFolder);
+			}
 		}
 
 		/// <summary>
@@ -128,7 +152,10 @@ namespace ZalsaNia.Kernel.SX
 		/// </summary>
 		public void DeleteFolders(Type inType)
 		{
-			RemoveWhere(inKey => inKey.Type == inType.FullName && inKey.Folder.Length != 0);
+			lock (values)
+			{
+				RemoveWhere(inKey => inKey.Type == inType.FullName && inKey.Folder.Length != 0);
+			}
 		}
 
 		/// <summary>
@@ -136,7 +163,10 @@ namespace ZalsaNia.Kernel.SX
 		/// </summary>
 		public void DeleteAll(Type inType)
 		{
-			RemoveWhere(inKey => inKey.Type == inType.FullName);
+			lock (values)
+			{
+				RemoveWhere(inKey => inKey.Type == inType.FullName);
+			}
 		}
 
 		/// <summary>
@@ -144,22 +174,28 @@ namespace ZalsaNia.Kernel.SX
 		/// </summary>
 		public bool AddMissingValues(ConfigData inOther)
 		{
-			bool lAdded = false;
-			foreach (KeyValuePair<(string Type, string Folder, string Name), object> lPair in inOther.values)
+			lock (values)
 			{
-				if (!values.ContainsKey(lPair.Key))
+				bool lAdded = false;
+				foreach (KeyValuePair<(string Type, string Folder, string Name), object> lPair in inOther.values)
 				{
-					values.Add(lPair.Key, lPair.Value);
-					lAdded = IsModified = true;
+					if (!values.ContainsKey(lPair.Key))
+					{
+						values.Add(lPair.Key, lPair.Value);
+						lAdded = IsModified = true;
+					}
 				}
+				return lAdded;
 			}
-			return lAdded;
 		}
 
 		private void RemoveWhere(Func<(string Type, string Folder, string Name), bool> inPredicate)
 		{
-			foreach ((string, string, string) lKey in values.Keys.Where(inPredicate).ToArray())
-				IsModified |= values.Remove(lKey);
+			lock (values)
+			{
+				foreach ((string, string, string) lKey in values.Keys.Where(inPredicate).ToArray())
+					IsModified |= values.Remove(lKey);
+			}
 		}
 
 		#endregion
