@@ -94,7 +94,8 @@ namespace ZalsaNia.Kernel.SX.Net
 		}
 
 		/// <summary>
-		/// Lists a folder in the Unix "ls -l" form most servers give: lines starting with 'd' are folders.
+		/// Lists a folder from its detailed listing, in the Unix "ls -l" form (lines starting with 'd' are folders) or the
+		/// MS-DOS form of Windows servers ("01-31-24  10:00AM  &lt;DIR&gt;  name").
 		/// </summary>
 		private static List<string> List(string inUrl, string inLogin, string inPassword, bool inDirectories)
 		{
@@ -107,10 +108,14 @@ namespace ZalsaNia.Kernel.SX.Net
 					string lLine;
 					while ((lLine = lReader.ReadLine()) != null)
 					{
-						string[] lFields = lLine.Split(new[] { ' ' }, 9, StringSplitOptions.RemoveEmptyEntries);
-						if (lFields.Length < 9 || (lFields[0][0] == 'd') != inDirectories || lFields[8] == "." || lFields[8] == "..")
+						bool lIsDos = lLine.Length > 0 && char.IsDigit(lLine[0]);
+						string[] lFields = lLine.Split(new[] { ' ' }, lIsDos ? 4 : 9, StringSplitOptions.RemoveEmptyEntries);
+						if (lFields.Length < (lIsDos ? 4 : 9))
 							continue;
-						lNames.Add(lFields[8]);
+						string lName = lFields[lFields.Length - 1];
+						bool lIsDirectory = lIsDos ? lFields[2] == "<DIR>" : lFields[0][0] == 'd';
+						if (lIsDirectory == inDirectories && lName != "." && lName != "..")
+							lNames.Add(lName);
 					}
 				}
 				return lNames;
