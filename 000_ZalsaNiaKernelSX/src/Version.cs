@@ -109,11 +109,6 @@ namespace ZalsaNia.Kernel.SX
 		/// </summary>
 		public static DateTime CurrentVersionDate => System.IO.File.GetLastWriteTime(typeof(Version).Assembly.Location);
 
-		/// <summary>
-		/// Version of the host application, empty when there is none.
-		/// </summary>
-		public static Version Host => host;
-
 		#endregion
 
 		#region Methods
