@@ -77,7 +77,7 @@ namespace ZalsaNia.Kernel.SX
 		/// <summary>
 		/// Gets the value stored under the key when there is one of type <typeparamref name="T"/>.
 		/// </summary>
-		public bool TryGetValue<T>(Type inType, string inFolder, string inName, out T outValue)
+		internal bool TryGetValue<T>(Type inType, string inFolder, string inName, out T outValue)
 		{
 			lock (values)
 			{
@@ -87,7 +87,7 @@ namespace ZalsaNia.Kernel.SX
 			}
 		}
 
-		public void SetValue(Type inType, string inFolder, string inName, object inValue)
+		internal void SetValue(Type inType, string inFolder, string inName, object inValue)
 		{
 			lock (values)
 			{
@@ -96,7 +96,7 @@ namespace ZalsaNia.Kernel.SX
 			}
 		}
 
-		public bool ValueExists(Type inType, string inFolder, string inName)
+		internal bool ValueExists(Type inType, string inFolder, string inName)
 		{
 			lock (values)
 			{
@@ -104,7 +104,7 @@ namespace ZalsaNia.Kernel.SX
 			}
 		}
 
-		public void DeleteValue(Type inType, string inFolder, string inName)
+		internal void DeleteValue(Type inType, string inFolder, string inName)
 		{
 			lock (values)
 			{
@@ -115,7 +115,7 @@ namespace ZalsaNia.Kernel.SX
 		/// <summary>
 		/// Moves a value to another name of the same type and folder, replacing a value of that name.
 		/// </summary>
-		public void RenameValue(Type inType, string inFolder, string inName, string inNewName)
+		internal void RenameValue(Type inType, string inFolder, string inName, string inNewName)
 		{
 			lock (values)
 			{
@@ -139,7 +139,7 @@ namespace ZalsaNia.Kernel.SX
 			}
 		}
 
-		public void DeleteFolder(Type inType, string inFolder)
+		internal void DeleteFolder(Type inType, string inFolder)
 		{
 			lock (values)
 			{
@@ -150,7 +150,7 @@ namespace ZalsaNia.Kernel.SX
 		/// <summary>
 		/// Deletes the values in every folder of the type, keeping those outside folders.
 		/// </summary>
-		public void DeleteFolders(Type inType)
+		internal void DeleteFolders(Type inType)
 		{
 			lock (values)
 			{
@@ -172,7 +172,7 @@ namespace ZalsaNia.Kernel.SX
 		/// <summary>
 		/// Adds the values of <paramref name="inOther"/> this set does not have; returns whether any was added.
 		/// </summary>
-		public bool AddMissingValues(ConfigData inOther)
+		internal bool AddMissingValues(ConfigData inOther)
 		{
 			lock (values)
 			{

@@ -59,7 +59,7 @@ namespace ZalsaNia.Kernel.SX
 
 		#region Fields
 
-		public const string SubstitutionPrefix = "{$}";
+		private const string SubstitutionPrefix = "{$}";
 
 		private static readonly Regex substitutionValue = new Regex(@"\{\$([^=}]+)=([^}]*)\}");
 
