@@ -60,17 +60,24 @@ namespace ZalsaNia.Kernel.SX.Tests
 				lHeader += "Content-Length: " + (content.Length - lStart) + "\r\nConnection: close\r\n\r\n";
 				byte[] lHeaderBytes = Encoding.ASCII.GetBytes(lHeader);
 				lStream.Write(lHeaderBytes, 0, lHeaderBytes.Length);
-				lStream.Write(content, lStart, inSentLength < 0 ? content.Length - lStart : inSentLength);
+				try
+				{
+					lStream.Write(content, lStart, inSentLength < 0 ? content.Length - lStart : inSentLength);
+				}
+				catch (IOException)
+				{
+					// The client stopped reading (a cancelled download).
+				}
 				return lRange;
 			}
 		}
 
 		[Fact]
-		public void CutDownloadResumesWhereItStopped()
+		public async Task CutDownloadResumesWhereItStopped()
 		{
 			Task<string> lFirst = ServeAsync(80000);
 			Result lCut = HttpWebRequest.DownloadFile(Url, path, null, null, null, null, null, null, content.Length, 0);
-			Assert.Null(lFirst.Result);
+			Assert.Null(await lFirst);
 			Assert.Equal(Result.Error, lCut);
 
 			long lResumeAt = new FileInfo(path).Length;
@@ -79,21 +86,23 @@ namespace ZalsaNia.Kernel.SX.Tests
 			Task<string> lSecond = ServeAsync(-1);
 			Result lResumed = HttpWebRequest.DownloadFile(Url, path, null, null, null, null, () => false, (inProgress, inSize) => lLastProgress = inProgress, content.Length - lResumeAt, lResumeAt);
 
-			Assert.Equal("bytes=" + lResumeAt + "-", lSecond.Result);
+			Assert.Equal("bytes=" + lResumeAt + "-", await lSecond);
 			Assert.Equal(Result.Ok, lResumed);
 			Assert.Equal(100, lLastProgress);
 			Assert.Equal(content, File.ReadAllBytes(path));
 		}
 
 		[Fact]
-		public void CancelledDownloadStopsAndMissingFileIsABadRequest()
+		public async Task CancelledDownloadStopsAndMissingFileIsABadRequest()
 		{
 			Task lServed = ServeAsync(-1);
 			Assert.Equal(Result.Cancel, HttpWebRequest.DownloadFile(Url, path, null, null, null, null, () => true, null, -1, 0));
 			Assert.True(new FileInfo(path).Length < content.Length);
 
+			await lServed;
 			lServed = ServeAsync(-1);
 			Assert.Equal(Result.BadRequest, HttpWebRequest.DownloadFile(Url.Replace("Update.dat", "Missing.dat"), path, null, null, null, null, null, null, -1, 0));
+			await lServed;
 		}
 	}
 }
