@@ -1,4 +1,7 @@
+using System.IO;
 using Xunit;
+using BinaryReader = ZalsaNia.Kernel.SX.IO.BinaryReader;
+using BinaryWriter = ZalsaNia.Kernel.SX.IO.BinaryWriter;
 
 namespace ZalsaNia.Kernel.SX.Tests
 {
@@ -8,15 +11,18 @@ namespace ZalsaNia.Kernel.SX.Tests
 		public void GunWrittenThenReadBackIsEqual()
 		{
 			Gun lGun = new Gun("$ZalsaNia.Kernel.TX.Templates", "ProjectTemplates");
-			CoreBinaryStreams lStreams = new CoreBinaryStreams();
-			lGun.Write(lStreams);
-			Gun.Empty.Write(lStreams);
-			lStreams.Position = 0;
+			MemoryStream lStream = new MemoryStream();
+			BinaryWriter lWriter = new BinaryWriter(lStream);
+			lGun.Write(lWriter);
+			Gun.Empty.Write(lWriter);
+			lWriter.Flush();
+			lStream.Position = 0;
 
-			Gun lRead = new Gun(lStreams);
+			BinaryReader lReader = new BinaryReader(lStream);
+			Gun lRead = new Gun(lReader);
 			Assert.True(lRead == lGun);
 			Assert.Equal(lGun.GetHashCode(), lRead.GetHashCode());
-			Assert.True(new Gun(lStreams).IsEmpty);
+			Assert.True(new Gun(lReader).IsEmpty);
 		}
 
 		[Fact]

@@ -11,7 +11,7 @@ namespace ZalsaNia.Kernel.SX.Tests
 		public void MessagesAreAnsweredThroughThePluggedInMessageBox()
 		{
 			List<(string, string, MessageBoxButtons, MessageBoxIcon, MessageBoxType)> lShown = new List<(string, string, MessageBoxButtons, MessageBoxIcon, MessageBoxType)>();
-			Session.Initialize(() => { }, (inMessage, inTitle, inButtons, inIcon, inDefaultButton, inType, inKey, inDefaultResult, inSessionOnly, inBoxType) =>
+			UI.Session.Initialize(() => { }, (inMessage, inTitle, inButtons, inIcon, inDefaultButton, inType, inKey, inDefaultResult, inSessionOnly, inBoxType) =>
 			{
 				lShown.Add((inMessage, inTitle, inButtons, inIcon, inBoxType));
 				return inButtons == MessageBoxButtons.OK ? DialogResult.OK : DialogResult.No;

@@ -21,6 +21,7 @@ namespace ZalsaNia.Kernel.SX.IO
 		public BinaryWriter(Stream inStream)
 		{
 			mWriter = new System.IO.BinaryWriter(inStream, Encoding.UTF8);
+			mFileVersion = Version.Current;
 		}
 
 		#endregion
