@@ -317,7 +317,7 @@ namespace ZalsaNia.Kernel.SX
 
 		private static string MakePath(System.Environment.SpecialFolder inFolder, string inFileName)
 		{
-			return Path.Combine(System.Environment.GetFolderPath(inFolder), "ZalsaNia " + Version.Current.GetMajorMinorString(), inFileName);
+			return Path.Combine(IO.Path.GetDirectoryWithVersion(inFolder), inFileName);
 		}
 
 		private static ConfigData ReadOrCreate(string inPath)

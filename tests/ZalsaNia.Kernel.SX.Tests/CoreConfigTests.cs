@@ -13,6 +13,7 @@ namespace ZalsaNia.Kernel.SX.Tests
 		{
 			// Mono takes the user's application data folder from XDG_CONFIG_HOME.
 			System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+			NameApplication();
 			Config.UserConfigData = null;
 			Config.CompanyConfigData = null;
 		}
@@ -35,7 +36,8 @@ namespace ZalsaNia.Kernel.SX.Tests
 			Config.SetDoubleValue(typeof(CoreConfigTests), 2, "Scales", 1.0, 0.5);
 			Config.Write();
 
-			Assert.StartsWith(folder, Config.UserConfigPath);
+			Assert.StartsWith(folder, IO.Path.ApplicationDataDirectoryWithVersion);
+			Assert.Equal(Path.Combine(IO.Path.ApplicationDataDirectoryWithVersion, "Config.ConfigData"), Config.UserConfigPath);
 			Config.UserConfigData = null;
 
 			Assert.True(Config.GetBoolValue(typeof(CoreConfigTests), "NewYear", false));
@@ -44,8 +46,18 @@ namespace ZalsaNia.Kernel.SX.Tests
 			Assert.Equal(new[] { "Doc1" }, Config.UserConfigData.GetFolderNames(typeof(CoreConfigTests), "PinState"));
 		}
 
+		/// <summary>
+		/// The user configuration is in the folder of the application, named as a run names it at its start.
+		/// </summary>
+		private static void NameApplication()
+		{
+			UI.Application.CompanyName = "ZalsaNiaTests";
+			UI.Application.Name = "CoreConfigTests";
+		}
+
 		private static void StartWithoutNewYear()
 		{
+			NameApplication();
 			Config.SetBoolValue(typeof(CoreConfigTests), "NewYear", false);
 		}
 

@@ -35,9 +35,23 @@ namespace ZalsaNia.Kernel.SX.IO
 		/// </summary>
 		public static string ProcessDirectory => AppDomain.CurrentDomain.BaseDirectory;
 
+		/// <summary>
+		/// The user's folder of this application and version, where <see cref="Config"/> keeps the user configuration.
+		/// </summary>
+		public static string ApplicationDataDirectoryWithVersion => GetDirectoryWithVersion(System.Environment.SpecialFolder.ApplicationData);
+
 		#endregion
 
 		#region Methods
+
+		/// <summary>
+		/// The folder of this application and version in <paramref name="inFolder"/>: [company]\[application]\[major.minor],
+		/// named after <see cref="UI.Application"/> and <see cref="Version.Current"/>.
+		/// </summary>
+		internal static string GetDirectoryWithVersion(System.Environment.SpecialFolder inFolder)
+		{
+			return System.IO.Path.Combine(System.Environment.GetFolderPath(inFolder), UI.Application.CompanyName ?? "", UI.Application.Name ?? "", Version.Current.GetMajorMinorString());
+		}
 
 		/// <summary>
 		/// The path of documentation file <paramref name="inFileName"/> in the language of the user interface, looked for
