@@ -135,6 +135,17 @@ namespace ZalsaNia.Kernel.SX
 
 		public static string GetFolderStringValue(Type inType, string inFolder, string inName, string inDefault) => GetValue(inType, inFolder, inName, inDefault);
 
+		/// <summary>
+		/// Names of the values in a folder of the type; in the user scope, with those the company configuration adds.
+		/// </summary>
+		public static Collections.Generic.List<string> GetFolderNames(Type inType, string inFolder)
+		{
+			Collections.Generic.List<string> lNames = new Collections.Generic.List<string>(CurrentData.GetFolderNames(inType, inFolder));
+			if (currentScope == ConfigurationScope.User && CompanyConfigData != null)
+				lNames.AddIfNewRange(CompanyConfigData.GetFolderNames(inType, inFolder));
+			return lNames;
+		}
+
 		public static bool IsBoolValue(Type inType, string inName, out bool outValue) => TryGetValue(inType, string.Empty, inName, out outValue);
 
 		public static bool IsIntValue(Type inType, string inName, out int outValue) => TryGetValue(inType, string.Empty, inName, out outValue);

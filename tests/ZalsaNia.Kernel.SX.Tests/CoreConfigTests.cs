@@ -43,7 +43,7 @@ namespace ZalsaNia.Kernel.SX.Tests
 			Assert.True(Config.GetBoolValue(typeof(CoreConfigTests), "NewYear", false));
 			Assert.Equal("1", Config.GetFolderStringValue(typeof(CoreConfigTests), "PinState", "Doc1", null));
 			Assert.Equal(0.5, Config.GetDoubleValue(typeof(CoreConfigTests), 2, "Scales", 1.0));
-			Assert.Equal(new[] { "Doc1" }, Config.UserConfigData.GetFolderNames(typeof(CoreConfigTests), "PinState"));
+			Assert.Equal(new[] { "Doc1" }, Config.GetFolderNames(typeof(CoreConfigTests), "PinState"));
 		}
 
 		/// <summary>
@@ -93,6 +93,10 @@ namespace ZalsaNia.Kernel.SX.Tests
 			Config.SetIntValue(typeof(CoreConfigTests), "Rules", 2);
 			Assert.Equal(2, Config.GetIntValue(typeof(CoreConfigTests), "Rules", 0));
 			Assert.False(Config.MergeCompanyAndUserConfig());
+
+			Config.SetFolderIntValue(typeof(CoreConfigTests), "PinState", "Doc2", 1, true, false);
+			Config.SetFolderIntValue(typeof(CoreConfigTests), "PinState", "Doc1", 1);
+			Assert.Equal(new[] { "Doc1", "Doc2" }, Config.GetFolderNames(typeof(CoreConfigTests), "PinState"));
 		}
 	}
 }
