@@ -85,6 +85,14 @@ namespace ZalsaNia.Kernel.SX.Tests
 		}
 
 		[Fact]
+		public void ColorIsReadFromItsText()
+		{
+			Config.SetStringValue(typeof(CoreConfigTests), "PickingColor", "74,101,151");
+			Assert.Equal(new Drawing.Color(74, 101, 151), Drawing.Color.GetConfig(typeof(CoreConfigTests), "PickingColor", Drawing.Color.Red));
+			Assert.Equal(Drawing.Color.Red, Drawing.Color.GetConfig(typeof(CoreConfigTests), "HoverHandleColor", Drawing.Color.Red));
+		}
+
+		[Fact]
 		public void CompanyValueHoldsUntilTheUserSetsHisOwn()
 		{
 			Config.SetIntValue(typeof(CoreConfigTests), "Rules", 0, 4, true, false);

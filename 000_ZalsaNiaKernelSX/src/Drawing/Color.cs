@@ -136,6 +136,16 @@ namespace ZalsaNia.Kernel.SX.Drawing
 		}
 
 		/// <summary>
+		/// Gets the color kept as <see cref="Format"/> writes it in the <see cref="Config"/> value
+		/// <paramref name="inName"/> of <paramref name="inType"/>, or <paramref name="inDefault"/> when there is none.
+		/// </summary>
+		public static Color GetConfig(Type inType, string inName, Color inDefault)
+		{
+			string lText = Config.GetStringValue(inType, inName, null);
+			return lText == null ? inDefault : Parse(lText);
+		}
+
+		/// <summary>
 		/// Darkens by removing <paramref name="inAmount"/> from each channel (floored at 0).
 		/// </summary>
 		public static Color Darken(Color inColor, int inAmount)
