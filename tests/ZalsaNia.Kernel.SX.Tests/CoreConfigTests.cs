@@ -93,6 +93,18 @@ namespace ZalsaNia.Kernel.SX.Tests
 		}
 
 		[Fact]
+		public void DontShowAgainChoiceBeyondTheSessionIsReadBackAfterAReload()
+		{
+			UI.MessageBox.SetShowsAgain(typeof(CoreConfigTests), "tip", false, false);
+			UI.MessageBox.SetShowsAgainDefaultResult(typeof(CoreConfigTests), "tip", false, (byte)UI.DialogResult.No);
+			Config.Write();
+			Config.UserConfigData = null;
+
+			Assert.False(UI.MessageBox.ShowsAgain(typeof(CoreConfigTests), "tip"));
+			Assert.Equal((byte)UI.DialogResult.No, UI.MessageBox.ShowsAgainDefaultResult(typeof(CoreConfigTests), "tip", (byte)UI.DialogResult.OK));
+		}
+
+		[Fact]
 		public void CompanyValueHoldsUntilTheUserSetsHisOwn()
 		{
 			Config.SetIntValue(typeof(CoreConfigTests), "Rules", 0, 4, true, false);

@@ -11,8 +11,14 @@ namespace ZalsaNia.Kernel.SX.UI
 	public static class MessageBox
 	{
 		/// <summary>
-		/// The "don't show again" choices by "type full name|key": whether the message shows and
-		/// the answer given when it does not.
+		/// Names of the <see cref="Config"/> values of the choices kept across sessions, before the key.
+		/// </summary>
+		private const string ShowsAgainPrefix = "ShowsAgain.";
+		private const string DefaultResultPrefix = "ShowsAgainDefaultResult.";
+
+		/// <summary>
+		/// The "don't show again" choices of this session by "type full name|key": whether the
+		/// message shows and the answer given when it does not.
 		/// </summary>
 		private static readonly Dictionary<string, bool> showsAgain = new Dictionary<string, bool>();
 		private static readonly Dictionary<string, byte> defaultResults = new Dictionary<string, byte>();
@@ -36,12 +42,13 @@ namespace ZalsaNia.Kernel.SX.UI
 		}
 
 		/// <summary>
-		/// False once the user chose not to see the message of that type and key again.
+		/// False once the user chose not to see the message of that type and key again, in this
+		/// session or, kept in <see cref="Config"/>, in an earlier one.
 		/// </summary>
 		public static bool ShowsAgain(Type inType, string inKey)
 		{
 			bool lShows;
-			return !showsAgain.TryGetValue(GetKey(inType, inKey), out lShows) || lShows;
+			return showsAgain.TryGetValue(GetKey(inType, inKey), out lShows) ? lShows : Config.GetBoolValue(inType, ShowsAgainPrefix + inKey, true);
 		}
 
 		public static void SetShowsAgain(Type inType, string inKey, bool inShows)
@@ -50,13 +57,20 @@ namespace ZalsaNia.Kernel.SX.UI
 		}
 
 		/// <summary>
-		/// Records whether the message shows again. The choices last for the session whatever
-		/// <paramref name="inSessionOnly"/> says: keeping them across sessions waits for the
-		/// settings store.
+		/// Records whether the message shows again: for this session only with
+		/// <paramref name="inSessionOnly"/>, else in <see cref="Config"/>.
 		/// </summary>
 		public static void SetShowsAgain(Type inType, string inKey, bool inShows, bool inSessionOnly)
 		{
-			showsAgain[GetKey(inType, inKey)] = inShows;
+			if (inSessionOnly)
+			{
+				showsAgain[GetKey(inType, inKey)] = inShows;
+			}
+			else
+			{
+				showsAgain.Remove(GetKey(inType, inKey));
+				Config.SetBoolValue(inType, ShowsAgainPrefix + inKey, true, inShows);
+			}
 		}
 
 		/// <summary>
@@ -65,12 +79,20 @@ namespace ZalsaNia.Kernel.SX.UI
 		public static byte ShowsAgainDefaultResult(Type inType, string inKey, byte inDefault)
 		{
 			byte lResult;
-			return defaultResults.TryGetValue(GetKey(inType, inKey), out lResult) ? lResult : inDefault;
+			return defaultResults.TryGetValue(GetKey(inType, inKey), out lResult) ? lResult : Config.GetByteValue(inType, DefaultResultPrefix + inKey, inDefault);
 		}
 
 		public static void SetShowsAgainDefaultResult(Type inType, string inKey, bool inSessionOnly, byte inResult)
 		{
-			defaultResults[GetKey(inType, inKey)] = inResult;
+			if (inSessionOnly)
+			{
+				defaultResults[GetKey(inType, inKey)] = inResult;
+			}
+			else
+			{
+				defaultResults.Remove(GetKey(inType, inKey));
+				Config.SetByteValue(inType, DefaultResultPrefix + inKey, inResult);
+			}
 		}
 	}
 }
