@@ -31,6 +31,17 @@ namespace ZalsaNia.Kernel.SX
 
 		#endregion
 
+		#region Constructors
+
+		static Config()
+		{
+			// Values set and not written yet are kept for the next run, at the end of the process or of its application domain.
+			AppDomain.CurrentDomain.ProcessExit += (inSender, inArguments) => WriteModified();
+			AppDomain.CurrentDomain.DomainUnload += (inSender, inArguments) => WriteModified();
+		}
+
+		#endregion
+
 		#region Events
 
 		/// <summary>
@@ -123,6 +134,17 @@ namespace ZalsaNia.Kernel.SX
 		public static int GetFolderIntValue(Type inType, string inFolder, string inName, int inDefault) => GetValue(inType, inFolder, inName, inDefault);
 
 		public static string GetFolderStringValue(Type inType, string inFolder, string inName, string inDefault) => GetValue(inType, inFolder, inName, inDefault);
+
+		/// <summary>
+		/// Names of the values in a folder of the type; in the user scope, with those the company configuration adds.
+		/// </summary>
+		public static Collections.Generic.List<string> GetFolderNames(Type inType, string inFolder)
+		{
+			Collections.Generic.List<string> lNames = new Collections.Generic.List<string>(CurrentData.GetFolderNames(inType, inFolder));
+			if (currentScope == ConfigurationScope.User && CompanyConfigData != null)
+				lNames.AddIfNewRange(CompanyConfigData.GetFolderNames(inType, inFolder));
+			return lNames;
+		}
 
 		public static bool IsBoolValue(Type inType, string inName, out bool outValue) => TryGetValue(inType, string.Empty, inName, out outValue);
 
@@ -237,6 +259,31 @@ namespace ZalsaNia.Kernel.SX
 			}
 		}
 
+		/// <summary>
+		/// Writes the configurations changed since they were read or written, at the end of the process.
+		/// </summary>
+		private static void WriteModified()
+		{
+			try
+			{
+				lock (syncRoot)
+				{
+					if (applicationConfigData?.IsModified == true)
+						applicationConfigData.Write(ApplicationConfigPath);
+					if (domainConfigData?.IsModified == true)
+						domainConfigData.Write(DomainConfigPath);
+					if (companyConfigData?.IsModified == true)
+						companyConfigData.Write(CompanyConfigPath);
+					if (userConfigData?.IsModified == true)
+						userConfigData.Write(UserConfigPath);
+				}
+			}
+			catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+			{
+				Diagnostics.Trace.WriteTimeAndLine("Config: the configuration could not be written: " + e.Message);
+			}
+		}
+
 		private static T GetValue<T>(Type inType, string inFolder, string inName, T inDefault)
 		{
 			return TryGetValue(inType, inFolder, inName, out T lValue) ? lValue : inDefault;
@@ -281,7 +328,7 @@ namespace ZalsaNia.Kernel.SX
 
 		private static string MakePath(System.Environment.SpecialFolder inFolder, string inFileName)
 		{
-			return Path.Combine(System.Environment.GetFolderPath(inFolder), "ZalsaNia " + Version.Current.GetMajorMinorString(), inFileName);
+			return Path.Combine(IO.Path.GetDirectoryWithVersion(inFolder), inFileName);
 		}
 
 		private static ConfigData ReadOrCreate(string inPath)

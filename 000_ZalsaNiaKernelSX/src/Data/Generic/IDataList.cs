@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 
-namespace ZalsaNia.Kernel.SX.Collections.Generic
+namespace ZalsaNia.Kernel.SX.Data.Generic
 {
 	/// <summary>
-	/// Indexed data a virtual grid shows: its rows, or the cells of a row.
+	/// Values reached by index, as a virtual grid reads its rows and the cells of a row.
 	/// </summary>
 	public interface IDataList<T> : IEnumerable<T>
 	{
