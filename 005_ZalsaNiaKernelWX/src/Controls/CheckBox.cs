@@ -6,7 +6,8 @@ using ZalsaNia.Kernel.SX.Collections;
 using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.Dialogs;
-using ZalsaNia.Kernel.WX.Help;
+using Color = System.Drawing.Color;
+using Font = System.Drawing.Font;
 namespace ZalsaNia.Kernel.WX.Controls
 {
 	/// <summary>

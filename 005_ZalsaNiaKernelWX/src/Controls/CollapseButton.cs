@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.WX.Drawing;
+using Bitmap = System.Drawing.Bitmap;
 namespace ZalsaNia.Kernel.WX.Controls
 {
 	/// <summary>

@@ -7,6 +7,7 @@ using ZalsaNia.Kernel.WX.Dialogs;
 using ZalsaNia.Kernel.WX.Drawing;
 using Color = ZalsaNia.Kernel.SX.Drawing.Color;
 using ColorDialog = ZalsaNia.Kernel.WX.Dialogs.ColorDialog;
+using Bitmap = System.Drawing.Bitmap;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

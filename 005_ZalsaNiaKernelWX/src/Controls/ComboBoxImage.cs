@@ -5,6 +5,7 @@ using System.ComponentModel;
 using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.WX.Win32;
 using ZalsaNia.Kernel.WX.Drawing;
+using Color = System.Drawing.Color;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

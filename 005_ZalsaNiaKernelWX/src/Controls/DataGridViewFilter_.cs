@@ -15,6 +15,8 @@ namespace ZalsaNia.Kernel.WX.Controls {
   using ZalsaNia.Kernel.TX.Resources;
   using System.Threading;
   using System.Linq;
+  using Object = System.Object;
+  using String = System.String;
 
   public sealed class DataGridViewFilterChangedEventArgs : EventArgs {
     /// <summary>

@@ -3,8 +3,6 @@ using System.ComponentModel;
 using ZalsaNia.Kernel.WX.Drawing;
 using System.Drawing;
 using System.Windows.Forms;
-using ZalsaNia.Kernel.WX.Commanding;
-using ZalsaNia.Kernel.WX.Controls.Design;
 using System.Drawing.Design;
 using System.ComponentModel.Design;
 using System.Drawing.Drawing2D;

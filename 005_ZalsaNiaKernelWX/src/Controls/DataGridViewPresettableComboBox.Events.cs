@@ -3,13 +3,10 @@ using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.WX.Drawing;
 using System.Drawing;
 using System.Windows.Forms;
-using ZalsaNia.Kernel.WX.Commanding;
-using ZalsaNia.Kernel.WX.Controls.Design;
 using System.Drawing.Design;
 using System.ComponentModel.Design;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms.VisualStyles;
-using ZalsaNia.Kernel.WX.Controls.VisualStyles;
 using ZalsaNia.Kernel.SX.Diagnostics;
 
 namespace ZalsaNia.Kernel.WX.Controls

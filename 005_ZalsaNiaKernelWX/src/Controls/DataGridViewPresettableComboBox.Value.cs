@@ -1,8 +1,6 @@
 using System;
 using ZalsaNia.Kernel.WX.Drawing;
 using System.Windows.Forms;
-using ZalsaNia.Kernel.WX.Commanding;
-using ZalsaNia.Kernel.WX.Controls.Design;
 using System.Drawing.Design;
 using System.ComponentModel.Design;
 using System.Drawing.Drawing2D;

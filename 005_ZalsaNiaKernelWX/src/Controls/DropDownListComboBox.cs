@@ -10,6 +10,7 @@ using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.WX.Drawing;
+using Bitmap = System.Drawing.Bitmap;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {
@@ -114,7 +115,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 
 		[Browsable(false)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-		internal List<CheckBox> DropDownCheckBoxes
+		internal System.Collections.Generic.List<CheckBox> DropDownCheckBoxes
 		{
 			get
 			{
@@ -502,7 +503,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 				Size = new Size(tabControl.Right + 2, tabControl.Bottom + 2);
 			}
 
-			internal List<CheckBox> DropDownCheckBoxes
+			internal System.Collections.Generic.List<CheckBox> DropDownCheckBoxes
 			{
 				get
 				{
@@ -563,7 +564,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 				}
 			}
 
-			private List<CheckBox> checkBoxes = new List<CheckBox>();
+			private System.Collections.Generic.List<CheckBox> checkBoxes = new System.Collections.Generic.List<CheckBox>();
 			private DropDownListComboBox<ItemType> parent;
 			private Button buttonApply;
 			private TabControl tabControl;

@@ -9,6 +9,8 @@ using ZalsaNia.Kernel.SX.Drawing;
 
 using ZalsaNia.Kernel.WX.Dialogs;
 using ZalsaNia.Kernel.WX.Drawing;
+using Color = System.Drawing.Color;
+using Font = System.Drawing.Font;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

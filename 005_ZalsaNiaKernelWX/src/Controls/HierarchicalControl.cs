@@ -19,6 +19,7 @@ using ZalsaNia.Kernel.WX.Cursors;
 using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.Pdm.Controls;
 using ZalsaNia.Kernel.WX.ToolStrips;
+using Object = System.Object;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

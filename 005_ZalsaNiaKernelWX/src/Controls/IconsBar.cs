@@ -9,6 +9,8 @@ using System.Windows.Forms;
 using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.WX.ToolStrips;
 using ZalsaNia.Kernel.WX.Drawing;
+using Color = System.Drawing.Color;
+using Icon = System.Drawing.Icon;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

@@ -16,6 +16,7 @@ using ZalsaNia.Kernel.WX.StartPage;
 using System.Security.Permissions;
 using System.Windows.Forms.Design;
 using System.Reflection;
+using Icon = System.Drawing.Icon;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

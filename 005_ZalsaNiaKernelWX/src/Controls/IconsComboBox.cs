@@ -6,6 +6,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
+using Color = System.Drawing.Color;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

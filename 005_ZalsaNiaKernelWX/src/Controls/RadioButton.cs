@@ -7,9 +7,10 @@ using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Diagnostics;
 using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.WX.Drawing;
-using ZalsaNia.Kernel.WX.Forms;
 using ZalsaNia.Kernel.WX.Win32;
 using WK = System.Windows.Forms.Keys;
+using Color = System.Drawing.Color;
+using Font = System.Drawing.Font;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

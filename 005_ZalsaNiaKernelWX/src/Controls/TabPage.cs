@@ -11,6 +11,7 @@ using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.WX.EnhancedContainers;
 using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.SX.Drawing;
+using Color = System.Drawing.Color;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

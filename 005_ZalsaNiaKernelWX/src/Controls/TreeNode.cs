@@ -8,6 +8,10 @@ using ZalsaNia.Kernel.SX.Diagnostics;
 using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.Win32;
+using Bitmap = System.Drawing.Bitmap;
+using Color = System.Drawing.Color;
+using Font = System.Drawing.Font;
+using Guid = System.Guid;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

@@ -20,6 +20,11 @@ namespace ZalsaNia.Kernel.WX.Controls
 	using ZalsaNia.Kernel.WX.Menus;
 	using ZalsaNia.Kernel.WX.ToolStrips;
 	using ZalsaNia.Kernel.WX.Win32;
+	using Bitmap = System.Drawing.Bitmap;
+	using Color = System.Drawing.Color;
+	using Font = System.Drawing.Font;
+	using Guid = System.Guid;
+	using Object = System.Object;
 
 	/// <summary>
 	/// Provide a extended <see cref="System.Windows.Forms.TreeView"/>.

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using ZalsaNia.Kernel.SX.Drawing;
+using Bitmap = System.Drawing.Bitmap;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

@@ -11,6 +11,7 @@ using ZalsaNia.Kernel.WX.Commands;
 using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.WX.Dialogs;
 using ResourceManager = ZalsaNia.Kernel.SX.Resources.ResourceManager;
+using Font = System.Drawing.Font;
 
 namespace ZalsaNia.Kernel.WX.EnhancedContainers
 {

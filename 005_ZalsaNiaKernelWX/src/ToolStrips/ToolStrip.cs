@@ -16,6 +16,7 @@ using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.Menus;
 using ZalsaNia.Kernel.WX.Win32;
 using ZalsaNia.Kernel.SX.Serialization;
+using Color = System.Drawing.Color;
 
 #pragma warning disable 1591
 

@@ -15,6 +15,7 @@ using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.Menus;
 
 using Bitmap = System.Drawing.Bitmap;
+using ComboBox = System.Windows.Forms.ComboBox;
 
 namespace ZalsaNia.Kernel.WX.ToolStrips
 {

@@ -12,6 +12,7 @@ using ZalsaNia.Kernel.WX.Commands;
 
 using Bitmap = System.Drawing.Bitmap;
 using Color = ZalsaNia.Kernel.SX.Drawing.Color;
+using Font = System.Drawing.Font;
 
 namespace ZalsaNia.Kernel.WX.ToolStrips
 {

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using ZalsaNia.Kernel.SX.Drawing;
 
 using Color = System.Drawing.Color;
+using Font = System.Drawing.Font;
 
 namespace ZalsaNia.Kernel.WX.Controls.Graphs
 {

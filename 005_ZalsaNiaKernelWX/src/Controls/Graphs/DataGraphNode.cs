@@ -11,6 +11,8 @@ using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.WX.ToolStrips;
 
 using Color = System.Drawing.Color;
+using Bitmap = System.Drawing.Bitmap;
+using Font = System.Drawing.Font;
 
 namespace ZalsaNia.Kernel.WX.Controls.Graphs
 {

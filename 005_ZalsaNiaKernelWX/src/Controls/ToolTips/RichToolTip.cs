@@ -13,6 +13,9 @@ using ZalsaNia.Kernel.WX.Controls.ToolTips;
 using ZalsaNia.Kernel.WX.Drawing;
 using Brushes = ZalsaNia.Kernel.WX.Drawing.Brushes;
 using Pens = ZalsaNia.Kernel.WX.Drawing.Pens;
+using Bitmap = System.Drawing.Bitmap;
+using Color = System.Drawing.Color;
+using Font = System.Drawing.Font;
 
 namespace ZalsaNia.Kernel.WX.Controls.ToolTips
 {
