@@ -105,6 +105,19 @@ namespace ZalsaNia.Kernel.SX.Tests
 		}
 
 		[Fact]
+		public void LicenceServersAndReducedModeAreReadBackAfterAReloadAndLicenceNothing()
+		{
+			Protection.FloatingLicense.NetworkServersString = "licenses.invalid; ;other.invalid;licenses.invalid";
+			Protection.LicenseManager.IsReducedFunctionalityModeEnabled = true;
+			Config.Write();
+			Config.UserConfigData = null;
+
+			Assert.Equal(new[] { "licenses.invalid", "other.invalid" }, Protection.FloatingLicense.DeclaredNetworkServers);
+			Assert.True(Protection.LicenseManager.IsInReducedFunctionalityMode);
+			Assert.NotEqual(Protection.ProtectionStatus.Valid, Protection.LicenseManager.Status);
+		}
+
+		[Fact]
 		public void CompanyValueHoldsUntilTheUserSetsHisOwn()
 		{
 			Config.SetIntValue(typeof(CoreConfigTests), "Rules", 0, 4, true, false);

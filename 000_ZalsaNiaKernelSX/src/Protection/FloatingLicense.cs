@@ -13,8 +13,6 @@ namespace ZalsaNia.Kernel.SX.Protection
 	{
 		#region Fields
 
-		private static readonly List<string> declaredNetworkServers = new List<string>();
-
 		private LicenseText lease;
 		private string leaseServer;
 
@@ -35,35 +33,17 @@ namespace ZalsaNia.Kernel.SX.Protection
 		}
 
 		/// <summary>
-		/// Sets the declared servers, names or addresses separated by ';'.
+		/// Sets the declared servers, names or addresses separated by ';', kept in <see cref="Config"/>.
 		/// </summary>
 		public static string NetworkServersString
 		{
-			set
-			{
-				lock (declaredNetworkServers)
-				{
-					declaredNetworkServers.Clear();
-					foreach (string lServer in (value ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
-					{
-						if (!declaredNetworkServers.Contains(lServer.Trim()))
-							declaredNetworkServers.Add(lServer.Trim());
-					}
-				}
-			}
+			set => Config.SetStringValue(typeof(FloatingLicense), "NetworkServers", string.Empty, string.Join(";", SplitServers(value)), false, true);
 		}
 
 		/// <summary>
 		/// The servers the user declared.
 		/// </summary>
-		public static List<string> DeclaredNetworkServers
-		{
-			get
-			{
-				lock (declaredNetworkServers)
-					return new List<string>(declaredNetworkServers);
-			}
-		}
+		public static List<string> DeclaredNetworkServers => SplitServers(Config.GetStringValue(typeof(FloatingLicense), "NetworkServers", null));
 
 		/// <summary>
 		/// The declared servers that answer; none while the service is not started.
@@ -159,6 +139,20 @@ namespace ZalsaNia.Kernel.SX.Protection
 					lGroups[lGroup] = lFields[2];
 			}
 			return lGroups;
+		}
+
+		/// <summary>
+		/// The servers of a list separated by ';', once each.
+		/// </summary>
+		private static List<string> SplitServers(string inServers)
+		{
+			List<string> lServers = new List<string>();
+			foreach (string lServer in (inServers ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				if (lServer.Trim().Length > 0 && !lServers.Contains(lServer.Trim()))
+					lServers.Add(lServer.Trim());
+			}
+			return lServers;
 		}
 
 		private static IEnumerable<string[]> GetServerLicenses(bool inAvailable, string inKind)

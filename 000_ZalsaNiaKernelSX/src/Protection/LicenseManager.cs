@@ -71,14 +71,14 @@ namespace ZalsaNia.Kernel.SX.Protection
 		}
 
 		/// <summary>
-		/// The licences ordered by name.
+		/// The licences ordered by name, numbers by their value.
 		/// </summary>
 		public static IList<License> SortedLicenses
 		{
 			get
 			{
 				List<License> lLicenses = new List<License>(Licenses);
-				lLicenses.Sort((lLeft, lRight) => string.Compare(lLeft.Name, lRight.Name, StringComparison.CurrentCultureIgnoreCase));
+				lLicenses.Sort((lLeft, lRight) => String.LogicalComparer.Compare(lLeft.Name, lRight.Name));
 				return lLicenses;
 			}
 		}
@@ -95,9 +95,13 @@ namespace ZalsaNia.Kernel.SX.Protection
 		public static bool HasZalsaNiaLicense => Exists((lLicense) => lLicense.IsInForce && lLicense.Provider == ProductProvider);
 
 		/// <summary>
-		/// Whether the user chose to work without licence, with the commands needing one hidden.
+		/// Whether the user chose to work without licence, with the commands needing one hidden; kept in <see cref="Config"/>.
 		/// </summary>
-		public static bool IsReducedFunctionalityModeEnabled { get; set; }
+		public static bool IsReducedFunctionalityModeEnabled
+		{
+			get => Config.GetBoolValue(typeof(LicenseManager), "ReducedFunctionalityMode", false);
+			set => Config.SetBoolValue(typeof(LicenseManager), "ReducedFunctionalityMode", false, value);
+		}
 
 		/// <summary>
 		/// Whether the application runs in reduced functionality mode: chosen, and not licensed.
@@ -105,9 +109,13 @@ namespace ZalsaNia.Kernel.SX.Protection
 		public static bool IsInReducedFunctionalityMode => IsReducedFunctionalityModeEnabled && Status != ProtectionStatus.Valid;
 
 		/// <summary>
-		/// Whether the host keeps the licences dialog from opening at start-up.
+		/// Whether the host keeps the licences dialog from opening at start-up; kept in <see cref="Config"/>.
 		/// </summary>
-		public static bool SilentLicenseDialogAtStartup { get; set; }
+		public static bool SilentLicenseDialogAtStartup
+		{
+			get => Config.GetBoolValue(typeof(LicenseManager), "SilentLicenseDialogAtStartup", false);
+			set => Config.SetBoolValue(typeof(LicenseManager), "SilentLicenseDialogAtStartup", false, value);
+		}
 
 		/// <summary>
 		/// The file the licences of this computer are kept in, for this user.
@@ -317,11 +325,11 @@ namespace ZalsaNia.Kernel.SX.Protection
 
 		/// <summary>
 		/// Installs the licence of a licence string (a line of a licence file); null with ioErrorMessage set when the
-		/// string is not a valid licence or is installed already.
+		/// string is not a valid licence of the current version or a later one, or is installed already.
 		/// </summary>
 		public static StandaloneLicense AddStandaloneLicense(string inKeyAndCode, ref string ioErrorMessage)
 		{
-			StandaloneLicense lLicense = StandaloneLicense.CreateFromKeyAndCodeString(0, 0, inKeyAndCode, ref ioErrorMessage, ref ioErrorMessage);
+			StandaloneLicense lLicense = StandaloneLicense.CreateFromKeyAndCodeString(Version.Current.Major, Version.Current.Minor, inKeyAndCode, ref ioErrorMessage, ref ioErrorMessage);
 			if (lLicense == null)
 				return null;
 			if (!AddNewLicense(lLicense))
@@ -393,7 +401,8 @@ namespace ZalsaNia.Kernel.SX.Protection
 		}
 
 		/// <summary>
-		/// Loads the licences file; lines that no longer hold a valid licence are dropped.
+		/// Loads the licences file; lines that no longer hold a valid licence (of the current version or a later one for
+		/// standalone licences) are dropped.
 		/// </summary>
 		private static void ReadLicenses()
 		{
@@ -419,7 +428,7 @@ namespace ZalsaNia.Kernel.SX.Protection
 			switch (inKind)
 			{
 				case "S":
-					return StandaloneLicense.CreateFromKeyAndCodeString(0, 0, inText, ref lError, ref lError);
+					return StandaloneLicense.CreateFromKeyAndCodeString(Version.Current.Major, Version.Current.Minor, inText, ref lError, ref lError);
 				case "C":
 					string[] lClsFields = inText.Split(new[] { '|' }, 2);
 					if (lClsFields.Length != 2 || !long.TryParse(lClsFields[0], NumberStyles.None, CultureInfo.InvariantCulture, out long lTicks))

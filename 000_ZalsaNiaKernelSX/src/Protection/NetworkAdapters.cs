@@ -1,5 +1,5 @@
-using System.Collections.Generic;
 using System.Net.NetworkInformation;
+using ZalsaNia.Kernel.SX.Collections;
 
 namespace ZalsaNia.Kernel.SX.Protection
 {
@@ -11,9 +11,9 @@ namespace ZalsaNia.Kernel.SX.Protection
 		/// <summary>
 		/// Physical addresses ("00-1A-2B-3C-4D-5E") of the wired and wireless adapters, in the order the system gives.
 		/// </summary>
-		public static List<string> GetMainPhysicalAddresses()
+		public static StringList GetMainPhysicalAddresses()
 		{
-			List<string> lAddresses = new List<string>();
+			StringList lAddresses = new StringList();
 			foreach (NetworkInterface lInterface in NetworkInterface.GetAllNetworkInterfaces())
 			{
 				if (lInterface.NetworkInterfaceType != NetworkInterfaceType.Ethernet && lInterface.NetworkInterfaceType != NetworkInterfaceType.Wireless80211 && lInterface.NetworkInterfaceType != NetworkInterfaceType.GigabitEthernet)
@@ -21,9 +21,7 @@ namespace ZalsaNia.Kernel.SX.Protection
 				byte[] lBytes = lInterface.GetPhysicalAddress().GetAddressBytes();
 				if (lBytes.Length == 0)
 					continue;
-				string lAddress = System.BitConverter.ToString(lBytes);
-				if (!lAddresses.Contains(lAddress))
-					lAddresses.Add(lAddress);
+				lAddresses.AddIfNew(System.BitConverter.ToString(lBytes));
 			}
 			return lAddresses;
 		}

@@ -151,7 +151,7 @@ namespace ZalsaNia.Kernel.SX.Protection
 				case IdentifierType.Usb:
 					return GetDongleIdentifiers(false).Contains(text.Identifier);
 				case IdentifierType.MacAddress:
-					return NetworkAdapters.GetMainPhysicalAddresses().Exists((lAddress) => string.Equals(lAddress, text.Identifier, StringComparison.OrdinalIgnoreCase));
+					return NetworkAdapters.GetMainPhysicalAddresses().FindIndex((lAddress) => string.Equals(lAddress, text.Identifier, StringComparison.OrdinalIgnoreCase)) >= 0;
 				default:
 					return string.Equals(GetSystemUuidIdentifier(), text.Identifier, StringComparison.OrdinalIgnoreCase);
 			}

@@ -64,9 +64,9 @@ namespace ZalsaNia.Kernel.SX.Protection.Cls.License
 		/// <summary>
 		/// Where licence inLicenseId is in use, other than on computer inMachineId.
 		/// </summary>
-		public Task<Reply<List<UsedLicense>>> UsedLicenses(string inMachineId, string inLicenseId)
+		public Task<Reply<Collections.Generic.List<UsedLicense>>> UsedLicenses(string inMachineId, string inLicenseId)
 		{
-			return CallAsync<List<UsedLicense>>("licenses/used", inMachineId, inLicenseId);
+			return CallAsync<Collections.Generic.List<UsedLicense>>("licenses/used", inMachineId, inLicenseId);
 		}
 
 		public Task<Reply<AcquiredLicense>> AcquireAsync(string inUserId, string inMachineId, string inLicenseId, AcquireUseCase inUseCase)
