@@ -9,6 +9,8 @@ namespace ZalsaNia.Kernel.SX
 		{
 			Diagnostics.Session.Start();
 			Threading.Session.Start();
+			IO.Session.Start();
+			Drawing.Session.Start();
 		}
 	}
 }
