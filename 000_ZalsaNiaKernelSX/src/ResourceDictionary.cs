@@ -6,7 +6,7 @@ namespace ZalsaNia.Kernel.SX
 {
 	/// <summary>
 	/// The resources of a type: the strings and images of its resources file ("[type full name].resources"), and the
-	/// files embedded in its namespace ("[namespace].[file name]").
+	/// files embedded in its assembly, found as <see cref="Drawing.Bitmap"/> finds them.
 	/// </summary>
 	public static class ResourceDictionary
 	{
@@ -54,7 +54,7 @@ namespace ZalsaNia.Kernel.SX
 			Image lImage = GetObject(inType, lName) as Image ?? (GetObject(inType, lName) as Icon)?.ToBitmap();
 			if (lImage == null)
 			{
-				using (Stream lStream = GetManifestStream(inType, lName + ".png") ?? GetManifestStream(inType, lName + ".ico"))
+				using (Stream lStream = Drawing.Bitmap.GetResourceStream(inType, lName + ".png") ?? Drawing.Bitmap.GetResourceStream(inType, lName + ".ico"))
 				{
 					if (lStream == null)
 						return null;
@@ -65,26 +65,17 @@ namespace ZalsaNia.Kernel.SX
 		}
 
 		/// <summary>
-		/// The icon embedded in the type's namespace under that file name, at the size nearest <paramref name="inSize"/>.
+		/// The icon embedded under that file name (see <see cref="Drawing.Icon.GetIcon(Type, string, Size)"/>), at the size nearest
+		/// <paramref name="inSize"/>.
 		/// </summary>
 		public static Icon GetIconWithExtension(Type inType, string inFileName, Size inSize)
 		{
-			using (Stream lStream = GetManifestStream(inType, inFileName))
-			{
-				if (lStream == null)
-					throw new FileNotFoundException("No embedded icon " + inFileName + " for " + inType.FullName);
-				return new Icon(lStream, inSize);
-			}
+			return Drawing.Icon.GetIcon(inType, inFileName, inSize) ?? throw new FileNotFoundException("No embedded icon " + inFileName + " for " + inType.FullName);
 		}
 
 		private static object GetObject(Type inType, string inKey)
 		{
 			return managers.GetOrAdd(inType, inNewType => new Resources.ResourceManager(inNewType)).GetObject(inKey);
-		}
-
-		private static Stream GetManifestStream(Type inType, string inFileName)
-		{
-			return inType.Assembly.GetManifestResourceStream(inType.Namespace + "." + inFileName);
 		}
 	}
 }
