@@ -1,4 +1,4 @@
-using System.Resources;
+using ZalsaNia.Kernel.SX.Resources;
 
 namespace ZalsaNia.Kernel.SX.Protection
 {
@@ -39,7 +39,7 @@ namespace ZalsaNia.Kernel.SX.Protection
 		/// </summary>
 		internal static string GetString(string inKey)
 		{
-			return manager.GetString(inKey) ?? inKey;
+			return manager.GetString(inKey);
 		}
 
 		#endregion
