@@ -143,19 +143,9 @@ namespace ZalsaNia.Kernel.SX.IO
 				{
 					if (lAssembly.IsDynamic || !sSearchedAssemblies.Add(lAssembly))
 						continue;
-					Type[] lTypes;
-					try
+					foreach (Type lType in Reflection.Assembly.GetLoadableTypes(lAssembly))
 					{
-						lTypes = lAssembly.GetTypes();
-					}
-					catch (ReflectionTypeLoadException e)
-					{
-						// The types that did load are still usable.
-						lTypes = e.Types;
-					}
-					foreach (Type lType in lTypes)
-					{
-						if (lType == null || lType.IsAbstract || lType.IsInterface || !typeof(IWritable).IsAssignableFrom(lType) || !lType.IsDefined(typeof(GuidAttribute), false))
+						if (lType.IsAbstract || lType.IsInterface || !typeof(IWritable).IsAssignableFrom(lType) || !lType.IsDefined(typeof(GuidAttribute), false))
 							continue;
 						Type lOther;
 						if (sTypes.TryGetValue(lType.GUID, out lOther) && lOther != lType)
