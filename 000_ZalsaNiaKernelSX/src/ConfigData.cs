@@ -131,7 +131,7 @@ namespace ZalsaNia.Kernel.SX
 		/// <summary>
 		/// Names of the values in a folder of the type, in name order.
 		/// </summary>
-		public IEnumerable<string> GetFolderNames(Type inType, string inFolder)
+		internal IEnumerable<string> GetFolderNames(Type inType, string inFolder)
 		{
 			lock (values)
 			{
