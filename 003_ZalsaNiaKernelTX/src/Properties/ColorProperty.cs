@@ -135,9 +135,9 @@ namespace ZalsaNia.Kernel.TX.Properties
       else
         switch (inOperator)
         {
-          case PropertyOperator.Equal:
+          case PropertyOperator.Equals:
             return this.val == colorProp.val;
-          case PropertyOperator.NotEqual:
+          case PropertyOperator.Different:
             return this.val != colorProp.val;
           default:
             throw new System.NotImplementedException("Condition can't be evaluated");

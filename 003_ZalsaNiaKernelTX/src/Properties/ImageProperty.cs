@@ -277,7 +277,7 @@ namespace ZalsaNia.Kernel.TX.Properties
 			{	return false ; }
 			switch ( inOperator )
 			{
-				case PropertyOperator.Equal :
+				case PropertyOperator.Equals :
 					if ( bitmapWidth != lOther.bitmapWidth )
 					{	return false ; }
 					if ( bitmapHeight != lOther.bitmapHeight )
@@ -286,7 +286,7 @@ namespace ZalsaNia.Kernel.TX.Properties
 					{	return false ; }
 					return true ;
 				// This is the exact negation of Equal. Any other operator throws.
-				case PropertyOperator.NotEqual :
+				case PropertyOperator.Different :
 					if ( bitmapWidth != lOther.bitmapWidth )
 					{	return true ; }
 					if ( bitmapHeight != lOther.bitmapHeight )

@@ -27,7 +27,31 @@ namespace ZalsaNia.Kernel.TX.Properties
         RealInterval,
         Guid,
         Binary,
-        ColorWithDescription
+        ColorWithDescription,
+        Image,
+        // Names the property readers use: a property class for each type, no property, a property unknown to the kernel.
+        BooleanProperty = Boolean,
+        ByteProperty = Byte,
+        ColorProperty = Color,
+        DateTimeProperty = DateTime,
+        EnumerationProperty = Enumeration,
+        GunProperty = Gun,
+        IntegerProperty = Integer,
+        LocalizableTextProperty = LocalizableText,
+        RealProperty = Real,
+        ScaleFactorProperty = ScaleFactor,
+        ShortProperty = Short,
+        TextProperty = Text,
+        UserEnumerationProperty = UserEnumeration,
+        LongIntegerProperty = LongInteger,
+        ToleranceProperty = Tolerance,
+        ClassificationProperty = Classification,
+        RealIntervalProperty = RealInterval,
+        GuidProperty = Guid,
+        BinaryProperty = Binary,
+        ColorWithDescriptionProperty = ColorWithDescription,
+        NullProperty = None,
+        PersistentUnknownToKernel = Unknown
     }
 
 }

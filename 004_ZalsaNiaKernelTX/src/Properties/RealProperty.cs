@@ -25,7 +25,7 @@ namespace ZalsaNia.Kernel.TX.Properties
 			// An empty unit type keeps UnitFormat.Empty instead of building a format from it. The
 			// value starts at 0.0 either way.
 			UnitFormat unitFormat = UnitFormat.Empty;
-			if (inUnitType != UnitType.Empty)
+			if (inUnitType != UnitType.None)
 				unitFormat = new UnitFormat(inUnitType);
 			this.real = new Real(0.0, unitFormat);
 		}

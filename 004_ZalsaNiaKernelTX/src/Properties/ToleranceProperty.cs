@@ -26,9 +26,9 @@ namespace ZalsaNia.Kernel.TX.Properties
 		/// <param name="inUnitType">Unit type of the property.</param>
 		public ToleranceProperty(UnitType inUnitType) : base()
 		{
-			// A tolerance always carries a real unit type, so UnitType.Empty is rejected here and
+			// A tolerance always carries a real unit type, so UnitType.None is rejected here and
 			// in every constructor.
-			if (inUnitType == UnitType.Empty)
+			if (inUnitType == UnitType.None)
 				throw new Exception("Invalid tolerance property unit type.");
 
 			this.unitType = inUnitType;
@@ -44,7 +44,7 @@ namespace ZalsaNia.Kernel.TX.Properties
 		/// <param name="inToleranceClass">Tolerance class.</param>
 		public ToleranceProperty(UnitType inUnitType, string inToleranceClass) : base()
 		{
-			if (inUnitType == UnitType.Empty)
+			if (inUnitType == UnitType.None)
 				throw new Exception("Invalid tolerance property unit type.");
 
 			if (inToleranceClass == null)
@@ -64,7 +64,7 @@ namespace ZalsaNia.Kernel.TX.Properties
 		public ToleranceProperty(Real inLowerDeviation, Real inUpperDeviation) : base()
 		{
 			// The unit type comes from the lower deviation, and the upper deviation must share it.
-			if (inLowerDeviation.UnitType == UnitType.Empty)
+			if (inLowerDeviation.UnitType == UnitType.None)
 				throw new Exception("Invalid tolerance property unit type.");
 
 			if (inLowerDeviation.UnitType != inUpperDeviation.UnitType)

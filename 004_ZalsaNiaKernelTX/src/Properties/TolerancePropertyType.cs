@@ -27,8 +27,8 @@ namespace ZalsaNia.Kernel.TX.Properties
 		{
 			this.unitType = inUnitType;
 			// The check follows the assignment, but the throw still prevents the type from being
-			// created. FindToleranceType therefore never caches a type for UnitType.Empty.
-			if (inUnitType == UnitType.Empty)
+			// created. FindToleranceType therefore never caches a type for UnitType.None.
+			if (inUnitType == UnitType.None)
 				throw new Exception("Invalid tolerance property unit type.");
 		}
 
