@@ -51,9 +51,21 @@ namespace ZalsaNia.Kernel.SX.Collections
 		{
 			int lCount = Count;
 			Count = lCount + inCount;
-			if (inValue != 0.0)
-				for (int i = lCount; i < lCount + inCount; i++)
-					Array[i] = inValue;
+			for (int i = lCount; i < lCount + inCount; i++)
+				Array[i] = inValue;
+		}
+
+		/// <summary>
+		/// Whether inOther has as many values, each within inPrecision of this one's.
+		/// </summary>
+		public bool Equals(DoubleList inOther, double inPrecision)
+		{
+			if (inOther.Count != Count)
+				return false;
+			for (int i = 0; i < Count; i++)
+				if (System.Math.Abs(Array[i] - inOther.Array[i]) > inPrecision)
+					return false;
+			return true;
 		}
 
 		/// <summary>
