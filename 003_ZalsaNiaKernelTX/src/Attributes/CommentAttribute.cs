@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX.IO;
-using ZalsaNia.Kernel.TX.Resource;
 
 namespace ZalsaNia.Kernel.TX.Attributes
 {

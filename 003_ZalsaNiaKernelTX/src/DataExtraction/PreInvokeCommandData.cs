@@ -4,7 +4,6 @@ using ZalsaNia.Kernel.TX.Attributes;
 using ZalsaNia.Kernel.SX.Data;
 using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.TX.Bom;
-using ZalsaNia.Kernel.TX.CurveManufacturing;
 
 namespace ZalsaNia.Kernel.TX.DataExtraction
 {

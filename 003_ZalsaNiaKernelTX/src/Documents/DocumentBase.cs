@@ -21,6 +21,7 @@ using ZalsaNia.Kernel.TX.Undo.Generic;
 using ZalsaNia.Kernel.XK.BitmapStreams;
 
 using FileStream = System.IO.FileStream;
+using CultureInfo = System.Globalization.CultureInfo;
 
 namespace ZalsaNia.Kernel.TX.Documents
 {

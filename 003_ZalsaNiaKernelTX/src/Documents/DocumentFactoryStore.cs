@@ -6,7 +6,6 @@ using System.Reflection;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.TX.Attributes;
-using ZalsaNia.Kernel.TX.Methods;
 using ZalsaNia.Kernel.TX.Undo;
 using ZalsaNia.Kernel.TX.Pdm;
 

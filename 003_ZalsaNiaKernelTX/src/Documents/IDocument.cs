@@ -12,6 +12,7 @@ using ZalsaNia.Kernel.TX.Undo;
 using Bitmap = System.Drawing.Bitmap;
 using CultureInfo = System.Globalization.CultureInfo;
 using DateTime = System.DateTime;
+using Guid = System.Guid;
 
 namespace ZalsaNia.Kernel.TX.Documents
 {

@@ -7,6 +7,7 @@ using Size = System.Drawing.Size;
 
 using ZalsaNia.Kernel.SX.IO;
 using ZalsaNia.Kernel.TX.Pdm;
+using FileStream = System.IO.FileStream;
 
 namespace ZalsaNia.Kernel.TX.Documents
 {

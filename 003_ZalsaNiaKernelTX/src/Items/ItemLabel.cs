@@ -2,6 +2,7 @@ using System;
 
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.IO;
+using Object = System.Object;
 
 namespace ZalsaNia.Kernel.TX.Items
 {

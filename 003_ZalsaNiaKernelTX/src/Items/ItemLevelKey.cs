@@ -2,7 +2,6 @@ using System;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX.IO;
-using ZalsaNia.Kernel.TX.ModellingData;
 
 namespace ZalsaNia.Kernel.TX.Items
 {

@@ -4,7 +4,6 @@ using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Collections;
 using ZalsaNia.Kernel.SX.IO;
 using ZalsaNia.Kernel.SX.Diagnostics;
-using ZalsaNia.Kernel.TX.Parameters;
 using ZalsaNia.Kernel.TX.Documents;
 
 namespace ZalsaNia.Kernel.TX.Pdm

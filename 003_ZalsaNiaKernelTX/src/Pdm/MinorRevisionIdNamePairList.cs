@@ -4,7 +4,6 @@ using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Annotations;
 using ZalsaNia.Kernel.SX.IO;
-using ZalsaNia.Kernel.SX.String;
 using ZalsaNia.Kernel.TX.Documents;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.TX.Properties;

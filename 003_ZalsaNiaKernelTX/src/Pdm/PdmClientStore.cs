@@ -1,6 +1,4 @@
-using ZalsaNia.Kernel.SX.Automating;
 using ZalsaNia.Kernel.SX.Collections.Generic;
-using ZalsaNia.Kernel.TX.Automating;
 using System;
 
 namespace ZalsaNia.Kernel.TX.Pdm

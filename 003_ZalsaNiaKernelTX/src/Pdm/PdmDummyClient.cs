@@ -9,18 +9,16 @@ using ZalsaNia.Kernel.TX.Classifications;
 using ZalsaNia.Kernel.TX.Documents;
 using ZalsaNia.Kernel.TX.Families;
 using ZalsaNia.Kernel.TX.Functions;
-using ZalsaNia.Kernel.TX.LifeCycles;
 using ZalsaNia.Kernel.TX.Pdm.ErpCustomers;
 using ZalsaNia.Kernel.TX.Pdm.Finder;
-using ZalsaNia.Kernel.TX.Pdm.Messages;
 using ZalsaNia.Kernel.TX.Pdm.Security;
-using ZalsaNia.Kernel.TX.Pdm.Search;
 using ZalsaNia.Kernel.TX.Properties;
 using ZalsaNia.Kernel.TX.Properties.Conditions;
 using ZalsaNia.Kernel.TX.Templates;
 using ZalsaNia.Kernel.TX.Undo;
 using ZalsaNia.Kernel.XK.BitmapStreams;
 using Bitmap = System.Drawing.Bitmap;
+using CultureInfo = System.Globalization.CultureInfo;
 
 namespace ZalsaNia.Kernel.TX.Pdm
 {

@@ -1,6 +1,6 @@
 using System.IO;
+using BinaryReader = ZalsaNia.Kernel.SX.IO.BinaryReader;
 using System.Runtime.Serialization;
-using ZalsaNia.Kernel.SX.IO;
 using Version = ZalsaNia.Kernel.SX.Version;
 
 namespace ZalsaNia.Kernel.TX.Pdm
@@ -8,7 +8,7 @@ namespace ZalsaNia.Kernel.TX.Pdm
 	/// <summary>
 	/// Reads an object from a <see cref="SerializationInfo"/> filled by <see cref="SerializationBinaryWriter"/>.
 	/// </summary>
-	public sealed class SerializationBinaryReader : BinaryReader, IReader
+	public sealed class SerializationBinaryReader : BinaryReader
 	{
 		/// <summary>
 		/// Creates a new instance.
@@ -18,20 +18,6 @@ namespace ZalsaNia.Kernel.TX.Pdm
 			: base(new MemoryStream((byte[])inInfo.GetValue(SerializationBinaryWriter.DataName, typeof(byte[]))))
 		{
 			FileVersion = new Version(inInfo.GetString("Version"));
-		}
-
-		/// <inheritdoc />
-		public Version FileVersion { get; set; }
-		/// <inheritdoc />
-		public long Position
-		{
-			get { return BaseStream.Position; }
-			set { BaseStream.Position = value; }
-		}
-		/// <inheritdoc />
-		public Stream Stream
-		{
-			get { return BaseStream; }
 		}
 	}
 }

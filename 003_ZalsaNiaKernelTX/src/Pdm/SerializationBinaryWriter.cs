@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using BinaryWriter = ZalsaNia.Kernel.SX.IO.BinaryWriter;
 using System.Runtime.Serialization;
 using ZalsaNia.Kernel.SX.IO;
 using Version = ZalsaNia.Kernel.SX.Version;
@@ -11,7 +12,7 @@ namespace ZalsaNia.Kernel.TX.Pdm
 	/// (the PDM client passes objects this way); <see cref="SerializationBinaryReader"/> reads it back.
 	/// The bytes go into the info when the writer is closed or disposed.
 	/// </summary>
-	public sealed class SerializationBinaryWriter : BinaryWriter, IWriter
+	public sealed class SerializationBinaryWriter : BinaryWriter, IWriter, IDisposable
 	{
 		/// <summary>
 		/// Name of the bytes in the serialization info.
@@ -31,39 +32,29 @@ namespace ZalsaNia.Kernel.TX.Pdm
 			: base(new MemoryStream())
 		{
 			info = inInfo;
-		}
-
-		/// <inheritdoc />
-		public Version FileVersion
-		{
-			get { return Version.Current; }
-		}
-		/// <inheritdoc />
-		public long Position
-		{
-			get { return OutStream.Position; }
-			set { OutStream.Position = value; }
-		}
-		/// <inheritdoc />
-		public Stream Stream
-		{
-			get { return OutStream; }
+			FileVersion = Version.Current;
 		}
 
 		/// <summary>
 		/// Puts the bytes written, with the version and the session, into the serialization info.
 		/// </summary>
-		protected override void Dispose(bool inDisposing)
+		public new void Close()
 		{
 			if (info != null)
 			{
 				Flush();
 				info.AddValue("Version", Version.Current.ToString());
 				info.AddValue("SessionId", (SessionIdProviderDelegate != null ? SessionIdProviderDelegate() : SessionId.Empty).ToString());
-				info.AddValue(DataName, ((MemoryStream)OutStream).ToArray());
+				info.AddValue(DataName, ((MemoryStream)Stream).ToArray());
 				info = null;
 			}
-			base.Dispose(inDisposing);
+			base.Close();
+		}
+
+		/// <inheritdoc />
+		public void Dispose()
+		{
+			Close();
 		}
 
 		#region Private

@@ -1,6 +1,5 @@
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Globalization;
-using ZalsaNia.Kernel.TX.Pdm.Configurations;
 using ZalsaNia.Kernel.TX.Properties;
 
 namespace ZalsaNia.Kernel.TX.Pdm
@@ -86,7 +85,7 @@ namespace ZalsaNia.Kernel.TX.Pdm
 
 			// The configuration manager's resources are registered in the pdm store so pdm lookups
 			// also search its strings.
-			PdmResourceManagerStore.AddResourceManager(ZalsaNia.Kernel.TX.Pdm.Configurations.ConfigurationManager.Current);
+			PdmResourceManagerStore.AddResourceManager(ZalsaNia.Kernel.TX.Pdm.ConfigurationManager.Current);
 
 			// The writer asks this delegate for a session id each time it needs one, so it follows
 			// the current client. With no current client, or a client with no session id, it

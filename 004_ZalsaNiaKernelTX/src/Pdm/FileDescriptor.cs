@@ -3,6 +3,7 @@ using System.IO;
 using System.Runtime.Serialization;
 using ZalsaNia.Kernel.SX.Diagnostics;
 using ZalsaNia.Kernel.SX.IO;
+using FileStream = System.IO.FileStream;
 
 namespace ZalsaNia.Kernel.TX.Pdm
 {

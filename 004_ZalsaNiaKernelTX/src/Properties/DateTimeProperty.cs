@@ -4,6 +4,7 @@ using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.IO;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.TX.Properties;
+using String = System.String;
 
 namespace ZalsaNia.Kernel.TX.Properties
 {

@@ -33,7 +33,7 @@ namespace ZalsaNia.Kernel.TX.Properties
 		/// <summary>
 		/// Process-wide registries; declarations are never removed and nothing here locks them.
 		/// </summary>
-		private static SortedDictionary<Guid, EnumerationPropertyType> enumerationTypes = new SortedDictionary<Guid, EnumerationPropertyType>();
+		private static System.Collections.Generic.SortedDictionary<Guid, EnumerationPropertyType> enumerationTypes = new System.Collections.Generic.SortedDictionary<Guid, EnumerationPropertyType>();
 		private static SX.Collections.Generic.List<EnumerationPropertyType> sortedEnumerationTypes = new SX.Collections.Generic.List<EnumerationPropertyType>();
 		private static IComparer<EnumerationPropertyType> AlphabeticSorter = new AlphabeticComparer ();
 		private bool isGhost = false;

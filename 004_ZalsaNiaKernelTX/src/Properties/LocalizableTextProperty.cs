@@ -4,6 +4,7 @@ using System.Runtime.Serialization;
 using ZalsaNia.Kernel.SX.Globalization;
 using ZalsaNia.Kernel.SX.IO;
 using ZalsaNia.Kernel.TX.Pdm;
+using CultureInfo = System.Globalization.CultureInfo;
 
 namespace ZalsaNia.Kernel.TX.Properties
 {

@@ -5,6 +5,8 @@ using System.Globalization;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.IO;
 using ZalsaNia.Kernel.SX.Reflection;
+using Object = System.Object;
+using String = System.String;
 
 namespace ZalsaNia.Kernel.TX.Properties
 {

@@ -4,6 +4,8 @@ using System.Runtime.Serialization;
 using ZalsaNia.Kernel.TX.Pdm;
 
 using ZalsaNia.Kernel.SX.IO;
+using BinaryReader = ZalsaNia.Kernel.SX.IO.BinaryReader;
+using BinaryWriter = ZalsaNia.Kernel.SX.IO.BinaryWriter;
 
 namespace ZalsaNia.Kernel.TX.Properties
 {

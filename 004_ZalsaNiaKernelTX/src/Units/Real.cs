@@ -8,6 +8,7 @@ using ZalsaNia.Kernel.SX.IO;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.TX.Properties;
 using ZalsaNia.Kernel.TX.Units;
+using String = System.String;
 
 namespace ZalsaNia.Kernel.TX.Units
 {

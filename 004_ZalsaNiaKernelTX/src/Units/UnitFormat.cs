@@ -12,6 +12,7 @@ using ZalsaNia.Kernel.SX.IO;
 using ZalsaNia.Kernel.TX.Pdm;
 using Double = ZalsaNia.Kernel.SX.Double;
 using Math = System.Math;
+using String = System.String;
 
 
 namespace ZalsaNia.Kernel.TX.Units {
