@@ -40,7 +40,7 @@ namespace ZalsaNia.Kernel.TX.Properties
         var pdmPropertyDefinition = PdmClientStore.CurrentPdmClient.SearchPropertyDefinition(pdmPropertyDefinitionIdentifier);
         return pdmPropertyDefinition;
       }
-      else if (inCondition.PropertyCategory == PdmPropertyCategory.FunctionParameterProperty)
+      else if (inCondition.PropertyCategory == PdmPropertyCategory.FunctionParameter)
       {
         var propRef = ((DocumentBase)inCondition.OwnerDocument).SearchReferenceById(inCondition.DocRefId);
         if (propRef == null) return null;

@@ -15,6 +15,9 @@ namespace ZalsaNia.Kernel.TX.Pdm
 
         UserProperty = 2,
 
-        Classification = 3
+        Classification = 3,
+
+        //! 4 ReferencedProperty : property of a document the condition's document references.
+        ReferencedProperty = 4
     }
 }
