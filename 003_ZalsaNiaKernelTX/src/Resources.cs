@@ -1,9 +1,9 @@
 using ResourceManager = ZalsaNia.Kernel.SX.Resources.ResourceManager;
 
-namespace ZalsaNia.Kernel.TX.Properties
+namespace ZalsaNia.Kernel.TX
 {
 	///	<summary>
-	///	Provides the resources of the properties namespace.
+	///	Provides the resources of the assembly; a missing text gives its key, the English text.
 	///	</summary>
 	internal static class Resources
 	{
