@@ -22,6 +22,11 @@ using ZalsaNia.Kernel.XK.BitmapStreams;
 
 using FileStream = System.IO.FileStream;
 using CultureInfo = System.Globalization.CultureInfo;
+using Directory = System.IO.Directory;
+using Environment = System.Environment;
+using File = System.IO.File;
+using GC = System.GC;
+using Path = System.IO.Path;
 
 namespace ZalsaNia.Kernel.TX.Documents
 {

@@ -9,6 +9,7 @@ using FileStream = System.IO.FileStream;
 using Icon = System.Drawing.Icon;
 using ResourceManager = ZalsaNia.Kernel.SX.Resources.ResourceManager;
 using Size = System.Drawing.Size;
+using File = System.IO.File;
 
 namespace ZalsaNia.Kernel.TX.Documents
 {

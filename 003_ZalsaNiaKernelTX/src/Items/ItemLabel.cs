@@ -73,7 +73,7 @@ namespace ZalsaNia.Kernel.TX.Items
             this.type = inReader.ReadByte();
             this.id = inReader.ReadInt32();
             this.moniker = new ItemMoniker(inReader);
-            Persistence.ReadStringNull(inReader, out this.name);
+            Persistence.ReadStringNull(inReader, ref this.name);
 
             // Files older than 7.1.269 carry no invalid flag, so such labels load as valid. Newer
             // files always have the flag, because Write always emits it.

@@ -85,6 +85,20 @@ namespace ZalsaNia.Kernel.TX.Items
     /// <summary>
     /// Item unsafe char.
     /// </summary>
-    Unsafe = (byte)'?'
+    Unsafe = (byte)'?',
+
+    /// <summary>
+    /// Names the moniker code uses for the same characters.
+    /// </summary>
+    OpeningParentheses = AuxiliaryStart,
+    ClosingParentheses = AuxiliaryEnd,
+    AuxiliaryIdentifiersSeparator = AuxiliarySeparator,
+    AdditionalIdentifiersOpening = AuxiliaryStringStart,
+    AdditionalIdentifiersClosing = AuxiliaryStringEnd,
+    AdditionalIdentifiersSeparator = AuxiliarySeparator,
+    LevelOpeningBracket = KeyLevelStart,
+    LevelClosingBracket = KeyLevelEnd,
+    MergeOpeningBracket = MergeStart,
+    MergeClosingBracket = MergeEnd
   }
 }

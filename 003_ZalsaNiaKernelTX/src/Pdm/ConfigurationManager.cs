@@ -7,6 +7,8 @@ using ZalsaNia.Kernel.SX.ComponentModel;
 using ZalsaNia.Kernel.SX.Diagnostics;
 using ZalsaNia.Kernel.SX.Globalization;
 using ZalsaNia.Kernel.TX.Properties;
+using ResourceManager = System.Resources.ResourceManager;
+using String = System.String;
 
 namespace ZalsaNia.Kernel.TX.Pdm
 {

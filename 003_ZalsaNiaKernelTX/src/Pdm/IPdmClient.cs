@@ -296,7 +296,7 @@ namespace ZalsaNia.Kernel.TX.Pdm
 		int GetProjectIconIndex();
 		int GetLibraryIconIndex();
 		MinorRevisionIdList SearchLinkedDocuments(MinorRevisionId inMinorRevisionId, DocumentLinkType inLinkType, DocumentLinkSearch inLinkSearch, List<IProject> inProjects, bool inSearchInReferencedProjects, bool inScansMajorRevision, bool inKeepsOnlyLastInParentItemMinorRevision);
-		MinorRevisionIdList SearchLinkedDocuments(MinorRevisionIdList inMinorRevisionId, DocumentLinkType inLinkType, DocumentLinkSearch inLinkSearch, List<IProject> inProjects, bool inSearchInReferencedProjects, bool inScansMajorRevision, bool inKeepsOnlyLastInParentItemMinorRevision);
+		MinorRevisionIdList SearchLinkedDocuments(MinorRevisionIdList inMinorRevisionId, DocumentLinkType inLinkType, DocumentLinkSearch inLinkSearch, List<IProject> inProjects = null, bool inSearchInReferencedProjects = false, bool inScansMajorRevision = false, bool inKeepsOnlyLastInParentItemMinorRevision = false);
 		DocumentList SearchLinkedDocuments(IDocument inDocument, DocumentLinkType inLinkType, DocumentLinkSearch inLinkSearch, List<IProject> inProjects, bool inSearchInReferencedProjects, bool inScansMajorRevision, bool inKeepsOnlyLastInParentItemMinorRevision);
 		DocumentList SearchLinkedDocuments(DocumentList inDocuments, DocumentLinkType inLinkType, DocumentLinkSearch inLinkSearch, List<IProject> inProjects, bool inSearchInReferencedProjects, bool inScansMajorRevision, bool inKeepsOnlyLastInParentItemMinorRevision);
 		IFolder FindOrCreateFolder(Gun inFolderIdentifier, string inName, INodeObject inParent);

@@ -27,6 +27,16 @@ namespace ZalsaNia.Kernel.TX.Pdm
 			minorRevisionIndex = inMinorRevisionIndex;
 		}
 		/// <summary>
+		/// Creates a new instance.
+		/// </summary>
+		/// <param name="inObjectId"> object</param>
+		/// <param name="inMajorRevisionIndex"> major index</param>
+		/// <param name="inMinorRevisionIndex"> minor index</param>
+		public MinorRevisionId(PdmObjectId inObjectId, short inMajorRevisionIndex, short inMinorRevisionIndex)
+			: this(new MajorRevisionId(inObjectId, inMajorRevisionIndex), inMinorRevisionIndex)
+		{
+		}
+		/// <summary>
 		/// Creates the same revision of another object.
 		/// </summary>
 		/// <param name="inMinorRevisionId"> revision</param>

@@ -4,6 +4,7 @@ using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Annotations;
 using ZalsaNia.Kernel.SX.IO;
+using static ZalsaNia.Kernel.SX.String;
 using ZalsaNia.Kernel.TX.Documents;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.TX.Properties;

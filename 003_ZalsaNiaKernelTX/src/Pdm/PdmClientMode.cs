@@ -17,6 +17,11 @@ namespace ZalsaNia.Kernel.TX.Pdm
 		ExplorerWithoutUserInterface,
 
 		/// <summary>Modifying administration mode.</summary>
-		ModifyingAdministration
+		ModifyingAdministration,
+
+		/// <summary>
+		/// The standard client of the PDM.
+		/// </summary>
+		Client = Standard
 	}
 }

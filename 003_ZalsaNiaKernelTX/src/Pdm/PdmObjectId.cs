@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.IO;
 
 namespace ZalsaNia.Kernel.TX.Pdm
@@ -64,6 +65,10 @@ namespace ZalsaNia.Kernel.TX.Pdm
 		public PdmClassId ClassId => classId;
 		public string Domain => domain;
 		public string Name => name;
+		/// <summary>
+		/// Gets the domain and the name as a global unique name.
+		/// </summary>
+		public Gun Id => new Gun(domain, name);
 		public bool IsEmpty => classId == PdmClassId.None && domain.Length == 0 && name.Length == 0;
 
 		/// <summary>

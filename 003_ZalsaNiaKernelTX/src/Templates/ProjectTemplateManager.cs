@@ -10,6 +10,7 @@ using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Collections;
 using ZalsaNia.Kernel.SX.IO;
 using ZalsaNia.Kernel.SX.Collections.Generic;
+using Directory = System.IO.Directory;
 
 namespace ZalsaNia.Kernel.TX.Templates
 {

@@ -3,6 +3,7 @@ using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX.Diagnostics;
 using ZalsaNia.Kernel.TX.Documents;
+using GC = System.GC;
 
 namespace ZalsaNia.Kernel.TX.Undo
 {

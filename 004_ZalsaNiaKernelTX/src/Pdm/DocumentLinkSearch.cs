@@ -11,6 +11,11 @@ namespace ZalsaNia.Kernel.TX.Pdm
     {
         Ascending,
         Descending,
-        BiDirectional
+        BiDirectional,
+
+        /// <summary>
+        /// No direction: the link type alone tells what is searched.
+        /// </summary>
+        None
     }
 }

@@ -191,5 +191,14 @@ namespace ZalsaNia.Kernel.TX.Pdm
         /// Insert new members only after this one, or every later value shifts.
         /// </summary>
         CharacteristicPartsBom = 35,
+
+        /// <summary>
+        /// Links searched to gather the documents a document works with: its slaves, its workspace, the
+        /// background and the context assembly of its workspace.
+        /// </summary>
+        SearchSlave,
+        SearchWorkspace,
+        SearchWorkspaceBackground,
+        SearchWorkspaceContextAssembly,
     }
 }

@@ -4,6 +4,7 @@ using System.Runtime.Serialization;
 using ZalsaNia.Kernel.SX.Diagnostics;
 using ZalsaNia.Kernel.SX.IO;
 using FileStream = System.IO.FileStream;
+using File = System.IO.File;
 
 namespace ZalsaNia.Kernel.TX.Pdm
 {

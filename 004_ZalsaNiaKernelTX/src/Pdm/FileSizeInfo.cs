@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.IO;
+using Math = System.Math;
 
 namespace ZalsaNia.Kernel.TX.Pdm
 {

@@ -12,6 +12,13 @@ namespace ZalsaNia.Kernel.TX.Pdm
         Design,
         Validated,
         Obsolete,
-        Deleted
+        Deleted,
+
+        /// <summary>
+        /// Names other code uses for the same states.
+        /// </summary>
+        InDesign = Design,
+        Frozen = Validated,
+        Archived = Obsolete
     }
 }

@@ -147,6 +147,11 @@ namespace ZalsaNia.Kernel.TX.Pdm
         /// <summary>
         /// PurgeMajorRevision
         /// </summary>
-        PurgeMajorRevision
+        PurgeMajorRevision,
+
+        /// <summary>
+        /// The object was locked or modified.
+        /// </summary>
+        Locking
     }
 }

@@ -99,5 +99,15 @@ namespace ZalsaNia.Kernel.TX.Pdm
         WorkflowNodeUserGroup = 111,
         ActiveDirectory = 112,
         FamilyCode = 113,
+
+        /// <summary>
+        /// Names of the item classes of the kinds of document.
+        /// </summary>
+        Document = DocumentItem,
+        ZalsaNiaModelTable = FamilyDocumentItem,
+        ZalsaNiaModelUserProperty = UserPropertyDocumentItem,
+        ZalsaNiaModelFunction = FunctionDocumentItem,
+        ZalsaNiaModelUserEnumeration = UserEnumerationDocumentItem,
+        Classification = ClassificationDocumentItem,
     }
 }

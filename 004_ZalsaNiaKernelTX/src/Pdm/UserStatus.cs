@@ -10,5 +10,12 @@ namespace ZalsaNia.Kernel.TX.Pdm
         NormalUser = 0,
         ZalsaNiaDesigner = 1,
         ZalsaNiaDebugger = 2,
+
+        /// <summary>
+        /// Names other code uses for the same levels: the lowest, the one of the debug tools, the one managing projects.
+        /// </summary>
+        Reader = NormalUser,
+        Engineer = ZalsaNiaDebugger,
+        Administrator = ZalsaNiaDesigner,
     }
 }

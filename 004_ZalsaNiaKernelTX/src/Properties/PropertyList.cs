@@ -40,6 +40,24 @@ namespace ZalsaNia.Kernel.TX.Properties
 		{
 		}
 
+		/// <summary>
+		/// Compares with another list, property by property (null first), then by count.
+		/// </summary>
+		/// <param name="inOther"> other list</param>
+		/// <returns>comparison</returns>
+		public int CompareTo(PropertyList inOther)
+		{
+			for (int i = 0; i < Count && i < inOther.Count; i++)
+			{
+				int lResult = this[i] == null ? (inOther[i] == null ? 0 : -1) : (inOther[i] == null ? 1 : this[i].CompareTo(inOther[i]));
+				if (lResult != 0)
+				{
+					return lResult;
+				}
+			}
+			return Count.CompareTo(inOther.Count);
+		}
+
 		/// <inheritdoc />
 		protected override Property ReadNewObject(IReader inReader, object inParent)
 		{

@@ -7,6 +7,7 @@ using ZalsaNia.Kernel.SX.IO;
 using ZalsaNia.Kernel.SX.Reflection;
 using Object = System.Object;
 using String = System.String;
+using Math = System.Math;
 
 namespace ZalsaNia.Kernel.TX.Properties
 {

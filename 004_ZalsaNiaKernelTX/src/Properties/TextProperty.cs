@@ -5,6 +5,8 @@ using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.SX.UI;
 
 using ZalsaNia.Kernel.SX.IO;
+using BinaryReader = ZalsaNia.Kernel.SX.IO.BinaryReader;
+using BinaryWriter = ZalsaNia.Kernel.SX.IO.BinaryWriter;
 
 
 namespace ZalsaNia.Kernel.TX.Properties

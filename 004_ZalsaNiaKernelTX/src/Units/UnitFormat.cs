@@ -1144,7 +1144,7 @@ namespace ZalsaNia.Kernel.TX.Units {
             }
             if ((ix0 < count) && char.IsDigit(inString[ix0])) {
               // Get potential composite units
-              List<CompositeUnit> compositeUnits = new List<CompositeUnit>();
+              System.Collections.Generic.List<CompositeUnit> compositeUnits = new System.Collections.Generic.List<CompositeUnit>();
               int maxCount = 0;
 
               // Candidates are the composites of the same type whose first component is the unit
@@ -1164,8 +1164,8 @@ namespace ZalsaNia.Kernel.TX.Units {
                 // Parse units
                 int j, k;
 
-                List<double> values = new List<double>();
-                List<SimpleUnit> simpleUnits = new List<SimpleUnit>();
+                System.Collections.Generic.List<double> values = new System.Collections.Generic.List<double>();
+                System.Collections.Generic.List<SimpleUnit> simpleUnits = new System.Collections.Generic.List<SimpleUnit>();
 
                 for (int i = 1, l1 = maxCount; i < l1; ++i) {
                   while (ix0 < count && char.IsWhiteSpace(inString[ix0])) { ++ix0; }

@@ -58,7 +58,7 @@ namespace ZalsaNia.Kernel.TX.Pdm.Finder
             // Stored as an Int32 holding 1 or 0 rather than as a boolean, matching Write.
             this.showsLargeIconListView = inReader.ReadInt32() == 1;
 
-            this.columns = new SX.Collections.Generic.List<HierachicalControlColumnTemplate>(inReader);
+            this.columns = new SX.Collections.Generic.List<HierachicalControlColumnTemplate>(inReader, null);
 
             this.columnMinimumCount = inReader.ReadInt32();
 
@@ -326,7 +326,7 @@ namespace ZalsaNia.Kernel.TX.Pdm.Finder
                     default:
                         // Any other value is taken as a vault object id. Only results that are
                         // node objects narrow the scope.
-                        IObject tsObject = ZalsaNia.Kernel.TX.Pdm.PdmClientStore.CurrentPdmClient.SearchObjectInVault(this.selectedParentId);
+                        IPdmObject tsObject = ZalsaNia.Kernel.TX.Pdm.PdmClientStore.CurrentPdmClient.SearchObjectInVault(this.selectedParentId);
                         INodeObject tmp = tsObject as INodeObject;
 
                         if (tmp != null)

@@ -6,6 +6,10 @@ using System.IO;
 using ZalsaNia.Kernel.TX.Undo;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.IO;
+using Directory = System.IO.Directory;
+using File = System.IO.File;
+using FileStream = System.IO.FileStream;
+using Path = System.IO.Path;
 
 namespace ZalsaNia.Kernel.TX.Pdm.Globalization
 {

@@ -38,6 +38,20 @@ namespace ZalsaNia.Kernel.TX.Properties.Conditions
 			return Conditions.All(lCondition => lCondition.IsSatisfiedBy(inProperties));
 		}
 
+		/// <summary>
+		/// Gets a mixed condition joining the same conditions by and.
+		/// </summary>
+		/// <returns>mixed condition</returns>
+		public PropertyMixedCondition GetEquivalentMixedCondition()
+		{
+			PropertyMixedCondition outCondition = new PropertyMixedCondition();
+			foreach (PropertyCondition lCondition in Conditions)
+			{
+				outCondition.AddCondition(lCondition, ConditionOperator.And);
+			}
+			return outCondition;
+		}
+
 		/// <inheritdoc />
 		public override object Clone()
 		{
