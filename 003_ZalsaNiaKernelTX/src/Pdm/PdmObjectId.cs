@@ -7,7 +7,7 @@ namespace ZalsaNia.Kernel.TX.Pdm
 {
 	/// <summary>
 	/// Identifies an object of the PDM by its class, its domain and its name. Its identifying string
-	/// is "class_domain_name", as "11_f7853f15-07f1-4d6b-b397-d05ccabd6713&amp;6_208606" for a project.
+	/// is "class_domain&amp;name", as "11_f7853f15-07f1-4d6b-b397-d05ccabd6713&amp;6_208606" for a project.
 	/// </summary>
 	[Serializable]
 	public sealed class PdmObjectId : IComparable, IComparable<PdmObjectId>, IEquatable<PdmObjectId>, IWritable, ISerializable
@@ -35,17 +35,17 @@ namespace ZalsaNia.Kernel.TX.Pdm
 		/// <param name="inIdentifyingString"> identifying string</param>
 		public PdmObjectId(string inIdentifyingString)
 		{
-			// The class ends at the first underscore and the name starts after the last one, so the
-			// domain may hold underscores.
-			int lFirst = inIdentifyingString.IndexOf('_');
-			int lLast = inIdentifyingString.LastIndexOf('_');
-			if (lFirst < 0 || lLast == lFirst)
+			// The class ends at the first underscore and the domain at the first '&' after it; the
+			// name, the rest, may hold both.
+			int lClassEnd = inIdentifyingString.IndexOf('_');
+			int lDomainEnd = lClassEnd < 0 ? -1 : inIdentifyingString.IndexOf('&', lClassEnd);
+			if (lDomainEnd < 0)
 			{
 				throw new FormatException("Invalid PDM object identifier: " + inIdentifyingString);
 			}
-			classId = (PdmClassId)byte.Parse(inIdentifyingString.Substring(0, lFirst));
-			domain = inIdentifyingString.Substring(lFirst + 1, lLast - lFirst - 1);
-			name = inIdentifyingString.Substring(lLast + 1);
+			classId = (PdmClassId)byte.Parse(inIdentifyingString.Substring(0, lClassEnd));
+			domain = inIdentifyingString.Substring(lClassEnd + 1, lDomainEnd - lClassEnd - 1);
+			name = inIdentifyingString.Substring(lDomainEnd + 1);
 		}
 		/// <summary>
 		/// Reads a new instance.
@@ -72,11 +72,11 @@ namespace ZalsaNia.Kernel.TX.Pdm
 		public bool IsEmpty => classId == PdmClassId.None && domain.Length == 0 && name.Length == 0;
 
 		/// <summary>
-		/// Gets the identifying string: "class_domain_name".
+		/// Gets the identifying string: "class_domain&amp;name".
 		/// </summary>
 		public string GetIdentifyingString()
 		{
-			return ((byte)classId).ToString() + "_" + domain + "_" + name;
+			return ((byte)classId).ToString() + "_" + domain + "&" + name;
 		}
 		/// <summary>
 		/// Parses an identifying string.
