@@ -57,7 +57,7 @@ namespace ZalsaNia.Kernel.TX.AddIns
 		}
 
 		/// <summary>
-		/// Loads the registered add-ins to be loaded, records what they tell of themselves, then
+		/// Loads the registered add-ins to be loaded whose file is there, records what they tell of themselves, then
 		/// starts and initializes their sessions. An add-in whose required add-ins are not loaded
 		/// is left out.
 		/// </summary>
@@ -66,7 +66,8 @@ namespace ZalsaNia.Kernel.TX.AddIns
 			string lFilePath;
 			for (int i = 0; Config.IsStringValue(typeof(AddInStore), "AddIn.FileName." + i, out lFilePath); i++)
 			{
-				if (!Config.GetBoolValue(typeof(AddInStore), "AddIn.Loaded." + i, true) || SearchAddIn(lFilePath) != null)
+				// An add-in not to load, already loaded or whose file is gone is left out.
+				if (!Config.GetBoolValue(typeof(AddInStore), "AddIn.Loaded." + i, true) || SearchAddIn(lFilePath) != null || !File.Exists(lFilePath))
 				{
 					continue;
 				}
