@@ -21,6 +21,19 @@ namespace ZalsaNia.Kernel.TX.Documents
     /// <summary>
     /// Close document window only.
     /// </summary>
-    WindowOnly = 4
+    WindowOnly = 4,
+
+    /// <summary>
+    /// Ask for saving document (name other code uses).
+    /// </summary>
+    Normal = AskForSaving,
+    /// <summary>
+    /// Close document because the main window closes.
+    /// </summary>
+    MainWindowClosing = 5,
+    /// <summary>
+    /// Close document because it is deleted.
+    /// </summary>
+    DocumentDeleting = 6
   }
 }

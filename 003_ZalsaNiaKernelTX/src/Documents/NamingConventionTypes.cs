@@ -65,6 +65,13 @@ namespace ZalsaNia.Kernel.TX.Documents
     /// <summary>
     /// Comment plus major and minor revision.
     /// </summary>
-    CommentMajorMinor = 11
+    CommentMajorMinor = 11,
+
+    /// <summary>
+    /// Names other code uses for the name alone, with the major revision, with both revisions.
+    /// </summary>
+    None = Name,
+    WithMajorRevision = NameMajor,
+    WithMajorAndMinorRevision = NameMajorMinor
   }
 }

@@ -72,6 +72,17 @@ namespace ZalsaNia.Kernel.TX.Documents
     /// <summary>
     /// Mill turn.
     /// </summary>
-    MillTurn = 11
+    MillTurn = 11,
+
+    /// <summary>
+    /// A document of the CAD the viewer shows, of no type above.
+    /// </summary>
+    CadDocument = 12,
+    
+    /// <summary>
+    /// Names other code uses for the same values.
+    /// </summary>
+    Undefined = Unknown,
+    NotAViewerDocument = None
   }
 }

@@ -29,6 +29,14 @@ namespace ZalsaNia.Kernel.TX.FormattedNames
     /// <summary>
     /// Alphabetic (upper case).
     /// </summary>
-    AlphabeticUpperCase = 3
+    AlphabeticUpperCase = 3,
+
+    /// <summary>
+    /// Names other code uses for the same counters.
+    /// </summary>
+    None = Unknown,
+    Number = Numeric,
+    AlphabeticalLower = AlphabeticLowerCase,
+    AlphabeticalUpper = AlphabeticUpperCase
   }
 }

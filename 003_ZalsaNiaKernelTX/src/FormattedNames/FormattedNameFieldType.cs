@@ -19,6 +19,11 @@ namespace ZalsaNia.Kernel.TX.FormattedNames
     /// <summary>
     /// Counter construction.
     /// </summary>
-    CounterConstruction = 2
+    CounterConstruction = 2,
+
+    /// <summary>
+    /// Name other code uses for the counter field.
+    /// </summary>
+    Counter = CounterConstruction
   }
 }

@@ -31,6 +31,12 @@ namespace ZalsaNia.Kernel.TX.Pdm
 		ShowsAll = 0x3F,
 
 		/// <summary>Shows all but blank template.</summary>
-		ShowsAllButBlankTemplate = 0x3e
+		ShowsAllButBlankTemplate = 0x3e,
+
+		/// <summary>
+		/// Names other code uses for the same modes.
+		/// </summary>
+		Projects = ShowsAll,
+		ProjectsWithoutBlankTemplates = ShowsAllButBlankTemplate
 	}
 }
