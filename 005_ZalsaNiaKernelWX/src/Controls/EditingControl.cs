@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Windows.Forms;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {
@@ -10,13 +9,6 @@ namespace ZalsaNia.Kernel.WX.Controls
 	[ToolboxItem(false)]
 	public abstract class EditingControl<EditingValueTypeT> : CurrentErrorControl, IEditingControl<EditingValueTypeT>
 	{
-		#region Fields
-
-		private ToolTip toolTip;
-		private string toolTipText;
-
-		#endregion Fields
-
 		#region Events
 
 		[Category("ZalsaNia")]
@@ -33,32 +25,6 @@ namespace ZalsaNia.Kernel.WX.Controls
 		[Browsable(false)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public abstract EditingValueTypeT Value { get; set; }
-
-		/// <summary>
-		/// The tool tip shown over the control.
-		/// </summary>
-		[Category("ZalsaNia")]
-		[DefaultValue(null)]
-		[Localizable(true)]
-		public virtual string ToolTipText
-		{
-			get
-			{
-				return toolTipText;
-			}
-			set
-			{
-				toolTipText = value;
-				if (toolTip == null && !string.IsNullOrEmpty(value))
-				{
-					toolTip = new ToolTip();
-				}
-				if (toolTip != null)
-				{
-					toolTip.SetToolTip(this, value);
-				}
-			}
-		}
 
 		#endregion Properties
 
@@ -82,16 +48,6 @@ namespace ZalsaNia.Kernel.WX.Controls
 				UpdateCurrentError();
 			}
 			ValueChanged?.Invoke(this, e);
-		}
-
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing && toolTip != null)
-			{
-				toolTip.Dispose();
-				toolTip = null;
-			}
-			base.Dispose(disposing);
 		}
 
 		#endregion Methods

@@ -15,6 +15,8 @@ using Guid = System.Guid;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {
+	using Cursors = System.Windows.Forms.Cursors;
+
 	public class TreeNode : System.Windows.Forms.TreeNode, IComparer<TreeNode>, IComparable<TreeNode>
 	{
 		static private Bitmap shortcutBitmap = null;

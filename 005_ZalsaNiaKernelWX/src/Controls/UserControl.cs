@@ -14,6 +14,8 @@ namespace ZalsaNia.Kernel.WX.Controls
 
 		private bool isShown;
 		private PaneTitle paneTitle;
+		private System.Windows.Forms.ToolTip toolTip;
+		private string toolTipText;
 
 		#endregion Fields
 
@@ -118,5 +120,45 @@ namespace ZalsaNia.Kernel.WX.Controls
 		}
 
 		#endregion IControl
+
+		#region Tool tip
+
+		/// <summary>
+		/// The tool tip shown over the control.
+		/// </summary>
+		[Category("ZalsaNia")]
+		[DefaultValue(null)]
+		[Localizable(true)]
+		public virtual string ToolTipText
+		{
+			get
+			{
+				return toolTipText;
+			}
+			set
+			{
+				toolTipText = value;
+				if (toolTip == null && !string.IsNullOrEmpty(value))
+				{
+					toolTip = new System.Windows.Forms.ToolTip();
+				}
+				if (toolTip != null)
+				{
+					toolTip.SetToolTip(this, value);
+				}
+			}
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && toolTip != null)
+			{
+				toolTip.Dispose();
+				toolTip = null;
+			}
+			base.Dispose(disposing);
+		}
+
+		#endregion Tool tip
 	}
 }

@@ -1,5 +1,7 @@
 namespace ZalsaNia.Kernel.WX.Dialogs
 {
+	using Cursors = System.Windows.Forms.Cursors;
+
     using Microsoft.Win32;
     using System;
     using System.ComponentModel;

@@ -14,6 +14,8 @@ using ZalsaNia.Kernel.WX.Win32;
 
 namespace ZalsaNia.Kernel.WX.Dialogs
 {
+	using Cursors = System.Windows.Forms.Cursors;
+
 	/// <summary>
 	/// A DialogPaneContainer hosts a DialogPane.
 	/// </summary>
