@@ -8,7 +8,7 @@ namespace ZalsaNia.Kernel.MX.Random
     /// Gradient noise over an integer lattice: a shuffled permutation table picks a gradient at
     /// each lattice corner, and the corner contributions are blended with a quintic fade.
     /// </summary>
-    public sealed class PerlinNoise : NoiseBase
+    public sealed partial class PerlinNoise : NoiseBase
     {
         private const int B = 0x100;
         private const int BM = 0xff;
