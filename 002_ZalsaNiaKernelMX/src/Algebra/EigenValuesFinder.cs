@@ -1,6 +1,7 @@
 using System;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Collections.Generic;
+using Math = System.Math;
 using Version = ZalsaNia.Kernel.SX.Version;
 
 namespace ZalsaNia.Kernel.MX.Algebra

@@ -4,6 +4,7 @@ using ZalsaNia.Kernel.SX.Collections;
 using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.XK.MKL;
 using static ZalsaNia.Kernel.XK.MKL.SparseBLAS;
+using Math = System.Math;
 using Version = ZalsaNia.Kernel.SX.Version;
 
 namespace ZalsaNia.Kernel.MX.Algebra

@@ -2,6 +2,7 @@ namespace ZalsaNia.Kernel.MX.Transforms {
   using System;
   using System.Collections.Generic;
   using System.Runtime.InteropServices;
+  using GC = System.GC;
   using ZalsaNia.Kernel.SX;
   using ZalsaNia.Kernel.SX.Collections.Generic;
   using ZalsaNia.Kernel.XK.OpenCL;
