@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using Xunit;
+using ZalsaNia.Kernel.MX;
+using ZalsaNia.Kernel.MX.Algebra;
+using ZalsaNia.Kernel.MX.ComplexAlgebra;
+using Version = ZalsaNia.Kernel.SX.Version;
+
+namespace ZalsaNia.Kernel.MX.Tests
+{
+	/// <summary>
+	/// Dense and sparse algebra, after Session.Start as a host calls it (OpenBLAS/LAPACKE through the MKL stand-in).
+	/// </summary>
+	public class AlgebraTests
+	{
+		private static readonly Version Lapack = new Version(7, 18, 43, 0);
+
+		public AlgebraTests()
+		{
+			Session.Start();
+		}
+
+		internal static Matrix NewMatrix(int inColumnCount, params double[] inValues)
+		{
+			Matrix matrix = new Matrix(inValues.Length / inColumnCount, inColumnCount);
+			for (int k = 0; k < inValues.Length; k++)
+			{
+				matrix[k / inColumnCount, k % inColumnCount] = inValues[k];
+			}
+			return matrix;
+		}
+
+		internal static Vector NewVector(params double[] inValues)
+		{
+			Vector vector = new Vector(inValues.Length);
+			for (int k = 0; k < inValues.Length; k++)
+			{
+				vector[k] = inValues[k];
+			}
+			return vector;
+		}
+
+		[Fact]
+		public void DenseProductsGoThroughTheCalculator()
+		{
+			Matrix product = new Matrix(2, 2);
+			product.SetProduct(NewMatrix(3, 1, 2, 3, 4, 5, 6), NewMatrix(2, 7, 8, 9, 10, 11, 12));
+			Vector image = new Vector(2);
+			image.SetProduct(product, NewVector(1, -1));
+
+			Assert.Equal(new[] { 58.0, 64.0, 139.0, 154.0 }, new[] { product[0, 0], product[0, 1], product[1, 0], product[1, 1] });
+			Assert.Equal(-6.0, image[0]);
+			Assert.Equal(-15.0, image[1]);
+			Assert.Equal(3.0, NewVector(1, 2, -3).FindMaxValueAbs());
+		}
+
+		[Fact]
+		public void EigenValuesOfASymmetricMatrix()
+		{
+			Vector values = new Vector(2);
+			new EigenValuesFinder(Lapack, 2).Find(NewMatrix(2, 2, 1, 1, 2), values, new Matrix(2, 2));
+
+			Assert.Equal(new[] { 1.0, 3.0 }, new[] { Math.Min(values[0], values[1]), Math.Max(values[0], values[1]) }, new Tolerance(1e-9));
+		}
+
+		[Fact]
+		public void SingularValuesAndPseudoInverse()
+		{
+			Matrix a = NewMatrix(2, 3, 0, 0, 4, 0, 0);
+			Matrix u = new Matrix(3, 2);
+			Vector s = new Vector(2);
+			new SingleValueDecompositionFinder(Lapack).Find(a, u, s, new Matrix(2, 2));
+			Matrix inverse = new Matrix(2, 3);
+			new PseudoInverseFinder(Lapack, 3, 3).Find(NewMatrix(2, 1, 1, 1, -1, 0, 1), inverse);
+			Matrix identity = new Matrix(2, 2);
+			identity.SetProduct(inverse, NewMatrix(2, 1, 1, 1, -1, 0, 1));
+
+			Assert.Equal(new[] { 3.0, 4.0 }, new[] { Math.Min(s[0], s[1]), Math.Max(s[0], s[1]) }, new Tolerance(1e-9));
+			Assert.Equal(new[] { 1.0, 0.0, 0.0, 1.0 }, new[] { identity[0, 0], identity[0, 1], identity[1, 0], identity[1, 1] }, new Tolerance(1e-9));
+		}
+
+		[Fact]
+		public void PolynomialRoots()
+		{
+			double[] roots = new double[2];
+			int count = RootFinder.Find(new Polynomial(2, -3, 1), 12, roots);
+			PolynomialRootsSearcher.SearchQuadraticRoots(1, 0, 1, out System.Numerics.Complex root1, out System.Numerics.Complex root2);
+
+			Assert.Equal(2, count);
+			Assert.Equal(new[] { 1.0, 2.0 }, new[] { Math.Min(roots[0], roots[1]), Math.Max(roots[0], roots[1]) }, new Tolerance(1e-9));
+			Assert.Equal(0.0, root1.Real + root2.Real, 12);
+			Assert.Equal(1.0, Math.Abs(root1.Imaginary), 12);
+		}
+
+		[Fact]
+		public void SparseProduct()
+		{
+			// A = [[1, 0], [1, 1], [0, 2]], x = (1, 2).
+			SparseMatrix a = new SparseMatrix();
+			a.FillCSR(2, 3, SparseType.General, SparseFillMode.Full, SparseDiagonalMode.NonUnit,
+				new[] { 0, 1, 0, 1 }, new[] { 0, 1, 3, 4 }, new[] { 1.0, 1.0, 1.0, 2.0 });
+			Vector image = new Vector(3);
+			image.SetProduct(a, NewVector(1, 2));
+
+			Assert.Equal(new[] { 1.0, 3.0, 4.0 }, new[] { image[0], image[1], image[2] });
+			Assert.Equal("Incompatible dimensions.", Assert.Throws<Exception>(() => image.SetProduct(a, NewVector(1, 2, 3))).Message);
+		}
+	}
+
+	/// <summary>
+	/// Compares doubles within a tolerance.
+	/// </summary>
+	internal sealed class Tolerance : IEqualityComparer<double>
+	{
+		private readonly double tolerance;
+
+		public Tolerance(double inTolerance)
+		{
+			this.tolerance = inTolerance;
+		}
+
+		public bool Equals(double inX, double inY)
+		{
+			return Math.Abs(inX - inY) <= this.tolerance;
+		}
+
+		public int GetHashCode(double inX)
+		{
+			return 0;
+		}
+	}
+}

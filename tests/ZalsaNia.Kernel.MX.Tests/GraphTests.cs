@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+using ZalsaNia.Kernel.MX.Graphs;
+using Version = ZalsaNia.Kernel.SX.Version;
+
+namespace ZalsaNia.Kernel.MX.Tests
+{
+	/// <summary>
+	/// Graph ranking and searches.
+	/// </summary>
+	public class GraphTests
+	{
+		private static readonly Version Current = new Version(7, 18, 43, 0);
+
+		public GraphTests()
+		{
+			Session.Start();
+		}
+
+		[Fact]
+		public void PageRankOfAFourVertexGraph()
+		{
+			// 0 -> 1, 0 -> 2, 1 -> 2, 2 -> 0, 3 -> 2; the values come from 1000 power iterations done apart.
+			DirectedGraph<int, int, int, int> graph = new DirectedGraph<int, int, int, int>();
+			for (int v = 0; v < 4; v++)
+			{
+				graph.AddVertex(v);
+			}
+			int[,] edges = { { 0, 1 }, { 0, 2 }, { 1, 2 }, { 2, 0 }, { 3, 2 } };
+			for (int e = 0; e < 5; e++)
+			{
+				graph.AddEdge(e, edges[e, 0], edges[e, 1]);
+			}
+			Dictionary<int, double> rankings = new Dictionary<int, double>();
+			new PageRankSolver(Current).ComputePageRank(graph, rankings);
+
+			Assert.Equal(1.0, rankings.Values.Sum(), 9);
+			Assert.Equal(new[] { 0.3725, 0.1958, 0.3941, 0.0375 }, Enumerable.Range(0, 4).Select(v => rankings[v]), new Tolerance(1e-3));
+		}
+	}
+}

@@ -1,0 +1,79 @@
+using Xunit;
+using ZalsaNia.Kernel.MX.Algebra;
+using ZalsaNia.Kernel.MX.Solvers;
+using Version = ZalsaNia.Kernel.SX.Version;
+
+namespace ZalsaNia.Kernel.MX.Tests
+{
+	/// <summary>
+	/// Minimizers, root finding and linear programming.
+	/// </summary>
+	public class SolverTests
+	{
+		private static readonly Version Current = new Version(7, 18, 43, 0);
+
+		public SolverTests()
+		{
+			Session.Start();
+		}
+
+		[Fact]
+		public void BFGSFindsTheMinimumOfRosenbrocksFunction()
+		{
+			double[] minimum = new double[2];
+			BFGSMinimizer minimizer = new BFGSMinimizer(2,
+				x => (1 - x[0]) * (1 - x[0]) + 100 * (x[1] - x[0] * x[0]) * (x[1] - x[0] * x[0]),
+				(x, g) =>
+				{
+					g[0] = -2 * (1 - x[0]) - 400 * x[0] * (x[1] - x[0] * x[0]);
+					g[1] = 200 * (x[1] - x[0] * x[0]);
+				});
+
+			Assert.True(minimizer.SearchMinimum(new[] { -1.2, 1.0 }, minimum));
+			Assert.Equal(1.0, minimum[0], 3);
+			Assert.Equal(1.0, minimum[1], 3);
+		}
+
+		[Fact]
+		public void OneDimensionalMinimizersFindTheMinimumOfAParabola()
+		{
+			System.Func<double, object, double> parabola = (x, data) => (x - 2) * (x - 2) + 1;
+			new BrentMinimizer(Current, parabola).SearchMinimum(0, 5, null, out double brentX, out double brentF, out _, out _);
+			new GoldenSectionMinimizer(Current, parabola).SearchMinimum(0, 5, null, out double xMin, out double xMax, out _, out _);
+			MinimumBracketer bracketer = new MinimumBracketer(Current, parabola) { InitialIntervalStart = -10, InitialIntervalEnd = -9 };
+
+			Assert.Equal(2.0, brentX, 5);
+			Assert.Equal(1.0, brentF, 9);
+			Assert.Equal(2.0, (xMin + xMax) / 2, 5);
+			Assert.True(bracketer.Bracket(null));
+			Assert.InRange(2.0, System.Math.Min(bracketer.IntervalStart, bracketer.IntervalEnd), System.Math.Max(bracketer.IntervalStart, bracketer.IntervalEnd));
+		}
+
+		[Fact]
+		public void ITPFindsTheSquareRootOfTwo()
+		{
+			ITPSolver solver = new ITPSolver(Current, (x, data) => x * x - 2, true);
+
+			Assert.True(solver.Solve(0, 2, null, out double xMin, out double xMax, out _, out _));
+			Assert.Equal(System.Math.Sqrt(2), (xMin + xMax) / 2, 6);
+		}
+
+		[Fact]
+		public void LinearProgrammingMaximizesAndReportsInfeasibility()
+		{
+			// max 3x + 2y with x + y <= 4 and x + 3y <= 6: x = 4, y = 0.
+			LinearProgrammingSolver solver = new LinearProgrammingSolver(Current) { ObjectiveFunction = AlgebraTests.NewVector(3, 2) };
+			solver.AddConstraint(LinearProgrammingConstraintType.Lower, AlgebraTests.NewVector(1, 1), 4);
+			solver.AddConstraint(LinearProgrammingConstraintType.Lower, AlgebraTests.NewVector(1, 3), 6);
+			double[] results = new double[2];
+			LinearProgrammingSolver infeasible = new LinearProgrammingSolver(Current) { ObjectiveFunction = AlgebraTests.NewVector(1, 1) };
+			infeasible.AddConstraint(LinearProgrammingConstraintType.Greater, AlgebraTests.NewVector(1, 0), 5);
+			infeasible.AddConstraint(LinearProgrammingConstraintType.Lower, AlgebraTests.NewVector(1, 0), 3);
+
+			Assert.True(solver.Solve(results));
+			Assert.Equal(new[] { 4.0, 0.0 }, results, new Tolerance(1e-9));
+			Assert.False(infeasible.Solve(new double[2]));
+			Assert.Equal(LinearProgrammingSolverResultType.IncompatibleConstraints, infeasible.Result);
+		}
+	}
+}
