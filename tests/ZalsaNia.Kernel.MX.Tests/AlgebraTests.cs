@@ -41,6 +41,61 @@ namespace ZalsaNia.Kernel.MX.Tests
 		}
 
 		[Fact]
+		public void SolvesAThreeByThreeSystemWithAndWithoutLapack()
+		{
+			// 2x + y - z = 8, -3x - y + 2z = -11, -2x + y + 2z = -3: x = (2, 3, -1).
+			foreach (Version version in new[] { Lapack, new Version(7, 0, 0, 0) })
+			{
+				Vector bx = NewVector(8, -11, -3);
+				new LinearSystemSolver(version, 3).Solve(NewMatrix(3, 2, 1, -1, -3, -1, 2, -2, 1, 2), bx);
+
+				Assert.Equal(new[] { 2.0, 3.0, -1.0 }, new[] { bx[0], bx[1], bx[2] }, new Tolerance(1e-12));
+			}
+		}
+
+		[Fact]
+		public void SingularMatrixIsRejectedWithAndWithoutLapack()
+		{
+			foreach (Version version in new[] { Lapack, new Version(7, 0, 0, 0) })
+			{
+				LinearSystemSolver solver = new LinearSystemSolver(version, 3);
+
+				Assert.Equal("The matrix is not invertible.", Assert.Throws<Exception>(() => solver.Solve(NewMatrix(3, 1, 2, 3, 2, 4, 6, 1, 0, 1), NewVector(1, 2, 3))).Message);
+				Assert.Throws<ArgumentException>(() => solver.Solve(NewMatrix(2, 1, 2, 3, 4, 5, 6), NewVector(1, 2, 3)));
+			}
+		}
+
+		[Fact]
+		public void CholeskySolvesAPositiveDefiniteSystemOnly()
+		{
+			// 4x + 2y = 8, 2x + 3y = 7: x = (1.25, 1.5).
+			Vector x = new Vector(2);
+			CholeskySolver solver = new CholeskySolver(Lapack);
+
+			Assert.True(solver.TrySolve(NewMatrix(2, 4, 2, 2, 3), NewVector(8, 7), x));
+			Assert.Equal(new[] { 1.25, 1.5 }, new[] { x[0], x[1] }, new Tolerance(1e-12));
+			Assert.False(solver.TrySolve(NewMatrix(2, 1, 2, 2, 1), NewVector(8, 7), x));
+		}
+
+		[Fact]
+		public void TridiagonalSystemsWithAndWithoutPivoting()
+		{
+			// Rows (sub, diagonal, super), x = (1, 2, 3, 4): tridiag(1, 4, 1) is diagonally dominant (LU without
+			// pivoting), tridiag(2, 1, 2) is not (LAPACK's pivoting dgttrf); the managed path solves the first.
+			Vector dominant = NewVector(6, 12, 18, 19);
+			new TridiagonalLinearSystemSolver(Lapack, 4).Solve(NewMatrix(3, 0, 4, 1, 1, 4, 1, 1, 4, 1, 1, 4, 0), dominant);
+			Vector pivoted = NewVector(5, 10, 15, 10);
+			new TridiagonalLinearSystemSolver(Lapack, 4).Solve(NewMatrix(3, 0, 1, 2, 2, 1, 2, 2, 1, 2, 2, 1, 0), pivoted);
+			Vector managed = NewVector(6, 12, 18, 19);
+			new TridiagonalLinearSystemSolver(new Version(7, 0, 0, 0), 4).Solve(NewMatrix(3, 0, 4, 1, 1, 4, 1, 1, 4, 1, 1, 4, 0), managed);
+
+			foreach (Vector x in new[] { dominant, pivoted, managed })
+			{
+				Assert.Equal(new[] { 1.0, 2.0, 3.0, 4.0 }, new[] { x[0], x[1], x[2], x[3] }, new Tolerance(1e-12));
+			}
+		}
+
+		[Fact]
 		public void DenseProductsGoThroughTheCalculator()
 		{
 			Matrix product = new Matrix(2, 2);
@@ -93,16 +148,19 @@ namespace ZalsaNia.Kernel.MX.Tests
 		}
 
 		[Fact]
-		public void SparseProduct()
+		public void SparseProductAndLeastSquares()
 		{
-			// A = [[1, 0], [1, 1], [0, 2]], x = (1, 2).
+			// A = [[1, 0], [1, 1], [0, 2]]: A x for x = (1, 2), then the least squares solution of A x = (1, 3, 4) is (1, 2).
 			SparseMatrix a = new SparseMatrix();
 			a.FillCSR(2, 3, SparseType.General, SparseFillMode.Full, SparseDiagonalMode.NonUnit,
 				new[] { 0, 1, 0, 1 }, new[] { 0, 1, 3, 4 }, new[] { 1.0, 1.0, 1.0, 2.0 });
 			Vector image = new Vector(3);
 			image.SetProduct(a, NewVector(1, 2));
+			Vector x = new Vector(3);
+			LinearSystemSolver.SolveSparse(a, NewVector(1, 3, 4), x);
 
 			Assert.Equal(new[] { 1.0, 3.0, 4.0 }, new[] { image[0], image[1], image[2] });
+			Assert.Equal(new[] { 1.0, 2.0 }, new[] { x[0], x[1] }, new Tolerance(1e-12));
 			Assert.Equal("Incompatible dimensions.", Assert.Throws<Exception>(() => image.SetProduct(a, NewVector(1, 2, 3))).Message);
 		}
 	}

@@ -35,6 +35,18 @@ namespace ZalsaNia.Kernel.MX.Tests
 		}
 
 		[Fact]
+		public void PowellFindsTheMinimumOfAQuadratic()
+		{
+			double[] minimum = new double[2];
+			PowellMinimizer minimizer = new PowellMinimizer(Current, (x, data) => (x[0] - 1) * (x[0] - 1) + 2 * (x[1] + 2) * (x[1] + 2) + x[0] * x[1]);
+
+			// The gradient (2(x - 1) + y, 4(y + 2) + x) vanishes at (16/7, -18/7).
+			Assert.True(minimizer.SearchMinimum(new[] { 0.0, 0.0 }, null, minimum));
+			Assert.Equal(16.0 / 7, minimum[0], 4);
+			Assert.Equal(-18.0 / 7, minimum[1], 4);
+		}
+
+		[Fact]
 		public void OneDimensionalMinimizersFindTheMinimumOfAParabola()
 		{
 			System.Func<double, object, double> parabola = (x, data) => (x - 2) * (x - 2) + 1;
