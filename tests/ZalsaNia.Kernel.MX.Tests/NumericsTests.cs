@@ -39,6 +39,26 @@ namespace ZalsaNia.Kernel.MX.Tests
 		}
 
 		[Fact]
+		public void RealFourierTransformAndBack()
+		{
+			// x = (1, 2, 3, 4, 0, 0, 0, 0): X0 = 10, X4 = -2 (real), X2 = -2 + 2i.
+			List<float> signal = new List<float> { 1, 2, 3, 4, 0, 0, 0, 0 };
+			List<float> spectrum = new List<float>();
+			List<float> back = new List<float>();
+			using (FastFourierTransform fft = new FastFourierTransform(Current))
+			{
+				fft.PrepareReal1D(8, FastFourierTransform.Direction.Forward);
+				fft.Compute(signal, spectrum);
+				fft.PrepareReal1D(8, FastFourierTransform.Direction.Inverse);
+				fft.Compute(spectrum, back);
+			}
+
+			Assert.Equal(10, spectrum.Count);
+			Assert.Equal(new double[] { 10, 0, -2, 2, -2, 0 }, new double[] { spectrum[0], spectrum[1], spectrum[4], spectrum[5], spectrum[8], spectrum[9] }, new Tolerance(1e-5));
+			Assert.Equal(signal.ConvertAll(v => (double)v), back.ConvertAll(v => (double)v), new Tolerance(1e-5));
+		}
+
+		[Fact]
 		public void EllipticIntegralsAndInvolute()
 		{
 			// Modulus sin(pi/6) = 0.5: K = 1.685750354812596, E = 1.467462209339427.

@@ -183,8 +183,8 @@ namespace ZalsaNia.Kernel.MX.Transforms {
           // takes 8 floats in and gives 10 floats out.
           this.expectedOutputCount = 2 * (this.totalSize / 2 + 1);
         } else {
-          this.expectedInputCount = 2 * this.totalSize;
-          this.expectedOutputCount = this.totalSize / 2 + 1;
+          this.expectedInputCount = 2 * (this.totalSize / 2 + 1);
+          this.expectedOutputCount = this.totalSize;
         }
       } else
         this.expectedInputCount = this.expectedOutputCount = 2 * this.totalSize;
