@@ -38,5 +38,38 @@ namespace ZalsaNia.Kernel.MX.Tests
 			Assert.Equal(1.0, rankings.Values.Sum(), 9);
 			Assert.Equal(new[] { 0.3725, 0.1958, 0.3941, 0.0375 }, Enumerable.Range(0, 4).Select(v => rankings[v]), new Tolerance(1e-3));
 		}
+
+		[Fact]
+		public void TravellingSalesmanToursOfASquare()
+		{
+			// A unit square 0-1-2-3 with diagonals of 1.5: both heuristics find the tour of length 4.
+			UndirectedGraph<int, int, int, int> graph = new UndirectedGraph<int, int, int, int>();
+			Dictionary<int, double> weights = new Dictionary<int, double>();
+			int[,] edges = { { 0, 1 }, { 1, 2 }, { 2, 3 }, { 3, 0 }, { 0, 2 }, { 1, 3 } };
+			for (int v = 0; v < 4; v++)
+			{
+				graph.AddVertex(v);
+			}
+			for (int e = 0; e < 6; e++)
+			{
+				graph.AddEdge(e, edges[e, 0], edges[e, 1]);
+				weights[e] = e < 4 ? 1.0 : 1.5;
+			}
+
+			foreach (TravellingSalesmanSolver.Type type in new[] { TravellingSalesmanSolver.Type.NearestNeighbor, TravellingSalesmanSolver.Type.NearestInsertion })
+			{
+				SX.Collections.Generic.List<int> path = new TravellingSalesmanSolver(Current).Solve(type, graph, weights, 0);
+				double length = 0;
+				for (int k = 0; k < path.Count; k++)
+				{
+					graph.SearchEdge(path[k], path[(k + 1) % path.Count], out int edge);
+					length += weights[edge];
+				}
+
+				Assert.Equal(0, path[0]);
+				Assert.Equal(new[] { 0, 1, 2, 3 }, path.OrderBy(v => v));
+				Assert.Equal(4.0, length);
+			}
+		}
 	}
 }
