@@ -66,6 +66,22 @@ namespace ZalsaNia.Kernel.MX.Tests
 		}
 
 		[Fact]
+		public void LUDecompositionGivesDeterminantAndInverse()
+		{
+			// det [[2, 1, -1], [-3, -1, 2], [-2, 1, 2]] = -1.
+			Matrix a = NewMatrix(3, 2, 1, -1, -3, -1, 2, -2, 1, 2);
+			LUDecompositionFinder finder = new LUDecompositionFinder(Lapack);
+			finder.Decompose(a);
+			Matrix inverse = new Matrix(3, 3);
+			Matrix identity = new Matrix(3, 3);
+
+			Assert.Equal(-1.0, LUDecompositionFinder.ComputeDeterminant(finder.GetLUDecomposition(), finder.GetPermutationSign()), 12);
+			Assert.True(finder.ComputeInverse(inverse));
+			identity.SetProduct(a, inverse);
+			Assert.Equal(new[] { 1.0, 0, 0, 0, 1, 0, 0, 0, 1 }, new[] { identity[0, 0], identity[0, 1], identity[0, 2], identity[1, 0], identity[1, 1], identity[1, 2], identity[2, 0], identity[2, 1], identity[2, 2] }, new Tolerance(1e-12));
+		}
+
+		[Fact]
 		public void CholeskySolvesAPositiveDefiniteSystemOnly()
 		{
 			// 4x + 2y = 8, 2x + 3y = 7: x = (1.25, 1.5).

@@ -71,5 +71,37 @@ namespace ZalsaNia.Kernel.MX.Tests
 				Assert.Equal(4.0, length);
 			}
 		}
+
+		[Fact]
+		public void DiameterOfAWeightedGraph()
+		{
+			// A path 0-1-2-3 of unit edges plus a chord 0-3 of length 2.5: the diameter is 2.5 (between 0 and 3).
+			UndirectedGraph<int, int, int, double> graph = new UndirectedGraph<int, int, int, double>();
+			for (int v = 0; v < 4; v++)
+			{
+				graph.AddVertex(v);
+			}
+			graph.AddEdge(0, 0, 1, 1.0);
+			graph.AddEdge(1, 1, 2, 1.0);
+			graph.AddEdge(2, 2, 3, 1.0);
+			graph.AddEdge(3, 0, 3, 2.5);
+			DiameterCalculator calculator = new DiameterCalculator(Current);
+			System.Func<int, double, double> length = (edge, value) => value;
+
+			Assert.Equal(2.5, calculator.ComputeDiameter(graph, length));
+			Assert.InRange(calculator.ComputeApproximateDiameterLowerBound(graph, length, 4, new SX.Random.Xoshiro256PlusRandomNumberGenerator(1)), 0.0, 2.5);
+			Assert.InRange(calculator.ComputeApproximateDiameterUpperBound(graph, length, 4), 2.5, 3.0);
+		}
+
+		[Fact]
+		public void BipartiteMaximumMatching()
+		{
+			// Start 0 takes end 0 or 1, start 1 only end 0, start 2 ends 1 or 2: all three can be matched.
+			List<int> matched = new List<int>();
+			OrientedEdge[] edges = { new OrientedEdge(0, 0), new OrientedEdge(0, 1), new OrientedEdge(1, 0), new OrientedEdge(2, 1), new OrientedEdge(2, 2) };
+
+			Assert.Equal(3, new BipartiteGraphMatcher(Current).ComputeMaximumMatching(3, 3, edges, matched));
+			Assert.Equal(new[] { 1, 0, 2 }, matched);
+		}
 	}
 }

@@ -87,5 +87,45 @@ namespace ZalsaNia.Kernel.MX.Tests
 			Assert.False(infeasible.Solve(new double[2]));
 			Assert.Equal(LinearProgrammingSolverResultType.IncompatibleConstraints, infeasible.Result);
 		}
+
+		[Fact]
+		public void LevenbergMarquardtFitsAnExponential()
+		{
+			// y = 2 e^(0.5 x) sampled at x = 0..4: the parameters (2, 0.5) are found from (1, 1).
+			double[,] x = new double[5, 1];
+			double[] y = new double[5];
+			for (int i = 0; i < 5; i++)
+			{
+				x[i, 0] = i;
+				y[i] = 2 * System.Math.Exp(0.5 * i);
+			}
+			double[] parameters = new double[2];
+			LevenbergMarquardtMinimizer minimizer = new LevenbergMarquardtMinimizer(1, 2, null,
+				(v, p, data) => p[0] * System.Math.Exp(p[1] * v[0]),
+				(v, p, data, g) =>
+				{
+					g[0] = System.Math.Exp(p[1] * v[0]);
+					g[1] = p[0] * v[0] * System.Math.Exp(p[1] * v[0]);
+				});
+
+			minimizer.SearchMinimum(5, x, y, new[] { 1.0, 1.0 }, parameters);
+			Assert.Equal(new[] { 2.0, 0.5 }, parameters, new Tolerance(1e-5));
+		}
+
+		[Fact]
+		public void MixedIntegerProgrammingBranchesToAnIntegerOptimum()
+		{
+			// max 5x + 4y with 6x + 4y <= 24, x + 2y <= 6, x and y whole: (4, 0), where the relaxation gives (3, 1.5).
+			MixedIntegerLinearProgrammingSolver solver = new MixedIntegerLinearProgrammingSolver(Current);
+			solver.AddIntegerVar(5);
+			solver.AddIntegerVar(4);
+			solver.AddConstraint(LinearProgrammingConstraintType.Lower, AlgebraTests.NewVector(6, 4), 24);
+			solver.AddConstraint(LinearProgrammingConstraintType.Lower, AlgebraTests.NewVector(1, 2), 6);
+			solver.Maximize();
+
+			Assert.True(solver.Solve(out double[] results, out _));
+			Assert.Equal(new[] { 4.0, 0.0 }, new[] { results[0], results[1] }, new Tolerance(1e-9));
+			Assert.Equal(20.0, solver.Objective, 9);
+		}
 	}
 }

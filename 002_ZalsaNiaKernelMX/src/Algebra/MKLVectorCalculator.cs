@@ -37,7 +37,7 @@ internal class MKLVectorCalculator : IVectorCalculator
 		var trans = inTranspose ? 112 : 111;
 		// Beta is 0.0 so the old content of inVec1 is overwritten; with 112 the matrix is used
 		// transposed and the counts swap roles.
-		BLAS.dgemv(101, trans, inVec1Count, inVec2Count, 1.0, new IntPtr(inMat), inMatColumnCapacity, new IntPtr(inVec2), 1, 0.0, new IntPtr(inVec1), 1);
+		BLAS.dgemv(101, trans, inTranspose ? inVec2Count : inVec1Count, inTranspose ? inVec1Count : inVec2Count, 1.0, new IntPtr(inMat), inMatColumnCapacity, new IntPtr(inVec2), 1, 0.0, new IntPtr(inVec1), 1);
 	}
 
 	public unsafe double GetSqrNorm(double *inVec, int inVecCount)
