@@ -151,6 +151,29 @@ namespace ZalsaNia.Kernel.MX.Tests
 		}
 
 		[Fact]
+		public void BasisOfDependentVectors()
+		{
+			VectorList vectors = new VectorList { NewVector(1, 1, 0), NewVector(3, 0, 0), NewVector(2, 2, 0) };
+			new BasisFinder(Lapack).Find(vectors);
+
+			Assert.Equal(2, vectors.Count);
+			Assert.Equal(1.0, vectors[0] * vectors[0], 12);
+			Assert.Equal(1.0, vectors[1] * vectors[1], 12);
+			Assert.Equal(0.0, vectors[0] * vectors[1], 12);
+		}
+
+		[Fact]
+		public void PolynomialDerivativeAndCommonFactor()
+		{
+			// (x - 1)(x - 2) = x^2 - 3x + 2 and (x - 1)(x + 3) = x^2 + 2x - 3 share x - 1.
+			Polynomial gcd = Polynomial.GCD(new Polynomial(2, -3, 1), new Polynomial(-3, 2, 1));
+
+			Assert.Equal(1, gcd.Degree);
+			Assert.Equal(0.0, gcd.GetValue(1), 12);
+			Assert.Equal(3.0, new Polynomial(2, -3, 1).GetDerivative().GetValue(3), 12);
+		}
+
+		[Fact]
 		public void PolynomialRoots()
 		{
 			double[] roots = new double[2];

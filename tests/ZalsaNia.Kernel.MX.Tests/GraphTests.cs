@@ -103,5 +103,26 @@ namespace ZalsaNia.Kernel.MX.Tests
 			Assert.Equal(3, new BipartiteGraphMatcher(Current).ComputeMaximumMatching(3, 3, edges, matched));
 			Assert.Equal(new[] { 1, 0, 2 }, matched);
 		}
+
+		[Fact]
+		public void SimRankOfAStar()
+		{
+			// Leaves of a star share their only neighbour: similarity C = 0.85; the centre and a leaf have none.
+			UndirectedGraph<int, int, int, int> graph = new UndirectedGraph<int, int, int, int>();
+			for (int v = 0; v < 4; v++)
+			{
+				graph.AddVertex(v);
+			}
+			for (int leaf = 1; leaf < 4; leaf++)
+			{
+				graph.AddEdge(leaf, 0, leaf);
+			}
+			Dictionary<int, int> indexes = new Dictionary<int, int>();
+			Algebra.Matrix scores = new PageRankSolver(Current).ComputeSimRank(graph, indexes, out int[] vertices);
+
+			Assert.Equal(0.85, scores[indexes[1], indexes[2]], 9);
+			Assert.Equal(0.0, scores[indexes[0], indexes[1]], 3);
+			Assert.Equal(1.0, scores[indexes[3], indexes[3]]);
+		}
 	}
 }
