@@ -36,7 +36,10 @@ namespace ZalsaNia.Kernel.WX.Controls.Graphs
     public abstract Point TextLocation { get; }
     public abstract Color TextColor { get; }
     public abstract Color HotTextColor { get; }
-    public abstract DataGraphNodeConnectionValueType ValueType { get; }
+    /// <summary>
+    /// The type of the values carried: that of the values of the node (a color, a bitmap, else a number).
+    /// </summary>
+    public virtual DataGraphNodeConnectionValueType ValueType => dataGraphNode == null ? DataGraphNodeConnectionValueType.Numerical : dataGraphNode.ValueType == typeof(ZalsaNia.Kernel.SX.Drawing.Color) ? DataGraphNodeConnectionValueType.Color : dataGraphNode.ValueType == typeof(System.Drawing.Bitmap) ? DataGraphNodeConnectionValueType.Bitmap : DataGraphNodeConnectionValueType.Numerical;
 
     #endregion
 
