@@ -753,7 +753,7 @@ namespace ZalsaNia.Kernel.WX
 			try
 			{
 				int lFirstRow = dataGridView.FirstDisplayedScrollingRowIndex;
-				DataGridTreeRow lRow = lFirstRow >= 0 ? dataGridView.Rows[lFirstRow] as DataGridTreeRow : null;
+				DataGridTreeRow lRow = lFirstRow >= 0 && lFirstRow < dataGridView.Rows.Count ? dataGridView.Rows[lFirstRow] as DataGridTreeRow : null;
 				if (lRow != null && lRow.DataGridTreeNode != null && lRow.DataGridTreeNode.TreeView == treeView)
 				{
 					treeView.TopNode = lRow.DataGridTreeNode;

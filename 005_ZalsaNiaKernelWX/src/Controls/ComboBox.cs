@@ -35,6 +35,10 @@ namespace ZalsaNia.Kernel.WX.Controls
 		private ToolTip itemToolTip;
 		private BitmapToolTipDisplayer bitmapToolTipDisplayer;
 		private ComboBoxCompletionForm completionForm;
+		private bool readOnly;
+		private int lastSelectStart = -1;
+		private int lastSelectLength;
+		private static int defaultHeight;
 
 		#endregion Fields
 
@@ -194,6 +198,48 @@ namespace ZalsaNia.Kernel.WX.Controls
 		[Category("ZalsaNia")]
 		[DefaultValue(false)]
 		public bool ConvertsDecimalKeyToSeparatorKey { get; set; }
+
+		/// <summary>
+		/// Tells or sets whether the text can only be read: it is not typed, and the list does not drop down.
+		/// </summary>
+		[Category("ZalsaNia")]
+		[DefaultValue(false)]
+		public bool ReadOnly
+		{
+			get { return readOnly; }
+			set { readOnly = value; }
+		}
+
+		/// <summary>
+		/// The height of a combo box in the font of the application.
+		/// </summary>
+		public static int DefaultHeight
+		{
+			get
+			{
+				if (defaultHeight == 0)
+				{
+					using (System.Windows.Forms.ComboBox lComboBox = new System.Windows.Forms.ComboBox { Font = Application.Font })
+					{
+						defaultHeight = lComboBox.PreferredHeight;
+					}
+				}
+				return defaultHeight;
+			}
+		}
+
+		/// <summary>
+		/// Selects a part of the text, and selects it again when the control gets the focus (which selects the whole text).
+		/// </summary>
+		public void SetLastSelect(int inStart, int inLength)
+		{
+			lastSelectStart = inStart;
+			lastSelectLength = inLength;
+			if (DropDownStyle != ComboBoxStyle.DropDownList)
+			{
+				Select(inStart, inLength);
+			}
+		}
 
 		#endregion Properties
 
@@ -545,8 +591,23 @@ namespace ZalsaNia.Kernel.WX.Controls
 			return new Rectangle(0, outIsInvert ? -lHeight : Height, DropDownWidth, lHeight);
 		}
 
+		protected override void OnKeyPress(KeyPressEventArgs e)
+		{
+			if (readOnly)
+			{
+				e.Handled = true;
+				return;
+			}
+			base.OnKeyPress(e);
+		}
+
 		protected override void OnDropDown(EventArgs e)
 		{
+			if (readOnly)
+			{
+				BeginInvoke((MethodInvoker)(() => DroppedDown = false));
+				return;
+			}
 			if (dropDownWidthExtra != 0)
 			{
 				DropDownWidth = Width + dropDownWidthExtra;
@@ -616,6 +677,12 @@ namespace ZalsaNia.Kernel.WX.Controls
 
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
+			if (readOnly && (e.KeyCode == Keys.Delete || e.KeyCode == Keys.Back || (e.Alt && e.KeyCode == Keys.Down) || e.KeyCode == Keys.F4))
+			{
+				e.Handled = true;
+				e.SuppressKeyPress = true;
+				return;
+			}
 			if (e.KeyCode == Keys.Decimal && ConvertsDecimalKeyToSeparatorKey && DropDownStyle != ComboBoxStyle.DropDownList)
 			{
 				e.SuppressKeyPress = true;
@@ -679,6 +746,10 @@ namespace ZalsaNia.Kernel.WX.Controls
 		protected override void OnEnter(EventArgs e)
 		{
 			base.OnEnter(e);
+			if (lastSelectStart >= 0 && DropDownStyle != ComboBoxStyle.DropDownList)
+			{
+				Select(lastSelectStart, lastSelectLength);
+			}
 			if (!IsDesigned)
 			{
 				IsEdited = true;

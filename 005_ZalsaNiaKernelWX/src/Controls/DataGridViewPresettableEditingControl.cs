@@ -13,7 +13,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		where ColumnTypeT : IDataGridViewColumn
 		where CellTypeT : IDataGridViewCell
 	{
-		private System.Windows.Forms.DataGridView _DataGridView;
+		private DataGridView _DataGridView;
 		private int _RowIndex;
 		private bool _EditingControlValueChanged;
 		private Control _TemplateControl;
@@ -138,7 +138,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			}
 			set
 			{
-				_DataGridView = value;
+				_DataGridView = value as DataGridView;
 				// Inside a grid the grid handles keyboard navigation, so the control leaves the
 				// tab order.
 				if ( value != null )
