@@ -20,8 +20,8 @@ namespace ZalsaNia.Kernel.WX.Controls
 	{
 		private IGroupZoneContainer groupZoneContainer;
 		private List<Rectangle> groupingColumnsBounds;
-		private DataGridViewColumn selectedColumn;
-		private DataGridViewColumn draggedColumn;
+		private System.Windows.Forms.DataGridViewColumn selectedColumn;
+		private System.Windows.Forms.DataGridViewColumn draggedColumn;
 		/// <summary>
 		/// Loaded once per type and shared by every instance of the strip.
 		/// </summary>
@@ -69,7 +69,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 
 		[Browsable(false)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-		private List<DataGridViewColumn> GroupingColumns
+		private List<System.Windows.Forms.DataGridViewColumn> GroupingColumns
 		{
 			get
 			{
@@ -262,7 +262,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		{
 			DataGridView DataGridView { get; }
 
-			List<DataGridViewColumn> GroupingColumns { get; }
+			List<System.Windows.Forms.DataGridViewColumn> GroupingColumns { get; }
 
 			void UpdateContent();
 		}

@@ -25,6 +25,8 @@ namespace ZalsaNia.Kernel.WX.Controls
 			Font = Application.Font;
 			BackColor = Colors.ControlEditBackgroundColor;
 			ForeColor = Colors.DialogTextColor;
+			DrawMode = DrawMode.OwnerDrawFixed;
+			ItemHeight = Math.Max(ItemHeight, 18);
 			IsShown = true;
 		}
 
@@ -136,6 +138,12 @@ namespace ZalsaNia.Kernel.WX.Controls
 		[Description("This event is raised when an item is double-clicked.")]
 		public event IndexEventHandler ItemDoubleClick;
 
+		/// <summary>
+		/// Raised before an item is drawn: handlers give the image drawn before its text.
+		/// </summary>
+		[Category("ZalsaNia")]
+		public event ImageItemEventHandler DrawingItemImage;
+
 		#endregion Events
 
 		#region Properties
@@ -150,6 +158,47 @@ namespace ZalsaNia.Kernel.WX.Controls
 		#endregion Properties
 
 		#region Methods
+
+		/// <summary>
+		/// Raises <see cref="DrawingItemImage"/>, where the image of an item is given.
+		/// </summary>
+		protected virtual void OnDrawingItemImage(ImageItemEventArgs e)
+		{
+			DrawingItemImage?.Invoke(this, e);
+		}
+
+		/// <summary>
+		/// The text drawn for an item.
+		/// </summary>
+		protected virtual string GetItemText(int inItemIndex)
+		{
+			return GetItemText(Items[inItemIndex]);
+		}
+
+		/// <summary>
+		/// Draws an item: its image, if one is given, then its text.
+		/// </summary>
+		protected override void OnDrawItem(DrawItemEventArgs e)
+		{
+			if (e.Index < 0 || e.Index >= Items.Count)
+			{
+				base.OnDrawItem(e);
+				return;
+			}
+			e.DrawBackground();
+			ImageItemEventArgs lArgs = new ImageItemEventArgs(e.Index, Items[e.Index]);
+			OnDrawingItemImage(lArgs);
+			int lLeft = e.Bounds.Left + 2;
+			if (lArgs.Image != null)
+			{
+				e.Graphics.DrawImage(lArgs.Image, lLeft, e.Bounds.Top + (e.Bounds.Height - lArgs.Image.Height) / 2, lArgs.Image.Width, lArgs.Image.Height);
+				lLeft += lArgs.Image.Width + 4;
+			}
+			bool lIsSelected = (e.State & DrawItemState.Selected) != 0;
+			TextRenderer.DrawText(e.Graphics, GetItemText(e.Index), Font, new System.Drawing.Rectangle(lLeft, e.Bounds.Top, Math.Max(0, e.Bounds.Right - lLeft), e.Bounds.Height), lIsSelected ? System.Drawing.SystemColors.HighlightText : ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix);
+			e.DrawFocusRectangle();
+			base.OnDrawItem(e);
+		}
 
 		protected override void OnMouseClick(MouseEventArgs e)
 		{

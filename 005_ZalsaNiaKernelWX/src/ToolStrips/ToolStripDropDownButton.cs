@@ -46,7 +46,7 @@ namespace ZalsaNia.Kernel.WX.ToolStrips
 			}
 		}
 
-		protected override ToolStripDropDown CreateDefaultDropDown()
+		protected override System.Windows.Forms.ToolStripDropDown CreateDefaultDropDown()
 		{
 			return new ToolStripDropDown();
 		}

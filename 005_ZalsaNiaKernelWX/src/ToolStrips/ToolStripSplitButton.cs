@@ -339,7 +339,7 @@ namespace ZalsaNia.Kernel.WX.ToolStrips
 		}
 		
 		/// <see cref="ToolStrip.CreateDefaultDropDown()"/>
-		protected override ToolStripDropDown CreateDefaultDropDown()
+		protected override System.Windows.Forms.ToolStripDropDown CreateDefaultDropDown()
 		{
 			return new ToolStripDropDownMenu();
 		}
