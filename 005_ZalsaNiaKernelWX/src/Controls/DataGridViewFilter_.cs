@@ -12,7 +12,6 @@ namespace ZalsaNia.Kernel.WX.Controls {
   using ZalsaNia.Kernel.TX.Units;
   using ZalsaNia.Kernel.SX.Drawing;
   using System.Globalization;
-  using ZalsaNia.Kernel.TX.Resources;
   using System.Threading;
   using System.Linq;
   using Object = System.Object;
