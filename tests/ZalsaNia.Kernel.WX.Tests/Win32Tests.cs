@@ -127,6 +127,51 @@ namespace ZalsaNia.Kernel.WX.Tests
 		}
 
 		/// <summary>
+		/// A control counting the timer messages it receives.
+		/// </summary>
+		private sealed class TimerWindow : Control
+		{
+			public int TimerMessages;
+
+			protected override void WndProc(ref Message m)
+			{
+				if (m.Msg == (int)WindowsMessage.WM_TIMER && m.WParam == new IntPtr(1))
+				{
+					TimerMessages++;
+				}
+				base.WndProc(ref m);
+			}
+		}
+
+		private static void Pump(int inMilliseconds)
+		{
+			DateTime lEnd = DateTime.Now.AddMilliseconds(inMilliseconds);
+			while (DateTime.Now < lEnd)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(10);
+			}
+		}
+
+		[Fact]
+		public void ATimerSendsItsMessagesUntilKilled()
+		{
+			using (TimerWindow lWindow = new TimerWindow())
+			{
+				lWindow.CreateControl();
+				User32.SetTimer(lWindow.Handle, new UIntPtr(1), 30, IntPtr.Zero);
+				Pump(400);
+				Assert.True(lWindow.TimerMessages > 0);
+
+				Assert.True(User32.KillTimer(lWindow.Handle, new UIntPtr(1)));
+				int lCount = lWindow.TimerMessages;
+				Pump(200);
+				Assert.Equal(lCount, lWindow.TimerMessages);
+				Assert.False(User32.KillTimer(lWindow.Handle, new UIntPtr(1)));
+			}
+		}
+
+		/// <summary>
 		/// Queues a message the way Windows Forms queues its own (its internal PostMessage).
 		/// </summary>
 		private static void PostMessage(IntPtr inWindow, int inMessage, IntPtr inWParam, IntPtr inLParam)
