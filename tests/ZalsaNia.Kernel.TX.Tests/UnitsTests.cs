@@ -77,7 +77,9 @@ namespace ZalsaNia.Kernel.TX.Tests
 					Assert.NotEqual(lUnit.NameKey, lUnit.Name);
 				}
 			}
+			// Every type but None has a default format.
 			Assert.Equal(UnitStore.Units.Length - 1, UnitFormatArray.Length);
+			Assert.Equal(UnitType.Luminance, new UnitFormatArray()[UnitType.Luminance].UnitType);
 		}
 	}
 }
