@@ -57,6 +57,21 @@ namespace ZalsaNia.Kernel.TX.Tests
 		}
 
 		[Fact]
+		public void EntryIsTranslatedThroughItsPack()
+		{
+			PdmDictionaryDocument lDocument = MakeDictionary("Bracket");
+			Assert.Equal(PdmDictionaryTranslationPackState.New, lDocument.MakePacks()[0].State);
+
+			string lUpdated, lError;
+			lDocument.UpdatePack(lDocument.MakePacks()[0], "Equerre", false, out lUpdated, out lError);
+			Assert.Null(lError);
+			PdmDictionaryTranslationPack lPack = lDocument.MakePacks()[0];
+			Assert.Equal(PdmDictionaryTranslationPackState.Translated, lPack.State);
+			Assert.Equal("Equerre", lPack.LocalizedStrings.GetLastString());
+			Assert.Equal("Bracket", lPack.StringsToLocalize.GetLastString());
+		}
+
+		[Fact]
 		public void CorruptedFileIsRefusedByItsChecksum()
 		{
 			string lPath = Path.Combine(directory, "Corrupted" + PdmDictionaryDocument.FileExtension);
