@@ -20,6 +20,19 @@ namespace ZalsaNia.Kernel.TX.Pdm
 		ModifyingAdministration,
 
 		/// <summary>
+		/// Modes of the PDM client the application runs in.
+		/// </summary>
+		Direct,
+		File,
+		Local,
+		PdmExplorer,
+		PdmExplorerRunningInViewerControl,
+		PdmServer,
+		PdmStoreServer,
+		PdmStoreServerService,
+		Server,
+
+		/// <summary>
 		/// The standard client of the PDM.
 		/// </summary>
 		Client = Standard

@@ -44,5 +44,25 @@ namespace ZalsaNia.Kernel.TX.Pdm
 
 		/// <summary>An older version of the object.</summary>
 		Obsolete,
+
+		/// <summary>
+		/// States of objects shown by the application.
+		/// </summary>
+		Default,
+		DiskBeingEvaluated,
+		InErrorBeingCreated,
+		LockOwnedByAnotherUserGlobal,
+		LockOwnedByAnotherUserGlobalNotFound,
+		LockOwnedByAnotherUserMySpace,
+		LockOwnedByAnotherUserMySpaceNotFound,
+		LockOwnedByAnotherUserReleasedConflict,
+		LockOwnedByCurrentUserGlobal,
+		LockOwnedByCurrentUserMySpace,
+		LockSharedByAnUser,
+		NormalReleasedModified,
+		OwnLockFound,
+		ReadOnly,
+		ReleasedGlobal,
+		ReleasedOrphanMySpace
 	}
 }

@@ -19,6 +19,14 @@ namespace ZalsaNia.Kernel.TX.Pdm
 		VisibleInSearchCondition,
 
 		/// <summary>Property that is only visible in BOM cells example: matiere_brut.</summary>
-		VisibleInBom
+		VisibleInBom,
+
+		/// <summary>
+		/// Visibilities the application filters definitions by.
+		/// </summary>
+		Management,
+		Search,
+		Searchable,
+		User
 	}
 }

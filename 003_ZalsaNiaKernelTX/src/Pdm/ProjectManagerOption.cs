@@ -32,6 +32,12 @@ namespace ZalsaNia.Kernel.TX.Pdm
 		ShowProjectsIcon = 0x40,
 
 		/// <summary>Shows the archived projects in the project manager.</summary>
-		ShowArchivedProjectsIcon = 0x80
+		ShowArchivedProjectsIcon = 0x80,
+
+		/// <summary>
+		/// Names other code uses: to choose a project, to choose a library.
+		/// </summary>
+		Project = AllowOnlyProjectsSelection,
+		Library = ShowLibraries
 	}
 }

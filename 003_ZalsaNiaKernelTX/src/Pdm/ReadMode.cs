@@ -16,6 +16,13 @@ namespace ZalsaNia.Kernel.TX.Pdm
 		Explore,
 
 		/// <summary>Explore mode Web providers.</summary>
-		ExploreWeb
+		ExploreWeb,
+
+		/// <summary>
+		/// Modes of reading the application asks for.
+		/// </summary>
+		Default,
+		Normal,
+		Update
 	}
 }

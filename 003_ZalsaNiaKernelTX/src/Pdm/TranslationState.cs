@@ -16,6 +16,13 @@ namespace ZalsaNia.Kernel.TX.Pdm
 		FullyLocalized,
 
 		/// <summary>The translation is fully localized after propagation of change.</summary>
-		FullyLocalizedAfterPropagation
+		FullyLocalizedAfterPropagation,
+
+		/// <summary>
+		/// States of translation the application shows.
+		/// </summary>
+		Complete,
+		MissingFormula,
+		MissingGui
 	}
 }

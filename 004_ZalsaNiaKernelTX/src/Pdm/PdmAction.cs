@@ -152,6 +152,16 @@ namespace ZalsaNia.Kernel.TX.Pdm
         /// <summary>
         /// The object was locked or modified.
         /// </summary>
-        Locking
+        Locking,
+
+        /// <summary>
+        /// Actions the PDM tells the application of.
+        /// </summary>
+        Confirm,
+        ObjectModified,
+        ObjectStateChanged,
+        ProjectRenamed,
+        SetDocumentProperty,
+        SetProjectProperty
     }
 }

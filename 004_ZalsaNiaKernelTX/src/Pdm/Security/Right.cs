@@ -15,6 +15,12 @@ namespace ZalsaNia.Kernel.TX.Pdm.Security
         ChangeLifeCycleState,
         PublishToPlm,
         Print,
-        ExportForDelivery
+        ExportForDelivery,
+
+        /// <summary>
+        /// Rights on projects.
+        /// </summary>
+        AddProject,
+        Managing
     }
 }
