@@ -3,6 +3,8 @@ using System.IO;
 using System.Runtime.Serialization;
 using ZalsaNia.Kernel.SX.Diagnostics;
 using ZalsaNia.Kernel.SX.IO;
+using FileStream = System.IO.FileStream;
+using File = System.IO.File;
 
 namespace ZalsaNia.Kernel.TX.Pdm
 {
