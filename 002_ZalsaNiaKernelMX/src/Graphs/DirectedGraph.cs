@@ -7,73 +7,19 @@ namespace ZalsaNia.Kernel.MX.Graphs
 	/// A directed graph whose vertices (ids VID, values V) are joined by edges (ids EID, values E) going from a start
 	/// vertex to an end vertex.
 	/// </summary>
-	public class DirectedGraph<VID, V, EID, E>
+	public class DirectedGraph<VID, V, EID, E> : GraphBase<VID, V, EID, E>
 	{
-		/// <summary>
-		/// The two ends and the value of an edge.
-		/// </summary>
-		private struct EdgeEntry
-		{
-			public VID Start;
-			public VID End;
-			public E Value;
-		}
-
-		private readonly Dictionary<VID, V> vertexValues = new Dictionary<VID, V>();
 		private readonly Dictionary<VID, List<EID>> outEdges = new Dictionary<VID, List<EID>>();
 		private readonly Dictionary<VID, List<EID>> inEdges = new Dictionary<VID, List<EID>>();
-		private readonly Dictionary<EID, EdgeEntry> edges = new Dictionary<EID, EdgeEntry>();
 
-		public int VertexCount
+		protected override void AddVertexEdges( VID inVertexId )
 		{
-			get
-			{
-				return this.vertexValues.Count;
-			}
+			this.outEdges.Add( inVertexId, new List<EID>() );
+			this.inEdges.Add( inVertexId, new List<EID>() );
 		}
 
-		/// <summary>
-		/// The vertex ids, in the order they were added.
-		/// </summary>
-		public IEnumerable<VID> VertexIds
+		protected override void AddEdgeToVertices( EID inEdgeId, VID inStartVertexId, VID inEndVertexId )
 		{
-			get
-			{
-				return this.vertexValues.Keys;
-			}
-		}
-
-		public IEqualityComparer<VID> VertexComparer
-		{
-			get
-			{
-				return this.vertexValues.Comparer;
-			}
-		}
-
-		/// <summary>
-		/// Adds a vertex; a vertex already there is left as it is.
-		/// </summary>
-		public void AddVertex( VID inVertexId, V inValue = default( V ) )
-		{
-			if( !this.vertexValues.ContainsKey( inVertexId ) )
-			{
-				this.vertexValues.Add( inVertexId, inValue );
-				this.outEdges.Add( inVertexId, new List<EID>() );
-				this.inEdges.Add( inVertexId, new List<EID>() );
-			}
-		}
-
-		/// <summary>
-		/// Adds an edge from the start vertex to the end vertex, both in the graph.
-		/// </summary>
-		public void AddEdge( EID inEdgeId, VID inStartVertexId, VID inEndVertexId, E inValue = default( E ) )
-		{
-			if( !this.vertexValues.ContainsKey( inStartVertexId ) || !this.vertexValues.ContainsKey( inEndVertexId ) )
-			{
-				throw new ArgumentException( "The edge vertices must be in the graph." );
-			}
-			this.edges.Add( inEdgeId, new EdgeEntry { Start = inStartVertexId, End = inEndVertexId, Value = inValue } );
 			this.outEdges[ inStartVertexId ].Add( inEdgeId );
 			this.inEdges[ inEndVertexId ].Add( inEdgeId );
 		}

@@ -7,46 +7,15 @@ namespace ZalsaNia.Kernel.MX.Graphs
 	/// An undirected graph whose vertices (ids VID, values V) are joined by edges (ids EID, values E); two vertices may
 	/// be joined by several edges.
 	/// </summary>
-	public class UndirectedGraph<VID, V, EID, E>
+	public class UndirectedGraph<VID, V, EID, E> : GraphBase<VID, V, EID, E>
 	{
-		/// <summary>
-		/// The two ends and the value of an edge.
-		/// </summary>
-		private struct EdgeEntry
-		{
-			public VID Start;
-			public VID End;
-			public E Value;
-		}
-
-		private readonly Dictionary<VID, V> vertexValues = new Dictionary<VID, V>();
 		private readonly Dictionary<VID, List<EID>> vertexEdges = new Dictionary<VID, List<EID>>();
-		private readonly Dictionary<EID, EdgeEntry> edges = new Dictionary<EID, EdgeEntry>();
-
-		public int VertexCount
-		{
-			get
-			{
-				return this.vertexValues.Count;
-			}
-		}
 
 		public int EdgeCount
 		{
 			get
 			{
 				return this.edges.Count;
-			}
-		}
-
-		/// <summary>
-		/// The vertex ids, in the order they were added.
-		/// </summary>
-		public IEnumerable<VID> VertexIds
-		{
-			get
-			{
-				return this.vertexValues.Keys;
 			}
 		}
 
@@ -58,36 +27,13 @@ namespace ZalsaNia.Kernel.MX.Graphs
 			}
 		}
 
-		public IEqualityComparer<VID> VertexComparer
+		protected override void AddVertexEdges( VID inVertexId )
 		{
-			get
-			{
-				return this.vertexValues.Comparer;
-			}
+			this.vertexEdges.Add( inVertexId, new List<EID>() );
 		}
 
-		/// <summary>
-		/// Adds a vertex; a vertex already there is left as it is.
-		/// </summary>
-		public void AddVertex( VID inVertexId, V inValue = default( V ) )
+		protected override void AddEdgeToVertices( EID inEdgeId, VID inStartVertexId, VID inEndVertexId )
 		{
-			if( !this.vertexValues.ContainsKey( inVertexId ) )
-			{
-				this.vertexValues.Add( inVertexId, inValue );
-				this.vertexEdges.Add( inVertexId, new List<EID>() );
-			}
-		}
-
-		/// <summary>
-		/// Adds an edge between two vertices of the graph.
-		/// </summary>
-		public void AddEdge( EID inEdgeId, VID inStartVertexId, VID inEndVertexId, E inValue = default( E ) )
-		{
-			if( !this.vertexValues.ContainsKey( inStartVertexId ) || !this.vertexValues.ContainsKey( inEndVertexId ) )
-			{
-				throw new ArgumentException( "The edge vertices must be in the graph." );
-			}
-			this.edges.Add( inEdgeId, new EdgeEntry { Start = inStartVertexId, End = inEndVertexId, Value = inValue } );
 			this.vertexEdges[ inStartVertexId ].Add( inEdgeId );
 			if( !this.VertexComparer.Equals( inStartVertexId, inEndVertexId ) )
 			{
