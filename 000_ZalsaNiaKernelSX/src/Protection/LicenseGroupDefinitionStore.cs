@@ -33,22 +33,12 @@ namespace ZalsaNia.Kernel.SX.Protection
 		/// </summary>
 		internal static LicenseGroupDefinition Get(string inProvider, uint inIdentifier, string inName, IEnumerable<uint> inModuleIds, IEnumerable<string> inApplications)
 		{
-			lock (groups)
-			{
-				LicenseGroupDefinition lGroup = Find(inProvider, inIdentifier);
-				if (lGroup == null)
-				{
-					lGroup = new LicenseGroupDefinition(inProvider, inIdentifier, string.IsNullOrEmpty(inName) ? inIdentifier.ToString() : inName, inModuleIds, inApplications);
-					groups.Add(lGroup);
-				}
-				return lGroup;
-			}
+			return LicenseDefinition.Get(groups, inProvider, inIdentifier, inName, (lName) => new LicenseGroupDefinition(inProvider, inIdentifier, lName, inModuleIds, inApplications));
 		}
 
 		internal static LicenseGroupDefinition Find(string inProvider, uint inIdentifier)
 		{
-			lock (groups)
-				return groups.Find((lGroup) => lGroup.Provider == inProvider && lGroup.Identifier == inIdentifier);
+			return LicenseDefinition.Find(groups, inProvider, inIdentifier);
 		}
 
 		#endregion

@@ -48,22 +48,12 @@ namespace ZalsaNia.Kernel.SX.Protection
 		/// </summary>
 		internal static LicenseModuleDefinition Get(string inProvider, uint inIdentifier, string inName, IEnumerable<string> inApplications)
 		{
-			lock (modules)
-			{
-				LicenseModuleDefinition lModule = Find(inProvider, inIdentifier);
-				if (lModule == null)
-				{
-					lModule = new LicenseModuleDefinition(inProvider, inIdentifier, string.IsNullOrEmpty(inName) ? inIdentifier.ToString() : inName, inApplications);
-					modules.Add(lModule);
-				}
-				return lModule;
-			}
+			return LicenseDefinition.Get(modules, inProvider, inIdentifier, inName, (lName) => new LicenseModuleDefinition(inProvider, inIdentifier, lName, inApplications));
 		}
 
 		internal static LicenseModuleDefinition Find(string inProvider, uint inIdentifier)
 		{
-			lock (modules)
-				return modules.Find((lModule) => lModule.Provider == inProvider && lModule.Identifier == inIdentifier);
+			return LicenseDefinition.Find(modules, inProvider, inIdentifier);
 		}
 
 		#endregion
