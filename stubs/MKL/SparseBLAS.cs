@@ -272,21 +272,18 @@ namespace ZalsaNia.Kernel.XK.MKL
 			{
 				return sparse_status_t.SPARSE_STATUS_NOT_INITIALIZED;
 			}
-			Dictionary<int, double>[] lRows = GetRows(lA, General, inOperation, null);
-			if (lRows.Length != lB.Rows || GetColumns(lA, inOperation) != lB.Columns)
+			Dictionary<int, double>[] lRowsA = GetRows(lA, General, inOperation, null);
+			if (lRowsA.Length != lB.Rows || GetColumns(lA, inOperation) != lB.Columns)
 			{
 				return sparse_status_t.SPARSE_STATUS_INVALID_VALUE;
 			}
-			Dictionary<int, double>[] lRowsB = GetRows(lB, General, sparse_operation_t.SPARSE_OPERATION_NON_TRANSPOSE, null);
+			Dictionary<int, double>[] lRows = GetRows(lB, General, sparse_operation_t.SPARSE_OPERATION_NON_TRANSPOSE, null);
 			for (int i = 0; i < lRows.Length; i++)
 			{
-				Dictionary<int, double> lRow = new Dictionary<int, double>(lRowsB[i]);
-				foreach (KeyValuePair<int, double> lEntry in lRows[i])
+				foreach (KeyValuePair<int, double> lEntry in lRowsA[i])
 				{
-					lRow.TryGetValue(lEntry.Key, out double lValue);
-					lRow[lEntry.Key] = lValue + inAlpha * lEntry.Value;
+					AddEntry(lRows, i, lEntry.Key, inAlpha * lEntry.Value);
 				}
-				lRows[i] = lRow;
 			}
 			outC = Create(lRows, lB.Columns, false);
 			return sparse_status_t.SPARSE_STATUS_SUCCESS;
@@ -373,12 +370,7 @@ namespace ZalsaNia.Kernel.XK.MKL
 			double* lY = (double*)ioY;
 			for (int i = 0; i < lRows.Length; i++)
 			{
-				double lSum = 0.0;
-				foreach (KeyValuePair<int, double> lEntry in lRows[i])
-				{
-					lSum += lEntry.Value * lX[lEntry.Key];
-				}
-				lY[i] = inBeta == 0.0 ? inAlpha * lSum : inAlpha * lSum + inBeta * lY[i];
+				Accumulate(lY + i, inAlpha * Dot(lRows[i], lX, 1), inBeta);
 			}
 			return sparse_status_t.SPARSE_STATUS_SUCCESS;
 		}
@@ -422,12 +414,7 @@ namespace ZalsaNia.Kernel.XK.MKL
 			{
 				for (int j = 0; j < inColumns; j++)
 				{
-					double lSum = 0.0;
-					foreach (KeyValuePair<int, double> lEntry in lRows[i])
-					{
-						lSum += lEntry.Value * lB[(long)lEntry.Key * inLdb + j];
-					}
-					Accumulate(lC + (long)i * inLdc + j, inAlpha * lSum, inBeta);
+					Accumulate(lC + (long)i * inLdc + j, inAlpha * Dot(lRows[i], lB + j, inLdb), inBeta);
 				}
 			}
 			return sparse_status_t.SPARSE_STATUS_SUCCESS;
@@ -485,26 +472,19 @@ namespace ZalsaNia.Kernel.XK.MKL
 			int lOrder = GetColumns(lA, inOperation);
 			double* lB = (double*)inB;
 			double[] lT = new double[lOrder];
-			for (int i = 0; i < lRows.Length; i++)
+			fixed (double* lTRow = lT)
 			{
-				// Row i of op(A)*B, then its products with the rows of op(A).
-				for (int c = 0; c < lOrder; c++)
+				for (int i = 0; i < lRows.Length; i++)
 				{
-					double lSum = 0.0;
-					foreach (KeyValuePair<int, double> lEntry in lRows[i])
+					// Row i of op(A)*B, then its products with the rows of op(A).
+					for (int c = 0; c < lOrder; c++)
 					{
-						lSum += lEntry.Value * lB[(long)lEntry.Key * inLdb + c];
+						lT[c] = Dot(lRows[i], lB + c, inLdb);
 					}
-					lT[c] = lSum;
-				}
-				for (int l = 0; l < lRows.Length; l++)
-				{
-					double lSum = 0.0;
-					foreach (KeyValuePair<int, double> lEntry in lRows[l])
+					for (int l = 0; l < lRows.Length; l++)
 					{
-						lSum += lT[lEntry.Key] * lEntry.Value;
+						Accumulate((double*)ioC + (long)i * inLdc + l, inAlpha * Dot(lRows[l], lTRow, 1), inBeta);
 					}
-					Accumulate((double*)ioC + (long)i * inLdc + l, inAlpha * lSum, inBeta);
 				}
 			}
 			return sparse_status_t.SPARSE_STATUS_SUCCESS;
@@ -547,24 +527,10 @@ namespace ZalsaNia.Kernel.XK.MKL
 				for (int k = 0; k < n; k++)
 				{
 					int i = lLower ? k : n - 1 - k;
-					double lSum = inAlpha * lX[(long)i * inLdx + j];
-					double lDiagonal = 0.0;
-					foreach (KeyValuePair<int, double> lEntry in lRows[i])
-					{
-						if (lEntry.Key == i)
-						{
-							lDiagonal = lEntry.Value;
-						}
-						else
-						{
-							lSum -= lEntry.Value * lY[(long)lEntry.Key * inLdy + j];
-						}
-					}
-					if (lDiagonal == 0.0)
+					if (!SolveRow(lRows[i], i, inAlpha * lX[(long)i * inLdx + j], lY + j, inLdy))
 					{
 						return sparse_status_t.SPARSE_STATUS_EXECUTION_FAILED;
 					}
-					lY[(long)i * inLdy + j] = lSum / lDiagonal;
 				}
 			}
 			return sparse_status_t.SPARSE_STATUS_SUCCESS;
@@ -596,24 +562,10 @@ namespace ZalsaNia.Kernel.XK.MKL
 			for (int k = 0; k < 2 * n; k++)
 			{
 				int i = k < n ? k : 2 * n - 1 - k;
-				double lSum = lB[i];
-				double lDiagonal = 0.0;
-				foreach (KeyValuePair<int, double> lEntry in lRows[i])
-				{
-					if (lEntry.Key == i)
-					{
-						lDiagonal = lEntry.Value;
-					}
-					else
-					{
-						lSum -= lEntry.Value * lX[lEntry.Key];
-					}
-				}
-				if (lDiagonal == 0.0)
+				if (!SolveRow(lRows[i], i, lB[i], lX, 1))
 				{
 					return sparse_status_t.SPARSE_STATUS_EXECUTION_FAILED;
 				}
-				lX[i] = lSum / lDiagonal;
 			}
 			return sparse_status_t.SPARSE_STATUS_SUCCESS;
 		}
@@ -838,6 +790,45 @@ namespace ZalsaNia.Kernel.XK.MKL
 				}
 			}
 			return lRows;
+		}
+
+		/// <summary>
+		/// The sum of the row's entries times x[column*inStride].
+		/// </summary>
+		private static double Dot(Dictionary<int, double> inRow, double* inX, int inStride)
+		{
+			double lSum = 0.0;
+			foreach (KeyValuePair<int, double> lEntry in inRow)
+			{
+				lSum += lEntry.Value * inX[(long)lEntry.Key * inStride];
+			}
+			return lSum;
+		}
+
+		/// <summary>
+		/// y[i] = (inSum - the row's entries off the diagonal times y) / the row's diagonal, y read at [column*inStride];
+		/// false (y[i] left) when the diagonal is zero.
+		/// </summary>
+		private static bool SolveRow(Dictionary<int, double> inRow, int inI, double inSum, double* ioY, int inStride)
+		{
+			double lDiagonal = 0.0;
+			foreach (KeyValuePair<int, double> lEntry in inRow)
+			{
+				if (lEntry.Key == inI)
+				{
+					lDiagonal = lEntry.Value;
+				}
+				else
+				{
+					inSum -= lEntry.Value * ioY[(long)lEntry.Key * inStride];
+				}
+			}
+			if (lDiagonal == 0.0)
+			{
+				return false;
+			}
+			ioY[(long)inI * inStride] = inSum / lDiagonal;
+			return true;
 		}
 
 		/// <summary>
