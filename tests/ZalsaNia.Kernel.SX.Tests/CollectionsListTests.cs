@@ -4,6 +4,8 @@ using Xunit;
 using ZalsaNia.Kernel.SX.Collections;
 using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX.IO;
+using BinaryReader = ZalsaNia.Kernel.SX.IO.BinaryReader;
+using BinaryWriter = ZalsaNia.Kernel.SX.IO.BinaryWriter;
 
 namespace ZalsaNia.Kernel.SX.Tests
 {
@@ -98,12 +100,12 @@ namespace ZalsaNia.Kernel.SX.Tests
 		public void ListWrittenIsReadBackWithItsParent()
 		{
 			MemoryStream lStream = new MemoryStream();
-			TestWriter lWriter = new TestWriter(lStream);
+			BinaryWriter lWriter = new BinaryWriter(lStream);
 			new List<Item>(new[] { new Item("a", null), new Item("b", null) }).Write(lWriter);
 			new IntList(new[] { 4, -1 }).Write(lWriter);
 			lStream.Position = 0;
 
-			TestReader lReader = new TestReader(lStream);
+			BinaryReader lReader = new BinaryReader(lStream);
 			List<Item> lItems = new List<Item>(lReader, "parent");
 			IntList lInts = new IntList(lReader);
 
@@ -111,38 +113,6 @@ namespace ZalsaNia.Kernel.SX.Tests
 			Assert.Equal("parent", lItems[1].Parent);
 			Assert.Equal(new[] { 4, -1 }, lInts.ToArray());
 			Assert.Equal(lStream.Length, lStream.Position);
-		}
-
-		/// <summary>
-		/// IWriter over a BCL BinaryWriter (the kernel's own writer is another part of SX).
-		/// </summary>
-		private sealed class TestWriter : System.IO.BinaryWriter, IWriter
-		{
-			public TestWriter(Stream inStream) : base(inStream)
-			{
-			}
-
-			public Version FileVersion => Version.Empty;
-
-			public long Position { get => BaseStream.Position; set => BaseStream.Position = value; }
-
-			public Stream Stream => BaseStream;
-		}
-
-		/// <summary>
-		/// IReader over a BCL BinaryReader.
-		/// </summary>
-		private sealed class TestReader : System.IO.BinaryReader, IReader
-		{
-			public TestReader(Stream inStream) : base(inStream)
-			{
-			}
-
-			public Version FileVersion { get; set; }
-
-			public long Position { get => BaseStream.Position; set => BaseStream.Position = value; }
-
-			public Stream Stream => BaseStream;
 		}
 
 		private sealed class CountingList : List<int>
