@@ -10,26 +10,14 @@ namespace ZalsaNia.Kernel.XK.OpenCL
   public abstract partial class Wrapper
   {
     /// <summary>
-    /// Reads a pointer-sized value, such as a handle.
+    /// Reads a value of the size of T: a handle (IntPtr), or an integer of up to 8 bytes (cl_uint, cl_ulong, size_t,
+    /// cl_bool) widened to ulong.
     /// </summary>
-    internal unsafe Result GetInfoRaw( GetInfoCallback inCallback, string inErrorMsg, uint inName, out IntPtr outParam )
+    internal unsafe Result GetInfoRaw<T>( GetInfoCallback inCallback, string inErrorMsg, uint inName, out T outParam ) where T : unmanaged
     {
-      IntPtr value = IntPtr.Zero;
+      T value = default( T );
       IntPtr size;
-      int result = inCallback( Inner, inName, new IntPtr( IntPtr.Size ), new IntPtr( &value ), out size );
-      Helper.CheckError( result, inErrorMsg );
-      outParam = value;
-      return (Result)result;
-    }
-
-    /// <summary>
-    /// Reads an integer value of up to 8 bytes (cl_uint, cl_ulong, size_t, cl_bool), widened.
-    /// </summary>
-    internal unsafe Result GetInfoRaw( GetInfoCallback inCallback, string inErrorMsg, uint inName, out ulong outParam )
-    {
-      ulong value = 0;
-      IntPtr size;
-      int result = inCallback( Inner, inName, new IntPtr( sizeof( ulong ) ), new IntPtr( &value ), out size );
+      int result = inCallback( Inner, inName, new IntPtr( sizeof( T ) ), new IntPtr( &value ), out size );
       Helper.CheckError( result, inErrorMsg );
       outParam = value;
       return (Result)result;
