@@ -87,7 +87,11 @@ namespace ZalsaNia.Kernel.SX.Protection
 
 		public static IList<uint> EvaluationModules => new ReadOnlyCollection<uint>(evaluationModules);
 
-		public static bool HasEducationLicense => Exists((lLicense) => lLicense.IsInForce && !lLicense.IsProfessional);
+		/// <summary>
+		/// Whether an education licence of the application's provider is in force (a provider a project declares with its
+		/// own key grants none).
+		/// </summary>
+		public static bool HasEducationLicense => Exists((lLicense) => lLicense.Provider == requiredProvider && lLicense.IsInForce && !lLicense.IsProfessional);
 
 		/// <summary>
 		/// Whether a licence of the product's own provider is in force.
@@ -257,13 +261,13 @@ namespace ZalsaNia.Kernel.SX.Protection
 
 		/// <summary>
 		/// Whether the Japanese user interface may be used with inCulture: any other language may; Japanese needs a
-		/// Japanese localization licence in force.
+		/// Japanese localization licence of the application's provider in force.
 		/// </summary>
 		public static bool IsJapaneseLicenseValid(CultureInfo inCulture)
 		{
 			if (inCulture == null || inCulture.TwoLetterISOLanguageName != "ja")
 				return true;
-			return Exists((lLicense) => lLicense.IsJapaneseLocalizationLicense && lLicense.IsInForce);
+			return Exists((lLicense) => lLicense.Provider == requiredProvider && lLicense.IsJapaneseLocalizationLicense && lLicense.IsInForce);
 		}
 
 		/// <summary>
