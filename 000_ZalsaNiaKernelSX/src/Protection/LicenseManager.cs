@@ -316,7 +316,7 @@ namespace ZalsaNia.Kernel.SX.Protection
 			{
 				foreach (License lLicense in licenses)
 				{
-					if (lLicense == inLicense || inLicense.Equals(lLicense) || (inLicense is StandaloneLicense lNew && lLicense is StandaloneLicense lOld && lNew.Text.Text == lOld.Text.Text))
+					if (inLicense.Equals(lLicense))
 						return false;
 				}
 				licenses.Add(inLicense);

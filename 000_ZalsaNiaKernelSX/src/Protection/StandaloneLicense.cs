@@ -157,6 +157,19 @@ namespace ZalsaNia.Kernel.SX.Protection
 			}
 		}
 
+		/// <summary>
+		/// Standalone licences are the same when their licence strings are.
+		/// </summary>
+		public override bool Equals(object inObject)
+		{
+			return inObject is StandaloneLicense lOther && lOther.text.Text == text.Text;
+		}
+
+		public override int GetHashCode()
+		{
+			return text.Text.GetHashCode();
+		}
+
 		internal override string ToFileLine()
 		{
 			return "S|" + (IsActive ? "1" : "0") + "|" + text.Text;
