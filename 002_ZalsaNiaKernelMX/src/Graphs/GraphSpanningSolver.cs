@@ -7,19 +7,11 @@ namespace ZalsaNia.Kernel.MX.Graphs
 	/// </summary>
 	public sealed class GraphSpanningSolver
 	{
-		private readonly ZalsaNia.Kernel.SX.Version version;
-
+		/// <summary>
+		/// Takes the version as the other solvers of MX do; the spanning tree does not depend on it.
+		/// </summary>
 		public GraphSpanningSolver( ZalsaNia.Kernel.SX.Version inVersion )
 		{
-			this.version = inVersion;
-		}
-
-		public ZalsaNia.Kernel.SX.Version Version
-		{
-			get
-			{
-				return this.version;
-			}
 		}
 
 		/// <summary>
