@@ -40,7 +40,7 @@ namespace ZalsaNia.Kernel.XK.MKL
 		{
 			try
 			{
-				cblas_dnrm2(0, IntPtr.Zero, 1);
+				dnrm2(0, IntPtr.Zero, 1);
 				return true;
 			}
 			catch (DllNotFoundException)
@@ -54,67 +54,47 @@ namespace ZalsaNia.Kernel.XK.MKL
 		}
 
 		/// <summary>y = a*x + y.</summary>
-		public static void daxpy(int inN, double inA, IntPtr inX, int inIncX, IntPtr ioY, int inIncY)
-		{
-			cblas_daxpy(inN, inA, inX, inIncX, ioY, inIncY);
-		}
+		[DllImport(Library, EntryPoint = "cblas_daxpy")]
+		public static extern void daxpy(int inN, double inA, IntPtr inX, int inIncX, IntPtr ioY, int inIncY);
 
 		/// <summary>x = a*x.</summary>
-		public static void dscal(int inN, double inA, IntPtr ioX, int inIncX)
-		{
-			cblas_dscal(inN, inA, ioX, inIncX);
-		}
+		[DllImport(Library, EntryPoint = "cblas_dscal")]
+		public static extern void dscal(int inN, double inA, IntPtr ioX, int inIncX);
 
 		/// <summary>y = x.</summary>
-		public static void dcopy(int inN, IntPtr inX, int inIncX, IntPtr outY, int inIncY)
-		{
-			cblas_dcopy(inN, inX, inIncX, outY, inIncY);
-		}
+		[DllImport(Library, EntryPoint = "cblas_dcopy")]
+		public static extern void dcopy(int inN, IntPtr inX, int inIncX, IntPtr outY, int inIncY);
 
 		/// <summary>The dot product of x and y.</summary>
-		public static double ddot(int inN, IntPtr inX, int inIncX, IntPtr inY, int inIncY)
-		{
-			return cblas_ddot(inN, inX, inIncX, inY, inIncY);
-		}
+		[DllImport(Library, EntryPoint = "cblas_ddot")]
+		public static extern double ddot(int inN, IntPtr inX, int inIncX, IntPtr inY, int inIncY);
 
 		/// <summary>The euclidean norm of x.</summary>
-		public static double dnrm2(int inN, IntPtr inX, int inIncX)
-		{
-			return cblas_dnrm2(inN, inX, inIncX);
-		}
+		[DllImport(Library, EntryPoint = "cblas_dnrm2")]
+		public static extern double dnrm2(int inN, IntPtr inX, int inIncX);
 
 		/// <summary>The sum of the absolute values of x.</summary>
-		public static double dasum(int inN, IntPtr inX, int inIncX)
-		{
-			return cblas_dasum(inN, inX, inIncX);
-		}
+		[DllImport(Library, EntryPoint = "cblas_dasum")]
+		public static extern double dasum(int inN, IntPtr inX, int inIncX);
 
-		/// <summary>The 0-based index of the first element of x with the largest absolute value.</summary>
-		public static long idamax(int inN, IntPtr inX, int inIncX)
-		{
-			return (long)cblas_idamax(inN, inX, inIncX);
-		}
+		/// <summary>The 0-based index of the first element of x with the largest absolute value (a size_t).</summary>
+		[DllImport(Library, EntryPoint = "cblas_idamax")]
+		public static extern long idamax(int inN, IntPtr inX, int inIncX);
 
 		/// <summary>C = alpha*op(A)*op(B) + beta*C.</summary>
-		public static void dgemm(CblasLayout inLayout, CblasTranspose inTransA, CblasTranspose inTransB, int inM, int inN, int inK,
-			double inAlpha, IntPtr inA, int inLda, IntPtr inB, int inLdb, double inBeta, IntPtr ioC, int inLdc)
-		{
-			cblas_dgemm((int)inLayout, (int)inTransA, (int)inTransB, inM, inN, inK, inAlpha, inA, inLda, inB, inLdb, inBeta, ioC, inLdc);
-		}
+		[DllImport(Library, EntryPoint = "cblas_dgemm")]
+		public static extern void dgemm(CblasLayout inLayout, CblasTranspose inTransA, CblasTranspose inTransB, int inM, int inN, int inK,
+			double inAlpha, IntPtr inA, int inLda, IntPtr inB, int inLdb, double inBeta, IntPtr ioC, int inLdc);
 
 		/// <summary>y = alpha*op(A)*x + beta*y.</summary>
-		public static void dgemv(int inLayout, int inTrans, int inM, int inN, double inAlpha, IntPtr inA, int inLda,
-			IntPtr inX, int inIncX, double inBeta, IntPtr ioY, int inIncY)
-		{
-			cblas_dgemv(inLayout, inTrans, inM, inN, inAlpha, inA, inLda, inX, inIncX, inBeta, ioY, inIncY);
-		}
+		[DllImport(Library, EntryPoint = "cblas_dgemv")]
+		public static extern void dgemv(int inLayout, int inTrans, int inM, int inN, double inAlpha, IntPtr inA, int inLda,
+			IntPtr inX, int inIncX, double inBeta, IntPtr ioY, int inIncY);
 
 		/// <summary>Solves op(A)*X = alpha*B (or X*op(A)) with A triangular; X overwrites B.</summary>
-		public static void dtrsm(int inLayout, int inSide, int inUplo, int inTransA, int inDiag, int inM, int inN, double inAlpha,
-			IntPtr inA, int inLda, IntPtr ioB, int inLdb)
-		{
-			cblas_dtrsm(inLayout, inSide, inUplo, inTransA, inDiag, inM, inN, inAlpha, inA, inLda, ioB, inLdb);
-		}
+		[DllImport(Library, EntryPoint = "cblas_dtrsm")]
+		public static extern void dtrsm(int inLayout, int inSide, int inUplo, int inTransA, int inDiag, int inM, int inN, double inAlpha,
+			IntPtr inA, int inLda, IntPtr ioB, int inLdb);
 
 		/// <summary>B = alpha*op(A), out of place; inOrdering 'R' or 'C', inTrans 'N' or 'T'.</summary>
 		public static void domatcopy(char inOrdering, char inTrans, int inRows, int inCols, double inAlpha, IntPtr inA, int inLda, IntPtr outB, int inLdb)
@@ -142,16 +122,6 @@ namespace ZalsaNia.Kernel.XK.MKL
 
 		#region Native
 
-		[DllImport(Library)] private static extern void cblas_daxpy(int n, double a, IntPtr x, int incx, IntPtr y, int incy);
-		[DllImport(Library)] private static extern void cblas_dscal(int n, double a, IntPtr x, int incx);
-		[DllImport(Library)] private static extern void cblas_dcopy(int n, IntPtr x, int incx, IntPtr y, int incy);
-		[DllImport(Library)] private static extern double cblas_ddot(int n, IntPtr x, int incx, IntPtr y, int incy);
-		[DllImport(Library)] private static extern double cblas_dnrm2(int n, IntPtr x, int incx);
-		[DllImport(Library)] private static extern double cblas_dasum(int n, IntPtr x, int incx);
-		[DllImport(Library)] private static extern UIntPtr cblas_idamax(int n, IntPtr x, int incx);
-		[DllImport(Library)] private static extern void cblas_dgemm(int layout, int transa, int transb, int m, int n, int k, double alpha, IntPtr a, int lda, IntPtr b, int ldb, double beta, IntPtr c, int ldc);
-		[DllImport(Library)] private static extern void cblas_dgemv(int layout, int trans, int m, int n, double alpha, IntPtr a, int lda, IntPtr x, int incx, double beta, IntPtr y, int incy);
-		[DllImport(Library)] private static extern void cblas_dtrsm(int layout, int side, int uplo, int transa, int diag, int m, int n, double alpha, IntPtr a, int lda, IntPtr b, int ldb);
 		[DllImport(Library)] private static extern void cblas_domatcopy(int order, int trans, int rows, int cols, double alpha, IntPtr a, int lda, IntPtr b, int ldb);
 		[DllImport(Library)] private static extern void cblas_dimatcopy(int order, int trans, int rows, int cols, double alpha, IntPtr a, int lda, int ldb);
 

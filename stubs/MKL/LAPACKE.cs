@@ -38,7 +38,7 @@ namespace ZalsaNia.Kernel.XK.MKL
 		{
 			try
 			{
-				return LAPACKE_dgetrf(MatrixStorage.LAPACK_ROW_MAJOR, 0, 0, IntPtr.Zero, 1, IntPtr.Zero) == 0;
+				return dgetrf(MatrixStorage.LAPACK_ROW_MAJOR, 0, 0, IntPtr.Zero, 1, IntPtr.Zero) == 0;
 			}
 			catch (DllNotFoundException)
 			{
@@ -51,10 +51,8 @@ namespace ZalsaNia.Kernel.XK.MKL
 		}
 
 		/// <summary>LU factorization with partial pivoting (1-based pivots).</summary>
-		public static int dgetrf(int inLayout, int inM, int inN, IntPtr ioA, int inLda, IntPtr outIpiv)
-		{
-			return LAPACKE_dgetrf(inLayout, inM, inN, ioA, inLda, outIpiv);
-		}
+		[DllImport(Library, EntryPoint = "LAPACKE_dgetrf")]
+		public static extern int dgetrf(int inLayout, int inM, int inN, IntPtr ioA, int inLda, IntPtr outIpiv);
 
 		/// <summary>Solves with the factors of dgetrf.</summary>
 		public static int dgetrs(int inLayout, char inTrans, int inN, int inNrhs, IntPtr inA, int inLda, IntPtr inIpiv, IntPtr ioB, int inLdb)
@@ -63,16 +61,12 @@ namespace ZalsaNia.Kernel.XK.MKL
 		}
 
 		/// <summary>The inverse from the factors of dgetrf.</summary>
-		public static int dgetri(int inLayout, int inN, IntPtr ioA, int inLda, IntPtr inIpiv)
-		{
-			return LAPACKE_dgetri(inLayout, inN, ioA, inLda, inIpiv);
-		}
+		[DllImport(Library, EntryPoint = "LAPACKE_dgetri")]
+		public static extern int dgetri(int inLayout, int inN, IntPtr ioA, int inLda, IntPtr inIpiv);
 
 		/// <summary>LU factorization of a tridiagonal matrix with partial pivoting.</summary>
-		public static int dgttrf(int inN, IntPtr ioDl, IntPtr ioD, IntPtr ioDu, IntPtr outDu2, IntPtr outIpiv)
-		{
-			return LAPACKE_dgttrf(inN, ioDl, ioD, ioDu, outDu2, outIpiv);
-		}
+		[DllImport(Library, EntryPoint = "LAPACKE_dgttrf")]
+		public static extern int dgttrf(int inN, IntPtr ioDl, IntPtr ioD, IntPtr ioDu, IntPtr outDu2, IntPtr outIpiv);
 
 		/// <summary>Solves with the factors of dgttrf.</summary>
 		public static int dgttrs(int inLayout, char inTrans, int inN, int inNrhs, IntPtr inDl, IntPtr inD, IntPtr inDu, IntPtr inDu2,
@@ -146,10 +140,7 @@ namespace ZalsaNia.Kernel.XK.MKL
 
 		#region Native
 
-		[DllImport(Library)] private static extern int LAPACKE_dgetrf(int layout, int m, int n, IntPtr a, int lda, IntPtr ipiv);
 		[DllImport(Library)] private static extern int LAPACKE_dgetrs(int layout, byte trans, int n, int nrhs, IntPtr a, int lda, IntPtr ipiv, IntPtr b, int ldb);
-		[DllImport(Library)] private static extern int LAPACKE_dgetri(int layout, int n, IntPtr a, int lda, IntPtr ipiv);
-		[DllImport(Library)] private static extern int LAPACKE_dgttrf(int n, IntPtr dl, IntPtr d, IntPtr du, IntPtr du2, IntPtr ipiv);
 		[DllImport(Library)] private static extern int LAPACKE_dgttrs(int layout, byte trans, int n, int nrhs, IntPtr dl, IntPtr d, IntPtr du, IntPtr du2, IntPtr ipiv, IntPtr b, int ldb);
 
 		#endregion
