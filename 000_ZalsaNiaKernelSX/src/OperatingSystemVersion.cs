@@ -15,7 +15,10 @@ namespace ZalsaNia.Kernel.SX
 
 		public System.Version Version => system.Version;
 
-		private bool IsWindows => system.Platform == PlatformID.Win32NT;
+		/// <summary>
+		/// Whether the system is Windows (NT); else Unix or macOS under Mono.
+		/// </summary>
+		internal bool IsWindows => system.Platform == PlatformID.Win32NT;
 
 		/// <summary>
 		/// Whether the system is Windows Vista (6.0) or later, or not Windows.

@@ -21,7 +21,7 @@ namespace ZalsaNia.Kernel.SX.Diagnostics
 		{
 			get
 			{
-				if (System.Environment.OSVersion.Platform == PlatformID.Unix || System.Environment.OSVersion.Platform == PlatformID.MacOSX)
+				if (!Environment.OSVersion.IsWindows)
 					return geteuid() == 0;
 				using (WindowsIdentity lIdentity = WindowsIdentity.GetCurrent())
 					return new WindowsPrincipal(lIdentity).IsInRole(WindowsBuiltInRole.Administrator);

@@ -21,8 +21,6 @@ namespace ZalsaNia.Kernel.SX.Diagnostics
 		private static int lastGdiObjectCount;
 		private static int lastUserObjectCount;
 
-		private static bool IsWindows => System.Environment.OSVersion.Platform == PlatformID.Win32NT;
-
 		/// <summary>
 		/// Product version, date, system, process and command line.
 		/// </summary>
@@ -64,7 +62,7 @@ namespace ZalsaNia.Kernel.SX.Diagnostics
 		{
 			using (System.Diagnostics.Process lProcess = System.Diagnostics.Process.GetCurrentProcess())
 			{
-				if (!IsWindows)
+				if (!Environment.OSVersion.IsWindows)
 					return "Handles: " + lProcess.HandleCount;
 				return "GDI objects: " + GetGuiResources(lProcess.Handle, GdiObjects) + ", USER objects: " + GetGuiResources(lProcess.Handle, UserObjects);
 			}
@@ -74,10 +72,11 @@ namespace ZalsaNia.Kernel.SX.Diagnostics
 		{
 			using (System.Diagnostics.Process lProcess = System.Diagnostics.Process.GetCurrentProcess())
 			{
-				int lGdiObjectCount = IsWindows ? GetGuiResources(lProcess.Handle, GdiObjects) : lProcess.HandleCount;
-				int lUserObjectCount = IsWindows ? GetGuiResources(lProcess.Handle, UserObjects) : 0;
-				string lText = (IsWindows ? "GDI objects: " : "Handles: ") + lGdiObjectCount + " (" + (lGdiObjectCount - lastGdiObjectCount).ToString("+0;-0;0") + ")";
-				if (IsWindows)
+				bool lIsWindows = Environment.OSVersion.IsWindows;
+				int lGdiObjectCount = lIsWindows ? GetGuiResources(lProcess.Handle, GdiObjects) : lProcess.HandleCount;
+				int lUserObjectCount = lIsWindows ? GetGuiResources(lProcess.Handle, UserObjects) : 0;
+				string lText = (lIsWindows ? "GDI objects: " : "Handles: ") + lGdiObjectCount + " (" + (lGdiObjectCount - lastGdiObjectCount).ToString("+0;-0;0") + ")";
+				if (lIsWindows)
 					lText += ", USER objects: " + lUserObjectCount + " (" + (lUserObjectCount - lastUserObjectCount).ToString("+0;-0;0") + ")";
 				lastGdiObjectCount = lGdiObjectCount;
 				lastUserObjectCount = lUserObjectCount;

@@ -25,7 +25,7 @@ namespace ZalsaNia.Kernel.SX.IO
 		/// </summary>
 		public static void GrantFullControlToEveryone(string inPath)
 		{
-			if (System.Environment.OSVersion.Platform == PlatformID.Unix)
+			if (!Environment.OSVersion.IsWindows)
 			{
 				if (chmod(inPath, ReadWriteForAllMode) != 0)
 					throw new IOException("Unable to let every user write " + inPath + " (error " + Marshal.GetLastWin32Error() + ").");
