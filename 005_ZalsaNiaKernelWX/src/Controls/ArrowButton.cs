@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ZalsaNia.Kernel.SX.Drawing;
 using Bitmap = System.Drawing.Bitmap;
+using Color = System.Drawing.Color;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

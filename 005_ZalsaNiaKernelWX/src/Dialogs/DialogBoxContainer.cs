@@ -1,3 +1,4 @@
+using Label = ZalsaNia.Kernel.WX.Controls.Label;
 namespace ZalsaNia.Kernel.WX.Dialogs
 {
 	using Cursors = System.Windows.Forms.Cursors;

@@ -16,6 +16,7 @@ using Pens = ZalsaNia.Kernel.WX.Drawing.Pens;
 using Bitmap = System.Drawing.Bitmap;
 using Color = System.Drawing.Color;
 using Font = System.Drawing.Font;
+using Icon = System.Drawing.Icon;
 
 namespace ZalsaNia.Kernel.WX.Controls.ToolTips
 {
