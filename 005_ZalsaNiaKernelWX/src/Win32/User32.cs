@@ -152,7 +152,8 @@ namespace ZalsaNia.Kernel.WX.Win32
 		}
 
 		/// <summary>
-		/// Moves, sizes, shows or hides a window; HWND_TOPMOST and HWND_NOTOPMOST set a form top-most or not.
+		/// Moves (in the client coordinates of its parent, the screen for a form), sizes, shows or hides a window;
+		/// HWND_TOPMOST and HWND_NOTOPMOST set a form top-most or not.
 		/// </summary>
 		public static bool SetWindowPos(IntPtr inWindow, IntPtr inInsertAfter, int inX, int inY, int inWidth, int inHeight, uint inFlags)
 		{
@@ -163,7 +164,7 @@ namespace ZalsaNia.Kernel.WX.Win32
 			}
 			if ((inFlags & (uint)SetWindowPosFlags.SWP_NOMOVE) == 0)
 			{
-				lControl.Location = lControl.Parent != null && !(lControl is Form) ? lControl.Parent.PointToClient(lControl.Parent.PointToScreen(new Point(inX, inY))) : new Point(inX, inY);
+				lControl.Location = new Point(inX, inY);
 			}
 			if ((inFlags & (uint)SetWindowPosFlags.SWP_NOSIZE) == 0)
 			{
