@@ -40,6 +40,20 @@ namespace ZalsaNia.Kernel.WX.Controls
 		}
 
 		/// <summary>
+		/// Validates the control as its container does when the focus leaves it (Validating, then Validated
+		/// unless cancelled), so that its value is taken.
+		/// </summary>
+		protected void ValidateParentContainer()
+		{
+			CancelEventArgs lArgs = new CancelEventArgs();
+			OnValidating(lArgs);
+			if (!lArgs.Cancel)
+			{
+				OnValidated(EventArgs.Empty);
+			}
+		}
+
+		/// <summary>
 		/// Raises <see cref="ValueChanged"/> once the current error follows the new value.
 		/// </summary>
 		protected virtual void OnValueChanged(EventArgs e)
