@@ -6,6 +6,8 @@ using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.WX.Win32;
 using ZalsaNia.Kernel.WX.Drawing;
 using Color = System.Drawing.Color;
+using Bitmap = System.Drawing.Bitmap;
+using Font = System.Drawing.Font;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
+using String = System.String;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {
