@@ -148,7 +148,9 @@ namespace ZalsaNia.Kernel.WX.Controls.ToolTips
             // Action 41 asks for the non-client metrics. cbSize must be set before the call.
             Gdi.SystemParametersInfo(41, metrics.cbSize, ref metrics, 0);
             Gdi.LOGFONT logFont = metrics.lfStatusFont;
-            tooltipFont = Font.FromLogFont(logFont);
+            // The status font the metrics describe. Font.FromLogFont(logFont) cannot be used: under Mono it
+            // takes only the LOGFONT of System.Drawing, and the metrics' status font is the system one.
+            tooltipFont = SystemFonts.StatusFont;
             Gdi.TEXTMETRIC textMetric = default(Gdi.TEXTMETRIC);
             IntPtr dc = Gdi.GetDC(IntPtr.Zero);
             IntPtr hFont = tooltipFont.ToHfont();

@@ -197,9 +197,10 @@ namespace ZalsaNia.Kernel.WX.Controls.ToolTips
 		{
 			get
 			{
-				// The stored font is measured, not Font, so a null font is handed to MeasureText
-				// rather than the default font used for drawing.
-				SizeF size = (SizeF)TextRenderer.MeasureText(text, font, new Size(0, 0), TextFormatFlags.ExpandTabs);
+				// The stored font is measured, not Font, so without one the system default font
+				// measures the text rather than the default font used for drawing (Mono's
+				// MeasureText refuses a null font, which Windows reads as the system default).
+				SizeF size = (SizeF)TextRenderer.MeasureText(text, font ?? SystemFonts.DefaultFont, new Size(0, 0), TextFormatFlags.ExpandTabs);
 
 				// Adds a few pixels around the measured text, so "Ab" measured at 14x13 yields
 				// 20x17.
