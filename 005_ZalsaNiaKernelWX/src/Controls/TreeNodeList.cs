@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
-using ZalsaNia.Kernel.TX.Collections.Generic;
 using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX.Diagnostics;
 using ZalsaNia.Kernel.SX.Extensions;
