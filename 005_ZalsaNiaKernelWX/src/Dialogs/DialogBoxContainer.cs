@@ -1,9 +1,7 @@
-using Label = ZalsaNia.Kernel.WX.Controls.Label;
 namespace ZalsaNia.Kernel.WX.Dialogs
 {
-	using Cursors = System.Windows.Forms.Cursors;
-
     using Microsoft.Win32;
+    using Label = ZalsaNia.Kernel.WX.Controls.Label;
     using System;
     using System.ComponentModel;
     using System.Drawing;
