@@ -6,7 +6,6 @@ using System.Runtime.Versioning;
 using System.Windows.Forms;
 using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.TX;
-using ZalsaNia.Kernel.TX.Formulas;
 using ZalsaNia.Kernel.WX;
 
 namespace ZalsaNia.Kernel.WX.Controls

@@ -1,8 +1,6 @@
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.SX.Drawing;
-using ZalsaNia.Kernel.TX.Formulas;
-using ZalsaNia.Kernel.TX.Reflection;
 using ZalsaNia.Kernel.WX.Drawing;
 using System;
 using System.Collections.Generic;

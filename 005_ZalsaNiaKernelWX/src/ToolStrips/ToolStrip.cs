@@ -9,7 +9,6 @@ using System.Windows.Forms.Layout;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Diagnostics;
 using ZalsaNia.Kernel.SX.Drawing;
-using ZalsaNia.Kernel.TX.Drawing;
 using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.WX.Dialogs;
 using ZalsaNia.Kernel.WX.Drawing;
