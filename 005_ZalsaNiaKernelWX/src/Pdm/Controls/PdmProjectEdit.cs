@@ -20,13 +20,13 @@ namespace ZalsaNia.Kernel.WX.Pdm.Controls
 			// toolbars.
 			iconsBar.BitmapSize = Bitmap.GetBitmapSize(ZalsaNia.Kernel.WX.ToolStrips.ToolStrip.DefaultImageSize);
 			iconsBarItemBrowsneProjects = new IconsBarItem();
-			iconsBarItemBrowsneProjects.Text = Kernel.Resources.Resources.Manager.GetString("Projects...");
+			iconsBarItemBrowsneProjects.Text = WX.Resources.Manager.GetString("Projects...");
 			iconsBarItemBrowsneProjects.ImageResource = new IconsBarItem.ImageResourceInfo("ZalsaNia.Kernel.WX.Pdm.Controls.PdmProjectEdit", "PdmBrowsneProjects");
 			iconsBarItemBrowsneProjects.Click += new EventHandler(iconsBarItemBrowsneProjects_Click);
 			iconsBar.Items.Add(iconsBarItemBrowsneProjects);
 
 			iconsBarItemBrowsneLibraries = new IconsBarItem();
-			iconsBarItemBrowsneLibraries.Text = Kernel.Resources.Resources.Manager.GetString("Libraries...");
+			iconsBarItemBrowsneLibraries.Text = WX.Resources.Manager.GetString("Libraries...");
 			iconsBarItemBrowsneLibraries.ImageResource = new IconsBarItem.ImageResourceInfo("ZalsaNia.Kernel.WX.Pdm.Controls.PdmProjectEdit", "PdmBrowsneLibraries");
 			iconsBarItemBrowsneLibraries.Click += new EventHandler(iconsBarItemBrowsneLibraries_Click);
 			iconsBar.Items.Add(iconsBarItemBrowsneLibraries);
@@ -122,10 +122,10 @@ namespace ZalsaNia.Kernel.WX.Pdm.Controls
 				// else.
 				if (selectedProject.IsWorkingProject)
 				{
-					labelProject.Text = Kernel.Resources.Resources.Manager.GetString("Project:");
+					labelProject.Text = WX.Resources.Manager.GetString("Project:");
 				}
 				else
-					labelProject.Text = Kernel.Resources.Resources.Manager.GetString("Library:");
+					labelProject.Text = WX.Resources.Manager.GetString("Library:");
 			}
 		}
 
