@@ -1,5 +1,3 @@
-// Stands here until SX has it: belongs to 000_ZalsaNiaKernelSX/src/Globalization/LocalizableStringHandleList.cs
-// (namespace ZalsaNia.Kernel.SX.Globalization); move it there and delete this file.
 using System.Collections.Generic;
 
 namespace ZalsaNia.Kernel.SX.Globalization
