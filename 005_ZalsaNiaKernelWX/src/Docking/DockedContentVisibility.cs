@@ -14,6 +14,12 @@ namespace ZalsaNia.Kernel.WX.Docking
 		Cam = 0x02,
 
       /// <summary>The docked element is visible during all working modes.</summary>
-		Visible = Cad | Cam
+		Visible = Cad | Cam,
+
+      /// <summary>Name callers use for <see cref="Visible"/>: the element is visible during all working modes.</summary>
+		All = Visible,
+
+      /// <summary>Name callers use for <see cref="Visible"/>: the element is visible during all working modes.</summary>
+		VisibleAndHidden = Visible
 	}
 }
