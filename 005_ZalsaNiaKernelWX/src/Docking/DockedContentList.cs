@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using ZalsaNia.Kernel.SX.Collections;
 using ZalsaNia.Kernel.SX.Collections.Generic;
 
 namespace ZalsaNia.Kernel.WX.Docking

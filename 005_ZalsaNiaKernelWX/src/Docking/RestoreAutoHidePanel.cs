@@ -1,5 +1,6 @@
 using System.Reflection;
 using System.Xml;
+using ZalsaNia.Kernel.SX.Collections;
 
 namespace ZalsaNia.Kernel.WX.Docking
 {

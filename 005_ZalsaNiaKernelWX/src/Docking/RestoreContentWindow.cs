@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Reflection;
+using ZalsaNia.Kernel.SX.Collections;
 
 namespace ZalsaNia.Kernel.WX.Docking
 {
