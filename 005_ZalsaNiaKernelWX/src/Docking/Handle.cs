@@ -203,7 +203,7 @@ namespace ZalsaNia.Kernel.WX.Docking
 					break;
 			}
 			
-			Cursor = Cursors.Hand;
+			Cursor = System.Windows.Forms.Cursors.Hand;
 		}
 
 		protected override void OnPaint(PaintEventArgs e)

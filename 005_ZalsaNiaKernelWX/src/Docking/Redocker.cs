@@ -5,6 +5,7 @@ namespace ZalsaNia.Kernel.WX.Docking
 	using System.Linq;
 	using System.Windows.Forms;
 	using System.Collections.Generic;
+	using Application = ZalsaNia.Kernel.WX.Application;
 
 	/// <summary>
 	/// Manages display of docking icons for drag operations

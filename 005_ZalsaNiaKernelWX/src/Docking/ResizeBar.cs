@@ -31,7 +31,7 @@ namespace ZalsaNia.Kernel.WX.Docking
 			BackColor = resizeSource.ResizeBarColor;
 			int vector = resizeSource.ResizeBarVector;
 			Size = new Size(vector, vector);
-			Cursor = orientation == Orientation.Horizontal ? Cursors.VSplit : Cursors.HSplit;
+			Cursor = orientation == Orientation.Horizontal ? System.Windows.Forms.Cursors.VSplit : System.Windows.Forms.Cursors.HSplit;
 		}
 
 		/// <summary>Axis along which the bar moves.</summary>

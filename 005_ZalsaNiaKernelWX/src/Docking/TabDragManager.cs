@@ -159,7 +159,7 @@ namespace ZalsaNia.Kernel.WX.Docking
 
 			if(target != null && target.Action == TabDragAction.Reorder)
 			{
-				tabControl.Cursor = Cursors.Default;
+				tabControl.Cursor = System.Windows.Forms.Cursors.Default;
 				int selectedIndex = -1;
 				Point clientRectangle = tabControl.PointToClient(inMousePos);
 

@@ -10,6 +10,7 @@ using ZalsaNia.Kernel.SX.IO;
 using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.WX.Drawing;
+using Math = System.Math;
 
 
 namespace ZalsaNia.Kernel.WX.Docking {
