@@ -260,11 +260,12 @@ namespace ZalsaNia.Kernel.WX.Docking
 			if (zone != null)
 				return zone;
 
+			// The size of the content is the size of its window, the zone also holds its resize bar.
 			zone = CreateZoneForContent(inState);
 			if (inState == DockingState.Left || inState == DockingState.Right)
-				zone.Width = inContent.DisplaySize.Width;
+				zone.Width = inContent.DisplaySize.Width + resizeBarVector;
 			else
-				zone.Height = inContent.DisplaySize.Height;
+				zone.Height = inContent.DisplaySize.Height + resizeBarVector;
 			dockingContainer.Controls.Add(zone);
 			ReorderZoneToOuterMost(zone);
 			return zone;

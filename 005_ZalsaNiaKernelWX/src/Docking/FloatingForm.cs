@@ -64,6 +64,8 @@ namespace ZalsaNia.Kernel.WX.Docking
 
 		private void zone_Modified(object sender, EventArgs e)
 		{
+			if (zone == null)
+				return;
 			// The form takes the title of its only content.
 			DockedContentList contents = zone.GetContents();
 			Text = contents.Count == 1 ? contents[0].FullTitle : string.Empty;

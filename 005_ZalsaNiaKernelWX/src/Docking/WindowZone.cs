@@ -134,8 +134,13 @@ namespace ZalsaNia.Kernel.WX.Docking
 				previousContents.Add(content.Key);
 			}
 
+			// A window is joined again when it holds every best friend. A content alone in its window
+			// names itself: no window holds it while it is away, so it gets a window of its own again.
 			inContent.UpdateFriends();
-			RestoreContentWindow restoreWindow = new RestoreContentWindow(inContent, new StringList(inContent.FriendKeys),
+			StringList bestFriends = new StringList(inContent.FriendKeys);
+			if (bestFriends.Count == 0)
+				bestFriends.Add(inContent.Key);
+			RestoreContentWindow restoreWindow = new RestoreContentWindow(inContent, bestFriends,
 				previousWindows, nextWindows, previousContents, inContentWindow.SelectedContent == inContent);
 			return new RestoreContentState(restoreWindow, state, inContent);
 		}

@@ -1,0 +1,239 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using System.Xml;
+using Xunit;
+using ZalsaNia.Kernel.WX.Docking;
+using Application = ZalsaNia.Kernel.WX.Application;
+
+namespace ZalsaNia.Kernel.WX.Tests
+{
+	/// <summary>
+	/// The docking engine in the application window, under Xvfb: panes docked, floated and docked
+	/// back, auto-hidden and brought back, tabbed together, and a layout saved and loaded.
+	/// </summary>
+	[Collection("Docking")]
+	public class DockingTests : IDisposable
+	{
+		private readonly ApplicationWindow window;
+		private readonly DockingManager manager;
+
+		public DockingTests()
+		{
+			window = new ApplicationWindow { Size = new Size(900, 700) };
+			Application.Window = window;
+			window.Show();
+			manager = window.DockingManager;
+			System.Windows.Forms.Application.DoEvents();
+		}
+
+		public void Dispose()
+		{
+			foreach (FloatingForm form in manager.FloatingForms.ToArray())
+				form.Dispose();
+			window.Dispose();
+		}
+
+		/// <summary>A pane with a text box, known to the manager and shown on inState.</summary>
+		private DockedContent AddPane(string inKey, DockingState inState)
+		{
+			DockedContent content = new DockedContent(new TextBox { Multiline = true }, inKey, DockedContentVisibility.Visible, inKey);
+			content.State = inState;
+			manager.Contents.Add(content);
+			manager.ShowContent(content);
+			System.Windows.Forms.Application.DoEvents();
+			return content;
+		}
+
+		private static void Raise(object inTarget, string inMethod, params object[] inArguments)
+		{
+			inTarget.GetType().GetMethod(inMethod, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public,
+				null, inArguments.Select(a => a.GetType()).ToArray(), null).Invoke(inTarget, inArguments);
+			System.Windows.Forms.Application.DoEvents();
+		}
+
+		private static WindowCaption CaptionOf(DockedContent inContent)
+		{
+			return inContent.ContentWindow.WindowCaptions[0];
+		}
+
+		/// <summary>One line a zone (side, windows with their contents), then floating forms and auto-hide groups.</summary>
+		private string DescribeLayout()
+		{
+			StringBuilder text = new StringBuilder();
+			foreach (WindowZone zone in manager.Zones)
+				text.Append(zone.State).Append(':').Append(string.Join("|", zone.ContentWindows.Select(w => string.Join(",", w.Contents.Select(c => c.Key)) + "@" + w.SelectedContent.Key))).Append(';');
+			foreach (FloatingForm form in manager.FloatingForms.Where(f => f.Zone != null))
+				text.Append("Floating:").Append(string.Join(",", form.Zone.GetContents().Select(c => c.Key))).Append(';');
+			foreach (DockingState state in new[] { DockingState.Left, DockingState.Right, DockingState.Top, DockingState.Bottom })
+				foreach (ContentWindow group in manager.GetAutoHidePanelForState(state).ContentWindows)
+					text.Append("Auto").Append(state).Append(':').Append(string.Join(",", group.Contents.Select(c => c.Key))).Append(';');
+			return text.ToString();
+		}
+
+		[Fact]
+		public void PaneDockedLeftIsFloatedAndDockedBackByDoubleClicksOnItsCaption()
+		{
+			DockedContent pane = AddPane("Properties", DockingState.Left);
+			WindowZone leftZone = pane.ContentWindow.WindowZone;
+			Assert.Equal(DockingState.Left, leftZone.State);
+			Assert.Equal(DockStyle.Left, leftZone.Dock);
+			Assert.Same(window.DockingContainer, leftZone.Parent);
+
+			Raise(CaptionOf(pane), "OnDoubleClick", EventArgs.Empty);
+			Assert.Equal(DockingState.Floating, pane.State);
+			Assert.False(pane.Docked);
+			FloatingForm form = Assert.Single(manager.FloatingForms);
+			Assert.True(form.Visible);
+			Assert.Same(form, pane.ContentWindow.FindForm());
+			Assert.Empty(manager.Zones);
+
+			Raise(CaptionOf(pane), "OnDoubleClick", EventArgs.Empty);
+			Assert.Equal(DockingState.Left, pane.State);
+			Assert.True(pane.Docked);
+			Assert.Equal(DockingState.Left, Assert.Single(manager.Zones).State);
+			Assert.Empty(manager.FloatingForms);
+		}
+
+		[Fact]
+		public void PinnedPaneGoesToTheAutoHideBarSlidesOutAndComesBackToItsSide()
+		{
+			DockedContent pane = AddPane("Output", DockingState.Bottom);
+			AddPane("Errors", DockingState.Left);
+			int height = pane.ContentWindow.WindowZone.Height;
+
+			Raise(CaptionOf(pane), "iconButtonPin_Click", this, EventArgs.Empty);
+			Assert.True(pane.AutoHidden);
+			Assert.True(pane.Visible);
+			Assert.DoesNotContain(manager.Zones, z => z.State == DockingState.Bottom);
+			AutoHidePanel bar = manager.GetAutoHidePanelForState(DockingState.Bottom);
+			Assert.True(bar.Visible);
+			Assert.Null(bar.ShownWindow);
+
+			pane.BringToFront();
+			Assert.Same(pane, bar.ShownWindow.SelectedContent);
+			Assert.True(bar.ShownWindow.Visible);
+			manager.RemoveShowingAutoHideWindows();
+			Assert.Null(bar.ShownWindow);
+
+			pane.AutoHidden = false;
+			Assert.False(pane.AutoHidden);
+			Assert.False(bar.Visible);
+			Assert.Equal(DockingState.Bottom, pane.State);
+			Assert.Equal(height, pane.ContentWindow.WindowZone.Height);
+		}
+
+		[Fact]
+		public void PaneDroppedOnAnotherWindowBecomesItsSecondTab()
+		{
+			DockedContent first = AddPane("Explorer", DockingState.Left);
+			DockedContent second = AddPane("Search", DockingState.Right);
+			ContentWindow target = first.ContentWindow;
+			ContentWindow source = second.ContentWindow;
+
+			// What a drag of the tab of the second pane does, up to the drop on the first window.
+			source.TabControl.TabPages.Remove(source.TabControl.SelectedTab);
+			Redocker redocker = new Redocker(source.TabControl, second, source, Point.Empty);
+			DragArea area = new DragAreaContentWindow(Rectangle.Empty, Rectangle.Empty, target, false);
+			Assert.True(area.ApplyChange(Point.Empty, redocker));
+			redocker.Cancel(null);
+
+			Assert.Same(target, second.ContentWindow);
+			Assert.Equal(new[] { "Explorer", "Search" }, target.Contents.Select(c => c.Key));
+			Assert.Equal(2, target.TabControl.TabPages.Count);
+			Assert.Same(second, target.SelectedContent);
+			Assert.True(source.IsDisposed);
+			Assert.DoesNotContain(manager.Zones, z => z.State == DockingState.Right);
+			Assert.Equal(DockingState.Left, second.State);
+		}
+
+		[Fact]
+		public void DropOnTheWindowTheTabCameFromChangesNothing()
+		{
+			DockedContent pane = AddPane("Explorer", DockingState.Left);
+			ContentWindow source = pane.ContentWindow;
+			Redocker redocker = new Redocker(source.TabControl, pane, source, Point.Empty);
+			Assert.False(new DragAreaContentWindow(Rectangle.Empty, Rectangle.Empty, source, true).ApplyChange(Point.Empty, redocker));
+			redocker.Cancel(null);
+			Assert.Same(source, pane.ContentWindow);
+		}
+
+		[Fact]
+		public void SavedLayoutIsLoadedBackTheSameAfterChanges()
+		{
+			DockedContent explorer = AddPane("Explorer", DockingState.Left);
+			DockedContent search = AddPane("Search", DockingState.Right);
+			manager.HideContentRaw(search, false);
+			manager.AddContentToContentWindow(search, explorer.ContentWindow);
+			explorer.ContentWindow.BringContentToFront(explorer);
+			AddPane("Output", DockingState.Bottom);
+			DockedContent tasks = AddPane("Tasks", DockingState.Bottom);
+			DockedContent help = AddPane("Help", DockingState.Right);
+			help.AutoHidden = true;
+			DockedContent tools = AddPane("Tools", DockingState.Top);
+			Raise(CaptionOf(tools), "OnDoubleClick", EventArgs.Empty);
+			string saved = DescribeLayout();
+			Assert.Equal("Left:Explorer,Search@Explorer;Bottom:Output@Output|Tasks@Tasks;Floating:Tools;AutoRight:Help;", saved);
+
+			StringWriter xml = new StringWriter();
+			using (XmlTextWriter writer = new XmlTextWriter(xml))
+				manager.SaveConfigToXml(writer);
+
+			manager.HideContent(tasks);
+			help.AutoHidden = false;
+			Raise(CaptionOf(explorer), "OnDoubleClick", EventArgs.Empty);
+			Assert.NotEqual(saved, DescribeLayout());
+
+			using (XmlTextReader reader = new XmlTextReader(new StringReader(xml.ToString())))
+				manager.LoadConfigFromXml(reader);
+			Assert.Equal(saved, DescribeLayout());
+		}
+
+		[Fact]
+		public void LayoutWithAnElementOutOfPlaceIsRefused()
+		{
+			AddPane("Explorer", DockingState.Left);
+			StringWriter xml = new StringWriter();
+			using (XmlTextWriter writer = new XmlTextWriter(xml))
+				manager.SaveConfigToXml(writer);
+			string broken = xml.ToString().Replace("<Zones>", "<Zonez>").Replace("</Zones>", "</Zonez>");
+
+			using (XmlTextReader reader = new XmlTextReader(new StringReader(broken)))
+				Assert.Throws<ArgumentException>(() => manager.LoadConfigFromXml(reader));
+		}
+
+		[Fact]
+		public void HiddenPaneComesBackNextToItsFriendsInItsZone()
+		{
+			DockedContent top = AddPane("Top", DockingState.Left);
+			DockedContent middle = AddPane("Middle", DockingState.Left);
+			WindowZone zone = top.ContentWindow.WindowZone;
+			manager.HideContentRaw(middle, false);
+			manager.AddContentToZone(middle, zone, 1);
+			DockedContent bottom = AddPane("Bottom", DockingState.Left);
+			manager.HideContentRaw(bottom, false);
+			manager.AddContentToZone(bottom, zone, 2);
+			Assert.Equal("Left:Top@Top|Middle@Middle|Bottom@Bottom;", DescribeLayout());
+
+			Assert.True(manager.HideContent(middle));
+			Assert.False(middle.Visible);
+			Assert.Equal("Left:Top@Top|Bottom@Bottom;", DescribeLayout());
+
+			manager.ShowContent(middle);
+			Assert.Equal("Left:Top@Top|Middle@Middle|Bottom@Bottom;", DescribeLayout());
+		}
+
+		[Fact]
+		public void HidingRefusedByTheHostKeepsThePaneShown()
+		{
+			DockedContent pane = AddPane("Explorer", DockingState.Left);
+			manager.ContentHiding += (sender, e) => e.Cancel = sender == pane;
+			Assert.False(manager.HideContent(pane));
+			Assert.True(pane.Visible);
+		}
+	}
+}
