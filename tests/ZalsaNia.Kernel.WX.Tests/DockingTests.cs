@@ -9,6 +9,7 @@ using System.Xml;
 using Xunit;
 using ZalsaNia.Kernel.WX.Docking;
 using Application = ZalsaNia.Kernel.WX.Application;
+using TabPage = ZalsaNia.Kernel.WX.Docking.TabPage;
 
 namespace ZalsaNia.Kernel.WX.Tests
 {
@@ -191,6 +192,46 @@ namespace ZalsaNia.Kernel.WX.Tests
 			using (XmlTextReader reader = new XmlTextReader(new StringReader(xml.ToString())))
 				manager.LoadConfigFromXml(reader);
 			Assert.Equal(saved, DescribeLayout());
+		}
+
+		[Fact]
+		public void DocumentTabDroppedOnTheRightOfItsGroupOpensAGroupBesideItAndGoesBack()
+		{
+			TabbedGroups groups = window.DockingContainer.DocumentWindowsTabbedGroups;
+			TabGroupLeaf first = groups.FirstLeaf();
+			TabPage drawing1 = new TabPage("Drawing 1");
+			TabPage drawing2 = new TabPage("Drawing 2");
+			first.TabPages.Add(drawing1);
+			first.TabPages.Add(drawing2);
+			first.TabControl.SelectedTab = drawing2;
+			System.Windows.Forms.Application.DoEvents();
+
+			Rectangle screen = first.TabControl.RectangleToScreen(first.TabControl.ClientRectangle);
+			TabDragManager drag = new TabDragManager(first.TabControl, groups, first);
+			drag.Start();
+			drag.NotifyMouseMove(new Point(screen.Right - 5, screen.Top + screen.Height / 2));
+			Assert.True(drag.HasTarget);
+			drag.End();
+			System.Windows.Forms.Application.DoEvents();
+
+			TabGroupLeaf second = groups.NextLeaf(first);
+			Assert.NotNull(second);
+			Assert.Null(groups.NextLeaf(second));
+			Assert.Equal(new[] { drawing1 }, first.TabPages.ToArray());
+			Assert.Equal(new[] { drawing2 }, second.TabPages.ToArray());
+			Assert.Equal(Orientation.Horizontal, second.Parent.Orientation);
+			Assert.True(second.TabControl.Left > first.TabControl.Right);
+
+			// Dropped on the tabs of the first group, the page goes back and its emptied group goes away.
+			Rectangle tabs = first.TabControl.RectangleToScreen(first.TabControl.TabsAreaRect);
+			drag = new TabDragManager(second.TabControl, groups, second);
+			drag.Start();
+			drag.NotifyMouseMove(new Point(tabs.Right - 5, tabs.Top + tabs.Height / 2));
+			drag.End();
+			Assert.Same(first, groups.FirstLeaf());
+			Assert.Null(groups.NextLeaf(first));
+			Assert.Equal(new[] { drawing1, drawing2 }, first.TabPages.ToArray());
+			Assert.Same(drawing2, first.TabControl.SelectedTab);
 		}
 
 		[Fact]

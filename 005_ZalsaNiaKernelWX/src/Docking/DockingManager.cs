@@ -412,14 +412,14 @@ namespace ZalsaNia.Kernel.WX.Docking
 			foreach (DockedContent content in inContents)
 			{
 				// The docked place is kept, for unpinning.
-				if (content.ContentWindow != null)
+				if (content.AutoHidden)
+				{
+					GetAutoHidePanelForState(content.State).RemoveContent(content);
+				}
+				else if (content.ContentWindow != null)
 				{
 					content.RecordRestore();
 					content.ContentWindow.Contents.Remove(content);
-				}
-				else if (content.AutoHidden)
-				{
-					GetAutoHidePanelForState(content.State).RemoveContent(content);
 				}
 				content.Docked = true;
 			}

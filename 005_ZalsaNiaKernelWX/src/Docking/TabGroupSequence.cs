@@ -46,9 +46,11 @@ namespace ZalsaNia.Kernel.WX.Docking
 			control = new SequenceControl(this);
 		}
 
+		/// <summary>How the parts follow each other; set only while the sequence has one part, which has no bars.</summary>
 		public Orientation Orientation
 		{
 			get { return orientation; }
+			internal set { orientation = value; }
 		}
 
 		public int Count

@@ -91,29 +91,15 @@ namespace ZalsaNia.Kernel.WX.Docking
 		internal TabGroupLeaf InsertLeafBeside(TabGroupLeaf inLeaf, Orientation inOrientation, bool inBefore)
 		{
 			TabGroupSequence parent = inLeaf.Parent;
-			if (parent.Orientation != inOrientation && parent.Count > 1)
+			if (parent.Count == 1)
 			{
-				TabGroupSequence sequence = new TabGroupSequence(this, parent, inOrientation);
-				parent.Replace(inLeaf, sequence);
-				sequence.Insert(0, inLeaf);
-				parent = sequence;
+				// A sequence of one part may simply turn.
+				parent.Orientation = inOrientation;
 			}
 			else if (parent.Orientation != inOrientation)
 			{
-				// A sequence of one part may simply turn.
-				TabGroupSequence sequence = new TabGroupSequence(this, parent.Parent, inOrientation);
-				if (parent.Parent == null)
-				{
-					Tools.RemoveControl(this, parent.GroupControl);
-					rootSequence = sequence;
-					sequence.GroupControl.Dock = DockStyle.Fill;
-					Controls.Add(sequence.GroupControl);
-				}
-				else
-				{
-					parent.Parent.Replace(parent, sequence);
-				}
-				parent.Remove(inLeaf);
+				TabGroupSequence sequence = new TabGroupSequence(this, parent, inOrientation);
+				parent.Replace(inLeaf, sequence);
 				sequence.Insert(0, inLeaf);
 				parent = sequence;
 			}
