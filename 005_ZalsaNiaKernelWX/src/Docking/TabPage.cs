@@ -15,6 +15,7 @@ using ZalsaNia.Kernel.WX.Documents;
 using ZalsaNia.Kernel.WX.EnhancedContainers;
 using ZalsaNia.Kernel.WX.ToolStrips;
 using ZalsaNia.Kernel.WX.Views;
+using GC = System.GC;
 
 namespace ZalsaNia.Kernel.WX.Docking
 {
