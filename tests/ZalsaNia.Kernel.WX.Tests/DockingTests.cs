@@ -10,6 +10,7 @@ using Xunit;
 using ZalsaNia.Kernel.WX.Docking;
 using Application = ZalsaNia.Kernel.WX.Application;
 using TabPage = ZalsaNia.Kernel.WX.Docking.TabPage;
+using TabControl = ZalsaNia.Kernel.WX.Docking.TabControl;
 
 namespace ZalsaNia.Kernel.WX.Tests
 {
@@ -129,38 +130,69 @@ namespace ZalsaNia.Kernel.WX.Tests
 		}
 
 		[Fact]
-		public void PaneDroppedOnAnotherWindowBecomesItsSecondTab()
+		public void PaneDraggedByItsCaptionOntoAnotherPaneJoinsItsTabs()
 		{
-			DockedContent first = AddPane("Explorer", DockingState.Left);
-			DockedContent second = AddPane("Search", DockingState.Right);
-			ContentWindow target = first.ContentWindow;
-			ContentWindow source = second.ContentWindow;
+			DockedContent explorer = AddPane("Explorer", DockingState.Left);
+			DockedContent search = AddPane("Search", DockingState.Bottom);
+			WindowCaption caption = CaptionOf(search);
+			Rectangle target = explorer.ContentWindow.RectangleToScreen(explorer.ContentWindow.ClientRectangle);
 
-			// What a drag of the tab of the second pane does, up to the drop on the first window.
-			source.TabControl.TabPages.Remove(source.TabControl.SelectedTab);
-			Redocker redocker = new Redocker(source.TabControl, second, source, Point.Empty);
-			DragArea area = new DragAreaContentWindow(Rectangle.Empty, Rectangle.Empty, target, false);
-			Assert.True(area.ApplyChange(Point.Empty, redocker));
-			redocker.Cancel(null);
+			Raise(caption, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+			Cursor.Position = new Point(target.Left + 100, target.Top + target.Height / 2);
+			Raise(caption, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 5, 5, 0));
+			Raise(caption, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
 
-			Assert.Same(target, second.ContentWindow);
-			Assert.Equal(new[] { "Explorer", "Search" }, target.Contents.Select(c => c.Key));
-			Assert.Equal(2, target.TabControl.TabPages.Count);
-			Assert.Same(second, target.SelectedContent);
-			Assert.True(source.IsDisposed);
-			Assert.DoesNotContain(manager.Zones, z => z.State == DockingState.Right);
-			Assert.Equal(DockingState.Left, second.State);
+			Assert.Same(explorer.ContentWindow, search.ContentWindow);
+			Assert.Equal("Left:Explorer,Search@Search;", DescribeLayout());
+		}
+
+		/// <summary>Drags the tab of the pane from its window's tab control and drops it at inScreenPoint.</summary>
+		private static void DragTab(DockedContent inPane, Point inScreenPoint)
+		{
+			TabControl tabs = inPane.ContentWindow.TabControl;
+			Rectangle tab = tabs.TabHeaderRects[tabs.TabPages.IndexOf(tabs.TabPages.First(p => p.DockedContent == inPane))];
+			Point start = new Point(tab.Left + 5, tab.Top + 5);
+			Raise(tabs, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, start.X, start.Y, 0));
+			Raise(tabs, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, start.X + 20, start.Y + 20, 0));
+			Cursor.Position = inScreenPoint;
+			Raise(tabs, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, start.X + 20, start.Y + 20, 0));
+			Raise(tabs, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, start.X + 20, start.Y + 20, 0));
 		}
 
 		[Fact]
-		public void DropOnTheWindowTheTabCameFromChangesNothing()
+		public void PaneDraggedByItsTabOntoAnotherWindowBecomesItsSecondTab()
 		{
-			DockedContent pane = AddPane("Explorer", DockingState.Left);
-			ContentWindow source = pane.ContentWindow;
-			Redocker redocker = new Redocker(source.TabControl, pane, source, Point.Empty);
-			Assert.False(new DragAreaContentWindow(Rectangle.Empty, Rectangle.Empty, source, true).ApplyChange(Point.Empty, redocker));
-			redocker.Cancel(null);
-			Assert.Same(source, pane.ContentWindow);
+			DockedContent explorer = AddPane("Explorer", DockingState.Left);
+			DockedContent output = AddPane("Output", DockingState.Bottom);
+			DockedContent tasks = AddPane("Tasks", DockingState.Right);
+			manager.HideContentRaw(tasks, false);
+			manager.AddContentToContentWindow(tasks, output.ContentWindow);
+			System.Windows.Forms.Application.DoEvents();
+			Rectangle target = explorer.ContentWindow.RectangleToScreen(explorer.ContentWindow.ClientRectangle);
+
+			DragTab(tasks, new Point(target.Left + 100, target.Top + target.Height / 2));
+
+			Assert.Equal("Left:Explorer,Tasks@Tasks;Bottom:Output@Output;", DescribeLayout());
+			Assert.Equal(2, explorer.ContentWindow.TabControl.TabPages.Count);
+			Assert.Equal(1, output.ContentWindow.TabControl.TabPages.Count);
+		}
+
+		[Fact]
+		public void TabDroppedBackOnItsOwnWindowReturnsToItsPlace()
+		{
+			DockedContent output = AddPane("Output", DockingState.Bottom);
+			DockedContent tasks = AddPane("Tasks", DockingState.Right);
+			manager.HideContentRaw(output, false);
+			manager.AddContentToContentWindow(output, tasks.ContentWindow);
+			tasks.ContentWindow.BringContentToFront(tasks);
+			ContentWindow window = tasks.ContentWindow;
+			Rectangle own = window.RectangleToScreen(window.ClientRectangle);
+
+			DragTab(tasks, new Point(own.Left + 100, own.Top + own.Height / 2));
+
+			Assert.Same(window, tasks.ContentWindow);
+			Assert.Equal(new[] { "Tasks", "Output" }, window.TabControl.TabPages.Select(p => p.DockedContent.Key));
+			Assert.Same(tasks, window.SelectedContent);
 		}
 
 		[Fact]

@@ -15,7 +15,7 @@ namespace ZalsaNia.Kernel.WX.Docking
 	/// inner edge of a docked zone resizes the zone. A zone whose last window leaves removes itself.
 	/// </summary>
 	[ToolboxItem(false)]
-	internal sealed class WindowZone : ContainerControl, IResizableControl
+	internal sealed class WindowZone : ContainerControl, IResizableControl, IDragAreaSource
 	{
 		/// <summary>Smallest length a window keeps when a bar is dragged.</summary>
 		private const int MinimumWindowLength = 24;
@@ -216,6 +216,9 @@ namespace ZalsaNia.Kernel.WX.Docking
 			ContentWindow window = inEventArgs.Object;
 			if (window.WindowZone == this)
 				window.WindowZone = null;
+			// While the zone itself is disposed with its windows, nothing is laid out again.
+			if (Disposing || IsDisposed)
+				return;
 			Tools.RemoveControl(this, window);
 
 			if (contentWindows.Count == 0)
@@ -351,6 +354,17 @@ namespace ZalsaNia.Kernel.WX.Docking
 		{
 			base.OnLayout(e);
 			RepositionControls();
+		}
+
+		#endregion
+
+		#region IDragAreaSource
+
+		/// <summary>Each window of the zone takes contents dropped on it.</summary>
+		public void AddDragAreas(Redocker inRedocker, DragAreaList ioDragAreas)
+		{
+			foreach (ContentWindow window in contentWindows)
+				window.AddDragAreas(inRedocker, ioDragAreas);
 		}
 
 		#endregion
