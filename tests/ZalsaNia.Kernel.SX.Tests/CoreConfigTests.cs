@@ -85,6 +85,39 @@ namespace ZalsaNia.Kernel.SX.Tests
 		}
 
 		[Fact]
+		public void ColorIsReadFromItsText()
+		{
+			Config.SetStringValue(typeof(CoreConfigTests), "PickingColor", "74,101,151");
+			Assert.Equal(new Drawing.Color(74, 101, 151), Drawing.Color.GetConfig(typeof(CoreConfigTests), "PickingColor", Drawing.Color.Red));
+			Assert.Equal(Drawing.Color.Red, Drawing.Color.GetConfig(typeof(CoreConfigTests), "HoverHandleColor", Drawing.Color.Red));
+		}
+
+		[Fact]
+		public void DontShowAgainChoiceBeyondTheSessionIsReadBackAfterAReload()
+		{
+			UI.MessageBox.SetShowsAgain(typeof(CoreConfigTests), "tip", false, false);
+			UI.MessageBox.SetShowsAgainDefaultResult(typeof(CoreConfigTests), "tip", false, (byte)UI.DialogResult.No);
+			Config.Write();
+			Config.UserConfigData = null;
+
+			Assert.False(UI.MessageBox.ShowsAgain(typeof(CoreConfigTests), "tip"));
+			Assert.Equal((byte)UI.DialogResult.No, UI.MessageBox.ShowsAgainDefaultResult(typeof(CoreConfigTests), "tip", (byte)UI.DialogResult.OK));
+		}
+
+		[Fact]
+		public void LicenceServersAndReducedModeAreReadBackAfterAReloadAndLicenceNothing()
+		{
+			Protection.FloatingLicense.NetworkServersString = "licenses.invalid; ;other.invalid;licenses.invalid";
+			Protection.LicenseManager.IsReducedFunctionalityModeEnabled = true;
+			Config.Write();
+			Config.UserConfigData = null;
+
+			Assert.Equal(new[] { "licenses.invalid", "other.invalid" }, Protection.FloatingLicense.DeclaredNetworkServers);
+			Assert.True(Protection.LicenseManager.IsInReducedFunctionalityMode);
+			Assert.NotEqual(Protection.ProtectionStatus.Valid, Protection.LicenseManager.Status);
+		}
+
+		[Fact]
 		public void CompanyValueHoldsUntilTheUserSetsHisOwn()
 		{
 			Config.SetIntValue(typeof(CoreConfigTests), "Rules", 0, 4, true, false);

@@ -151,10 +151,23 @@ namespace ZalsaNia.Kernel.SX.Protection
 				case IdentifierType.Usb:
 					return GetDongleIdentifiers(false).Contains(text.Identifier);
 				case IdentifierType.MacAddress:
-					return NetworkAdapters.GetMainPhysicalAddresses().Exists((lAddress) => string.Equals(lAddress, text.Identifier, StringComparison.OrdinalIgnoreCase));
+					return NetworkAdapters.GetMainPhysicalAddresses().FindIndex((lAddress) => string.Equals(lAddress, text.Identifier, StringComparison.OrdinalIgnoreCase)) >= 0;
 				default:
 					return string.Equals(GetSystemUuidIdentifier(), text.Identifier, StringComparison.OrdinalIgnoreCase);
 			}
+		}
+
+		/// <summary>
+		/// Standalone licences are the same when their licence strings are.
+		/// </summary>
+		public override bool Equals(object inObject)
+		{
+			return inObject is StandaloneLicense lOther && lOther.text.Text == text.Text;
+		}
+
+		public override int GetHashCode()
+		{
+			return text.Text.GetHashCode();
 		}
 
 		internal override string ToFileLine()

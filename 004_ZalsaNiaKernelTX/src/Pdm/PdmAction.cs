@@ -147,6 +147,21 @@ namespace ZalsaNia.Kernel.TX.Pdm
         /// <summary>
         /// PurgeMajorRevision
         /// </summary>
-        PurgeMajorRevision
+        PurgeMajorRevision,
+
+        /// <summary>
+        /// The object was locked or modified.
+        /// </summary>
+        Locking,
+
+        /// <summary>
+        /// Actions the PDM tells the application of.
+        /// </summary>
+        Confirm,
+        ObjectModified,
+        ObjectStateChanged,
+        ProjectRenamed,
+        SetDocumentProperty,
+        SetProjectProperty
     }
 }
