@@ -301,6 +301,24 @@ namespace ZalsaNia.Kernel.WX.Tests
 		}
 
 		[Fact]
+		public void HandleOfASideHidesItsPanesAndShowsThemBackWhereTheyWere()
+		{
+			DockedContent explorer = AddPane("Explorer", DockingState.Left);
+			DockedContent properties = AddPane("Properties", DockingState.Left);
+			AddPane("Output", DockingState.Bottom);
+			string layout = DescribeLayout();
+			Handle leftHandle = window.InnerContainer.Controls.OfType<Handle>().Single(h => h.Left == 0 && h.Height > h.Width);
+
+			leftHandle.NotifyClick();
+			Assert.False(explorer.Visible);
+			Assert.False(properties.Visible);
+			Assert.Equal("Bottom:Output@Output;", DescribeLayout());
+
+			leftHandle.NotifyClick();
+			Assert.Equal(layout, DescribeLayout());
+		}
+
+		[Fact]
 		public void HidingRefusedByTheHostKeepsThePaneShown()
 		{
 			DockedContent pane = AddPane("Explorer", DockingState.Left);

@@ -240,11 +240,12 @@ namespace ZalsaNia.Kernel.WX.Docking
 
 		/// <summary>
 		/// The zone a restore puts a content in: for a side, the zone there holding one of its friends,
-		/// else the innermost zone of the side, else a new outermost zone as large as the content;
+		/// else the innermost zone of the side, else a new zone as large as the content, just inside
+		/// the zones holding the contents that were outside its zone (outermost when none is left);
 		/// when floating, the floating form holding one of its friends, else a new one at the content's
 		/// floating place.
 		/// </summary>
-		internal WindowZone GetZoneForRestore(DockingState inState, StringList inFriendKeys, DockedContent inContent)
+		internal WindowZone GetZoneForRestore(DockingState inState, StringList inFriendKeys, StringList inOuterKeys, DockedContent inContent)
 		{
 			if (inState == DockingState.Floating)
 			{
@@ -268,6 +269,10 @@ namespace ZalsaNia.Kernel.WX.Docking
 				zone.Height = inContent.DisplaySize.Height + resizeBarVector;
 			dockingContainer.Controls.Add(zone);
 			ReorderZoneToOuterMost(zone);
+			WindowZone outer = Zones.Where(z => z != zone && inOuterKeys.Any(key => z.GetContents().Contains(key)))
+				.OrderBy(z => dockingContainer.Controls.IndexOf(z)).FirstOrDefault();
+			if (outer != null)
+				dockingContainer.Controls.SetChildIndex(zone, dockingContainer.Controls.IndexOf(outer));
 			return zone;
 		}
 

@@ -107,7 +107,7 @@ namespace ZalsaNia.Kernel.WX.Docking
 				dockingManager.HideContentRaw(content, false);
 				if (window == null)
 				{
-					WindowZone zone = dockingManager.GetZoneForRestore(DockingState.Floating, new SX.Collections.StringList(), content);
+					WindowZone zone = dockingManager.GetZoneForRestore(DockingState.Floating, new SX.Collections.StringList(), new SX.Collections.StringList(), content);
 					window = dockingManager.AddContentToZone(content, zone, 0);
 				}
 				else

@@ -6,23 +6,32 @@ using ZalsaNia.Kernel.SX.Collections;
 namespace ZalsaNia.Kernel.WX.Docking
 {
 	/// <summary>
-	/// First link of a restore: the side (or floating) the content was on. It picks the zone of that
-	/// side holding a friend of the content, else the first zone of that side, else makes a zone,
-	/// and hands it on to the next link.
+	/// First link of a restore: the side (or floating) the content was on, and the contents of the
+	/// zones that were outside its zone. It picks the zone of that side holding a friend of the
+	/// content, else the first zone of that side, else makes a zone inside those outer zones, and
+	/// hands it on to the next link.
 	/// </summary>
 	[Obfuscation(Exclude = true)]
 	internal class RestoreContentState : RestoreContent
 	{
 		private DockingState state;
+		private StringList outerKeys;
 
 		public RestoreContentState()
 		{
+			outerKeys = new StringList();
 		}
 
 		public RestoreContentState(RestoreContent inChild, DockingState inState, DockedContent inContent)
+			: this(inChild, inState, inContent, new StringList())
+		{
+		}
+
+		public RestoreContentState(RestoreContent inChild, DockingState inState, DockedContent inContent, StringList inOuterKeys)
 			: base(inChild, inContent)
 		{
 			state = inState;
+			outerKeys = inOuterKeys;
 		}
 
 		/// <summary>The side the content goes back to.</summary>
@@ -35,7 +44,7 @@ namespace ZalsaNia.Kernel.WX.Docking
 		{
 			RestoreContentWindow restoreWindow = Child as RestoreContentWindow;
 			StringList friendKeys = restoreWindow != null ? restoreWindow.BestFriendKeys : new StringList();
-			WindowZone zone = inDockingManager.GetZoneForRestore(state, friendKeys, Content);
+			WindowZone zone = inDockingManager.GetZoneForRestore(state, friendKeys, outerKeys, Content);
 			PerformRestore(zone);
 		}
 
@@ -53,6 +62,7 @@ namespace ZalsaNia.Kernel.WX.Docking
 			inWriter.WriteStartElement("State");
 			inWriter.WriteAttributeString("Value", state.ToString());
 			inWriter.WriteEndElement();
+			outerKeys.SaveToXml("OuterKeys", inWriter);
 		}
 
 		protected override void LoadInternalFromXml(XmlTextReader inReader, int inFormatVersion)
@@ -63,6 +73,7 @@ namespace ZalsaNia.Kernel.WX.Docking
 			if (inReader.Name != "State")
 				throw new ArgumentException("Node 'State' expected but not found");
 			state = (DockingState)Enum.Parse(typeof(DockingState), inReader.GetAttribute(0));
+			outerKeys.LoadFromXml("OuterKeys", inReader);
 		}
 	}
 }

@@ -142,7 +142,20 @@ namespace ZalsaNia.Kernel.WX.Docking
 				bestFriends.Add(inContent.Key);
 			RestoreContentWindow restoreWindow = new RestoreContentWindow(inContent, bestFriends,
 				previousWindows, nextWindows, previousContents, inContentWindow.SelectedContent == inContent);
-			return new RestoreContentState(restoreWindow, state, inContent);
+			// The contents of the zones outside this one tell where a new zone goes back.
+			StringList outerKeys = new StringList();
+			if (Parent != null && state != DockingState.Floating)
+			{
+				int index = Parent.Controls.IndexOf(this);
+				foreach (Control control in Parent.Controls)
+				{
+					WindowZone zone = control as WindowZone;
+					if (zone != null && Parent.Controls.IndexOf(zone) > index)
+						foreach (DockedContent content in zone.GetContents())
+							outerKeys.Add(content.Key);
+				}
+			}
+			return new RestoreContentState(restoreWindow, state, inContent, outerKeys);
 		}
 
 		/// <summary>
