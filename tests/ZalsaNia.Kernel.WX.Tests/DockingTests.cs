@@ -319,6 +319,25 @@ namespace ZalsaNia.Kernel.WX.Tests
 		}
 
 		[Fact]
+		public void HideOnTheTabMenuHidesThatPane()
+		{
+			DockedContent output = AddPane("Output", DockingState.Bottom);
+			DockedContent tasks = AddPane("Tasks", DockingState.Right);
+			manager.HideContentRaw(tasks, false);
+			manager.AddContentToContentWindow(tasks, output.ContentWindow);
+			TabControl tabs = output.ContentWindow.TabControl;
+			ContextMenuStrip menu = null;
+			tabs.ContextMenuShowing += (sender, e) => menu = e.ContextMenuStrip;
+
+			Rectangle tab = tabs.TabHeaderRects[tabs.TabPages.IndexOf(tabs.TabPages.First(p => p.DockedContent == tasks))];
+			Raise(tabs, "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, tab.Left + 5, tab.Top + 5, 0));
+			menu.Items[0].PerformClick();
+
+			Assert.False(tasks.Visible);
+			Assert.Equal("Bottom:Output@Output;", DescribeLayout());
+		}
+
+		[Fact]
 		public void HidingRefusedByTheHostKeepsThePaneShown()
 		{
 			DockedContent pane = AddPane("Explorer", DockingState.Left);

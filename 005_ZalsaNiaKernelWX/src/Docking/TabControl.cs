@@ -141,6 +141,9 @@ namespace ZalsaNia.Kernel.WX.Docking
 		public event MouseEventHandler PageDragCancel;
 		public event DoubleClickTabHandler LeftDoubleClickTab;
 
+		/// <summary>Raised before the context menu of a tab shows; cancelling it keeps the menu closed.</summary>
+		public event ContextMenuShowingEventHandler ContextMenuShowing;
+
 		public TabControl() : this(false)
 		{
 		}
@@ -672,11 +675,36 @@ namespace ZalsaNia.Kernel.WX.Docking
 			base.OnMouseUp(e);
 			mouseDownOnTab = false;
 			if (!dragging)
+			{
+				int index = TabIndexAt(e.Location);
+				if (e.Button == MouseButtons.Right && index >= 0)
+					ShowContextMenu(index, e.Location);
 				return;
+			}
 			dragging = false;
 			Capture = false;
 			if (PageDragEnd != null)
 				PageDragEnd(this, e);
+		}
+
+		/// <summary>A right click on a tab selects it and opens the menu its page fills.</summary>
+		private void ShowContextMenu(int inIndex, Point inLocation)
+		{
+			if (inIndex != selectedIndex)
+				SelectPage(inIndex);
+			TabPage page = tabPages[inIndex];
+			ToolStrips.ContextMenuStrip menu = new ToolStrips.ContextMenuStrip();
+			page.FillContextMenuStrip(menu);
+			ContextMenuShowingEventArgs e = new ContextMenuShowingEventArgs(menu, page);
+			if (ContextMenuShowing != null)
+				ContextMenuShowing(this, e);
+			if (e.Cancel || menu.Items.Count == 0)
+			{
+				menu.Dispose();
+				return;
+			}
+			menu.Closed += (sender, args) => BeginInvoke(new MethodInvoker(menu.Dispose));
+			menu.Show(this, inLocation);
 		}
 
 		protected override void OnMouseCaptureChanged(EventArgs e)
