@@ -46,19 +46,6 @@ namespace ZalsaNia.Kernel.WX.Docking
 			}
 		}
 
-		/// <summary>Index of the image shown while the button is disabled.</summary>
-		public int ImageIndexDisabled
-		{
-			get { return imageIndexDisabled; }
-			set
-			{
-				if (imageIndexDisabled == value)
-					return;
-				imageIndexDisabled = value;
-				Invalidate();
-			}
-		}
-
 		/// <summary>Colour remapping applied when the image is drawn.</summary>
 		public ImageAttributes ImageAttributes
 		{

@@ -34,12 +34,6 @@ namespace ZalsaNia.Kernel.WX.Docking
 			Cursor = orientation == Orientation.Horizontal ? System.Windows.Forms.Cursors.VSplit : System.Windows.Forms.Cursors.HSplit;
 		}
 
-		/// <summary>Axis along which the bar moves.</summary>
-		public Orientation Orientation
-		{
-			get { return orientation; }
-		}
-
 		/// <summary>
 		/// The edge handle that hands its own mouse drags on to this bar, so a drag started on the
 		/// handle resizes the zone.

@@ -23,12 +23,6 @@ namespace ZalsaNia.Kernel.WX.Docking
 			rootSequence.Insert(0, activeLeaf);
 		}
 
-		/// <summary>The outer sequence.</summary>
-		public TabGroupSequence RootSequence
-		{
-			get { return rootSequence; }
-		}
-
 		/// <summary>The leaf last entered, or that last received a page.</summary>
 		public TabGroupLeaf ActiveLeaf
 		{
