@@ -267,6 +267,21 @@ namespace ZalsaNia.Kernel.WX.Tests
 		}
 
 		[Fact]
+		public void LayoutNamingAPaneNoLongerKnownLoadsWithoutIt()
+		{
+			AddPane("Explorer", DockingState.Left);
+			DockedContent output = AddPane("Output", DockingState.Bottom);
+			StringWriter xml = new StringWriter();
+			using (XmlTextWriter writer = new XmlTextWriter(xml))
+				manager.SaveConfigToXml(writer);
+			manager.Contents.Remove(output);
+
+			using (XmlTextReader reader = new XmlTextReader(new StringReader(xml.ToString())))
+				manager.LoadConfigFromXml(reader);
+			Assert.Equal("Left:Explorer@Explorer;", DescribeLayout());
+		}
+
+		[Fact]
 		public void LayoutWithAnElementOutOfPlaceIsRefused()
 		{
 			AddPane("Explorer", DockingState.Left);

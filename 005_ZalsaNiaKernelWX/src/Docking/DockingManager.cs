@@ -642,6 +642,7 @@ namespace ZalsaNia.Kernel.WX.Docking
 			{
 				while (ReadChild(inReader, "Content"))
 				{
+					// A content no longer known is read into a content of its own, which is then dropped.
 					DockedContent content = contents[inReader.GetAttribute("Key")] ?? new DockedContent(null, inReader.GetAttribute("Key"), DockedContentVisibility.Visible, null);
 					content.Docked = bool.Parse(inReader.GetAttribute("Docked"));
 					content.State = (DockingState)Enum.Parse(typeof(DockingState), inReader.GetAttribute("State"));
