@@ -130,6 +130,26 @@ namespace ZalsaNia.Kernel.WX.Tests
 		}
 
 		[Fact]
+		public void AutoHiddenPaneHiddenAndShownAgainGoesBackToItsPlaceOnTheBar()
+		{
+			DockedContent help = AddPane("Help", DockingState.Right);
+			DockedContent index = AddPane("Index", DockingState.Right);
+			DockedContent search = AddPane("Search", DockingState.Right);
+			help.AutoHidden = true;
+			index.AutoHidden = true;
+			search.AutoHidden = true;
+			Assert.Equal("AutoRight:Help;AutoRight:Index;AutoRight:Search;", DescribeLayout());
+
+			Assert.True(manager.HideContent(index));
+			Assert.False(index.Visible);
+			Assert.Equal("AutoRight:Help;AutoRight:Search;", DescribeLayout());
+
+			manager.ShowContent(index);
+			Assert.True(index.AutoHidden);
+			Assert.Equal("AutoRight:Help;AutoRight:Index;AutoRight:Search;", DescribeLayout());
+		}
+
+		[Fact]
 		public void PaneDraggedByItsCaptionOntoAnotherPaneJoinsItsTabs()
 		{
 			DockedContent explorer = AddPane("Explorer", DockingState.Left);
