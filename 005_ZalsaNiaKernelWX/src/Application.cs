@@ -1790,6 +1790,14 @@ namespace ZalsaNia.Kernel.WX
         }
 
         /// <summary>
+        /// Initialize an application without icon nor documentation. inName must be unique on the machine and can't contain any space nor dot.
+        /// </summary>
+        public static void Initialize(string inCompanyName, string inName)
+        {
+            Initialize(inCompanyName, inName, inName + " " + SX.Version.Current.Major, null, null, VersionState.Gold, 0, null, false);
+        }
+
+        /// <summary>
         /// Initialize the application. inName must be unique on the machine and can't contain any space nor dot.
         /// </summary>
         public static void Initialize(string inCompanyName, string inName, Icon inIcon, string inMainHelpName)
