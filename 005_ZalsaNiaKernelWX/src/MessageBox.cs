@@ -4,7 +4,7 @@ using System.Text;
 using System.Windows.Forms;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Diagnostics;
-using ZalsaNia.Kernel.SX.Memory;
+using static ZalsaNia.Kernel.SX.Memory;
 using ZalsaNia.Kernel.SX.Properties;
 using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.WX.UI.ToolWindows;
