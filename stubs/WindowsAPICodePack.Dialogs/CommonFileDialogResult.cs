@@ -1,0 +1,13 @@
+// Stand-in for Microsoft.WindowsAPICodePack.Dialogs.CommonFileDialogResult (Windows API Code Pack).
+namespace Microsoft.WindowsAPICodePack.Dialogs
+{
+	/// <summary>
+	/// How a common file dialog was closed.
+	/// </summary>
+	public enum CommonFileDialogResult
+	{
+		None = 0,
+		Ok = 1,
+		Cancel = 2
+	}
+}
