@@ -266,7 +266,7 @@ namespace ZalsaNia.Kernel.WX.Menus
 
 		public event EventHandler OwnerChanged;
 
-		private static GeneratedAssembly.BaseContextMenuItemSerializer baseContextMenuItemSerializer = new GeneratedAssembly.BaseContextMenuItemSerializer();
+		private static Microsoft.Xml.Serialization.GeneratedAssembly.BaseContextMenuItemSerializer baseContextMenuItemSerializer = new Microsoft.Xml.Serialization.GeneratedAssembly.BaseContextMenuItemSerializer();
 
 		private string defaultContextMenuItemKey;
 		private int activeContextIndex = -1;

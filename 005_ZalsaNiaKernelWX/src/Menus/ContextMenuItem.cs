@@ -309,7 +309,7 @@ namespace ZalsaNia.Kernel.WX.Menus
 
 		#region Data
 
-		private static GeneratedAssembly.ContextMenuItemSerializer contextSerializer = new GeneratedAssembly.ContextMenuItemSerializer();
+		private static Microsoft.Xml.Serialization.GeneratedAssembly.ContextMenuItemSerializer contextSerializer = new Microsoft.Xml.Serialization.GeneratedAssembly.ContextMenuItemSerializer();
 
 		private MenuItemList menuStripItems;
 		private MenuItemList toolStripItems;
