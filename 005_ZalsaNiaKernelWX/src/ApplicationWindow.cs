@@ -1,0 +1,619 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using ZalsaNia.Kernel.SX;
+using ZalsaNia.Kernel.TX.Documents;
+using ZalsaNia.Kernel.TX.Units;
+using ZalsaNia.Kernel.WX.Commands;
+using ZalsaNia.Kernel.WX.Controls;
+using ZalsaNia.Kernel.WX.Docking;
+using ZalsaNia.Kernel.WX.Documents;
+using ZalsaNia.Kernel.WX.Menus;
+using ZalsaNia.Kernel.WX.Units;
+
+using Menu = ZalsaNia.Kernel.WX.Menus.Menu;
+using TabControl = ZalsaNia.Kernel.WX.Docking.TabControl;
+using TabPage = ZalsaNia.Kernel.WX.Docking.TabPage;
+
+namespace ZalsaNia.Kernel.WX
+{
+	/// <summary>
+	/// The main window of an application: the ribbon of its menus at the top, the docking container with the document
+	/// windows in the middle and the status strip at the bottom. The host program creates it; it becomes
+	/// <see cref="Application.Window"/>.
+	/// </summary>
+	public class ApplicationWindow : Form
+	{
+		#region Fields
+
+		private const int WmKeyDown = 0x0100;
+		private const int WmSysKeyDown = 0x0104;
+
+		private readonly RibbonControl ribbonControl;
+		private readonly ApplicationWindowDockingContainer dockingContainer;
+		private readonly ApplicationWindowStatusStrip statusStrip;
+		private readonly DockingManager dockingManager;
+		private readonly List<Control> childControlMessageFilters = new List<Control>();
+		private Menu defaultMenu;
+		private int currentMenuId;
+		private MenuList customizedMenus;
+		private TabPage startPage;
+		private DockedContent dialogPaneContent;
+		private bool isInFullScreen;
+		private FormWindowState windowStateBeforeFullScreen;
+		private FormBorderStyle borderStyleBeforeFullScreen;
+		private Message lastWindowsMessage;
+		private string prompt;
+
+		#endregion Fields
+
+		#region Constructors
+
+		public ApplicationWindow()
+		{
+			Application.Window = this;
+
+			SuspendLayout();
+			Text = Application.FullName;
+			if (Application.Icon != null)
+				Icon = Application.Icon;
+			Font = Application.Font;
+			KeyPreview = true;
+			StartPosition = FormStartPosition.WindowsDefaultBounds;
+
+			dockingContainer = new ApplicationWindowDockingContainer();
+			dockingContainer.Dock = DockStyle.Fill;
+			dockingManager = new DockingManager(dockingContainer);
+
+			ribbonControl = new RibbonControl();
+			ribbonControl.Dock = DockStyle.Top;
+
+			statusStrip = new ApplicationWindowStatusStrip(this);
+			statusStrip.Dock = DockStyle.Bottom;
+
+			Controls.Add(dockingContainer);
+			Controls.Add(ribbonControl);
+			Controls.Add(statusStrip);
+			ResumeLayout(false);
+		}
+
+		#endregion Constructors
+
+		#region Properties
+
+		/// <summary>
+		/// Gets the ribbon showing the active menu.
+		/// </summary>
+		public RibbonControl InnerRibbonControl
+		{
+			get { return ribbonControl; }
+		}
+
+		internal ApplicationWindowDockingContainer DockingContainer
+		{
+			get { return dockingContainer; }
+		}
+
+		/// <summary>
+		/// Gets the area the documents fill.
+		/// </summary>
+		public ContainerControl InnerContainer
+		{
+			get { return dockingContainer.InnerContainer; }
+		}
+
+		internal DocumentWindowsTabbedGroups DocumentWindowsTabbedGroups
+		{
+			get { return dockingContainer.DocumentWindowsTabbedGroups; }
+		}
+
+		/// <summary>
+		/// Gets the leaf of the document tab groups holding the active document window.
+		/// </summary>
+		internal TabGroupLeaf ActiveDocumentTabGroupLeaf
+		{
+			get { return DocumentWindowsTabbedGroups.ActiveLeaf; }
+		}
+
+		/// <summary>
+		/// Gets the manager of the docked windows.
+		/// </summary>
+		public DockingManager DockingManager
+		{
+			get { return dockingManager; }
+		}
+
+		internal ApplicationWindowStatusStrip StatusStrip
+		{
+			get { return statusStrip; }
+		}
+
+		/// <summary>
+		/// Gets the start page shown among the documents, or null.
+		/// </summary>
+		public TabPage StartPage
+		{
+			get { return startPage; }
+		}
+
+		/// <summary>
+		/// Gets the docked content holding the dialog panes when they are not shown on the document.
+		/// </summary>
+		internal DockedContent DialogPaneContent
+		{
+			get { return dialogPaneContent; }
+		}
+
+		/// <summary>
+		/// Gets or sets the menu shown when no document window is active; setting it keeps its id for the next start.
+		/// </summary>
+		public Menu DefaultMenu
+		{
+			get
+			{
+				if (defaultMenu == null)
+				{
+					currentMenuId = Config.GetIntValue(typeof(ApplicationWindow), "CurrentMenuId", 0);
+					defaultMenu = Menu.ReadMenu(typeof(ApplicationWindow), this);
+				}
+
+				return defaultMenu;
+			}
+			set
+			{
+				defaultMenu = value;
+				currentMenuId = value.Id;
+				Config.SetIntValue(typeof(ApplicationWindow), "CurrentMenuId", 0, currentMenuId);
+			}
+		}
+
+		/// <summary>
+		/// Gets the id of the customized default menu, 0 for the reference one.
+		/// </summary>
+		internal int CurrentMenuId
+		{
+			get { return currentMenuId; }
+		}
+
+		/// <summary>
+		/// Gets the customized versions of the default menu, the current one being <see cref="DefaultMenu"/> itself.
+		/// </summary>
+		internal MenuList CustomizedMenus
+		{
+			get
+			{
+				if (customizedMenus == null)
+				{
+					customizedMenus = Menu.GetCustomizedMenus(typeof(ApplicationWindow), this);
+					if (currentMenuId != 0)
+					{
+						int lIndex = customizedMenus.IndexOf(currentMenuId);
+						if (lIndex != -1)
+							customizedMenus[lIndex] = DefaultMenu;
+					}
+				}
+
+				return customizedMenus;
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets the key of the active context of the ribbon.
+		/// </summary>
+		public string ActiveMenuContextKey
+		{
+			get { return ribbonControl.ActiveContextKey; }
+			set { ribbonControl.ActiveContextKey = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the key of the active sub-context of the ribbon.
+		/// </summary>
+		public string ActiveMenuSubContextKey
+		{
+			get { return ribbonControl.ActiveSubContextKey; }
+			set { ribbonControl.ActiveSubContextKey = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the prompt shown in the status strip.
+		/// </summary>
+		public string Prompt
+		{
+			get { return prompt; }
+			set
+			{
+				prompt = value;
+				statusStrip.DefaultText = value;
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets whether the window fills the screen, without border.
+		/// </summary>
+		public bool IsInFullScreen
+		{
+			get { return isInFullScreen; }
+			set
+			{
+				if (isInFullScreen == value)
+					return;
+
+				isInFullScreen = value;
+				if (value)
+				{
+					windowStateBeforeFullScreen = WindowState;
+					borderStyleBeforeFullScreen = FormBorderStyle;
+					WindowState = FormWindowState.Normal;
+					FormBorderStyle = FormBorderStyle.None;
+					WindowState = FormWindowState.Maximized;
+				}
+				else
+				{
+					FormBorderStyle = borderStyleBeforeFullScreen;
+					WindowState = windowStateBeforeFullScreen;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Gets the last message the window received, for the error report.
+		/// </summary>
+		internal Message LastWindowsMessage
+		{
+			get { return lastWindowsMessage; }
+		}
+
+		/// <summary>
+		/// Gets or sets the key of the last key message that <see cref="Application.DoEventsAndLockUI"/> let through.
+		/// </summary>
+		internal static int LastDoEventsAndLockUIKey { get; set; }
+
+		#endregion Properties
+
+		#region Menus
+
+		/// <summary>
+		/// Shows inMenu in the ribbon.
+		/// </summary>
+		public void ActivateMenu(Menu inMenu)
+		{
+			ribbonControl.Menu = inMenu;
+		}
+
+		/// <summary>
+		/// Shows inMenu in the ribbon, with inContextGroup and the context at inSelectedContext active.
+		/// </summary>
+		public void ActivateMenu(Menu inMenu, ContextGroup inContextGroup, int inSelectedContext)
+		{
+			if (inSelectedContext >= 0)
+				inMenu.ActiveContextIndex = inSelectedContext;
+
+			ribbonControl.Menu = inMenu;
+
+			if (inContextGroup != ContextGroup.None)
+				Application.ActiveMenuContextGroup = inContextGroup;
+		}
+
+		/// <summary>
+		/// Forgets the customized menus, read again at the next use.
+		/// </summary>
+		internal void ResetCustomizedMenus()
+		{
+			customizedMenus = null;
+		}
+
+		#endregion Menus
+
+		#region Documents
+
+		/// <summary>
+		/// Activates the window of inDocument, making one when it has none.
+		/// </summary>
+		internal void ActivateDocument(IDocument inDocument)
+		{
+			foreach (DocumentWindow lWindow in DocumentWindowsTabbedGroups.DocumentWindows)
+			{
+				if (lWindow.Document == inDocument)
+				{
+					Select(lWindow);
+					return;
+				}
+			}
+
+			AddNewDocumentWindow(inDocument);
+		}
+
+		/// <summary>
+		/// Makes a new window of inDocument in the active tab group and activates it.
+		/// </summary>
+		public DocumentWindow AddNewDocumentWindow(IDocument inDocument)
+		{
+			DocumentWindow lWindow = Application.CreateNewDocumentWindow(inDocument);
+			if (lWindow == null)
+				return null;
+
+			ActiveDocumentTabGroupLeaf.TabPages.Add(lWindow);
+			Select(lWindow);
+			return lWindow;
+		}
+
+		private static void Select(TabPage inPage)
+		{
+			TabControl lTabControl = inPage.Parent as TabControl;
+			if (lTabControl != null)
+				lTabControl.SelectedTab = inPage;
+			inPage.Focus();
+		}
+
+		/// <summary>
+		/// Gets the image drawn behind the documents.
+		/// </summary>
+		internal Image GetBackgroundImage()
+		{
+			return BackgroundImage;
+		}
+
+		/// <summary>
+		/// Shows the window again as it was before it was minimized.
+		/// </summary>
+		internal void RestoreLastWindowState()
+		{
+			if (WindowState == FormWindowState.Minimized)
+				WindowState = FormWindowState.Normal;
+		}
+
+		#endregion Documents
+
+		#region Docked Contents
+
+		/// <summary>
+		/// Adds a docked window holding inControl.
+		/// </summary>
+		internal DockedContent AddDockedContent(Control inControl, string inKey, DockedContentVisibility inVisibility, string inTitle,
+			Icon inIcon, Image inImage, bool inIsAutoHidden, DockingState inDockingState, bool inIsCloseHidden, bool inIsTemporary)
+		{
+			DockedContent lContent = dockingManager.AddContent(inControl, inKey, inVisibility, inTitle, inIcon, inImage, inIsAutoHidden,
+				inDockingState, inIsCloseHidden, inIsTemporary);
+			dockingManager.ShowContent(lContent);
+			return lContent;
+		}
+
+		internal void RemoveDockedContent(DockedContent inContent)
+		{
+			dockingManager.HideContent(inContent);
+			dockingManager.Contents.Remove(inContent);
+		}
+
+		/// <summary>
+		/// Makes the docked window of the dialog panes, once.
+		/// </summary>
+		internal void AddDialogPaneDockedContent()
+		{
+			if (dialogPaneContent != null)
+			{
+				dockingManager.ShowContent(dialogPaneContent);
+				return;
+			}
+
+			dialogPaneContent = AddDockedContent(new Dialogs.BufferContainer(), "DialogPane", DockedContentVisibility.All,
+				Dialogs.Resources.Manager.GetString("Dialog"), null, null, false, DockingState.Right, true, false);
+		}
+
+		/// <summary>
+		/// Removes the docked window of the dialog panes; the panes go back on the document.
+		/// </summary>
+		internal void RemoveDialogPaneDockedContent()
+		{
+			if (dialogPaneContent == null)
+				return;
+
+			RemoveDockedContent(dialogPaneContent);
+			dialogPaneContent = null;
+		}
+
+		/// <summary>
+		/// Before an error report: the dialog panes go back on the document, so that the report is not hidden behind a
+		/// docked window. outState tells <see cref="NotifyUnhandledExceptionManagementEnd"/> what to restore.
+		/// </summary>
+		internal void NotifyUnhandledExceptionManagementStart(out object outState)
+		{
+			outState = dialogPaneContent != null;
+			RemoveDialogPaneDockedContent();
+		}
+
+		internal void NotifyUnhandledExceptionManagementEnd(object inState)
+		{
+			if (inState is bool lHadDialogPane && lHadDialogPane && !IsDisposed)
+				AddDialogPaneDockedContent();
+		}
+
+		#endregion Docked Contents
+
+		#region Messages
+
+		/// <summary>
+		/// Lets inControl, a docked window part, see the mouse messages of the window.
+		/// </summary>
+		internal void AddChildControlMessageFilter(Control inControl)
+		{
+			if (!childControlMessageFilters.Contains(inControl))
+				childControlMessageFilters.Add(inControl);
+		}
+
+		internal void RemoveChildControlMessageFilter(Control inControl)
+		{
+			childControlMessageFilters.Remove(inControl);
+		}
+
+		internal bool ContainsChildControlMessageFilter(Control inControl)
+		{
+			return childControlMessageFilters.Contains(inControl);
+		}
+
+		/// <summary>
+		/// Gets whether inScreenPoint is on the cancel button of the progress in the status strip.
+		/// </summary>
+		internal bool ProcessMouseOnStatusStripCancel(Point inScreenPoint)
+		{
+			Rectangle lBounds = statusStrip.RectangleToScreen(statusStrip.ProgressCancelButtonBounds);
+			return statusStrip.Visible && lBounds.Contains(inScreenPoint);
+		}
+
+		/// <summary>
+		/// Runs the command whose shortcut is the key of inMessage, if any.
+		/// </summary>
+		/// <returns>True when a command took the key.</returns>
+		internal static bool ProcessKey(ref Message inMessage, bool inIsModalDialogShown, bool inIsFromDocument)
+		{
+			if (inMessage.Msg != WmKeyDown && inMessage.Msg != WmSysKeyDown)
+				return false;
+
+			Keys lKey = (Keys)(inMessage.WParam.ToInt64() & (long)Keys.KeyCode) | Control.ModifierKeys;
+
+			foreach (MenuCommand lCommand in MenuCommandStore.Commands)
+			{
+				if (lCommand.RealShortcutKey != lKey || !lCommand.IsShortcutAllowed)
+					continue;
+
+				if (inIsModalDialogShown && !lCommand.IsShortcutAllowedWithModalDialog)
+					continue;
+
+				if (!lCommand.IsEnabled)
+					return false;
+
+				MenuCommand lClone = (MenuCommand)lCommand.Clone();
+				lClone.IsFromUserAction = true;
+				lClone.DoInvoke();
+				return true;
+			}
+
+			return false;
+		}
+
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+		{
+			if (ProcessKey(ref msg, false, false))
+				return true;
+
+			return base.ProcessCmdKey(ref msg, keyData);
+		}
+
+		protected override void WndProc(ref Message m)
+		{
+			lastWindowsMessage = m;
+			base.WndProc(ref m);
+		}
+
+		#endregion Messages
+
+		#region Edits
+
+		/// <summary>
+		/// Reads the value of an integer edit; an application may read it otherwise.
+		/// </summary>
+		internal virtual bool MakeIntegerEditValue(IntegerEdit inEdit, string inText, out int? outValue, out int outErrIx, out string outErrMsg)
+		{
+			return MakeIntegerEditValueImpl(inEdit, inText, out outValue, out outErrIx, out outErrMsg);
+		}
+
+		/// <summary>
+		/// Reads an integer in the bounds of inEdit; an empty text is no value.
+		/// </summary>
+		internal static bool MakeIntegerEditValueImpl(IntegerEdit inEdit, string inText, out int? outValue, out int outErrIx, out string outErrMsg)
+		{
+			outValue = null;
+			outErrIx = 0;
+			outErrMsg = null;
+
+			string lText = inText == null ? string.Empty : inText.Trim();
+			if (lText.Length == 0)
+				return true;
+
+			if (!int.TryParse(lText, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.CurrentCulture, out int lValue))
+			{
+				outErrMsg = Controls.Resources.Manager.GetString("Invalid integer value.");
+				return false;
+			}
+
+			if (lValue < inEdit.MinimumValue || lValue > inEdit.MaximumValue)
+			{
+				outErrMsg = string.Format(Controls.Resources.Manager.GetString("The value must be between {0} and {1}."), inEdit.MinimumValue, inEdit.MaximumValue);
+				return false;
+			}
+
+			outValue = lValue;
+			return true;
+		}
+
+		/// <summary>
+		/// Reads the value of a real edit; an application may read it otherwise.
+		/// </summary>
+		internal virtual bool MakeRealEditValue(RealEdit inEdit, string inText, out Real outValue, out int outErrIx, out string outErrMsg)
+		{
+			return MakeRealEditValueImpl(inEdit, inText, out outValue, out outErrIx, out outErrMsg);
+		}
+
+		/// <summary>
+		/// Reads a value in the unit format of inEdit; the whole text must be read.
+		/// </summary>
+		internal static bool MakeRealEditValueImpl(RealEdit inEdit, string inText, out Real outValue, out int outErrIx, out string outErrMsg)
+		{
+			outValue = default(Real);
+			outErrIx = 0;
+			UnitFormat lFormat = inEdit.UnitFormat;
+			string lText = inText == null ? string.Empty : inText.TrimEnd();
+
+			if (!lFormat.TryParse(lFormat.UnitType, lFormat.UnitIndex, lText, ref outErrIx, out double lValue, out outErrMsg))
+				return false;
+
+			if (outErrIx < lText.Length)
+			{
+				outErrMsg = Resources.Manager.GetString("Invalid value.");
+				return false;
+			}
+
+			outValue = new Real(lValue, lFormat);
+			return true;
+		}
+
+		/// <summary>
+		/// Gets the unit format a real edit starts with.
+		/// </summary>
+		internal virtual UnitFormat GetRealEditDefaultUnitFormat(RealEdit inEdit)
+		{
+			return new UnitFormat(inEdit.UnitType);
+		}
+
+		/// <summary>
+		/// Checks the completion an integer edit proposes; an application may refuse it.
+		/// </summary>
+		internal virtual void CheckEditCompletion(IntegerEdit inEdit, CompletionCheckingEventArgs e)
+		{
+		}
+
+		#endregion Edits
+
+		#region Title
+
+		/// <summary>
+		/// Shows the application and the active document in the title bar.
+		/// </summary>
+		public void UpdateTitle()
+		{
+			DocumentWindow lWindow = Application.ActiveDocumentWindow;
+			string lTitle = lWindow == null ? null : lWindow.MakeApplicationTitle();
+			Text = string.IsNullOrEmpty(lTitle) ? Application.FullName : Application.FullName + " - " + lTitle;
+		}
+
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			ActivateMenu(DefaultMenu);
+			UpdateTitle();
+		}
+
+		#endregion Title
+	}
+}
