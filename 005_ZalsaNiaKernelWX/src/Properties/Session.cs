@@ -1,0 +1,16 @@
+namespace ZalsaNia.Kernel.WX.Properties
+{
+	/// <summary>
+	/// Session of the property editors; both methods do nothing.
+	/// </summary>
+	static class Session
+	{
+		public static void Start()
+		{
+		}
+
+		public static void End()
+		{
+		}
+	}
+}
