@@ -17,6 +17,7 @@ namespace ZalsaNia.Kernel.WX.Menus
 	[XmlInclude(typeof(RollingMenuItem))]
 	[XmlInclude(typeof(SearchCommandMenuItem))]
 	[XmlInclude(typeof(ShellExecuteCommandMenuItem))]
+	[XmlInclude(typeof(SubContextMenuItem))]
 	public abstract class MenuItem : IOwnerProvider, ICloneable
 	{
 		#region Fields
