@@ -96,7 +96,7 @@ namespace ZalsaNia.Kernel.WX.Statistics
 		}
 
 		///	<summary>
-		///	Declares a statistic; values are counted only for declared statistics.
+		///	Declares a statistic with its description, for the statistics of this session.
 		///	</summary>
 		public static void DeclareStatistic(string inCategory, string inName, string inDescription)
 		{
@@ -108,10 +108,7 @@ namespace ZalsaNia.Kernel.WX.Statistics
 		///	</summary>
 		public static void SetUniqueValue(string inCategory, string inName, string inValue)
 		{
-			StatisticData lData = GetDeclared(inCategory, inName);
-			if (lData == null)
-				return;
-
+			StatisticData lData = GetOrAdd(inCategory, inName, string.Empty);
 			lData.ValuesAndUseCount.Clear();
 			lData.ValuesAndUseCount.Add(inValue, new UseCount(1) { UsedOnce = 1 });
 		}
@@ -121,9 +118,7 @@ namespace ZalsaNia.Kernel.WX.Statistics
 		///	</summary>
 		public static void IncrementValueUseCount(string inCategory, string inName, string inValue)
 		{
-			StatisticData lData = GetDeclared(inCategory, inName);
-			if (lData == null)
-				return;
+			StatisticData lData = GetOrAdd(inCategory, inName, string.Empty);
 
 			if (lData.ValuesAndUseCount.TryGetValue(inValue, out UseCount lUseCount))
 				lUseCount.OverallCount++;
@@ -136,7 +131,7 @@ namespace ZalsaNia.Kernel.WX.Statistics
 		///	</summary>
 		public static void DeleteValues(string inCategory, string inName)
 		{
-			GetDeclared(inCategory, inName)?.ValuesAndUseCount.Clear();
+			GetOrAdd(inCategory, inName, string.Empty).ValuesAndUseCount.Clear();
 		}
 
 		///	<summary>
@@ -152,6 +147,9 @@ namespace ZalsaNia.Kernel.WX.Statistics
 			Config.SetBoolValue(typeof(StatisticsManager), "Agreement", lResult == DialogResult.Yes);
 		}
 
+		///	<summary>
+		///	Gets the statistic, added without description when it was never declared nor read.
+		///	</summary>
 		private static StatisticData GetOrAdd(string inCategory, string inName, string inDescription)
 		{
 			if (!DataSet.TryGetValue(inCategory, inName, out StatisticData lData))
@@ -159,17 +157,6 @@ namespace ZalsaNia.Kernel.WX.Statistics
 				lData = new StatisticData(inDescription);
 				DataSet.Add(inCategory, inName, lData);
 			}
-
-			return lData;
-		}
-
-		/// <summary>
-		/// Gets the statistic if it is declared, else null: the values of a statistic nobody declared are not kept.
-		/// </summary>
-		private static StatisticData GetDeclared(string inCategory, string inName)
-		{
-			if (!DataSet.TryGetValue(inCategory, inName, out StatisticData lData) || !lData.IsDeclared)
-				return null;
 
 			return lData;
 		}
