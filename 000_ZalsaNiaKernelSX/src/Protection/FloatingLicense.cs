@@ -13,8 +13,6 @@ namespace ZalsaNia.Kernel.SX.Protection
 	{
 		#region Fields
 
-		private static readonly List<string> declaredNetworkServers = new List<string>();
-
 		private LicenseText lease;
 		private string leaseServer;
 
@@ -35,35 +33,17 @@ namespace ZalsaNia.Kernel.SX.Protection
 		}
 
 		/// <summary>
-		/// Sets the declared servers, names or addresses separated by ';'.
+		/// Sets the declared servers, names or addresses separated by ';', kept in <see cref="Config"/>.
 		/// </summary>
 		public static string NetworkServersString
 		{
-			set
-			{
-				lock (declaredNetworkServers)
-				{
-					declaredNetworkServers.Clear();
-					foreach (string lServer in (value ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
-					{
-						if (!declaredNetworkServers.Contains(lServer.Trim()))
-							declaredNetworkServers.Add(lServer.Trim());
-					}
-				}
-			}
+			set => Config.SetStringValue(typeof(FloatingLicense), "NetworkServers", string.Empty, string.Join(";", SplitServers(value)), false, true);
 		}
 
 		/// <summary>
 		/// The servers the user declared.
 		/// </summary>
-		public static List<string> DeclaredNetworkServers
-		{
-			get
-			{
-				lock (declaredNetworkServers)
-					return new List<string>(declaredNetworkServers);
-			}
-		}
+		public static List<string> DeclaredNetworkServers => SplitServers(Config.GetStringValue(typeof(FloatingLicense), "NetworkServers", null));
 
 		/// <summary>
 		/// The declared servers that answer; none while the service is not started.
@@ -161,6 +141,20 @@ namespace ZalsaNia.Kernel.SX.Protection
 			return lGroups;
 		}
 
+		/// <summary>
+		/// The servers of a list separated by ';', once each.
+		/// </summary>
+		private static List<string> SplitServers(string inServers)
+		{
+			List<string> lServers = new List<string>();
+			foreach (string lServer in (inServers ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				if (lServer.Trim().Length > 0 && !lServers.Contains(lServer.Trim()))
+					lServers.Add(lServer.Trim());
+			}
+			return lServers;
+		}
+
 		private static IEnumerable<string[]> GetServerLicenses(bool inAvailable, string inKind)
 		{
 			foreach (string lServer in NetworkServers)
@@ -225,7 +219,7 @@ namespace ZalsaNia.Kernel.SX.Protection
 
 		/// <summary>
 		/// Asks the started servers, in turn, for a lease of the licence (commuted for inCommuteDays days when not 0),
-		/// and keeps the first one signed by the provider.
+		/// and keeps the first one signed by the provider in place of the lease held, which is given back.
 		/// </summary>
 		internal void Request(int inCommuteDays)
 		{
@@ -237,6 +231,7 @@ namespace ZalsaNia.Kernel.SX.Protection
 				LicenseText lLease = LicenseText.Parse(lToken, out _, out _);
 				if (lLease != null && lLease.Module == Module && lLease.Group == Group && !lLease.Version.IsBefore(Version.Major, Version.Minor, 0))
 				{
+					Release();
 					lease = lLease;
 					leaseServer = lServer;
 					return;
