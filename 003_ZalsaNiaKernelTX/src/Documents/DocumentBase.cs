@@ -21,6 +21,12 @@ using ZalsaNia.Kernel.TX.Undo.Generic;
 using ZalsaNia.Kernel.XK.BitmapStreams;
 
 using FileStream = System.IO.FileStream;
+using CultureInfo = System.Globalization.CultureInfo;
+using Directory = System.IO.Directory;
+using Environment = System.Environment;
+using File = System.IO.File;
+using GC = System.GC;
+using Path = System.IO.Path;
 
 namespace ZalsaNia.Kernel.TX.Documents
 {
