@@ -1,20 +1,22 @@
 namespace ZalsaNia.Kernel.WX.EnhancedContainers
 {
 	/// <summary>
-	/// Error state of the controls under a pane title.
+	/// The state a pane title shows for the controls of its pane.
 	/// </summary>
-	public enum ErrorState : byte
+	public enum ErrorState
 	{
-		/// <summary>No state is shown.</summary>
-		None = 0,
-
-		/// <summary>Every control holds a valid value.</summary>
+		None,
+		/// <summary>
+		/// Every control has a valid value.
+		/// </summary>
 		Valid,
-
-		/// <summary>A required control is empty.</summary>
+		/// <summary>
+		/// A required value is missing.
+		/// </summary>
 		Empty,
-
-		/// <summary>A control holds a wrong value.</summary>
+		/// <summary>
+		/// A value is in error.
+		/// </summary>
 		Error
 	}
 }

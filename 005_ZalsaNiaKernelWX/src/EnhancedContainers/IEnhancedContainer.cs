@@ -4,27 +4,28 @@ using ZalsaNia.Kernel.WX.Controls;
 namespace ZalsaNia.Kernel.WX.EnhancedContainers
 {
 	/// <summary>
-	/// A container whose current error gathers the errors of its controls and of the containers inside it.
+	/// A container whose current error gathers the errors of the controls it holds and of the enhanced
+	/// containers nested in it.
 	/// </summary>
 	public interface IEnhancedContainer : ICurrentErrorControl
 	{
 		/// <summary>
-		/// Gets or sets the container this one reports its errors to, when it is not its parent in the control tree.
+		/// The enhanced container this one is nested in, when that one manages its current error controls.
 		/// </summary>
 		IEnhancedContainer ParentEnhancedContainer { get; set; }
 
 		/// <summary>
-		/// Gets the containers reporting their errors to this one.
+		/// The enhanced containers nested in this one whose errors it gathers.
 		/// </summary>
 		List<IEnhancedContainer> ChildEnhancedContainers { get; }
 
 		/// <summary>
-		/// Gets or sets the first error of the controls inside the container.
+		/// The first current error of the controls of the container (null for none).
 		/// </summary>
 		string ChildCurrentError { get; set; }
 
 		/// <summary>
-		/// Gets whether the container registers the error controls inside it.
+		/// Tells whether the container registers its controls to follow their current errors.
 		/// </summary>
 		bool ManagesCurrentErrorControls { get; }
 	}

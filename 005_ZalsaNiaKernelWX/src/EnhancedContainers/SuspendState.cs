@@ -1,23 +1,30 @@
 namespace ZalsaNia.Kernel.WX.EnhancedContainers
 {
 	/// <summary>
-	/// Suspension state of an enhanced container (a dialog suspended by another one, a view).
+	/// Whether an enhanced container is suspended: a suspended container is not loaded, its events are not
+	/// raised and its controls wait, hidden or not, to be resumed.
 	/// </summary>
-	internal enum SuspendState : byte
+	public enum SuspendState
 	{
-		/// <summary>The container runs normally.</summary>
-		None = 0,
-
-		/// <summary>Same as None, as the pane code names it.</summary>
-		NotSuspended = None,
-
-		/// <summary>Same as None, as the container code names it.</summary>
-		Resumed = None,
-
-		/// <summary>The container is suspended and stays visible.</summary>
+		/// <summary>
+		/// Not suspended.
+		/// </summary>
+		None,
+		/// <summary>
+		/// Suspended and left in place.
+		/// </summary>
 		Default,
-
-		/// <summary>The container is suspended and hidden.</summary>
-		Hidden
+		/// <summary>
+		/// Suspended and hidden.
+		/// </summary>
+		Hidden,
+		/// <summary>
+		/// No longer suspended: shown again where it was.
+		/// </summary>
+		NotSuspended,
+		/// <summary>
+		/// Running again after a suspension: loaded, with the focus given back.
+		/// </summary>
+		Resumed
 	}
 }

@@ -3,19 +3,18 @@ using System.Windows.Forms;
 namespace ZalsaNia.Kernel.WX.Properties
 {
 	/// <summary>
-	/// A property editor shown as a button in a grid cell: a click opens it on the property of the cell.
+	/// A property editor that a grid cell shows as a button: a click on the cell opens it.
 	/// </summary>
 	public interface IPropertyButtonEditingControl : IPropertyEditingControl
 	{
 		/// <summary>
-		/// Gets the text the button shows whatever the value, or null to show the value.
+		/// The text of the button whatever the value (none: the value is shown).
 		/// </summary>
 		string DefaultText { get; }
 
 		/// <summary>
-		/// Edits <see cref="IPropertyEditingControl.Property"/> after a click on the cell.
+		/// Edits <see cref="IPropertyEditingControl.Property"/> after a click on the cell; OK when it was changed.
 		/// </summary>
-		/// <returns>OK when the property was changed.</returns>
-		DialogResult DoClick(DataGridViewCellMouseEventArgs e);
+		DialogResult DoClick(DataGridViewCellMouseEventArgs inArgs);
 	}
 }

@@ -1,20 +1,19 @@
 using ZalsaNia.Kernel.TX.Properties;
-using ZalsaNia.Kernel.WX.Controls;
 
 namespace ZalsaNia.Kernel.WX.Properties
 {
 	/// <summary>
-	/// A control editing the value of a property, in a dialog or as the editing control of a grid cell.
+	/// A control editing a property value of a property type, in a dialog or in a grid cell.
 	/// </summary>
-	public interface IPropertyEditingControl : IDataGridViewGenericEditingControl
+	public interface IPropertyEditingControl
 	{
 		/// <summary>
-		/// Gets or sets the property edited; a property of another type clears the control.
+		/// The edited property (null for none).
 		/// </summary>
 		Property Property { get; set; }
 
 		/// <summary>
-		/// Gets the type of the properties the control edits.
+		/// The type of the edited properties.
 		/// </summary>
 		PropertyType PropertyType { get; }
 

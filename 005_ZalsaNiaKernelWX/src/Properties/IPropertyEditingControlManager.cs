@@ -5,27 +5,29 @@ using ZalsaNia.Kernel.TX.Properties;
 namespace ZalsaNia.Kernel.WX.Properties
 {
 	/// <summary>
-	/// Makes and loads the editing controls of some property types.
+	/// Makes the editing controls of the property types it manages (see <see cref="PropertyEditingControlManagerStore"/>).
 	/// </summary>
 	public interface IPropertyEditingControlManager
 	{
 		/// <summary>
-		/// Gets the type of the editing control.
+		/// The type of the editing controls made.
 		/// </summary>
 		Type ControlType { get; }
 
 		/// <summary>
-		/// Gets whether the manager edits properties of inPropertyType.
+		/// The type of the property values edited.
 		/// </summary>
+		Type ValueType { get; }
+
 		bool ManagesPropertyType(PropertyType inPropertyType);
 
 		/// <summary>
-		/// Loads inValue into ioEditingControl.
+		/// Prepares an editing control made by the manager to edit a value.
 		/// </summary>
 		void InitializeEditingControl(PropertyType inPropertyType, object inValue, IPropertyEditingControl ioEditingControl);
 
 		/// <summary>
-		/// Makes an editing control for properties of inPropertyType.
+		/// Makes an editing control of a field of the property type.
 		/// </summary>
 		IPropertyEditingControl MakeEditingControl(PropertyType inPropertyType, string inFieldName, CultureInfo inEditingCulture, bool inIsReadOnly);
 	}
