@@ -64,7 +64,7 @@ namespace ZalsaNia.Kernel.WX
 
 			dockingContainer = new ApplicationWindowDockingContainer();
 			dockingContainer.Dock = DockStyle.Fill;
-			dockingManager = new DockingManager(dockingContainer);
+			dockingManager = new DockingManager(dockingContainer, dockingContainer.InnerContainer);
 
 			ribbonControl = new RibbonControl();
 			ribbonControl.Dock = DockStyle.Top;
@@ -369,14 +369,25 @@ namespace ZalsaNia.Kernel.WX
 		#region Docked Contents
 
 		/// <summary>
-		/// Adds a docked window holding inControl.
+		/// Adds a docked window holding inControl, on the side inDockingState or floating.
 		/// </summary>
+		/// <param name="inIcon">The icon of the window, or null.</param>
+		/// <param name="inToolTipText">Unused: the title is the caption.</param>
+		/// <param name="inIsAutoHidden">Whether the window slides in from its side.</param>
+		/// <param name="inHasNoCloseButton">Whether the window can not be closed by the user.</param>
+		/// <param name="inIsRemovedWhenHidden">Whether hiding the window removes it.</param>
 		internal DockedContent AddDockedContent(Control inControl, string inKey, DockedContentVisibility inVisibility, string inTitle,
-			Icon inIcon, Image inImage, bool inIsAutoHidden, DockingState inDockingState, bool inIsCloseHidden, bool inIsTemporary)
+			Icon inIcon, string inToolTipText, bool inIsAutoHidden, DockingState inDockingState, bool inHasNoCloseButton, bool inIsRemovedWhenHidden)
 		{
-			DockedContent lContent = dockingManager.AddContent(inControl, inKey, inVisibility, inTitle, inIcon, inImage, inIsAutoHidden,
-				inDockingState, inIsCloseHidden, inIsTemporary);
+			DockedContent lContent = new DockedContent(inControl, inKey, inVisibility, inTitle);
+			lContent.Icon = inIcon;
+			lContent.State = inDockingState;
+			lContent.CloseButton = !inHasNoCloseButton;
+			lContent.IsRemovedWhenHidden = inIsRemovedWhenHidden;
+			dockingManager.Contents.Add(lContent);
 			dockingManager.ShowContent(lContent);
+			if (inIsAutoHidden)
+				dockingManager.AutoHideContents(new DockedContentList { lContent }, inDockingState);
 			return lContent;
 		}
 
