@@ -36,6 +36,9 @@ using Microsoft.WindowsAPICodePack.Dialogs;
 using SForms = System.Windows.Forms;
 using TabControl = ZalsaNia.Kernel.WX.Docking.TabControl;
 using TabPage = ZalsaNia.Kernel.WX.Docking.TabPage;
+using DialogResult = System.Windows.Forms.DialogResult;
+using Font = System.Drawing.Font;
+using Icon = System.Drawing.Icon;
 
 namespace ZalsaNia.Kernel.WX
 {

@@ -24,6 +24,7 @@ using ToolStrip = System.Windows.Forms.ToolStrip;
 using TabPage = ZalsaNia.Kernel.WX.Docking.TabPage;
 using ToolStripMenuItem = ZalsaNia.Kernel.WX.ToolStrips.ToolStripMenuItem;
 using MenuStrip = ZalsaNia.Kernel.WX.ToolStrips.MenuStrip;
+using String = System.String;
 
 namespace ZalsaNia.Kernel.WX
 {

@@ -49,7 +49,7 @@ namespace ZalsaNia.Kernel.WX.Commands
 
 		#region Private fields
 
-		List<MenuCommand> shortcutKeysCommands = new List<MenuCommand>();
+		System.Collections.Generic.List<MenuCommand> shortcutKeysCommands = new System.Collections.Generic.List<MenuCommand>();
 		Dictionary<MenuCommand, Keys> modifiedShortcutKeys = new Dictionary<MenuCommand, Keys>();
 
 		#endregion Private fields

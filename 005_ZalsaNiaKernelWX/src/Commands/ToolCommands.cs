@@ -13,6 +13,7 @@ using ZalsaNia.Kernel.TX;
 using ZalsaNia.Kernel.WX.Dialogs;
 using ZalsaNia.Kernel.WX.Documents;
 using ZalsaNia.Kernel.WX.Docking;
+using Bitmap = System.Drawing.Bitmap;
 
 namespace ZalsaNia.Kernel.WX.Commands
 {

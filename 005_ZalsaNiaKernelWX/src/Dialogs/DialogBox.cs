@@ -14,6 +14,7 @@ using ZalsaNia.Kernel.WX.Docking;
 using ZalsaNia.Kernel.WX.EnhancedContainers;
 using Trace = ZalsaNia.Kernel.SX.Diagnostics.Trace;
 using Color = System.Drawing.Color;
+using Icon = System.Drawing.Icon;
 
 namespace ZalsaNia.Kernel.WX.Dialogs
 {

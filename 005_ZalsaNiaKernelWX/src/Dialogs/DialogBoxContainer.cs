@@ -14,6 +14,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
     using ZalsaNia.Kernel.WX.Docking;
     using ZalsaNia.Kernel.WX.Drawing;
     using ZalsaNia.Kernel.WX.Win32;
+    using Label = ZalsaNia.Kernel.WX.Controls.Label;
 
     internal sealed class DialogBoxContainer : Form
     {

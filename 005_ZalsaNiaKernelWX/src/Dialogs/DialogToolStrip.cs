@@ -13,6 +13,8 @@ using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.Properties;
 using ZalsaNia.Kernel.WX.ToolStrips;
+using Bitmap = System.Drawing.Bitmap;
+using ToolStripButton = ZalsaNia.Kernel.WX.ToolStrips.ToolStripButton;
 
 namespace ZalsaNia.Kernel.WX.Dialogs
 {

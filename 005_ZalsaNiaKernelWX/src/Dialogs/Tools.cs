@@ -10,6 +10,7 @@ using ZalsaNia.Kernel.WX.Commands;
 using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.EnhancedContainers;
 using ZalsaNia.Kernel.TX.Properties;
+using String = System.String;
 
 namespace ZalsaNia.Kernel.WX.Dialogs
 {

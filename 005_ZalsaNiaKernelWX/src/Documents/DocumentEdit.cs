@@ -5,6 +5,7 @@ using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.TX.Documents;
 using ZalsaNia.Kernel.TX.Pdm;
+using Color = System.Drawing.Color;
 
 namespace ZalsaNia.Kernel.WX.Documents
 {

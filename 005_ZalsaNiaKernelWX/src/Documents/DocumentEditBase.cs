@@ -14,6 +14,9 @@ namespace ZalsaNia.Kernel.WX.Documents {
   using ZalsaNia.Kernel.WX.Drawing;
   using SXUI=ZalsaNia.Kernel.SX.UI;
   using Trace=ZalsaNia.Kernel.SX.Diagnostics.Trace;
+  using DataGridView = System.Windows.Forms.DataGridView;
+  using DataGridViewCellStyle = System.Windows.Forms.DataGridViewCellStyle;
+  using Font = System.Drawing.Font;
 
   [ToolboxItem(false)]
   public abstract class DocumentEditBase<DocumentValueTypeT> : DocumentControl<DocumentValueTypeT>, IDataGridViewGenericEditingControl, IValueProviderEditingControl

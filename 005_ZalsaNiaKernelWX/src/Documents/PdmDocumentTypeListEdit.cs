@@ -10,6 +10,8 @@ using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.TX.Documents;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.WX.Controls;
+using Bitmap = System.Drawing.Bitmap;
+using Color = System.Drawing.Color;
 
 namespace ZalsaNia.Kernel.WX.Documents
 {

@@ -12,6 +12,7 @@ using ZalsaNia.Kernel.WX.Commands;
 using ZalsaNia.Kernel.WX.Dialogs;
 
 using ZalsaNia.Kernel.TX.FormattedNames;
+using DataGridViewRow = System.Windows.Forms.DataGridViewRow;
 
 namespace ZalsaNia.Kernel.WX.FormattedNames
 {

@@ -10,6 +10,7 @@ using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX.Selections;
 using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.WX.ToolStrips;
+using Object = System.Object;
 
 namespace ZalsaNia.Kernel.WX.Menus
 {

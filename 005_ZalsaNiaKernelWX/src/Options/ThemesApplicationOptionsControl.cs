@@ -11,6 +11,7 @@ using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.WX.Dialogs;
 using ZalsaNia.Kernel.WX.Pdm.Resources;
 using ZalsaNia.Kernel.WX.ToolStrips;
+using DataGridViewRow = System.Windows.Forms.DataGridViewRow;
 
 namespace ZalsaNia.Kernel.WX.Options
 {

@@ -11,6 +11,7 @@ using Label = ZalsaNia.Kernel.WX.Controls.Label;
 using NumericUpDown = ZalsaNia.Kernel.WX.Controls.NumericUpDown;
 using CheckBox = ZalsaNia.Kernel.WX.Controls.CheckBox;
 using PictureBox = ZalsaNia.Kernel.WX.Controls.PictureBox;
+using Color = System.Drawing.Color;
 
 namespace ZalsaNia.Kernel.WX.Printing
 {

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using ZalsaNia.Kernel.TX.Formulas;
 using ZalsaNia.Kernel.TX.Properties;
 using ZalsaNia.Kernel.WX.Controls;
+using DataGridViewCellStyle = System.Windows.Forms.DataGridViewCellStyle;
 
 namespace ZalsaNia.Kernel.WX.Properties
 {

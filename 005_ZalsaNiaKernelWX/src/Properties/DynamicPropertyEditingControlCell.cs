@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using ZalsaNia.Kernel.TX.Properties;
 using ZalsaNia.Kernel.WX.Controls;
+using DataGridViewCellStyle = System.Windows.Forms.DataGridViewCellStyle;
 
 namespace ZalsaNia.Kernel.WX.Properties
 {

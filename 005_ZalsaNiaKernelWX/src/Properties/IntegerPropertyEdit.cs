@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.TX.Properties;
 using ZalsaNia.Kernel.WX.Controls;
+using Object = System.Object;
 
 namespace ZalsaNia.Kernel.WX.Properties
 {

@@ -9,7 +9,7 @@ using System.Text;
 using System.Windows.Forms;
 using Microsoft.Win32;
 
-using ZalsaNia.Kernel.SX.String;
+using static ZalsaNia.Kernel.SX.String;
 using ZalsaNia.Kernel.WX.Commands;
 using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.WX.Cursors;

@@ -11,6 +11,7 @@ namespace ZalsaNia.Kernel.WX.Units {
   using ZalsaNia.Kernel.TX.Units;
   using ZalsaNia.Kernel.WX.Controls;
   using ZalsaNia.Kernel.WX.Drawing;
+  using DataGridView = System.Windows.Forms.DataGridView;
 
   /// <summary>
   /// Provides a text box to edit <see cref="Real"/> values. Values may be displayed and should be

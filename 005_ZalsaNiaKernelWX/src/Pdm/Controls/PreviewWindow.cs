@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using ZalsaNia.Kernel.TX.Pdm;
-using ZalsaNia.Kernel.WX.Views;
 
 namespace ZalsaNia.Kernel.WX.Pdm.Controls
 {
@@ -121,7 +120,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Controls
 		/// <summary>
 		/// Gets the view showing the document itself, or null: the preview is its image.
 		/// </summary>
-		public View View
+		public Views.View View
 		{
 			get { return null; }
 		}

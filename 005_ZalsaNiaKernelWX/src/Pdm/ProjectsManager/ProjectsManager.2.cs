@@ -13,6 +13,7 @@ using ZalsaNia.Kernel.TX.Properties;
 using ZalsaNia.Kernel.TX.Properties.Conditions;
 using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.WX.Cursors;
+using Object = System.Object;
 
 namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
 {

@@ -6,6 +6,7 @@ using ZalsaNia.Kernel.TX;
 using ZalsaNia.Kernel.TX.Documents;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.WX.Controls;
+using String = System.String;
 
 namespace ZalsaNia.Kernel.WX.Pdm.Tree
 {

@@ -16,6 +16,8 @@ using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.Menus;
 using ZalsaNia.Kernel.WX.Win32;
 using Application = ZalsaNia.Kernel.WX.Applications.Application;
+using Bitmap = System.Drawing.Bitmap;
+using Font = System.Drawing.Font;
 
 namespace ZalsaNia.Kernel.WX.Pdm.Tree
 {

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.TX.Documents;
+using String = System.String;
 
 namespace ZalsaNia.Kernel.WX.Pdm.Tree
 {
