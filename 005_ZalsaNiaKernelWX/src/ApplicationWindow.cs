@@ -119,7 +119,7 @@ namespace ZalsaNia.Kernel.WX
 		/// <summary>
 		/// Gets the manager of the docked windows.
 		/// </summary>
-		public DockingManager DockingManager
+		internal DockingManager DockingManager
 		{
 			get { return dockingManager; }
 		}
