@@ -44,6 +44,8 @@ namespace ZalsaNia.Kernel.WX.Commands
 		private Command internalNextCommand;
 		private IDocument previousDocument;
 		private bool startsUndoSequence;
+		private bool isEnding;
+		private bool? lastDialogAccepted;
 
 		#endregion Fields
 
@@ -452,6 +454,8 @@ namespace ZalsaNia.Kernel.WX.Commands
 			}
 
 			previousDocument = Application.CurrentDocument;
+			lastDialogAccepted = null;
+			isEnding = false;
 			suspendedCommand = ActiveCommand;
 			commands.Add(this);
 			invokingState = CommandInvokingState.Invoking;
@@ -468,17 +472,20 @@ namespace ZalsaNia.Kernel.WX.Commands
 		}
 
 		/// <summary>
-		/// Ends the invocation: a command that shows no dialog is accepted at once, one that does waits for its dialogs.
+		/// Ends the invocation: a command whose dialogs are all closed ends as the last one did (accepted when it showed
+		/// none), one with dialogs still shown waits for them.
 		/// </summary>
 		protected virtual void TerminateInvokation()
 		{
 			if (invokingState != CommandInvokingState.Invoking)
 				return;
 
-			if (dialogs.Count == 0)
-				NotifyAccept();
-			else
+			if (dialogs.Count != 0)
 				invokingState = CommandInvokingState.InvokingAmodally;
+			else if (lastDialogAccepted == false)
+				NotifyCancel();
+			else
+				NotifyAccept();
 		}
 
 		/// <summary>
@@ -515,8 +522,10 @@ namespace ZalsaNia.Kernel.WX.Commands
 		/// </summary>
 		protected internal virtual void NotifyAccept()
 		{
-			if (!commands.Contains(this))
+			if (!commands.Contains(this) || isEnding)
 				return;
+
+			isEnding = true;
 
 			if (startsUndoSequence)
 			{
@@ -539,8 +548,10 @@ namespace ZalsaNia.Kernel.WX.Commands
 		/// </summary>
 		protected internal virtual void NotifyCancel()
 		{
-			if (!commands.Contains(this))
+			if (!commands.Contains(this) || isEnding)
 				return;
+
+			isEnding = true;
 
 			// Commands stacked over this one end first.
 			while (ActiveCommand != this)
@@ -587,11 +598,16 @@ namespace ZalsaNia.Kernel.WX.Commands
 		}
 
 		/// <summary>
-		/// Called when the last dialog of the command closes: the command ends as the dialog did.
+		/// Called when a dialog of the command closes: once the last one is closed the command ends as it did, at once or,
+		/// while the command is still being invoked (a modal dialog), when the invocation terminates.
 		/// </summary>
 		internal void NotifyDialogClosed(bool inAccepted)
 		{
-			if (dialogs.Count != 0 || !commands.Contains(this) || invokingState == CommandInvokingState.Invoking)
+			if (dialogs.Count != 0 || !commands.Contains(this) || isEnding)
+				return;
+
+			lastDialogAccepted = inAccepted;
+			if (invokingState == CommandInvokingState.Invoking)
 				return;
 
 			if (inAccepted)
@@ -779,6 +795,8 @@ namespace ZalsaNia.Kernel.WX.Commands
 			lClone.internalNextCommand = null;
 			lClone.previousDocument = null;
 			lClone.startsUndoSequence = false;
+			lClone.isEnding = false;
+			lClone.lastDialogAccepted = null;
 			return lClone;
 		}
 
