@@ -4,7 +4,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Tree
 	using System.Collections;
 	using System.Collections.Generic;
 
-	using ZalsaNia.Kernel.SX.String;
+	using static ZalsaNia.Kernel.SX.String;
 
 	/// <summary>
 	/// Orders tree nodes by their Text using LogicalComparer; both arguments must be TreeNode
