@@ -378,7 +378,7 @@ namespace ZalsaNia.Kernel.WX.Commands
 		/// </summary>
 		public static Icon GetProtectionIcon(Size inSize)
 		{
-			return new Icon(SystemIcons.Shield, inSize);
+			return new Icon(SystemIcons.Exclamation, inSize);
 		}
 
 		#endregion Licence
