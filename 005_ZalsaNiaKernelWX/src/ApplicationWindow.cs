@@ -113,7 +113,7 @@ namespace ZalsaNia.Kernel.WX
 		/// </summary>
 		internal TabGroupLeaf ActiveDocumentTabGroupLeaf
 		{
-			get { return DocumentWindowsTabbedGroups.ActiveLeaf; }
+			get { return DocumentWindowsTabbedGroups.ActiveLeaf ?? DocumentWindowsTabbedGroups.FirstLeaf(); }
 		}
 
 		/// <summary>
@@ -313,12 +313,16 @@ namespace ZalsaNia.Kernel.WX
 		/// </summary>
 		internal void ActivateDocument(IDocument inDocument)
 		{
-			foreach (DocumentWindow lWindow in DocumentWindowsTabbedGroups.DocumentWindows)
+			foreach (TabControl lTabControl in DocumentWindowsTabbedGroups.TabControls)
 			{
-				if (lWindow.Document == inDocument)
+				foreach (TabPage lPage in lTabControl.TabPages)
 				{
-					Select(lWindow);
-					return;
+					if (lPage is DocumentWindow lWindow && lWindow.Document == inDocument)
+					{
+						lTabControl.SelectedTab = lWindow;
+						lWindow.Focus();
+						return;
+					}
 				}
 			}
 
@@ -334,16 +338,18 @@ namespace ZalsaNia.Kernel.WX
 			if (lWindow == null)
 				return null;
 
-			ActiveDocumentTabGroupLeaf.TabPages.Add(lWindow);
-			Select(lWindow);
+			AddPage(lWindow);
 			return lWindow;
 		}
 
-		private static void Select(TabPage inPage)
+		/// <summary>
+		/// Adds inPage to the active tab group of the documents and selects it.
+		/// </summary>
+		internal void AddPage(TabPage inPage)
 		{
-			TabControl lTabControl = inPage.Parent as TabControl;
-			if (lTabControl != null)
-				lTabControl.SelectedTab = inPage;
+			TabGroupLeaf lLeaf = ActiveDocumentTabGroupLeaf;
+			lLeaf.TabPages.Add(inPage);
+			lLeaf.TabControl.SelectedTab = inPage;
 			inPage.Focus();
 		}
 
@@ -618,10 +624,20 @@ namespace ZalsaNia.Kernel.WX
 			Text = string.IsNullOrEmpty(lTitle) ? Application.FullName : Application.FullName + " - " + lTitle;
 		}
 
+		/// <summary>
+		/// Shows the default menu and, unless the user unchecked it on the page, the start page.
+		/// </summary>
 		protected override void OnLoad(EventArgs e)
 		{
 			base.OnLoad(e);
 			ActivateMenu(DefaultMenu);
+
+			if (Config.GetBoolValue(typeof(ApplicationWindow), "ShowStartPage", true))
+			{
+				startPage = new StartPage.DefaultStartTabPage();
+				AddPage(startPage);
+			}
+
 			UpdateTitle();
 		}
 

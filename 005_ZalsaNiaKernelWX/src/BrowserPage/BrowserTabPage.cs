@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using ZalsaNia.Kernel.WX.Docking;
 
 using TabPage = ZalsaNia.Kernel.WX.Docking.TabPage;
 
@@ -27,12 +26,7 @@ namespace ZalsaNia.Kernel.WX.BrowserPage
 		/// </summary>
 		public static void ShowBrowserPage(string inAddress)
 		{
-			BrowserTabPage lPage = new BrowserTabPage(inAddress);
-			Application.Window.ActiveDocumentTabGroupLeaf.TabPages.Add(lPage);
-
-			TabControl lTabControl = lPage.Parent as TabControl;
-			if (lTabControl != null)
-				lTabControl.SelectedTab = lPage;
+			Application.Window.AddPage(new BrowserTabPage(inAddress));
 		}
 
 		private void webBrowser_DocumentTitleChanged(object sender, EventArgs e)
