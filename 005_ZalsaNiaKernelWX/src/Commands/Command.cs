@@ -46,6 +46,7 @@ namespace ZalsaNia.Kernel.WX.Commands
 		private bool startsUndoSequence;
 		private bool isEnding;
 		private bool? lastDialogAccepted;
+		private CommandResult result = CommandResult.None;
 
 		#endregion Fields
 
@@ -456,6 +457,7 @@ namespace ZalsaNia.Kernel.WX.Commands
 			previousDocument = Application.CurrentDocument;
 			lastDialogAccepted = null;
 			isEnding = false;
+			result = CommandResult.None;
 			suspendedCommand = ActiveCommand;
 			commands.Add(this);
 			invokingState = CommandInvokingState.Invoking;
@@ -489,15 +491,18 @@ namespace ZalsaNia.Kernel.WX.Commands
 		}
 
 		/// <summary>
-		/// Starts the command that follows this one, if any.
+		/// Ends the command chain: starts the command waiting for this one, else, once this one is accepted, the command
+		/// it declares to follow it. The acceptance is used once.
 		/// </summary>
 		internal void ProcessFinalCommand()
 		{
 			Command lNext = internalNextCommand;
 			internalNextCommand = null;
 
-			if (lNext == null)
+			if (lNext == null && result == CommandResult.Accepted)
 			{
+				result = CommandResult.None;
+
 				string lFullName = NextCommandFullName;
 				if (string.IsNullOrEmpty(lFullName) && NextCommandType != null)
 					lFullName = NextCommandType.FullName;
@@ -536,6 +541,7 @@ namespace ZalsaNia.Kernel.WX.Commands
 				startsUndoSequence = false;
 			}
 
+			result = CommandResult.Accepted;
 			OnAccepted();
 			Close();
 			Trace.WriteTimeAndLine("COMMAND ACCEPTED: " + GetType().FullName);
@@ -573,6 +579,7 @@ namespace ZalsaNia.Kernel.WX.Commands
 			}
 
 			internalNextCommand = null;
+			result = CommandResult.Canceled;
 			OnCanceled();
 			Close();
 			Trace.WriteTimeAndLine("COMMAND CANCELED: " + GetType().FullName);
@@ -797,6 +804,7 @@ namespace ZalsaNia.Kernel.WX.Commands
 			lClone.startsUndoSequence = false;
 			lClone.isEnding = false;
 			lClone.lastDialogAccepted = null;
+			lClone.result = CommandResult.None;
 			return lClone;
 		}
 
