@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.TX.Documents;
@@ -23,7 +24,7 @@ namespace ZalsaNia.Kernel.WX
 	/// windows in the middle and the status strip at the bottom. The host program creates it; it becomes
 	/// <see cref="Application.Window"/>.
 	/// </summary>
-	public class ApplicationWindow : Form
+	public class ApplicationWindow : Form, IMessageFilter
 	{
 		#region Fields
 
@@ -76,6 +77,8 @@ namespace ZalsaNia.Kernel.WX
 			Controls.Add(ribbonControl);
 			Controls.Add(statusStrip);
 			ResumeLayout(false);
+
+			System.Windows.Forms.Application.AddMessageFilter(this);
 		}
 
 		#endregion Constructors
@@ -451,7 +454,8 @@ namespace ZalsaNia.Kernel.WX
 		#region Messages
 
 		/// <summary>
-		/// Lets inControl, a docked window part, see the mouse messages of the window.
+		/// Lets inControl, a docked window part filtering messages, see the messages of the application while this window
+		/// is active.
 		/// </summary>
 		internal void AddChildControlMessageFilter(Control inControl)
 		{
@@ -507,6 +511,29 @@ namespace ZalsaNia.Kernel.WX
 			}
 
 			return false;
+		}
+
+		/// <summary>
+		/// Hands the messages to the child filters while this window is the active one.
+		/// </summary>
+		public bool PreFilterMessage(ref Message m)
+		{
+			if (ActiveForm != this)
+				return false;
+
+			foreach (IMessageFilter lFilter in childControlMessageFilters.OfType<IMessageFilter>().ToArray())
+				if (lFilter.PreFilterMessage(ref m))
+					return true;
+
+			return false;
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				System.Windows.Forms.Application.RemoveMessageFilter(this);
+
+			base.Dispose(disposing);
 		}
 
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
