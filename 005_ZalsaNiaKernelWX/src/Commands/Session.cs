@@ -1,3 +1,4 @@
+using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Reflection;
 using ZalsaNia.Kernel.WX.Commands.Prediction;
 
@@ -9,6 +10,11 @@ namespace ZalsaNia.Kernel.WX.Commands
 	/// </summary>
 	static class Session
 	{
+		/// <summary>
+		/// The identifier of the resource manager of the standard searches, for the commands of this namespace.
+		/// </summary>
+		internal static readonly Gun SearchStandardsId = TX.Pdm.Session.SearchStandardsId;
+
 		public static void Start()
 		{
 			Assembly.AddSearch(new ClassInstanceSearch(typeof(MenuCommand), MenuCommandStore.AddCommand));
