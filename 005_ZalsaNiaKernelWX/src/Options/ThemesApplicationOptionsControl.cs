@@ -15,6 +15,8 @@ using DataGridViewRow = System.Windows.Forms.DataGridViewRow;
 
 namespace ZalsaNia.Kernel.WX.Options
 {
+	using UI = ZalsaNia.Kernel.SX.UI;
+
 	[System.ComponentModel.ToolboxItem(false)]
 	internal sealed class ThemesApplicationOptionsControl : ApplicationOptionsControl
 	{
