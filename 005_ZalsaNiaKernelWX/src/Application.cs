@@ -39,6 +39,10 @@ using TabPage = ZalsaNia.Kernel.WX.Docking.TabPage;
 using DialogResult = System.Windows.Forms.DialogResult;
 using Font = System.Drawing.Font;
 using Icon = System.Drawing.Icon;
+using Environment = System.Environment;
+using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
+using MessageBoxDefaultButton = System.Windows.Forms.MessageBoxDefaultButton;
+using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
 
 namespace ZalsaNia.Kernel.WX
 {

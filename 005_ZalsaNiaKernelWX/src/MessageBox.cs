@@ -12,6 +12,8 @@ using DialogResult = System.Windows.Forms.DialogResult;
 using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
 using MessageBoxDefaultButton = System.Windows.Forms.MessageBoxDefaultButton;
 using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
+using Math = System.Math;
+using MessageBoxForm = ZalsaNia.Kernel.WX.UI.ToolWindows.MessageBoxForm;
 
 namespace ZalsaNia.Kernel.WX;
 

@@ -6,6 +6,7 @@ using ZalsaNia.Kernel.SX.UI;
 
 using ZalsaNia.Kernel.WX.Cursors;
 using ZalsaNia.Kernel.WX.Statistics;
+using WaitCursor = ZalsaNia.Kernel.WX.Cursors.WaitCursor;
 
 namespace ZalsaNia.Kernel.WX
 {

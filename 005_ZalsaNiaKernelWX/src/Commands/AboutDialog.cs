@@ -18,6 +18,8 @@ using ZalsaNia.Kernel.WX.Statistics;
 using CultureInfo = System.Globalization.CultureInfo;
 using DpiHelper = ZalsaNia.Kernel.SX.Drawing.DpiHelper;
 using ThemeManager = ZalsaNia.Kernel.SX.Drawing.ThemeManager;
+using Environment = System.Environment;
+using String = System.String;
 
 namespace ZalsaNia.Kernel.WX.Commands
 {

@@ -6,6 +6,7 @@ using System.Reflection;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.WX.Win32;
+using Object = System.Object;
 
 namespace ZalsaNia.Kernel.WX.Commands
 {

@@ -20,6 +20,7 @@ namespace ZalsaNia.Kernel.WX.Commands
 
 	using ZalsaNia.Kernel.WX;
 	using ZalsaNia.Kernel.WX.Drawing;
+	using Environment = System.Environment;
 
 	/// <summary>
 	/// Dialog of the <see cref="CustomizeApplicationCommand"/>.
@@ -357,7 +358,7 @@ namespace ZalsaNia.Kernel.WX.Commands
 				l_Category = comboBoxToolbarsCategory.SelectedItem.ToString();
             }
 
-			List<MenuCommand> l_Commands = new List<MenuCommand>();
+			System.Collections.Generic.List<MenuCommand> l_Commands = new System.Collections.Generic.List<MenuCommand>();
 			DocumentWindowFactory l_CurrentFactory = Application.ActiveDocumentWindow != null ? Application.ActiveDocumentWindow.Factory : null;
 
 			foreach (MenuCommand l_Command in MenuCommandStore.Commands)

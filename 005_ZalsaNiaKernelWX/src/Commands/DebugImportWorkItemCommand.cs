@@ -52,6 +52,7 @@ using ZalsaNia.Kernel.TX.UI;
 using ZalsaNia.Kernel.WX.Documents;
 using ZalsaNia.Kernel.WX.Dialogs;
 using ZalsaNia.Kernel.WX.Controls;
+using CultureInfo = System.Globalization.CultureInfo;
 
 #pragma warning disable 1591
 #pragma warning disable 1573

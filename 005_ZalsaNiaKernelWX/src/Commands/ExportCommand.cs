@@ -9,6 +9,7 @@ using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.TX.Pdm.Security;
 using ZalsaNia.Kernel.WX.Commands;
 using ZalsaNia.Kernel.WX.Documents;
+using DialogResult = System.Windows.Forms.DialogResult;
 
 namespace ZalsaNia.Kernel.WX.Commands {
 	[Obfuscation(Exclude = true)]

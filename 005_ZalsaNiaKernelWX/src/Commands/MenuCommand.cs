@@ -29,6 +29,9 @@ namespace ZalsaNia.Kernel.WX.Commands {
   using Collection = ZalsaNia.Kernel.SX.Collections;
   using Application = ZalsaNia.Kernel.WX.Application;
   using MessageBox = ZalsaNia.Kernel.WX.MessageBox;
+  using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
+  using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
+  using String = System.String;
 
   /// <summary>
   /// Defines a MenuCommand. 

@@ -14,6 +14,8 @@ using ZalsaNia.Kernel.WX.Dialogs;
 using ZalsaNia.Kernel.WX.Documents;
 using ZalsaNia.Kernel.WX.Docking;
 using Bitmap = System.Drawing.Bitmap;
+using String = System.String;
+using Tools = ZalsaNia.Kernel.WX.Dialogs.Tools;
 
 namespace ZalsaNia.Kernel.WX.Commands
 {

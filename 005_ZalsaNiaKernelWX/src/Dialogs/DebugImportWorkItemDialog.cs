@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.UI;
+using String = System.String;
 
 namespace ZalsaNia.Kernel.WX.Dialogs
 {

@@ -17,6 +17,7 @@ using ZalsaNia.Kernel.WX.EnhancedContainers;
 using ZalsaNia.Kernel.WX.ToolStrips;
 
 using MenuStrip = ZalsaNia.Kernel.WX.ToolStrips.MenuStrip;
+using Environment = System.Environment;
 
 namespace ZalsaNia.Kernel.WX.Dialogs
 {

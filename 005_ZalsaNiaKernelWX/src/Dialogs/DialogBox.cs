@@ -15,6 +15,7 @@ using ZalsaNia.Kernel.WX.EnhancedContainers;
 using Trace = ZalsaNia.Kernel.SX.Diagnostics.Trace;
 using Color = System.Drawing.Color;
 using Icon = System.Drawing.Icon;
+using Math = System.Math;
 
 namespace ZalsaNia.Kernel.WX.Dialogs
 {

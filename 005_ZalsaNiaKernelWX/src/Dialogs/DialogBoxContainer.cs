@@ -15,6 +15,11 @@ namespace ZalsaNia.Kernel.WX.Dialogs
     using ZalsaNia.Kernel.WX.Drawing;
     using ZalsaNia.Kernel.WX.Win32;
     using Label = ZalsaNia.Kernel.WX.Controls.Label;
+    using Color = System.Drawing.Color;
+    using Environment = System.Environment;
+    using Font = System.Drawing.Font;
+    using Icon = System.Drawing.Icon;
+    using Math = System.Math;
 
     internal sealed class DialogBoxContainer : Form
     {

@@ -21,6 +21,9 @@ using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.EnhancedContainers;
 using ZalsaNia.Kernel.WX.Properties;
 using ZalsaNia.Kernel.WX.Views;
+using Guid = System.Guid;
+using Math = System.Math;
+using View = ZalsaNia.Kernel.WX.Views.View;
 
 namespace ZalsaNia.Kernel.WX.Dialogs
 {
@@ -863,7 +866,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 
             if (viewList != null && viewList.Count > 0)
             {
-                List<Control> controls = new List<Control>();
+                System.Collections.Generic.List<Control> controls = new System.Collections.Generic.List<Control>();
 
                 foreach (View view in Application.ActiveDocumentWindow.Views)
                 {

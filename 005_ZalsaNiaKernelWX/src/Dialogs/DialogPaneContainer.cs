@@ -11,6 +11,8 @@ using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.Documents;
 using ZalsaNia.Kernel.WX.Win32;
+using Color = System.Drawing.Color;
+using Font = System.Drawing.Font;
 
 namespace ZalsaNia.Kernel.WX.Dialogs
 {

@@ -40,6 +40,7 @@ using ToolStripMenuItem = ZalsaNia.Kernel.WX.ToolStrips.ToolStripMenuItem;
 using ToolStripSeparator = ZalsaNia.Kernel.WX.ToolStrips.ToolStripSeparator;
 using Trace = ZalsaNia.Kernel.SX.Diagnostics.Trace;
 using View = ZalsaNia.Kernel.WX.Views.View;
+using CultureInfo = System.Globalization.CultureInfo;
 
 namespace ZalsaNia.Kernel.WX.Documents
 {

@@ -8,6 +8,9 @@ using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX.Diagnostics;
 using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.WX.Drawing;
+using DataGridView = System.Windows.Forms.DataGridView;
+using Environment = System.Environment;
+using Math = System.Math;
 
 namespace ZalsaNia.Kernel.WX.EnhancedContainers
 {
@@ -209,8 +212,8 @@ namespace ZalsaNia.Kernel.WX.EnhancedContainers
         internal static void UnregisterControls(IEnhancedContainer inEnhancedContainer)
         {
             // Detects the enhanced containers to unregister
-            List<IEnhancedContainer> enhancedContainersToUnregister =
-                new List<IEnhancedContainer>();
+            System.Collections.Generic.List<IEnhancedContainer> enhancedContainersToUnregister =
+                new System.Collections.Generic.List<IEnhancedContainer>();
             foreach (IEnhancedContainer enhancedContainer in
                 enhancedContainerControls.Keys)
             {

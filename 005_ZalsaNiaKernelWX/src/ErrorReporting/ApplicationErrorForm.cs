@@ -22,6 +22,8 @@ using ZalsaNia.Kernel.TX.AddIns;
 using ZalsaNia.Kernel.TX.Documents;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.WX.Cursors;
+using Environment = System.Environment;
+using WaitCursor = ZalsaNia.Kernel.WX.Cursors.WaitCursor;
 
 namespace ZalsaNia.Kernel.WX.ErrorReporting
 {

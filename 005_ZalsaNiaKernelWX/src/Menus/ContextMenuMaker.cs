@@ -16,6 +16,7 @@ using MenuStrip = ZalsaNia.Kernel.WX.ToolStrips.MenuStrip;
 using RadioButton = ZalsaNia.Kernel.WX.Controls.RadioButton;
 using ToolStripMenuItem = ZalsaNia.Kernel.WX.ToolStrips.ToolStripMenuItem;
 using ToolStripSeparator = ZalsaNia.Kernel.WX.ToolStrips.ToolStripSeparator;
+using GC = System.GC;
 
 namespace ZalsaNia.Kernel.WX.Menus
 {

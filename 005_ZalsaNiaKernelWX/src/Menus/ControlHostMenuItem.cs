@@ -31,12 +31,12 @@ namespace ZalsaNia.Kernel.WX.Menus
 
 		protected internal override IToolStripItem CreateItemForMenuStripRaw(Size inDesiredSize)
 		{
-			return new ToolStripControlHost(control, canSelect, image);
+			return new ToolStrips.ToolStripControlHost(control, canSelect, image);
 		}
 
 		protected internal override IToolStripItem CreateItemForToolStripRaw(Size inDesiredSize)
 		{
-			return new ToolStripControlHost(control, canSelect, image);
+			return new ToolStrips.ToolStripControlHost(control, canSelect, image);
 		}
 	}
 }

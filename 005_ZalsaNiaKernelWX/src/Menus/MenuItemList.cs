@@ -11,6 +11,7 @@ using ZalsaNia.Kernel.SX.Selections;
 using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.WX.ToolStrips;
 using Object = System.Object;
+using Environment = System.Environment;
 
 namespace ZalsaNia.Kernel.WX.Menus
 {

@@ -9,6 +9,7 @@ using ZalsaNia.Kernel.WX;
 using ZalsaNia.Kernel.WX.ToolStrips;
 using ZalsaNia.Kernel.WX.Commands;
 using CommandMenuResources = ZalsaNia.Kernel.WX.Resources.CommandMenuResources;
+using Bitmap = System.Drawing.Bitmap;
 
 namespace ZalsaNia.Kernel.WX.Menus
 {

@@ -510,7 +510,7 @@ namespace ZalsaNia.Kernel.WX.Pdm
       // Items are grouped by display text, and the groups are ordered with
       // SX.String.LogicalComparer. Items sharing the same text stay together in one group, so
       // duplicates are all shown.
-      SortedDictionary<string, SX.Collections.Generic.List<IDocumentItem>> itemsToDisplay = new SortedDictionary<string, SX.Collections.Generic.List<IDocumentItem>>(SX.String.LogicalComparer);
+      System.Collections.Generic.SortedDictionary<string, SX.Collections.Generic.List<IDocumentItem>> itemsToDisplay = new System.Collections.Generic.SortedDictionary<string, SX.Collections.Generic.List<IDocumentItem>>(SX.String.LogicalComparer);
 
       foreach (IDocumentItem documentItem in inNodeObject.DocumentItems)
         if (documentItem.ObjectState != PdmClientSideObjectState.Deleted)

@@ -7,6 +7,7 @@ using ZalsaNia.Kernel.SX.Protection;
 using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.WX.Documents;
+using Math = System.Math;
 
 namespace ZalsaNia.Kernel.WX.Printing
 {

@@ -56,6 +56,8 @@ using ToolStripMenuItem = ZalsaNia.Kernel.WX.ToolStrips.ToolStripMenuItem;
 using ToolTip = System.Windows.Forms.ToolTip;
 using Trace = ZalsaNia.Kernel.SX.Diagnostics.Trace;
 using TreeNode = ZalsaNia.Kernel.WX.Controls.TreeNode;
+using IContextMenuDisplayer = ZalsaNia.Kernel.WX.Menus.IContextMenuDisplayer;
+using Math = System.Math;
 
 namespace ZalsaNia.Kernel.WX.StartPage
 {

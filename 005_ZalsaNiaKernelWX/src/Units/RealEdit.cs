@@ -12,6 +12,7 @@ namespace ZalsaNia.Kernel.WX.Units {
   using ZalsaNia.Kernel.WX.Controls;
   using ZalsaNia.Kernel.WX.Drawing;
   using DataGridView = System.Windows.Forms.DataGridView;
+  using Tools = ZalsaNia.Kernel.WX.Controls.Tools;
 
   /// <summary>
   /// Provides a text box to edit <see cref="Real"/> values. Values may be displayed and should be

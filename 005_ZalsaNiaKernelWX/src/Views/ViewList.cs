@@ -30,8 +30,8 @@ namespace ZalsaNia.Kernel.WX.Views
 			if (count < 0)
 				throw new FormatException("Invalid view count.");
 			long originPosition = inReader.Position;
-			var offsets = new List<long>(Count);
-			List<View> viewsToRemove = new List<View>();
+			var offsets = new System.Collections.Generic.List<long>(Count);
+			System.Collections.Generic.List<View> viewsToRemove = new System.Collections.Generic.List<View>();
 			// Files from 7.1.46 on start with a table of count-1 Int64 offsets, one for each view
 			// after the first. Each offset is measured from the position just after the count, so
 			// it includes the table itself. For example, with count 3 the table takes 16 bytes,
@@ -98,7 +98,7 @@ namespace ZalsaNia.Kernel.WX.Views
 			}
 			if (inGuid != Guid.Empty && inReadConstructor != null)
 			{
-				List<View> viewsToMerge = new List<View>();
+				System.Collections.Generic.List<View> viewsToMerge = new System.Collections.Generic.List<View>();
 				// Count > 1 stops merging once a single view is left, so the window always keeps
 				// at least one view.
 				for (int i = 0; i < viewsToRemove.Count && Count > 1; i++)
@@ -130,9 +130,9 @@ namespace ZalsaNia.Kernel.WX.Views
 			if (count < 0)
 				throw new FormatException("Invalid view count.");
 			long originPosition = inReader.Position;
-			var offsets = new List<long>(Count);
-			List<View> nonGraphicViews = new List<View>();
-			List<View> viewsToMerge = new List<View>();
+			var offsets = new System.Collections.Generic.List<long>(Count);
+			System.Collections.Generic.List<View> nonGraphicViews = new System.Collections.Generic.List<View>();
+			System.Collections.Generic.List<View> viewsToMerge = new System.Collections.Generic.List<View>();
 			ConstructorInfo readConstructor = typeof(View).GetConstructor
 				(
 					BindingFlags.Instance | BindingFlags.NonPublic,
@@ -349,7 +349,7 @@ namespace ZalsaNia.Kernel.WX.Views
 			for (int i = 1; i < Count; i++)
 				inWriter.Write(0L);
 
-			var offsets = new List<long>(Count);
+			var offsets = new System.Collections.Generic.List<long>(Count);
 			for (int i = 0; i < Count; ++i)
 			{
 				if (i > 0)

@@ -9,6 +9,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Commands
 	using ZalsaNia.Kernel.TX.Pdm;
 	using ZalsaNia.Kernel.WX.Cursors;
 	using ZalsaNia.Kernel.WX.Commands;
+	using WaitCursor = ZalsaNia.Kernel.WX.Cursors.WaitCursor;
 
 	[Obfuscation(Exclude = true)]
 	class CheckPartNumberCommand : MenuCommand

@@ -14,6 +14,8 @@ using ZalsaNia.Kernel.TX.Properties.Conditions;
 using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.WX.Cursors;
 using Object = System.Object;
+using DataGridViewColumn = ZalsaNia.Kernel.WX.Controls.DataGridViewColumn;
+using String = System.String;
 
 namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
 {

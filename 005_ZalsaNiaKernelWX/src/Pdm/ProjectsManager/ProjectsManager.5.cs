@@ -18,6 +18,7 @@ using ZalsaNia.Kernel.TX.Properties.Conditions;
 using ZalsaNia.Kernel.TX.Properties.Values;
 using ZalsaNia.Kernel.WX.Pdm.Reports;
 using Environment=System.Environment;
+using WaitCursor = ZalsaNia.Kernel.WX.Cursors.WaitCursor;
 
 namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
 {

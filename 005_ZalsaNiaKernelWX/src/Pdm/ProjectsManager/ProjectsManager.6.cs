@@ -18,6 +18,7 @@ using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.Pdm.Explorer;
 using ZalsaNia.Kernel.WX.Pdm.Tree;
 using ZalsaNia.Kernel.WX.Plugins;
+using TreeNode = ZalsaNia.Kernel.WX.Pdm.Tree.TreeNode;
 
 namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
 {

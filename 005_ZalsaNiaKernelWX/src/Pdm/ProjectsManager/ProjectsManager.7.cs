@@ -23,6 +23,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
   using ZalsaNia.Kernel.WX.Controls;
   using ZalsaNia.Kernel.WX.Cursors;
   using ZalsaNia.Kernel.WX.Pdm.Properties;
+  using WaitCursor = ZalsaNia.Kernel.WX.Cursors.WaitCursor;
 
   /// <summary>
   /// ProjectsManager is the control to manage the projects resource.

@@ -18,6 +18,8 @@ using ZalsaNia.Kernel.WX.Win32;
 using Application = ZalsaNia.Kernel.WX.Applications.Application;
 using Bitmap = System.Drawing.Bitmap;
 using Font = System.Drawing.Font;
+using Color = System.Drawing.Color;
+using Icon = System.Drawing.Icon;
 
 namespace ZalsaNia.Kernel.WX.Pdm.Tree
 {

@@ -9,6 +9,7 @@ namespace ZalsaNia.Kernel.WX.Protection.Commands
 	using ZalsaNia.Kernel.SX.Protection;
 	using ZalsaNia.Kernel.WX.Commands;
 	using ZalsaNia.Kernel.WX.Statistics;
+	using Environment = System.Environment;
 
 	/// <summary>
 	/// Command used to manage licenses.

@@ -42,6 +42,11 @@ using ThemeManager = ZalsaNia.Kernel.SX.Drawing.ThemeManager;
 using ToolStripMenuItem = ZalsaNia.Kernel.WX.ToolStrips.ToolStripMenuItem;
 using ToolStripSeparator = ZalsaNia.Kernel.WX.ToolStrips.ToolStripSeparator;
 using Version = ZalsaNia.Kernel.SX.Version;
+using Cursor = System.Windows.Forms.Cursor;
+using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
+using MessageBoxDefaultButton = System.Windows.Forms.MessageBoxDefaultButton;
+using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
+using WaitCursor = ZalsaNia.Kernel.WX.Cursors.WaitCursor;
 
 namespace ZalsaNia.Kernel.WX.Protection.Commands
 {

@@ -7,6 +7,7 @@ using ZalsaNia.Kernel.TX.Properties.Conditions;
 using ZalsaNia.Kernel.WX.Commands;
 using ZalsaNia.Kernel.WX.Menus;
 using ZalsaNia.Kernel.WX.Properties;
+using DialogResult = System.Windows.Forms.DialogResult;
 namespace ZalsaNia.Kernel.WX.Pdm.Search.Commands
 {
     /// <summary>
