@@ -2,6 +2,7 @@ namespace ZalsaNia.Kernel.MX.Transforms {
   using System;
   using System.Collections.Generic;
   using System.Runtime.InteropServices;
+  using GC = System.GC;
   using ZalsaNia.Kernel.SX;
   using ZalsaNia.Kernel.SX.Collections.Generic;
   using ZalsaNia.Kernel.XK.OpenCL;
@@ -182,8 +183,8 @@ namespace ZalsaNia.Kernel.MX.Transforms {
           // takes 8 floats in and gives 10 floats out.
           this.expectedOutputCount = 2 * (this.totalSize / 2 + 1);
         } else {
-          this.expectedInputCount = 2 * this.totalSize;
-          this.expectedOutputCount = this.totalSize / 2 + 1;
+          this.expectedInputCount = 2 * (this.totalSize / 2 + 1);
+          this.expectedOutputCount = this.totalSize;
         }
       } else
         this.expectedInputCount = this.expectedOutputCount = 2 * this.totalSize;

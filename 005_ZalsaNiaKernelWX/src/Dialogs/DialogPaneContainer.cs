@@ -16,6 +16,8 @@ using Font = System.Drawing.Font;
 
 namespace ZalsaNia.Kernel.WX.Dialogs
 {
+	using Cursors = System.Windows.Forms.Cursors;
+
 	/// <summary>
 	/// A DialogPaneContainer hosts a DialogPane.
 	/// </summary>
