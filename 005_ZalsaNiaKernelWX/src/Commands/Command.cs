@@ -370,8 +370,30 @@ namespace ZalsaNia.Kernel.WX.Commands
 		/// </summary>
 		public bool IsLicenseValid(out CommandLicenseValidity outValidity)
 		{
-			outValidity = LicenseManager.IsValid(RequiredLicenseModule) ? CommandLicenseValidity.Valid : CommandLicenseValidity.Invalid;
+			GetRequiredLicenseModules(out LicenseModule[] lModules);
+			outValidity = CommandLicenseValidity.Valid;
+			if (lModules != null)
+			{
+				foreach (LicenseModule lModule in lModules)
+				{
+					if (!LicenseManager.IsValid(lModule))
+					{
+						outValidity = CommandLicenseValidity.Invalid;
+						break;
+					}
+				}
+			}
 			return outValidity == CommandLicenseValidity.Valid;
+		}
+
+		/// <summary>
+		/// Retrieves the licence modules the command needs, all of which must be licensed; by default
+		/// <see cref="RequiredLicenseModule"/> alone.
+		/// </summary>
+		/// <param name="outModules">The required licence modules.</param>
+		protected virtual void GetRequiredLicenseModules(out LicenseModule[] outModules)
+		{
+			outModules = new[] { RequiredLicenseModule };
 		}
 
 		/// <summary>

@@ -114,7 +114,7 @@ namespace ZalsaNia.Kernel.WX.Commands {
 				listBox.Font = Font;
 			}
 
-			protected override ToolStripDropDown CreateDefaultDropDown() {
+			protected override System.Windows.Forms.ToolStripDropDown CreateDefaultDropDown() {
 				ZalsaNia.Kernel.WX.ToolStrips.ToolStripDropDown toolStripDropDown = new ZalsaNia.Kernel.WX.ToolStrips.ToolStripDropDown();
 				ZalsaNia.Kernel.WX.ToolStrips.ToolStripControlHost value = new ZalsaNia.Kernel.WX.ToolStrips.ToolStripControlHost(listBox);
 				toolStripDropDown.Items.Add(value);

@@ -1384,6 +1384,14 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 			this.NotifyCancel();
 		}
 
+		/// <summary>
+		/// Shows the dialog; <see cref="DialogBox"/> and <see cref="DialogPane"/> decide how and where.
+		/// </summary>
+		public new virtual void Show()
+		{
+			base.Show();
+		}
+
 		internal void SetPreviousDialog(Dialog inDialog)
 		{
 			_previousDialog = inDialog;

@@ -104,6 +104,18 @@ namespace ZalsaNia.Kernel.WX.Documents
         protected abstract bool IsNullOrEmpty(DocumentValueTypeT inValue);
 
         /// <summary>
+        /// Gets the value as written in traces: "null" when there is none.
+        /// </summary>
+        internal virtual string ValueForTrace
+        {
+            get
+            {
+                DocumentValueTypeT lValue = Value;
+                return lValue == null ? "null" : lValue.ToString();
+            }
+        }
+
+        /// <summary>
         /// Gets or sets whether to show a preview tool tip of the documents.
         /// </summary>
         [Category("ZalsaNia")]
