@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Protection.Cls.Api;
 using ZalsaNia.Kernel.SX.UI;
-using ZalsaNia.Kernel.SX.UI.Navigation;
 
 using ZalsaNia.Kernel.WX.Cursors;
 using ZalsaNia.Kernel.WX.Commands;

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using ZalsaNia.Kernel.SX.GraphicsML;
 using ZalsaNia.Kernel.WX;
-using ZalsaNia.Kernel.WX.Addins;
 using ZalsaNia.Kernel.WX.Commands;
 using ZalsaNia.Kernel.WX.Documents;
 

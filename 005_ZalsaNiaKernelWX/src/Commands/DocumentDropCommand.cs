@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.TX.Documents;
-using ZalsaNia.Kernel.TX.Errors;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.WX.DragDrop;
 using ZalsaNia.Kernel.WX.Views;

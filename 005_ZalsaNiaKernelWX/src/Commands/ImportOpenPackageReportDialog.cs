@@ -14,7 +14,6 @@ using ZalsaNia.Kernel.Automating;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Collections;
 using ZalsaNia.Kernel.WX.Documents;
-using ZalsaNia.Kernel.TX.IO;
 using ZalsaNia.Kernel.WX.Dialogs;
 using ZalsaNia.Kernel.WX.Controls;
 

@@ -16,13 +16,9 @@ using ZalsaNia.Kernel.SX.Collections;
 using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.TX;
 using ZalsaNia.Kernel.WX.Documents;
-using ZalsaNia.Kernel.TX.IO;
 using ZalsaNia.Kernel.TX.Pdm;
-using ZalsaNia.Kernel.TX.Reporting;
-using ZalsaNia.Kernel.TX.Reporting.Techno;
 using ZalsaNia.Kernel.WX.Dialogs;
 using ZalsaNia.Kernel.WX.Controls;
-using ZalsaNia.Kernel.TX.Scripting;
 
 #pragma warning disable 1591
 #pragma warning disable 1573

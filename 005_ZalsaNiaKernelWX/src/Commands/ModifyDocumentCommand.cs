@@ -12,7 +12,6 @@ using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Collections;
 using ZalsaNia.Kernel.TX;
 using ZalsaNia.Kernel.WX.Documents;
-using ZalsaNia.Kernel.TX.IO;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.WX.Dialogs;
 using ZalsaNia.Kernel.WX.Controls;

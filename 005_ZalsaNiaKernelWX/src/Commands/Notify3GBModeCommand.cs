@@ -14,11 +14,7 @@ using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Collections;
 using ZalsaNia.Kernel.TX;
 using ZalsaNia.Kernel.WX.Documents;
-using ZalsaNia.Kernel.TX.Documenting;
-using ZalsaNia.Kernel.TX.Features;
-using ZalsaNia.Kernel.TX.Graphics;
 using ZalsaNia.Kernel.TX.Pdm;
-using ZalsaNia.Kernel.TX.UI;
 using ZalsaNia.Kernel.WX.Dialogs;
 using ZalsaNia.Kernel.WX.Controls;
 namespace ZalsaNia.Kernel.WX.Commands

@@ -7,7 +7,6 @@ using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX.Diagnostics;
 using ZalsaNia.Kernel.TX.Documents;
-using ZalsaNia.Kernel.TX.Parameters;
 using ZalsaNia.Kernel.TX.Properties;
 using ZalsaNia.Kernel.TX.Undo;
 

@@ -11,7 +11,6 @@ using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.TX;
 using ZalsaNia.Kernel.TX.Documents;
-using ZalsaNia.Kernel.TX.UI;
 using ZalsaNia.Kernel.WX.Commands;
 using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.WX.Designers;

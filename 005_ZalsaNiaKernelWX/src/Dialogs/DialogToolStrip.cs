@@ -7,7 +7,6 @@ using System.ComponentModel;
 
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Drawing;
-using ZalsaNia.Kernel.TX.Collections;
 using ZalsaNia.Kernel.WX.Commands;
 using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.WX.Drawing;

@@ -6,9 +6,7 @@ namespace ZalsaNia.Kernel.WX.Documents
   using ZalsaNia.Kernel.SX.Collections.Generic;
   using ZalsaNia.Kernel.SX.Protection;
   using ZalsaNia.Kernel.TX.Documents;
-  using ZalsaNia.Kernel.TX.Parameters;
   using ZalsaNia.Kernel.WX.Menus;
-  using ZalsaNia.Kernel.WX.Parameters;
   using ZalsaNia.Kernel.WX.Printing;
 
   /// <summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.TX.Undo;
-using ZalsaNia.Kernel.TX.Parameters;
 
 namespace ZalsaNia.Kernel.WX.DragDrop
 {

@@ -3,7 +3,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Drawing;
 using ZalsaNia.Kernel.SX;
-using ZalsaNia.Kernel.WX.Menus.BaseMenuItemRenderers;
 using ZalsaNia.Kernel.WX.ToolStrips;
 
 namespace ZalsaNia.Kernel.WX.Menus

@@ -8,7 +8,6 @@ using Microsoft.Xml.Serialization;
 using ZalsaNia.Kernel.SX.Reflection;
 using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX.GraphicLinks;
-using ZalsaNia.Kernel.TX.Derivables;
 using ZalsaNia.Kernel.SX.Serialization;
 
 namespace ZalsaNia.Kernel.WX.Menus

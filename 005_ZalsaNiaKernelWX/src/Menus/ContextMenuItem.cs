@@ -6,7 +6,6 @@ using System.Reflection;
 using Microsoft.Xml.Serialization;
 using ZalsaNia.Kernel.SX.Reflection;
 using ZalsaNia.Kernel.SX.Protection;
-using ZalsaNia.Kernel.WX.Menus.BaseMenuItemRenderers;
 using ZalsaNia.Kernel.WX.Commands;
 using Assembly = ZalsaNia.Kernel.SX.Reflection.Assembly;
 

@@ -13,7 +13,6 @@ using ZalsaNia.Kernel.TX.Functions;
 using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.WX.Pdm;
-using ZalsaNia.Kernel.WX.Properties.Conditions;
 using ZalsaNia.Kernel.WX.ToolStrips;
 using ZalsaNia.Kernel.WX.Properties;
 

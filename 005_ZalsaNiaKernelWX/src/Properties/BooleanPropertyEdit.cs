@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
-using ZalsaNia.Kernel.TX.Formulas;
 using ZalsaNia.Kernel.TX.Properties;
 using ZalsaNia.Kernel.WX.Controls;
 using DataGridViewCellStyle = System.Windows.Forms.DataGridViewCellStyle;

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using ZalsaNia.Kernel.SX.Diagnostics;
 using ZalsaNia.Kernel.TX;
-using ZalsaNia.Kernel.TX.Formulas;
 using ZalsaNia.Kernel.TX.Properties;
 using System.ComponentModel;
 

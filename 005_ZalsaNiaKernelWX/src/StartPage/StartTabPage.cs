@@ -16,7 +16,6 @@ using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.SX.Xml.Serialization;
 
 using ZalsaNia.Kernel.TX.Documents;
-using ZalsaNia.Kernel.TX.Files;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.TX.Properties;
 using ZalsaNia.Kernel.TX.Undo;

@@ -4,7 +4,6 @@ using System.Drawing;
 
 using System.Windows.Forms;
 
-using ZalsaNia.Kernel.TX.Globalization;
 using ZalsaNia.Kernel.TX.Units;
 
 using ZalsaNia.Kernel.WX.Controls;

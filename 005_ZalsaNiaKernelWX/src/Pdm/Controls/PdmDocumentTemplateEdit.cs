@@ -8,7 +8,6 @@ using ZalsaNia.Kernel.TX.Documents;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.TX.Properties.Conditions;
 using ZalsaNia.Kernel.WX.Controls;
-using ZalsaNia.Kernel.WX.Controls.Design;
 using Resources = ZalsaNia.Kernel.WX.Resources;
 using TextBox = ZalsaNia.Kernel.WX.Controls.TextBox;
 using Button = ZalsaNia.Kernel.WX.Controls.Button;

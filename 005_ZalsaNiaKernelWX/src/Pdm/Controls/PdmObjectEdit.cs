@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.TX.Documents;
-using ZalsaNia.Kernel.TX.Features;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.WX.Pdm.Tree;

@@ -7,7 +7,6 @@ using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX.Globalization;
 using ZalsaNia.Kernel.SX.IO;
 using ZalsaNia.Kernel.SX.Protection;
-using ZalsaNia.Kernel.TX.DataTransfer;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.TX.Properties;
 using ZalsaNia.Kernel.TX.Properties.Conditions;

@@ -8,15 +8,11 @@ using ZalsaNia.Kernel.SX.Protection;
 using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.WX.Cursors;
-using ZalsaNia.Kernel.WX.Images;
-using ZalsaNia.Kernel.WX.Pdm.Selectors;
 using ZalsaNia.Kernel.WX.ToolStrips;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.TX.Undo;
 using ZalsaNia.Kernel.TX.Properties;
 using ZalsaNia.Kernel.TX.Properties.Conditions;
-using ZalsaNia.Kernel.TX.Properties.Values;
-using ZalsaNia.Kernel.WX.Pdm.Reports;
 using Environment=System.Environment;
 using WaitCursor = ZalsaNia.Kernel.WX.Cursors.WaitCursor;
 

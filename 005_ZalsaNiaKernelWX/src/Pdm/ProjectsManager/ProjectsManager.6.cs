@@ -11,13 +11,10 @@ using ZalsaNia.Kernel.TX;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.TX.Pdm.Security;
 using ZalsaNia.Kernel.TX.Properties;
-using ZalsaNia.Kernel.TX.Settings;
 using ZalsaNia.Kernel.TX.Templates;
 using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.WX.Drawing;
-using ZalsaNia.Kernel.WX.Pdm.Explorer;
 using ZalsaNia.Kernel.WX.Pdm.Tree;
-using ZalsaNia.Kernel.WX.Plugins;
 using TreeNode = ZalsaNia.Kernel.WX.Pdm.Tree.TreeNode;
 
 namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager

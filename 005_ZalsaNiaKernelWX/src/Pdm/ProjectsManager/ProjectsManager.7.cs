@@ -13,16 +13,12 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
   using ZalsaNia.Kernel.SX.IO;
   using ZalsaNia.Kernel.SX.UI;
   using ZalsaNia.Kernel.SX.Windows;
-  using ZalsaNia.Kernel.TX.Automation;
-  using ZalsaNia.Kernel.TX.Files.Ascii;
-  using ZalsaNia.Kernel.TX.Files.Xml;
   using ZalsaNia.Kernel.TX.Pdm;
   using ZalsaNia.Kernel.TX.Pdm.Security;
   using ZalsaNia.Kernel.TX.Properties.Conditions;
   using ZalsaNia.Kernel.WX.Commands;
   using ZalsaNia.Kernel.WX.Controls;
   using ZalsaNia.Kernel.WX.Cursors;
-  using ZalsaNia.Kernel.WX.Pdm.Properties;
   using WaitCursor = ZalsaNia.Kernel.WX.Cursors.WaitCursor;
 
   /// <summary>

@@ -12,24 +12,16 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
     using ZalsaNia.Kernel.SX.Collections.Generic;
     using ZalsaNia.Kernel.SX.Drawing;
     using ZalsaNia.Kernel.SX.Forms;
-    using ZalsaNia.Kernel.TX.Parameters;
     using ZalsaNia.Kernel.TX.Pdm;
-    using ZalsaNia.Kernel.TX.Pdm.Resources;
     using ZalsaNia.Kernel.TX.Properties;
     using ZalsaNia.Kernel.WX;
     using ZalsaNia.Kernel.WX.Controls;
     using ZalsaNia.Kernel.WX.Cursors;
     using ZalsaNia.Kernel.WX.Dialogs;
     using ZalsaNia.Kernel.WX.Documents;
-    using ZalsaNia.Kernel.WX.Parameters;
     using ZalsaNia.Kernel.WX.Pdm;
-    using ZalsaNia.Kernel.WX.Pdm.DictionaryManager;
-    using ZalsaNia.Kernel.WX.Pdm.Exchange.Dialogs;
-    using ZalsaNia.Kernel.WX.Pdm.RecycleBin;
     using ZalsaNia.Kernel.WX.Pdm.Resources;
-    using ZalsaNia.Kernel.WX.Pdm.Security.Dialogs;
     using ZalsaNia.Kernel.WX.Pdm.Tree;
-    using ZalsaNia.Kernel.WX.SX;
     using ZalsaNia.Kernel.WX.ToolStrips;
 
     /// <summary>

@@ -7,7 +7,6 @@ using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.SX.UI;
-using ZalsaNia.Kernel.TX.Applications;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.TX.Pdm.Security;
 using ZalsaNia.Kernel.WX.Commands;

@@ -3,8 +3,6 @@ using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.TX.Pdm;
-using ZalsaNia.Kernel.TX.Pdm.Services;
-using ZalsaNia.Kernel.TX.Pdm.Values;
 using ZalsaNia.Kernel.TX.Properties.Conditions;
 using ZalsaNia.Kernel.WX.Commands;
 namespace ZalsaNia.Kernel.WX.Pdm.Search.Commands
