@@ -1,14 +1,13 @@
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.SX.Drawing;
-using ZalsaNia.Kernel.TX.Formulas;
-using ZalsaNia.Kernel.TX.Reflection;
 using ZalsaNia.Kernel.WX.Drawing;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
+using String = System.String;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {
