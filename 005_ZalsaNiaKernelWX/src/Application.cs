@@ -879,9 +879,9 @@ namespace ZalsaNia.Kernel.WX
 
                 ImportConfigInPdm(project, Config.CompanyConfigPath, Config.CompanyConfigData);
             }
-            catch (UndoableException e)
+            catch (UndoableException lException)
             {
-                Trace.WriteTimeAndLine("Failed to write company configuration into Pdm: " + e.ToString());
+                Trace.WriteTimeAndLine("Failed to write company configuration into Pdm: " + lException.ToString());
             }
         }
 
@@ -976,13 +976,13 @@ namespace ZalsaNia.Kernel.WX
 
                     if (configItem != null)
                     {
-                        // Here the overloads without the trailing true argument are used, unlike
+                        // Here no check-in is asked of the import (null), unlike
                         // the theme and recent-document imports, followed by an explicit check-in.
-                        pdmClient.ImportFileAsNewMinorRevision(configItem, path);
+                        pdmClient.ImportFileAsNewMinorRevision(configItem, path, null);
                     }
                     else
                     {
-                        configItem = pdmClient.ImportFileWithoutConversion(inProject, path);
+                        configItem = pdmClient.ImportFileWithoutConversion(inProject, path, null);
                     }
 
                     if (configItem != null)

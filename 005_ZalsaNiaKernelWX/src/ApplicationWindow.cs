@@ -158,7 +158,7 @@ namespace ZalsaNia.Kernel.WX
 				if (defaultMenu == null)
 				{
 					currentMenuId = Config.GetIntValue(typeof(ApplicationWindow), "CurrentMenuId", 0);
-					defaultMenu = Menu.ReadMenu(typeof(ApplicationWindow), this);
+					defaultMenu = Menus.Menu.ReadMenu(typeof(ApplicationWindow), this);
 				}
 
 				return defaultMenu;
@@ -188,7 +188,7 @@ namespace ZalsaNia.Kernel.WX
 			{
 				if (customizedMenus == null)
 				{
-					customizedMenus = Menu.GetCustomizedMenus(typeof(ApplicationWindow), this);
+					customizedMenus = Menus.Menu.GetCustomizedMenus(typeof(ApplicationWindow), this);
 					if (currentMenuId != 0)
 					{
 						int lIndex = customizedMenus.IndexOf(currentMenuId);

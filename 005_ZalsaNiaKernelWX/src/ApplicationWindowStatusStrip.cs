@@ -144,7 +144,7 @@ namespace ZalsaNia.Kernel.WX
                 inApplicationWindow.SizeChanged += applicationWindow_SizeChanged;
             }
 
-            spacingItem1 = new ToolStripSeparator(true);
+            spacingItem1 = new ToolStripSeparator(true, ZalsaNia.Kernel.WX.ToolStrips.ToolStripSeparatorStyle.None);
 
             toolStripProgressBar = new ToolStripProgressBar();
             toolStripProgressBar.Visible = true;
@@ -160,7 +160,7 @@ namespace ZalsaNia.Kernel.WX
             toolStripLabelTime = new ToolStripLabel();
             toolStripLabelTime.Visible = false;
 
-            spacingItem2 = new ToolStripSeparator(true);
+            spacingItem2 = new ToolStripSeparator(true, ZalsaNia.Kernel.WX.ToolStrips.ToolStripSeparatorStyle.None);
 
             Items.Add(statusLabel);
             Items.Add(spacingItem1);
@@ -395,7 +395,7 @@ namespace ZalsaNia.Kernel.WX
                     lock (progressStartTime) { progressStartTime.Ticks = ticks; }
                     lock (progressPreviousTime) { progressPreviousTime.Ticks = ticks; }
 
-                    Cursor.Current = Cursors.WaitCursor;
+                    Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 
                     // The separate progress window is only handled on the UI thread; a call from
                     // another thread returns here, leaving the window hidden and the taskbar
@@ -457,7 +457,7 @@ namespace ZalsaNia.Kernel.WX
                     lock (progressPreviousTime) { progressPreviousTime.Ticks = 0; }
 
                     InvokeSetProperty(toolStripLabelTime, Property.Visible, false);
-                    Cursor.Current = Cursors.Default;
+                    Cursor.Current = System.Windows.Forms.Cursors.Default;
                     // Restores the status text saved when the first progress text was set, then
                     // clears it so the next task saves afresh.
                     InvokeSetProperty(this, Property.Text, textBeforeProgress);

@@ -155,7 +155,7 @@ namespace ZalsaNia.Kernel.WX.Commands
 				comboBoxToolbarsCategory.MaxDropDownItems = 16;
 				comboBoxToolbarsCategory.SelectedIndexChanged += new EventHandler(comboBoxToolbarsCategories_SelectedIndexChanged);
 
-				listViewToolbarCommands.Cursor = Cursors.Hand;
+				listViewToolbarCommands.Cursor = System.Windows.Forms.Cursors.Hand;
 				// In the single-select list, a key release re-sends a left-button-down at the
 				// selected item's screen position so that keyboard selection can start a drag like
 				// a mouse click would.

@@ -65,7 +65,7 @@ namespace ZalsaNia.Kernel.WX.Commands
       /// <summary/>
       protected override void Invoke()
       {
-        Cursor.Current = Cursors.WaitCursor;
+        Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
         DialogBox dialog = new DialogBox( this );
         RichTextBox text = new RichTextBox();
 
@@ -117,7 +117,7 @@ namespace ZalsaNia.Kernel.WX.Commands
         dialog.IsSizable = true;
         dialog.IsCancelButtonVisible = false;
         // The wait cursor is reset before the modal dialog is shown.
-        Cursor.Current = Cursors.Default;
+        Cursor.Current = System.Windows.Forms.Cursors.Default;
         dialog.ShowDialog();
       }
 	}

@@ -15,7 +15,6 @@ namespace ZalsaNia.Kernel.WX.Dialogs
     using ZalsaNia.Kernel.WX.Docking;
     using ZalsaNia.Kernel.WX.Drawing;
     using ZalsaNia.Kernel.WX.Win32;
-    using Label = ZalsaNia.Kernel.WX.Controls.Label;
     using Color = System.Drawing.Color;
     using Environment = System.Environment;
     using Font = System.Drawing.Font;
@@ -1250,7 +1249,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
             if (this.dragState == DragState.Moving)
             {
                 this.dragState = DragState.None;
-                this.Cursor = Cursors.Default;
+                this.Cursor = System.Windows.Forms.Cursors.Default;
                 this.hotSide = DockingState.None;
 
                 this.SetDockingState(DockingState.Floating, true);
@@ -1272,15 +1271,15 @@ namespace ZalsaNia.Kernel.WX.Dialogs
                     isBottomResize = true;
 
                 if ((isTopResize && isLeftResize) || (isBottomResize && isRightResize))
-                    this.Cursor = Cursors.SizeNWSE;
+                    this.Cursor = System.Windows.Forms.Cursors.SizeNWSE;
                 else if ((isTopResize && isRightResize) || (isBottomResize && isLeftResize))
-                    this.Cursor = Cursors.SizeNESW;
+                    this.Cursor = System.Windows.Forms.Cursors.SizeNESW;
                 else if (isTopResize || isBottomResize)
-                    this.Cursor = Cursors.SizeNS;
+                    this.Cursor = System.Windows.Forms.Cursors.SizeNS;
                 else if (isLeftResize || isRightResize)
-                    this.Cursor = Cursors.SizeWE;
+                    this.Cursor = System.Windows.Forms.Cursors.SizeWE;
                 else
-                    this.Cursor = Cursors.Default;
+                    this.Cursor = System.Windows.Forms.Cursors.Default;
             }
             else
             {
@@ -1333,13 +1332,13 @@ namespace ZalsaNia.Kernel.WX.Dialogs
             if (this.FormBorderStyle != FormBorderStyle.None)
                 return;
 
-            this.Cursor = Cursors.Default;
+            this.Cursor = System.Windows.Forms.Cursors.Default;
         }
 
         private void DialogBoxContainer_MouseUp(object sender, MouseEventArgs e)
         {
             this.dragState = DragState.None;
-            this.Cursor = Cursors.Default;
+            this.Cursor = System.Windows.Forms.Cursors.Default;
         }
 
         private void DialogBoxContainer_MouseDoubleClick(object sender, MouseEventArgs e)

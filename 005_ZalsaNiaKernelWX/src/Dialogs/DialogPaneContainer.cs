@@ -754,13 +754,13 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 				// left button is no longer down.
 				case ResizingState.Waiting:
 					this.resizingState = ResizingState.None;
-					this.Cursor = Cursors.Default;
+					this.Cursor = System.Windows.Forms.Cursors.Default;
 					break;
 				case ResizingState.Dragging:
 					if (Control.MouseButtons != MouseButtons.Left)
 					{
 						this.resizingState = ResizingState.None;
-						this.Cursor = Cursors.Default;
+						this.Cursor = System.Windows.Forms.Cursors.Default;
 					}
 					break;
 				case ResizingState.None:
@@ -776,13 +776,13 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 			{
 				case ResizingState.Waiting:
 					this.resizingState = ResizingState.None;
-					this.Cursor = Cursors.Default;
+					this.Cursor = System.Windows.Forms.Cursors.Default;
 					break;
 				case ResizingState.Dragging:
 					if (Control.MouseButtons != MouseButtons.Left)
 					{
 						this.resizingState = ResizingState.None;
-						this.Cursor = Cursors.Default;
+						this.Cursor = System.Windows.Forms.Cursors.Default;
 					}
 					break;
 				case ResizingState.None:
@@ -804,17 +804,17 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 					if ((e.Button == MouseButtons.None) && (x > this.DialogPane.Right - this.ResizeZoneWidth))
 					{
 						this.resizingState = ResizingState.Waiting;
-						this.Cursor = Cursors.SizeWE;
+						this.Cursor = System.Windows.Forms.Cursors.SizeWE;
 					}
 					break;
 				case ResizingState.Waiting:
 					if ((e.Button != MouseButtons.None) || (x < this.DialogPane.Right - this.ResizeZoneWidth))
 					{
 						this.resizingState = ResizingState.None;
-						this.Cursor = Cursors.Default;
+						this.Cursor = System.Windows.Forms.Cursors.Default;
 					}
 					else
-						this.Cursor = Cursors.SizeWE;
+						this.Cursor = System.Windows.Forms.Cursors.SizeWE;
 					break;
 				case ResizingState.Dragging:
 					// Each move while dragging only starts the timer; the width is applied on the
@@ -824,7 +824,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 					else
 					{
 						this.resizingState = ResizingState.None;
-						this.Cursor = Cursors.Default;
+						this.Cursor = System.Windows.Forms.Cursors.Default;
 					}
 					break;
 				default:
@@ -860,7 +860,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 				case ResizingState.Dragging:
 					// If user clicked to fast, cancel resizing mode
 					this.resizingState = ResizingState.None;
-					this.Cursor = Cursors.Default;
+					this.Cursor = System.Windows.Forms.Cursors.Default;
 					break;
 				case ResizingState.None:
 					break;
@@ -880,7 +880,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 					if (e.Button == MouseButtons.Left)
 					{
 						this.resizingState = ResizingState.None;
-						this.Cursor = Cursors.Default;
+						this.Cursor = System.Windows.Forms.Cursors.Default;
 						this.resizingTimer.Enabled = false;
 						// Unhooked here so the next MouseDown does not add the handler again.
 						this.resizingTimer.Tick -= this.DynamicResize;

@@ -944,7 +944,7 @@ namespace ZalsaNia.Kernel.WX.Documents {
         // selectionStart dépasse la longueur du texte
       }
 
-      Cursor.Current = Cursors.Default;
+      Cursor.Current = System.Windows.Forms.Cursors.Default;
 
       this.isChangingText = false;
     }

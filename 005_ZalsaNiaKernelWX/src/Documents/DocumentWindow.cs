@@ -185,21 +185,21 @@ namespace ZalsaNia.Kernel.WX.Documents
 					{
 					dynamicMode = DocumentWindow.DynamicMode.HoveringDragBorders;
 					originalCursor = Cursor.Current;
-					dragCursor = Cursors.SizeAll;
+					dragCursor = System.Windows.Forms.Cursors.SizeAll;
 					Cursor.Current = dragCursor;
 					}
 				else if (vertical)
 					{
 					dynamicMode = DocumentWindow.DynamicMode.HoveringDragBorders;
 					originalCursor = Cursor.Current;
-					dragCursor = Cursors.SizeWE;
+					dragCursor = System.Windows.Forms.Cursors.SizeWE;
 					Cursor.Current = dragCursor;
 					}
 				else if (horizontal)
 					{
 					dynamicMode = DocumentWindow.DynamicMode.HoveringDragBorders;
 					originalCursor = Cursor.Current;
-					dragCursor = Cursors.SizeNS;
+					dragCursor = System.Windows.Forms.Cursors.SizeNS;
 					Cursor.Current = dragCursor;
 					}
 				else

@@ -20,7 +20,7 @@ namespace ZalsaNia.Kernel.WX.Pdm
   /// Provides a control that can be used to browse through resources such as favorites or templates
   /// </summary>
   [ToolboxItem(true)]
-  public abstract class ResourceExplorer : Controls.UserControl, ITreeViewContainer
+  public abstract class ResourceExplorer : ZalsaNia.Kernel.WX.Controls.UserControl, ITreeViewContainer
   {
 		#region Events
 		/// <summary>
@@ -85,7 +85,7 @@ namespace ZalsaNia.Kernel.WX.Pdm
     /// <summary>
     /// Spliting panel
     /// </summary>
-    private Controls.SplitContainer splitContainer1;
+    private ZalsaNia.Kernel.WX.Controls.SplitContainer splitContainer1;
     /// <summary>
     /// List of files
     /// </summary>

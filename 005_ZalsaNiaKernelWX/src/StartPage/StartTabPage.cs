@@ -1719,7 +1719,7 @@ namespace ZalsaNia.Kernel.WX.StartPage
       {
         UpdateHoveredDocument(e);
       }
-      Cursor cursor = Cursors.Default;
+      Cursor cursor = System.Windows.Forms.Cursors.Default;
 
       // Handle hover link
       Link oldHovered = hoveredLink;
@@ -1738,23 +1738,23 @@ namespace ZalsaNia.Kernel.WX.StartPage
           if (x - DpiHelper.MultiplyByScaleFactor(5) < location.X && location.X < x + DpiHelper.MultiplyByScaleFactor(5))
           {
             dragState = DragState.VerticalHovered;
-            cursor = Cursors.SizeWE;
+            cursor = System.Windows.Forms.Cursors.SizeWE;
           }
           else if (y1 - DpiHelper.MultiplyByScaleFactor(5) < location.Y && location.Y < y1 + DpiHelper.MultiplyByScaleFactor(5))
           {
             dragState = DragState.TopHorizontalHovered;
-            cursor = Cursors.SizeNS;
+            cursor = System.Windows.Forms.Cursors.SizeNS;
           }
           else if (y2 - DpiHelper.MultiplyByScaleFactor(5) < location.Y && location.Y < y2 + DpiHelper.MultiplyByScaleFactor(5))
           {
             dragState = DragState.BottomHorizontalHovered;
-            cursor = Cursors.SizeNS;
+            cursor = System.Windows.Forms.Cursors.SizeNS;
           }
           break;
         case DragState.VerticalHovered:
           if (x - DpiHelper.MultiplyByScaleFactor(5) < location.X && location.X < x + DpiHelper.MultiplyByScaleFactor(5))
           {
-            cursor = Cursors.SizeWE;
+            cursor = System.Windows.Forms.Cursors.SizeWE;
           }
           else
           {
@@ -1764,7 +1764,7 @@ namespace ZalsaNia.Kernel.WX.StartPage
         case DragState.TopHorizontalHovered:
           if (y1 - DpiHelper.MultiplyByScaleFactor(5) < location.Y && location.Y < y1 + DpiHelper.MultiplyByScaleFactor(5))
           {
-            cursor = Cursors.SizeNS;
+            cursor = System.Windows.Forms.Cursors.SizeNS;
           }
           else
           {
@@ -1774,7 +1774,7 @@ namespace ZalsaNia.Kernel.WX.StartPage
         case DragState.BottomHorizontalHovered:
           if (y2 - DpiHelper.MultiplyByScaleFactor(5) < location.Y && location.Y < y2 + DpiHelper.MultiplyByScaleFactor(5))
           {
-            cursor = Cursors.SizeNS;
+            cursor = System.Windows.Forms.Cursors.SizeNS;
           }
           else
           {
@@ -1782,7 +1782,7 @@ namespace ZalsaNia.Kernel.WX.StartPage
           }
           break;
         case DragState.VerticalDragging:
-          cursor = Cursors.SizeWE;
+          cursor = System.Windows.Forms.Cursors.SizeWE;
           {
             int dx = location.X - prevLocation.X;
             int newx = x + dx;
@@ -1803,7 +1803,7 @@ namespace ZalsaNia.Kernel.WX.StartPage
           }
           break;
         case DragState.TopHorizontalDragging:
-          cursor = Cursors.SizeNS;
+          cursor = System.Windows.Forms.Cursors.SizeNS;
           {
             int dy = location.Y - prevLocation.Y;
             int newy = recentProjsTop + dy;
@@ -1821,7 +1821,7 @@ namespace ZalsaNia.Kernel.WX.StartPage
           }
           break;
         case DragState.BottomHorizontalDragging:
-          cursor = Cursors.SizeNS;
+          cursor = System.Windows.Forms.Cursors.SizeNS;
           {
             int dy = location.Y - prevLocation.Y;
             int newH = recentProjsHeight + dy;
@@ -1854,7 +1854,7 @@ namespace ZalsaNia.Kernel.WX.StartPage
           {
             if (docLink.PinBounds.Contains(e.Location))
             {
-              cursor = Cursors.Hand;
+              cursor = System.Windows.Forms.Cursors.Hand;
               if (docLink.PinBitmapState != ItemState.Hot)
               {
                 docLink.PinBitmapState = ItemState.Hot;
@@ -1876,14 +1876,14 @@ namespace ZalsaNia.Kernel.WX.StartPage
           if (link.Bounds.Contains(e.Location))
           {
             hoveredLink = link;
-            cursor = Cursors.Hand;
+            cursor = System.Windows.Forms.Cursors.Hand;
             break;
           }
         }
       }
-      // Cursors.Hand is applied through the Win32 system hand cursor instead of the Cursor
+      // System.Windows.Forms.Cursors.Hand is applied through the Win32 system hand cursor instead of the Cursor
       // property. Every other cursor is set through the property.
-      if (cursor != Cursors.Hand)
+      if (cursor != System.Windows.Forms.Cursors.Hand)
       {
         Cursor = cursor;
       }
@@ -2433,7 +2433,7 @@ namespace ZalsaNia.Kernel.WX.StartPage
       }
       try
       {
-        Cursor.Current = Cursors.WaitCursor;
+        Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
         IDocumentItem docItem = pdmClient.SearchObjectInVault(selectedDocument) as IDocumentItem;
         if (docItem == null)
         {

@@ -1328,7 +1328,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Controls
         public void UpdateContent()
         {
             Cursor oldCurrentCursor = Cursor.Current;
-            Cursor.Current = Cursors.WaitCursor;
+            Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 
             object currentRevision = null;
             if ((this.DataGridView.Rows.Count != 0) && (this.DataGridView.SelectedCells.Count != 0))
@@ -1703,7 +1703,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Controls
             this.myDraggedColumn = null;
             // Leaving the control cancels any pending column drag.
             this.myDraggedRow = null;
-            Cursor.Current = Cursors.Default;
+            Cursor.Current = System.Windows.Forms.Cursors.Default;
         }
 
         protected override void OnKeyDown(KeyEventArgs e)
@@ -1716,7 +1716,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Controls
                 // Escape also cancels a pending column drag.
                 this.myDraggedColumn = null;
                 this.myDraggedRow = null;
-                Cursor.Current = Cursors.Default;
+                Cursor.Current = System.Windows.Forms.Cursors.Default;
             }
         }
 
@@ -1817,7 +1817,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Controls
 
                 this.myDraggedColumn = null;
                 this.myDraggedRow = null;
-                Cursor.Current = Cursors.Default;
+                Cursor.Current = System.Windows.Forms.Cursors.Default;
             }
             else if (e.Data.GetData(typeof(HierarchicalTreeNode)) is HierarchicalTreeNode)
             {
@@ -1971,7 +1971,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Controls
                 this.myDraggedColumn = null;
                 this.myDraggedRow = null;
 
-                Cursor.Current = Cursors.Default;
+                Cursor.Current = System.Windows.Forms.Cursors.Default;
                 return;
             }
 
@@ -1991,7 +1991,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Controls
                 this.myDraggedColumn = null;
                 this.myDraggedRow = null;
 
-                Cursor.Current = Cursors.Default;
+                Cursor.Current = System.Windows.Forms.Cursors.Default;
             }
         }
 
@@ -2139,7 +2139,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Controls
 
             this.myDraggedColumn = null;
             this.myDraggedRow = null;
-            Cursor.Current = Cursors.Default;
+            Cursor.Current = System.Windows.Forms.Cursors.Default;
         }
 
         private void treeView_AfterSelect(object sender, TreeViewEventArgs e)

@@ -215,7 +215,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
         // open and nothing is reported.
         try
         {
-          Cursor.Current = Cursors.WaitCursor;
+          Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
           IProject project = projectsManager.GetSelectedProject();
           // Returning here skips resetting the cursor, so the wait cursor stays shown.
           if (project == null)

@@ -18,7 +18,7 @@ using String = System.String;
 
 namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
 {
-	public partial class ProjectsManager : Controls.UserControl
+	public partial class ProjectsManager : ZalsaNia.Kernel.WX.Controls.UserControl
 	{
     public bool
     ShowsPreviewIcon
@@ -102,7 +102,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
     {
       this.displayedProperties = new PdmPropertyDefinitionList ();
 
-      List<Controls.PdmHierarchicalColumnDefinition> columnDefinitions = this.hierarchicalControl.GetColumnDefinitionsFromConfig ();
+      List<ZalsaNia.Kernel.WX.Controls.PdmHierarchicalColumnDefinition> columnDefinitions = this.hierarchicalControl.GetColumnDefinitionsFromConfig ();
 
       // With no saved column configuration, only part number, customer and creation date are
       // shown, in the order they appear in ColumnPropertyDefinitions.
@@ -122,7 +122,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
       {
         this.displayedProperties = new PdmPropertyDefinitionList ();
 
-        foreach (Controls.PdmHierarchicalColumnDefinition columnDefinition in columnDefinitions)
+        foreach (ZalsaNia.Kernel.WX.Controls.PdmHierarchicalColumnDefinition columnDefinition in columnDefinitions)
         {
           // The tree's own name column is saved under this id; it is skipped here because the Name
           // column is always added first, separately, below.
@@ -147,16 +147,16 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
         }
       }
 
-      Controls.HierarchicalColumnDefinitionList hierarchicalColumnDefinitions = new Controls.HierarchicalColumnDefinitionList ();
+      ZalsaNia.Kernel.WX.Controls.HierarchicalColumnDefinitionList hierarchicalColumnDefinitions = new ZalsaNia.Kernel.WX.Controls.HierarchicalColumnDefinitionList ();
 
       {
         IPdmPropertyDefinition propertyDefinition = PdmClientStore.CurrentPdmClient.FindPropertyDefinition (UniversalPropertyDefinitions.Name.Id);
-        hierarchicalColumnDefinitions.Add (new Controls.PdmHierarchicalColumnDefinition (propertyDefinition));
+        hierarchicalColumnDefinitions.Add (new ZalsaNia.Kernel.WX.Controls.PdmHierarchicalColumnDefinition (propertyDefinition));
       }
 
       foreach (IPdmPropertyDefinition propertyDefinition in this.displayedProperties)
       {
-        hierarchicalColumnDefinitions.Add (new Controls.PdmHierarchicalColumnDefinition (propertyDefinition));
+        hierarchicalColumnDefinitions.Add (new ZalsaNia.Kernel.WX.Controls.PdmHierarchicalColumnDefinition (propertyDefinition));
       }
 
       this.hierarchicalControl.DeclareColumns (hierarchicalColumnDefinitions, false);
@@ -175,31 +175,31 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
           this.AddOpenProjectIconsBarItem ();
         }
 
-        List<Controls.IconsBarItem> iconsBarItems = new List<Controls.IconsBarItem> ();
+        List<ZalsaNia.Kernel.WX.Controls.IconsBarItem> iconsBarItems = new List<ZalsaNia.Kernel.WX.Controls.IconsBarItem> ();
 
         if (this.showsTemplateProjectsIcon)
         {
-          this.iconsBarItemShowTemplates = new Controls.IconsBarItem ();
+          this.iconsBarItemShowTemplates = new ZalsaNia.Kernel.WX.Controls.IconsBarItem ();
           this.iconsBarItemShowTemplates.Text = this.projectType == ProjectType.WorkingProject ? Resources.Manager.GetString ("Show Template Projects") : Resources.Manager.GetString ("Show Template Libraries");
-          this.iconsBarItemShowTemplates.ImageResource = new Controls.IconsBarItem.ImageResourceInfo (typeof (ProjectsManager).FullName, this.projectType == ProjectType.WorkingProject ? "ShowTemplateProjects" : "ShowTemplateLibraries");
+          this.iconsBarItemShowTemplates.ImageResource = new ZalsaNia.Kernel.WX.Controls.IconsBarItem.ImageResourceInfo (typeof (ProjectsManager).FullName, this.projectType == ProjectType.WorkingProject ? "ShowTemplateProjects" : "ShowTemplateLibraries");
           this.iconsBarItemShowTemplates.Click += new EventHandler (this.iconsBarItemShowTemplates_Click);
           iconsBarItems.Add (this.iconsBarItemShowTemplates);
         }
 
         if (this.showsArchivedProjectsIcon)
         {
-          this.iconsBarItemShowArchived = new Controls.IconsBarItem ();
+          this.iconsBarItemShowArchived = new ZalsaNia.Kernel.WX.Controls.IconsBarItem ();
           this.iconsBarItemShowArchived.Text = Resources.Manager.GetString ("Show Archived Projects");
-          this.iconsBarItemShowArchived.ImageResource = new Controls.IconsBarItem.ImageResourceInfo (typeof (ProjectsManager).FullName, "ShowArchivedProjects");
+          this.iconsBarItemShowArchived.ImageResource = new ZalsaNia.Kernel.WX.Controls.IconsBarItem.ImageResourceInfo (typeof (ProjectsManager).FullName, "ShowArchivedProjects");
           this.iconsBarItemShowArchived.Click += new EventHandler (this.iconsBarItemShowArchived_Click);
           iconsBarItems.Add (this.iconsBarItemShowArchived);
         }
 
         if (this.showsProjectsIcon)
         {
-          this.iconsBarItemShowProjects = new Controls.IconsBarItem ();
+          this.iconsBarItemShowProjects = new ZalsaNia.Kernel.WX.Controls.IconsBarItem ();
           this.iconsBarItemShowProjects.Text = Resources.Manager.GetString ("Show Projects");
-          this.iconsBarItemShowProjects.ImageResource = new Controls.IconsBarItem.ImageResourceInfo (typeof (ProjectsManager).FullName, "ShowProjects");
+          this.iconsBarItemShowProjects.ImageResource = new ZalsaNia.Kernel.WX.Controls.IconsBarItem.ImageResourceInfo (typeof (ProjectsManager).FullName, "ShowProjects");
           this.iconsBarItemShowProjects.Click += new EventHandler (this.iconsBarItemShowProjects_Click);
           this.iconsBarItemShowProjects.CheckedChanged += new EventHandler (this.IconsBarItemShowProjects_CheckedChanged);
           iconsBarItems.Add (this.iconsBarItemShowProjects);
@@ -466,7 +466,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
             {
               standardProjectsNodeValues.AddRange (isbn10Values);
             }
-            Controls.HierarchicalNode standardProjectsNode = this.MakeNode (project, standardProjectsNodeValues, GetShortcutIconIndex (project.IsInReadOnlyProjectAndModificationNotAllowed));
+            ZalsaNia.Kernel.WX.Controls.HierarchicalNode standardProjectsNode = this.MakeNode (project, standardProjectsNodeValues, GetShortcutIconIndex (project.IsInReadOnlyProjectAndModificationNotAllowed));
 
             // Deleted standard templates go under the recycle bin rather than the standard
             // templates folder.
@@ -489,12 +489,12 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
       this.MakeNodes (null, this.GetChildren (this.rootProject), true);
     }
 
-    private Controls.HierarchicalNode
+    private ZalsaNia.Kernel.WX.Controls.HierarchicalNode
     MakeNode (Object inKey, List<Object> inValues, Int32 inImageIndex)
     {
       // Double-click expansion and the state image are applied here so every node built by this
       // class behaves the same way.
-      Controls.HierarchicalNode hierarchicalNode = new Controls.HierarchicalNode (inKey, inValues, inImageIndex);
+      ZalsaNia.Kernel.WX.Controls.HierarchicalNode hierarchicalNode = new ZalsaNia.Kernel.WX.Controls.HierarchicalNode (inKey, inValues, inImageIndex);
       hierarchicalNode.DoesDoubleClickExpand = true;
       this.UpdateStateImageIndex (hierarchicalNode);
       return hierarchicalNode;

@@ -795,7 +795,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
 
             var contextStrip = subItem.Owner as System.Windows.Forms.ContextMenuStrip;
 
-            var selectedColumn = contextStrip.Tag as Controls.DataGridViewColumn;
+            var selectedColumn = contextStrip.Tag as ZalsaNia.Kernel.WX.Controls.DataGridViewColumn;
 
             if (selectedColumn != null)
             {

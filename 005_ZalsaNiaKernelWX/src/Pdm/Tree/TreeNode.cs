@@ -13,7 +13,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Tree
 	/// <summary>
 	/// Describes a node in a tree view representing PDM structural entity.
 	/// </summary>
-	public abstract class TreeNode : Controls.TreeNode
+	public abstract class TreeNode : ZalsaNia.Kernel.WX.Controls.TreeNode
 	{
 		/// <summary>
 		/// Hides the base property so callers get the PDM tree view, or null when the node sits in

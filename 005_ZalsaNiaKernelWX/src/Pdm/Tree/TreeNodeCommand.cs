@@ -308,7 +308,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Tree
 			{
 				this.selectedNodes = new List<WeakReference>();
 
-				foreach( Controls.TreeNode tn in ( treeView.SelectedNodes ) )
+				foreach( ZalsaNia.Kernel.WX.Controls.TreeNode tn in ( treeView.SelectedNodes ) )
 				{
 					// Only PDM tree nodes are kept; other node types in the selection are dropped.
 					TreeNode selectedTreeNode = tn as TreeNode;

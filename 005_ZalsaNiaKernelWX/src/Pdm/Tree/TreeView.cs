@@ -14,7 +14,7 @@ using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.Menus;
 using ZalsaNia.Kernel.WX.Win32;
-using Application = ZalsaNia.Kernel.WX.Applications.Application;
+using Application = ZalsaNia.Kernel.WX.Application;
 using Bitmap = System.Drawing.Bitmap;
 using Font = System.Drawing.Font;
 using Color = System.Drawing.Color;
@@ -27,7 +27,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Tree
     /// and documents according to Pdm options.
     /// </summary>
     [ToolboxItem(false)]
-    public class TreeView : Controls.TreeView
+    public class TreeView : ZalsaNia.Kernel.WX.Controls.TreeView
     {
         /// <summary>
         /// The overlay bitmaps are loaded once and shared by every tree. The pending-approval
@@ -36,11 +36,11 @@ namespace ZalsaNia.Kernel.WX.Pdm.Tree
         static TreeView()
         {
             treeViewContainers = new List<ITreeViewContainer>();
-            neededRedirectionBitmap = ResourceDictionary.GetResourceBitmap(typeof(TreeView), "NeededRedirection", Controls.TreeNode.DefaultImageSize);
-            neededTrueModificationRedirection = ResourceDictionary.GetResourceBitmap(typeof(TreeView), "NeededTrueModificationRedirection", Controls.TreeNode.DefaultImageSize);
-            pendingApprovalBitmap = ResourceDictionary.GetResourceBitmap(typeof(Resources), "PendingApproval", Controls.TreeNode.DefaultImageSize);
-            synchronizationsBitmap = ResourceDictionary.GetResourceBitmap(typeof(TreeView), "Synchronizations", Controls.TreeNode.DefaultImageSize);
-            readOnlyBitmap = ResourceDictionary.GetResourceBitmap(typeof(TreeView), "ReadOnly", Controls.TreeNode.DefaultImageSize);
+            neededRedirectionBitmap = ResourceDictionary.GetResourceBitmap(typeof(TreeView), "NeededRedirection", ZalsaNia.Kernel.WX.Controls.TreeNode.DefaultImageSize);
+            neededTrueModificationRedirection = ResourceDictionary.GetResourceBitmap(typeof(TreeView), "NeededTrueModificationRedirection", ZalsaNia.Kernel.WX.Controls.TreeNode.DefaultImageSize);
+            pendingApprovalBitmap = ResourceDictionary.GetResourceBitmap(typeof(Resources), "PendingApproval", ZalsaNia.Kernel.WX.Controls.TreeNode.DefaultImageSize);
+            synchronizationsBitmap = ResourceDictionary.GetResourceBitmap(typeof(TreeView), "Synchronizations", ZalsaNia.Kernel.WX.Controls.TreeNode.DefaultImageSize);
+            readOnlyBitmap = ResourceDictionary.GetResourceBitmap(typeof(TreeView), "ReadOnly", ZalsaNia.Kernel.WX.Controls.TreeNode.DefaultImageSize);
         }
 
         public static List<ITreeViewContainer> TreeViewContainers => treeViewContainers;
@@ -54,7 +54,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Tree
         {
             ImageList theImageList = new ImageList();
 
-            theImageList.ImageSize = Controls.TreeNode.DefaultImageSize;
+            theImageList.ImageSize = ZalsaNia.Kernel.WX.Controls.TreeNode.DefaultImageSize;
             theImageList.ColorDepth = ColorDepth.Depth32Bit;
 
             AddStateIcon("New.ico", theImageList);
@@ -1059,7 +1059,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Tree
             //force the selection to change if you right-click on the treeNode
             if ((e.Button == MouseButtons.Right) && (SelectedNode != null) && (Control.ModifierKeys == Keys.None))
             {
-                Controls.TreeNode theSelectedNode = GetNodeAt(e.X, e.Y) as Controls.TreeNode;
+                ZalsaNia.Kernel.WX.Controls.TreeNode theSelectedNode = GetNodeAt(e.X, e.Y) as ZalsaNia.Kernel.WX.Controls.TreeNode;
 
                 if (theSelectedNode != null && theSelectedNode != SelectedNode)
                     base.SelectedNode = theSelectedNode;

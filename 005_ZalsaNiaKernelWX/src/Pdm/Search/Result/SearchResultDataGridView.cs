@@ -966,7 +966,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Search.Result
         public void UpdateContent()
         {
             Cursor currentCursor = Cursor.Current;
-            Cursor.Current = Cursors.WaitCursor;
+            Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
             this.UpdateContent(this.SelectedMinorRevisionId);
             Cursor.Current = currentCursor;
         }
@@ -1371,7 +1371,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Search.Result
             base.OnMouseLeave(e);
             // Leaving the control or pressing Escape abandons a column drag.
             this.draggedColumn = null;
-            Cursor.Current = Cursors.Default;
+            Cursor.Current = System.Windows.Forms.Cursors.Default;
         }
 
         protected override void OnKeyDown(KeyEventArgs e)
@@ -1380,7 +1380,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Search.Result
             if (e.KeyCode == Keys.Escape)
             {
                 this.draggedColumn = null;
-                Cursor.Current = Cursors.Default;
+                Cursor.Current = System.Windows.Forms.Cursors.Default;
             }
         }
 
@@ -1416,7 +1416,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Search.Result
             }
             if (this.UnDragableColumns.Contains(column)) { return; }
             // The resize cursor means the user is resizing the column, not dragging it.
-            if (Cursor.Current == Cursors.SizeWE) { return; }
+            if (Cursor.Current == System.Windows.Forms.Cursors.SizeWE) { return; }
 
             // Grid reordering is switched off during a drag, so the drop goes to the group zone.
             // MouseUp switches it back on.
@@ -1470,7 +1470,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Search.Result
                 this.GroupingColumns.Add(this.draggedColumn);
                 this.UpdateContent();
                 this.draggedColumn = null;
-                Cursor.Current = Cursors.Default;
+                Cursor.Current = System.Windows.Forms.Cursors.Default;
             }
         }
 
@@ -1617,7 +1617,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Search.Result
                 this.UpdateContent();
             }
             this.draggedColumn = null;
-            Cursor.Current = Cursors.Default;
+            Cursor.Current = System.Windows.Forms.Cursors.Default;
         }
 
         /// <summary>
@@ -2164,7 +2164,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Search.Result
             if (this.foundRevisionIds == null) { return; }
 
             Cursor currentCursor = Cursor.Current;
-            Cursor.Current = Cursors.WaitCursor;
+            Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
             try
             {
                 this.foundRevisionIds.Clear();
