@@ -2141,6 +2141,23 @@ namespace ZalsaNia.Kernel.WX
         }
 
         /// <summary>
+        /// Leaves the application's messages alone (<see cref="SX.UI.Application.AreMessagesLocked"/>) until the
+        /// matching <see cref="UnlockMessages"/>, while another process is being started; the calls nest.
+        /// </summary>
+        public static void LockMessages()
+        {
+            SX.UI.Application.LockPainting();
+        }
+
+        /// <summary>
+        /// Ends a <see cref="LockMessages"/>.
+        /// </summary>
+        public static void UnlockMessages()
+        {
+            SX.UI.Application.UnlockPainting();
+        }
+
+        /// <summary>
         /// Asks application restart to be done on application idle.
         /// </summary>
         public static void RestartOnIdle()

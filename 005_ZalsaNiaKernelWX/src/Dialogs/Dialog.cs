@@ -170,7 +170,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 		{
 			get
 			{
-				if (Command.UndoType == UndoType.None)
+				if (Command.UndoType == CommandUndoType.None)
 					return false;
 				else if (_firstSequenceName != null)
 					return true;

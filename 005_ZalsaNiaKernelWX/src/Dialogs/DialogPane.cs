@@ -23,6 +23,7 @@ using ZalsaNia.Kernel.WX.Views;
 using Guid = System.Guid;
 using Math = System.Math;
 using View = ZalsaNia.Kernel.WX.Views.View;
+using MenuCommand = ZalsaNia.Kernel.WX.Commands.MenuCommand;
 
 namespace ZalsaNia.Kernel.WX.Dialogs
 {
@@ -324,7 +325,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
             }
 
             // While painting is locked, the pane only schedules a repaint and defers the layout.
-            if (Application.IsPaintingLocked)
+            if (SX.UI.Application.IsPaintingLocked)
             {
                 Invalidate();
                 return;
@@ -339,7 +340,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 
             // Layout is always done by the outermost layout control, so a nested pane forwards the
             // request instead of laying itself out.
-            ILayoutControl layoutControl = Tools.SearchTopMostLayoutControl(this);
+            ILayoutControl layoutControl = ZalsaNia.Kernel.WX.Controls.Tools.SearchTopMostLayoutControl(this);
             if (layoutControl == this)
             {
                 UpdateLayout();
@@ -1086,7 +1087,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
                 return;
             }
 
-            if (Application.IsPaintingLocked)
+            if (SX.UI.Application.IsPaintingLocked)
             {
                 Invalidate();
                 return;
@@ -1344,7 +1345,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
                 return;
             }
 
-            if (Application.IsPaintingLocked)
+            if (SX.UI.Application.IsPaintingLocked)
             {
                 Invalidate();
                 return;

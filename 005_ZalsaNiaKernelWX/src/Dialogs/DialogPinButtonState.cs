@@ -10,6 +10,11 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 		Pinned = 1,
 
 		/// <summary>Indicates the not pinned state of the "Pin" button.</summary>
-		NotPinned = 2
+		NotPinned = 2,
+
+		/// <summary>
+		/// The same as <see cref="None"/>: the dialog defines no pin state, so it has no pin button.
+		/// </summary>
+		Undefined = None
 	}
 }

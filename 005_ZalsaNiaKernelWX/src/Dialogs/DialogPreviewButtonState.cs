@@ -10,6 +10,11 @@ namespace ZalsaNia.Kernel.WX.Dialogs
       Checked = 1,
 
       /// <summary>Indicates the not checked state of the "preview" button.</summary>
-      Unchecked = 2
+      Unchecked = 2,
+
+      /// <summary>
+      /// The same as <see cref="None"/>: the dialog has no preview button.
+      /// </summary>
+      Undefined = None
    }
 }

@@ -374,8 +374,8 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 					// background top colour for both ends.
 					if (dialog is DialogBox)
 					{
-						GradientTopColor = Renderer.GradientTopColor;
-						GradientBottomColor = Renderer.GradientBottomColor;
+						GradientTopColor = ZalsaNia.Kernel.WX.Drawing.Renderer.GradientTopColor;
+						GradientBottomColor = ZalsaNia.Kernel.WX.Drawing.Renderer.GradientBottomColor;
 					}
 					else
 					{

@@ -51,7 +51,7 @@ namespace ZalsaNia.Kernel.WX.EnhancedContainers
                 requiredValueMessage = "This field requires a value.";
             }
 
-            Application.Idle += Application_Idle;
+            System.Windows.Forms.Application.Idle += Application_Idle;
 		}
         public static int ErrorIconWidth;
 

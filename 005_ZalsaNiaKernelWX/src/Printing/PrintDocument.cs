@@ -412,7 +412,7 @@ namespace ZalsaNia.Kernel.WX.Printing
                 }
 
                 // If evaluation mode draw watermarks
-                if (LicenseManager.Status != ProtectionStatus.LicensedVersion && !Application.IsViewerApplication && PdmClientStore.ClientMode != PdmClientMode.Direct)
+                if (LicenseManager.Status != ProtectionStatus.LicensedVersion && !SX.UI.Application.IsViewerApplication && PdmClientStore.ClientMode != PdmClientMode.Direct)
                 {
                     string txt = Application.FullName + " - " + Resources.Manager.GetString("EVALUATION VERSION");
                     Rectangle rect = e.PageBounds;
