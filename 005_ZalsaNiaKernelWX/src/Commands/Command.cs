@@ -23,6 +23,8 @@ namespace ZalsaNia.Kernel.WX.Commands
 	{
 		#region Fields
 
+		private Type nextCommandType;
+
 		/// <summary>
 		/// Running commands, the active one last.
 		/// </summary>
@@ -338,11 +340,13 @@ namespace ZalsaNia.Kernel.WX.Commands
 		}
 
 		/// <summary>
-		/// Gets the type of the command started once this one is accepted.
+		/// Gets or sets the type of the command started once this one is accepted; a proposal command sets
+		/// it to the command it proposes.
 		/// </summary>
 		protected internal virtual Type NextCommandType
 		{
-			get { return null; }
+			get { return nextCommandType; }
+			set { nextCommandType = value; }
 		}
 
 		/// <summary>

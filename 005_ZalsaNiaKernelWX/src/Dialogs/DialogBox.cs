@@ -16,6 +16,7 @@ using Trace = ZalsaNia.Kernel.SX.Diagnostics.Trace;
 using Color = System.Drawing.Color;
 using Icon = System.Drawing.Icon;
 using Math = System.Math;
+using MenuCommand = ZalsaNia.Kernel.WX.Commands.MenuCommand;
 
 namespace ZalsaNia.Kernel.WX.Dialogs
 {
@@ -852,7 +853,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 
 				// Stores Cancel on the dialog itself because no container ever ran to carry the
 				// result back.
-				this.dialogResult = result;
+				this._dialogResult = result;
 			}
 			else if (this.parentDialogHandle != IntPtr.Zero)
 			{

@@ -10,6 +10,11 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 		Normal,
 
 		/// <summary>Indicates a form with a border like a pane.</summary>
-		Pane
+		Pane,
+
+		/// <summary>
+		/// The borderless container fitted to the dialog (DialogBox.ShowFitted): the same as <see cref="None"/>.
+		/// </summary>
+		Fitted = None
 	}
 }

@@ -14,6 +14,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
     using ZalsaNia.Kernel.WX.Controls;
     using ZalsaNia.Kernel.WX.Docking;
     using ZalsaNia.Kernel.WX.Drawing;
+    using Application = ZalsaNia.Kernel.WX.Application;
     using ZalsaNia.Kernel.WX.Win32;
     using Color = System.Drawing.Color;
     using Environment = System.Environment;
@@ -391,7 +392,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
                 this.labelTitle.Visible = false;
 
             if (closeButton != null)
-                this.closeButton.IsShown = false;
+                this.closeButton.Visible = false;
 
             this.DialogBox.Dock = DockStyle.Fill;
             this.Bounds = inBounds;
@@ -422,7 +423,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
             }
             else
             {
-                this.closeButton.IsShown = true;
+                this.closeButton.Visible = true;
             }
 
             if (this.labelTitle == null)

@@ -12,6 +12,7 @@ namespace ZalsaNia.Kernel.WX.Documents {
   using ZalsaNia.Kernel.TX.Pdm;
   using ZalsaNia.Kernel.WX.Controls;
   using ZalsaNia.Kernel.WX.Drawing;
+  using Application = ZalsaNia.Kernel.WX.Application;
   using SXUI=ZalsaNia.Kernel.SX.UI;
   using Trace=ZalsaNia.Kernel.SX.Diagnostics.Trace;
   using DataGridView = System.Windows.Forms.DataGridView;

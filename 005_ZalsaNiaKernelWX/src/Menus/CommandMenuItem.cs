@@ -6,6 +6,7 @@ namespace ZalsaNia.Kernel.WX.Menus
     using ZalsaNia.Kernel.SX.UI;
     using ZalsaNia.Kernel.WX.Commands;
     using ZalsaNia.Kernel.WX.Documents;
+    using Application = ZalsaNia.Kernel.WX.Application;
 
     /// <summary>
     /// Represents a command menu item.
