@@ -4,6 +4,7 @@ using System.Reflection;
 using ZalsaNia.Kernel.SX.Diagnostics;
 using ZalsaNia.Kernel.SX.IO;
 using ZalsaNia.Kernel.SX.UI;
+using Process = System.Diagnostics.Process;
 
 namespace ZalsaNia.Kernel.WX.Commands
 {

@@ -23,8 +23,8 @@ namespace ZalsaNia.Kernel.WX.DragDrop
 			// why the mouse down has to be simulated first.
 			foreach (DragCommand command in storeCommands)
 			{
-				// Interactive commands are offered only when no command is active.
-				if (command.InvokingMode != InvokingMode.Interactive || Application.ActiveCommand == null)
+				// Interrupting (interactive) commands are offered only when no command is active, as they would end it.
+				if (command.InvokingMode != Commands.CommandInvokingMode.Interrupting || Application.ActiveCommand == null)
 				{
 					bool canDoIt = false;
 

@@ -15,7 +15,7 @@ using Font = System.Drawing.Font;
 
 namespace ZalsaNia.Kernel.WX.EnhancedContainers
 {
-   public class EnhancedContainer : CurrentErrorControl, IEnhancedContainer
+   public class EnhancedContainer : CurrentErrorControl, IEnhancedContainer, IKeyForHelpControl
    {
       // Private instance fields
 
@@ -33,6 +33,21 @@ namespace ZalsaNia.Kernel.WX.EnhancedContainers
       private bool isPostInitialized;
       private SizeF scaleFactor = new SizeF(1, 1);
       private string childCurrentError;
+      private string controlKeyForHelp;
+
+      // Public properties
+
+      /// <summary>
+      /// Gets or sets the key of the context help (F1) of the container and of the controls in it that
+      /// have none; null for none.
+      /// </summary>
+      [Browsable(false)]
+      [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+      public virtual string ControlKeyForHelp
+      {
+         get { return controlKeyForHelp; }
+         set { controlKeyForHelp = value; }
+      }
 
       // Public static methods
 

@@ -24,6 +24,10 @@ using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.WX.Cursors;
 using Environment = System.Environment;
 using WaitCursor = ZalsaNia.Kernel.WX.Cursors.WaitCursor;
+using DialogResult = System.Windows.Forms.DialogResult;
+using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
+using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
+using Process = System.Diagnostics.Process;
 
 namespace ZalsaNia.Kernel.WX.ErrorReporting
 {
