@@ -15,6 +15,19 @@ namespace ZalsaNia.Kernel.WX
 	/// </summary>
 	public static class Session
 	{
+		#region Error reporting
+
+		/// <summary>
+		/// Gets the web address a reported error's work item (bug) is shown at, its number appended: the
+		/// configuration value "WebAccessAddressForWorkItem" of this class, empty when there is none.
+		/// </summary>
+		internal static string WebAccessAddressForWorkItem
+		{
+			get { return ZalsaNia.Kernel.SX.Config.GetStringValue(typeof(Session), "WebAccessAddressForWorkItem", string.Empty); }
+		}
+
+		#endregion Error reporting
+
 		#region Initialization
 
 		/// <summary>
