@@ -11,6 +11,9 @@ namespace ZalsaNia.Kernel.WX.Commands
 		Global = 1,
 
 		/// <summary>Indicates that the command invokation is contained in a given document.</summary>
-		Document = 2
+		Document = 2,
+
+		/// <summary>The same as <see cref="None"/>: the command is never invoked from the user interface.</summary>
+		Never = None
 	}
 }

@@ -73,7 +73,7 @@ namespace ZalsaNia.Kernel.WX.Commands
 				// Only commands that have a non-empty invocation scope, are not in Debug state,
 				// and have both a category and a name are offered. Commands without a bitmap at
 				// the default size are also skipped.
-				if (null != c.InvokationScope && InvokationScope.Empty != c.InvokationScope.Type
+				if (null != c.InvokationScope && MenuCommandInvokationScopeType.None != c.InvokationScope.Type
 					 && c.DevelopmentState != CommandDevelopmentState.Debug
 					 && !string.IsNullOrEmpty(c.Category) && !string.IsNullOrEmpty(c.Name))
 				{

@@ -156,9 +156,9 @@ namespace ZalsaNia.Kernel.WX.Protection.Commands
 					{
 						// On the first evaluation start the flag is cleared and nothing is shown,
 						// so the evaluation prompt appears from the second start on.
-						if (Config.GetBoolValue(typeof(Session), "EvaluationVersionFirstStart", false))
+						if (Config.GetBoolValue(typeof(ZalsaNia.Kernel.WX.Protection.Session), "EvaluationVersionFirstStart", false))
 						{
-							Config.SetBoolValue(typeof(Session), "EvaluationVersionFirstStart", false);
+							Config.SetBoolValue(typeof(ZalsaNia.Kernel.WX.Protection.Session), "EvaluationVersionFirstStart", false);
 
 							return;
 						}
