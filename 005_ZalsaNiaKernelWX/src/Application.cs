@@ -3141,6 +3141,22 @@ namespace ZalsaNia.Kernel.WX
         }
 
         /// <summary>
+        /// Gets whether a message box is shown (<see cref="SX.UI.Application.IsShowingMessageBox"/>).
+        /// </summary>
+        public static bool IsShowingMessageBox
+        {
+            get { return SX.UI.Application.IsShowingMessageBox; }
+        }
+
+        /// <summary>
+        /// Gets whether the application runs without showing messages (<see cref="SX.UI.Application.IsSilent"/>).
+        /// </summary>
+        public static bool IsSilent
+        {
+            get { return SX.UI.Application.IsSilent; }
+        }
+
+        /// <summary>
         /// Gets or sets if a long action is ongoing, showing a modal dialog box for example.
         /// </summary>
         public static bool IsShowingModalDialog
