@@ -36,6 +36,13 @@ using Microsoft.WindowsAPICodePack.Dialogs;
 using SForms = System.Windows.Forms;
 using TabControl = ZalsaNia.Kernel.WX.Docking.TabControl;
 using TabPage = ZalsaNia.Kernel.WX.Docking.TabPage;
+using DialogResult = System.Windows.Forms.DialogResult;
+using Font = System.Drawing.Font;
+using Icon = System.Drawing.Icon;
+using Environment = System.Environment;
+using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
+using MessageBoxDefaultButton = System.Windows.Forms.MessageBoxDefaultButton;
+using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
 
 namespace ZalsaNia.Kernel.WX
 {
@@ -872,9 +879,9 @@ namespace ZalsaNia.Kernel.WX
 
                 ImportConfigInPdm(project, Config.CompanyConfigPath, Config.CompanyConfigData);
             }
-            catch (UndoableException e)
+            catch (UndoableException lException)
             {
-                Trace.WriteTimeAndLine("Failed to write company configuration into Pdm: " + e.ToString());
+                Trace.WriteTimeAndLine("Failed to write company configuration into Pdm: " + lException.ToString());
             }
         }
 
@@ -969,13 +976,13 @@ namespace ZalsaNia.Kernel.WX
 
                     if (configItem != null)
                     {
-                        // Here the overloads without the trailing true argument are used, unlike
+                        // Here no check-in is asked of the import (null), unlike
                         // the theme and recent-document imports, followed by an explicit check-in.
-                        pdmClient.ImportFileAsNewMinorRevision(configItem, path);
+                        pdmClient.ImportFileAsNewMinorRevision(configItem, path, null);
                     }
                     else
                     {
-                        configItem = pdmClient.ImportFileWithoutConversion(inProject, path);
+                        configItem = pdmClient.ImportFileWithoutConversion(inProject, path, null);
                     }
 
                     if (configItem != null)
@@ -1790,6 +1797,14 @@ namespace ZalsaNia.Kernel.WX
         }
 
         /// <summary>
+        /// Initialize an application without icon nor documentation. inName must be unique on the machine and can't contain any space nor dot.
+        /// </summary>
+        public static void Initialize(string inCompanyName, string inName)
+        {
+            Initialize(inCompanyName, inName, inName + " " + SX.Version.Current.Major, null, null, VersionState.Gold, 0, null, false);
+        }
+
+        /// <summary>
         /// Initialize the application. inName must be unique on the machine and can't contain any space nor dot.
         /// </summary>
         public static void Initialize(string inCompanyName, string inName, Icon inIcon, string inMainHelpName)
@@ -2123,6 +2138,23 @@ namespace ZalsaNia.Kernel.WX
             }
 
             return lControlKeys;
+        }
+
+        /// <summary>
+        /// Leaves the application's messages alone (<see cref="SX.UI.Application.AreMessagesLocked"/>) until the
+        /// matching <see cref="UnlockMessages"/>, while another process is being started; the calls nest.
+        /// </summary>
+        public static void LockMessages()
+        {
+            SX.UI.Application.LockPainting();
+        }
+
+        /// <summary>
+        /// Ends a <see cref="LockMessages"/>.
+        /// </summary>
+        public static void UnlockMessages()
+        {
+            SX.UI.Application.UnlockPainting();
         }
 
         /// <summary>
@@ -3106,6 +3138,22 @@ namespace ZalsaNia.Kernel.WX
             {
                 return positionOfMessageProcessedByDoEventsAndLockUI;
             }
+        }
+
+        /// <summary>
+        /// Gets whether a message box is shown (<see cref="SX.UI.Application.IsShowingMessageBox"/>).
+        /// </summary>
+        public static bool IsShowingMessageBox
+        {
+            get { return SX.UI.Application.IsShowingMessageBox; }
+        }
+
+        /// <summary>
+        /// Gets whether the application runs without showing messages (<see cref="SX.UI.Application.IsSilent"/>).
+        /// </summary>
+        public static bool IsSilent
+        {
+            get { return SX.UI.Application.IsSilent; }
         }
 
         /// <summary>

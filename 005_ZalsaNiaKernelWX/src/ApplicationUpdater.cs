@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Protection.Cls.Api;
 using ZalsaNia.Kernel.SX.UI;
-using ZalsaNia.Kernel.SX.UI.Navigation;
 
 using ZalsaNia.Kernel.WX.Cursors;
 using ZalsaNia.Kernel.WX.Commands;
@@ -24,6 +23,7 @@ using ToolStrip = System.Windows.Forms.ToolStrip;
 using TabPage = ZalsaNia.Kernel.WX.Docking.TabPage;
 using ToolStripMenuItem = ZalsaNia.Kernel.WX.ToolStrips.ToolStripMenuItem;
 using MenuStrip = ZalsaNia.Kernel.WX.ToolStrips.MenuStrip;
+using String = System.String;
 
 namespace ZalsaNia.Kernel.WX
 {

@@ -4,7 +4,7 @@ using System.Text;
 using System.Windows.Forms;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Diagnostics;
-using ZalsaNia.Kernel.SX.Memory;
+using static ZalsaNia.Kernel.SX.Memory;
 using ZalsaNia.Kernel.SX.Properties;
 using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.WX.UI.ToolWindows;
@@ -12,6 +12,8 @@ using DialogResult = System.Windows.Forms.DialogResult;
 using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
 using MessageBoxDefaultButton = System.Windows.Forms.MessageBoxDefaultButton;
 using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
+using Math = System.Math;
+using MessageBoxForm = ZalsaNia.Kernel.WX.UI.ToolWindows.MessageBoxForm;
 
 namespace ZalsaNia.Kernel.WX;
 

@@ -14,7 +14,13 @@ namespace ZalsaNia.Kernel.WX.Dialogs
     using ZalsaNia.Kernel.WX.Controls;
     using ZalsaNia.Kernel.WX.Docking;
     using ZalsaNia.Kernel.WX.Drawing;
+    using Application = ZalsaNia.Kernel.WX.Application;
     using ZalsaNia.Kernel.WX.Win32;
+    using Color = System.Drawing.Color;
+    using Environment = System.Environment;
+    using Font = System.Drawing.Font;
+    using Icon = System.Drawing.Icon;
+    using Math = System.Math;
 
     internal sealed class DialogBoxContainer : Form
     {
@@ -386,7 +392,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
                 this.labelTitle.Visible = false;
 
             if (closeButton != null)
-                this.closeButton.IsShown = false;
+                this.closeButton.Visible = false;
 
             this.DialogBox.Dock = DockStyle.Fill;
             this.Bounds = inBounds;
@@ -395,6 +401,22 @@ namespace ZalsaNia.Kernel.WX.Dialogs
             this.DialogBox.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
+        }
+
+        /// <summary>
+        /// The Win32 WINDOWPOS a WM_WINDOWPOSCHANGING message points to (read and written back through the
+        /// marshaller, so no unsafe code is needed).
+        /// </summary>
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
+        private struct WindowPos
+        {
+            public IntPtr hwnd;
+            public IntPtr hwndInsertAfter;
+            public int x;
+            public int y;
+            public int cx;
+            public int cy;
+            public uint flags;
         }
 
         private void DockPaneOnZone(WindowZone inZone)
@@ -417,7 +439,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
             }
             else
             {
-                this.closeButton.IsShown = true;
+                this.closeButton.Visible = true;
             }
 
             if (this.labelTitle == null)
@@ -976,19 +998,19 @@ namespace ZalsaNia.Kernel.WX.Dialogs
                                 this.SetDockingState(DockingState.Floating, true);
 
                             // Move at the right location.
-                            unsafe
                             {
                                 // WINDOWPOS is rewritten in place before the base WndProc applies
                                 // it: the undocked pane lands with the cursor 50 px in and 10 px
                                 // down from its top-left corner, at its floating size.
-                                WINDOWPOS* wndPos = (WINDOWPOS*)m.LParam;
+                                WindowPos wndPos = (WindowPos)System.Runtime.InteropServices.Marshal.PtrToStructure(m.LParam, typeof(WindowPos));
                                 Point mouseLocation = Cursor.Position;
-                                wndPos->x = mouseLocation.X - 50;
-                                wndPos->y = mouseLocation.Y - 10;
+                                wndPos.x = mouseLocation.X - 50;
+                                wndPos.y = mouseLocation.Y - 10;
 
                                 Rectangle preferred = this.GetFloatingBounds();
-                                wndPos->cx = preferred.Width;
-                                wndPos->cy = preferred.Height;
+                                wndPos.cx = preferred.Width;
+                                wndPos.cy = preferred.Height;
+                                System.Runtime.InteropServices.Marshal.StructureToPtr(wndPos, m.LParam, false);
                             }
                         }
                     }
@@ -1244,7 +1266,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
             if (this.dragState == DragState.Moving)
             {
                 this.dragState = DragState.None;
-                this.Cursor = Cursors.Default;
+                this.Cursor = System.Windows.Forms.Cursors.Default;
                 this.hotSide = DockingState.None;
 
                 this.SetDockingState(DockingState.Floating, true);
@@ -1266,15 +1288,15 @@ namespace ZalsaNia.Kernel.WX.Dialogs
                     isBottomResize = true;
 
                 if ((isTopResize && isLeftResize) || (isBottomResize && isRightResize))
-                    this.Cursor = Cursors.SizeNWSE;
+                    this.Cursor = System.Windows.Forms.Cursors.SizeNWSE;
                 else if ((isTopResize && isRightResize) || (isBottomResize && isLeftResize))
-                    this.Cursor = Cursors.SizeNESW;
+                    this.Cursor = System.Windows.Forms.Cursors.SizeNESW;
                 else if (isTopResize || isBottomResize)
-                    this.Cursor = Cursors.SizeNS;
+                    this.Cursor = System.Windows.Forms.Cursors.SizeNS;
                 else if (isLeftResize || isRightResize)
-                    this.Cursor = Cursors.SizeWE;
+                    this.Cursor = System.Windows.Forms.Cursors.SizeWE;
                 else
-                    this.Cursor = Cursors.Default;
+                    this.Cursor = System.Windows.Forms.Cursors.Default;
             }
             else
             {
@@ -1327,13 +1349,13 @@ namespace ZalsaNia.Kernel.WX.Dialogs
             if (this.FormBorderStyle != FormBorderStyle.None)
                 return;
 
-            this.Cursor = Cursors.Default;
+            this.Cursor = System.Windows.Forms.Cursors.Default;
         }
 
         private void DialogBoxContainer_MouseUp(object sender, MouseEventArgs e)
         {
             this.dragState = DragState.None;
-            this.Cursor = Cursors.Default;
+            this.Cursor = System.Windows.Forms.Cursors.Default;
         }
 
         private void DialogBoxContainer_MouseDoubleClick(object sender, MouseEventArgs e)

@@ -12,10 +12,12 @@ namespace ZalsaNia.Kernel.WX.Documents {
   using ZalsaNia.Kernel.TX.Pdm;
   using ZalsaNia.Kernel.WX.Controls;
   using ZalsaNia.Kernel.WX.Drawing;
+  using Application = ZalsaNia.Kernel.WX.Application;
   using SXUI=ZalsaNia.Kernel.SX.UI;
   using Trace=ZalsaNia.Kernel.SX.Diagnostics.Trace;
   using DataGridView = System.Windows.Forms.DataGridView;
   using DataGridViewCellStyle = System.Windows.Forms.DataGridViewCellStyle;
+  using Font = System.Drawing.Font;
 
   [ToolboxItem(false)]
   public abstract class DocumentEditBase<DocumentValueTypeT> : DocumentControl<DocumentValueTypeT>, IDataGridViewGenericEditingControl, IValueProviderEditingControl
@@ -943,7 +945,7 @@ namespace ZalsaNia.Kernel.WX.Documents {
         // selectionStart dépasse la longueur du texte
       }
 
-      Cursor.Current = Cursors.Default;
+      Cursor.Current = System.Windows.Forms.Cursors.Default;
 
       this.isChangingText = false;
     }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.TX.Undo;
-using ZalsaNia.Kernel.TX.Parameters;
 
 namespace ZalsaNia.Kernel.WX.DragDrop
 {
@@ -24,8 +23,8 @@ namespace ZalsaNia.Kernel.WX.DragDrop
 			// why the mouse down has to be simulated first.
 			foreach (DragCommand command in storeCommands)
 			{
-				// Interactive commands are offered only when no command is active.
-				if (command.InvokingMode != InvokingMode.Interactive || Application.ActiveCommand == null)
+				// Interrupting (interactive) commands are offered only when no command is active, as they would end it.
+				if (command.InvokingMode != Commands.CommandInvokingMode.Interrupting || Application.ActiveCommand == null)
 				{
 					bool canDoIt = false;
 

@@ -8,7 +8,6 @@ using Microsoft.Xml.Serialization;
 using ZalsaNia.Kernel.SX.Reflection;
 using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX.GraphicLinks;
-using ZalsaNia.Kernel.TX.Derivables;
 using ZalsaNia.Kernel.SX.Serialization;
 
 namespace ZalsaNia.Kernel.WX.Menus
@@ -266,7 +265,7 @@ namespace ZalsaNia.Kernel.WX.Menus
 
 		public event EventHandler OwnerChanged;
 
-		private static GeneratedAssembly.BaseContextMenuItemSerializer baseContextMenuItemSerializer = new GeneratedAssembly.BaseContextMenuItemSerializer();
+		private static Microsoft.Xml.Serialization.GeneratedAssembly.BaseContextMenuItemSerializer baseContextMenuItemSerializer = new Microsoft.Xml.Serialization.GeneratedAssembly.BaseContextMenuItemSerializer();
 
 		private string defaultContextMenuItemKey;
 		private int activeContextIndex = -1;

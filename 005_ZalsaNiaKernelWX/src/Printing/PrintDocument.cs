@@ -7,6 +7,7 @@ using ZalsaNia.Kernel.SX.Protection;
 using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.WX.Documents;
+using Math = System.Math;
 
 namespace ZalsaNia.Kernel.WX.Printing
 {
@@ -411,7 +412,7 @@ namespace ZalsaNia.Kernel.WX.Printing
                 }
 
                 // If evaluation mode draw watermarks
-                if (LicenseManager.Status != ProtectionStatus.LicensedVersion && !Application.IsViewerApplication && PdmClientStore.ClientMode != PdmClientMode.Direct)
+                if (LicenseManager.Status != ProtectionStatus.LicensedVersion && !SX.UI.Application.IsViewerApplication && PdmClientStore.ClientMode != PdmClientMode.Direct)
                 {
                     string txt = Application.FullName + " - " + Resources.Manager.GetString("EVALUATION VERSION");
                     Rectangle rect = e.PageBounds;

@@ -9,6 +9,7 @@ namespace ZalsaNia.Kernel.WX.Protection.Commands
 	using ZalsaNia.Kernel.SX.Protection;
 	using ZalsaNia.Kernel.WX.Commands;
 	using ZalsaNia.Kernel.WX.Statistics;
+	using Environment = System.Environment;
 
 	/// <summary>
 	/// Command used to manage licenses.
@@ -155,9 +156,9 @@ namespace ZalsaNia.Kernel.WX.Protection.Commands
 					{
 						// On the first evaluation start the flag is cleared and nothing is shown,
 						// so the evaluation prompt appears from the second start on.
-						if (Config.GetBoolValue(typeof(Session), "EvaluationVersionFirstStart", false))
+						if (Config.GetBoolValue(typeof(ZalsaNia.Kernel.WX.Protection.Session), "EvaluationVersionFirstStart", false))
 						{
-							Config.SetBoolValue(typeof(Session), "EvaluationVersionFirstStart", false);
+							Config.SetBoolValue(typeof(ZalsaNia.Kernel.WX.Protection.Session), "EvaluationVersionFirstStart", false);
 
 							return;
 						}
