@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ZalsaNia.Kernel.SX.Drawing;
 using Bitmap = System.Drawing.Bitmap;
-using Color = System.Drawing.Color;
+using Color = ZalsaNia.Kernel.SX.Drawing.Color;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

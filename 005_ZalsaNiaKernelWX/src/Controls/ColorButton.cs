@@ -7,6 +7,7 @@ using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.SX.Drawing;
 using ResourceDictionary = ZalsaNia.Kernel.SX.ResourceDictionary;
 using Color = System.Drawing.Color;
+using Font = System.Drawing.Font;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

@@ -7,13 +7,11 @@ using System.Windows.Forms;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Collections;
 using ZalsaNia.Kernel.SX.Collections.Generic;
-using ZalsaNia.Kernel.TX.Languages;
 using ZalsaNia.Kernel.TX.Properties;
 using ZalsaNia.Kernel.TX.Properties.Conditions;
 using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.Pdm.Search.Commands;
 using static ZalsaNia.Kernel.WX.Resources;
-using ZalsaNia.Kernel.WX.Pdm.Search.Controls;
 using ZalsaNia.Kernel.WX.Properties;
 using ZalsaNia.Kernel.WX.ToolStrips;
 

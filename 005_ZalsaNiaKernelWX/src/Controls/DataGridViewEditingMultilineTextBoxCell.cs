@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.WX.Drawing;
-using TX = ZalsaNia.Kernel.TX.Languages.LanguageManager;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

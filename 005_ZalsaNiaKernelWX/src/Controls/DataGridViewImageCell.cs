@@ -5,6 +5,8 @@ using System.IO;
 using System.Windows.Forms;
 using ZalsaNia.Kernel.SX.Drawing;
 using static ZalsaNia.Kernel.WX.Controls.Tools;
+using Bitmap = System.Drawing.Bitmap;
+using Icon = System.Drawing.Icon;
 
 namespace ZalsaNia.Kernel.WX.Controls {
 	/// <summary>

@@ -64,22 +64,27 @@ namespace ZalsaNia.Kernel.WX.Controls
 		/// </summary>
 		internal abstract bool IsValueValid(string inValue);
 
-		public SXList GetRecentPresetValues()
+		public virtual SXList GetRecentPresetValues()
 		{
 			return new SXList(recentValues);
 		}
 
 		public void SetRecentPresetValues(SXList inValues)
 		{
-			recentValues.Clear();
-			if (inValues != null)
-			{
-				recentValues.AddRange(inValues);
-			}
+			SetRecentPresetValuesRaw(inValues ?? new SXList());
 			if (IsComboBoxCreated)
 			{
 				UpdateComboBoxItems();
 			}
+		}
+
+		/// <summary>
+		/// Takes the recent values read back by the value preseter.
+		/// </summary>
+		protected virtual void SetRecentPresetValuesRaw(SXList inValues)
+		{
+			recentValues.Clear();
+			recentValues.AddRange(inValues);
 		}
 
 		protected override void GetComboBoxItems(ZalsaNia.Kernel.SX.Collections.Generic.List<string> ioItems)

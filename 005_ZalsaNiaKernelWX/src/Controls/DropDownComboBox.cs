@@ -223,7 +223,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		void ContextMenuStrip_Closed(object sender, ToolStripDropDownClosedEventArgs e)
 		{
 			// The strip is disposed on the next idle, outside its own Closed event.
-			Application.Idle+=Application_Idle;
+			System.Windows.Forms.Application.Idle+=Application_Idle;
 			
 			// The state is reset only when the cursor has ended up outside the control.
 			if(!ClientRectangle.Contains(PointToClient(Cursor.Position)))
@@ -237,7 +237,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		
 		void Application_Idle(object sender, EventArgs e)
 		{
-			Application.Idle-=Application_Idle;
+			System.Windows.Forms.Application.Idle-=Application_Idle;
 			
 			if(dropDownContextMenuStrip!=null)
 			{

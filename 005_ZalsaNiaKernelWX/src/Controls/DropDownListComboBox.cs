@@ -11,6 +11,7 @@ using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.WX.Drawing;
 using Bitmap = System.Drawing.Bitmap;
+using Math = System.Math;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

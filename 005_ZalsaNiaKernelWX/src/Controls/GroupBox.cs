@@ -11,6 +11,7 @@ using ZalsaNia.Kernel.WX.Dialogs;
 using ZalsaNia.Kernel.WX.Drawing;
 using Color = System.Drawing.Color;
 using Font = System.Drawing.Font;
+using Bitmap = System.Drawing.Bitmap;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

@@ -10,6 +10,7 @@ using ZalsaNia.Kernel.WX.Cursors;
 using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.TX.Properties.Conditions;
+using WaitCursor = ZalsaNia.Kernel.WX.Cursors.WaitCursor;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

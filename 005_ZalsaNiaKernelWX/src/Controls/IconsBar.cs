@@ -11,6 +11,7 @@ using ZalsaNia.Kernel.WX.ToolStrips;
 using ZalsaNia.Kernel.WX.Drawing;
 using Color = System.Drawing.Color;
 using Icon = System.Drawing.Icon;
+using ToolStripControlHost = System.Windows.Forms.ToolStripControlHost;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

@@ -17,6 +17,7 @@ using System.Security.Permissions;
 using System.Windows.Forms.Design;
 using System.Reflection;
 using Icon = System.Drawing.Icon;
+using Color = System.Drawing.Color;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

@@ -21,6 +21,8 @@ namespace ZalsaNia.Kernel.WX.Controls
 	using DpiHelper = ZalsaNia.Kernel.SX.Drawing.DpiHelper;
 	using ResourceDictionary = ZalsaNia.Kernel.SX.ResourceDictionary;
 	using ToolStrip = ZalsaNia.Kernel.WX.ToolStrips.ToolStrip;
+	using Application = ZalsaNia.Kernel.WX.Application;
+	using MessageBox = ZalsaNia.Kernel.WX.MessageBox;
 
 	#endregion
 

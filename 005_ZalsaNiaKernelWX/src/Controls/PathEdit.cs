@@ -8,6 +8,8 @@ using System.Windows.Forms;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.WX.Drawing;
+using Math = System.Math;
+using DialogResult = System.Windows.Forms.DialogResult;
 namespace ZalsaNia.Kernel.WX.Controls
 {
 	/// <summary>

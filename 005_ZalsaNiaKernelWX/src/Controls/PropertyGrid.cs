@@ -73,7 +73,7 @@ namespace ZalsaNia.Kernel.WX.Controls {
 			// The filter is application-wide and is never removed here. It captures the child
 			// found at (40,40) when the control is created; if no child is there, the filter
 			// receives null and ignores every message.
-			Application.AddMessageFilter(
+			System.Windows.Forms.Application.AddMessageFilter(
 				new PropertyGridMessageFilter(
 					this.GetChildAtPoint(new Point(40,40)),
 					new MouseEventHandler(PropertyGrid_MouseUp)
@@ -424,7 +424,7 @@ namespace ZalsaNia.Kernel.WX.Controls {
 		/// Gets a value indicating whether the control managed by the current designer instance is sited on the design surface.
 		/// </summary>
 		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-		public bool IsDesigned { get { return DesignMode || ZalsaNia.Kernel.WX.Controls.Tools.Tools.IsDesigned(this); } }
+		public bool IsDesigned { get { return DesignMode || ZalsaNia.Kernel.WX.Controls.Tools.IsDesigned(this); } }
 		
 		/// <summary>
 		/// Gets the PaneTitle located over this control.

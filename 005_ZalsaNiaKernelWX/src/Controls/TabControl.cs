@@ -492,7 +492,7 @@ namespace ZalsaNia.Kernel.WX.Controls
       base.OnResize(e);
       if (AutoLayout)
         if (Multiline)
-          Application.Idle += Application_Idle;
+          System.Windows.Forms.Application.Idle += Application_Idle;
     }
 
     protected override void OnLocationChanged(EventArgs e)
@@ -504,7 +504,7 @@ namespace ZalsaNia.Kernel.WX.Controls
     {
       // The handler unsubscribes before doing any work, so each subscription gives exactly one
       // layout pass.
-      Application.Idle -= Application_Idle;
+      System.Windows.Forms.Application.Idle -= Application_Idle;
       if (Multiline)
       {
         DialogPane dialogPane = Dialog as DialogPane;

@@ -7,6 +7,8 @@ using ZalsaNia.Kernel.TX.Formulas.Variables;
 using ZalsaNia.Kernel.WX.Commands;
 using ZalsaNia.Kernel.WX.Dialogs;
 using ZalsaNia.Kernel.WX.EnhancedContainers;
+using Object = System.Object;
+using Math = System.Math;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {

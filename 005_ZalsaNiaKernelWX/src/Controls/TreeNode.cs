@@ -323,14 +323,14 @@ namespace ZalsaNia.Kernel.WX.Controls
 			// The node is selected now; editing starts on the next idle, once the selection has
 			// been processed.
 			TreeView.SelectedNode = this;
-			Application.Idle += new EventHandler(StartLabelEdit_Idle);
+			System.Windows.Forms.Application.Idle += new EventHandler(StartLabelEdit_Idle);
 		}
 
 		private void StartLabelEdit_Idle(object sender, EventArgs e)
 		{
 			// The handler removes itself, so each BeginEdit starts at most one edit; an equal new
 			// delegate removes the one added.
-			Application.Idle -= new EventHandler(StartLabelEdit_Idle);
+			System.Windows.Forms.Application.Idle -= new EventHandler(StartLabelEdit_Idle);
 			// The node may have left its tree before the application became idle.
 			if (TreeView != null)
 			{

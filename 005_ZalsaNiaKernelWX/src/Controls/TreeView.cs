@@ -25,6 +25,8 @@ namespace ZalsaNia.Kernel.WX.Controls
 	using Font = System.Drawing.Font;
 	using Guid = System.Guid;
 	using Object = System.Object;
+	using Math = System.Math;
+	using Environment = System.Environment;
 
 	/// <summary>
 	/// Provide a extended <see cref="System.Windows.Forms.TreeView"/>.

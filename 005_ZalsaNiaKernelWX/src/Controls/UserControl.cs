@@ -95,6 +95,19 @@ namespace ZalsaNia.Kernel.WX.Controls
 		}
 
 		/// <summary>
+		/// Gets the enhanced container holding this control, or null.
+		/// </summary>
+		[Browsable(false)]
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public EnhancedContainers.EnhancedContainer EnhancedContainer
+		{
+			get
+			{
+				return EnhancedContainers.EnhancedContainer.SearchParentEnhancedContainer(this);
+			}
+		}
+
+		/// <summary>
 		/// The part of the title of the pane that corresponds to this control.
 		/// </summary>
 		[Browsable(false)]

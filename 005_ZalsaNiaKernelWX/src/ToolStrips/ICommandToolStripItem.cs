@@ -5,7 +5,7 @@ namespace ZalsaNia.Kernel.WX.ToolStrips
 	/// <summary>
 	/// A tool strip item that invokes a command.
 	/// </summary>
-	public interface ICommandToolStripItem
+	public interface ICommandToolStripItem : IToolStripItem
 	{
 		MenuCommand Command { get; }
 	}

@@ -11,5 +11,10 @@ namespace ZalsaNia.Kernel.WX.ToolStrips
 		/// The menu item the tool strip item was made from.
 		/// </summary>
 		MenuItem MenuItem { get; set; }
+
+		/// <summary>
+		/// The area of the item a regioned tool strip keeps (in the strip's coordinates), or null for none.
+		/// </summary>
+		System.Drawing.Region GetRegion(byte inMimimumTransparency);
 	}
 }

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using MenuItem = ZalsaNia.Kernel.WX.Menus.MenuItem;
+using Math = System.Math;
 
 namespace ZalsaNia.Kernel.WX.ToolStrips
 {

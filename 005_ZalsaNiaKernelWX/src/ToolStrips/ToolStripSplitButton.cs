@@ -10,6 +10,8 @@ using ZalsaNia.Kernel.WX.Menus;
 using ZalsaNia.Kernel.WX.ToolStrips;
 using ZalsaNia.Kernel.MX;
 using MenuItem = ZalsaNia.Kernel.WX.Menus.MenuItem;
+using Math = System.Math;
+using String = System.String;
 
 namespace ZalsaNia.Kernel.WX.ToolStrips
 {

@@ -733,8 +733,8 @@ namespace ZalsaNia.Kernel.WX.Controls.Diagnostics
 				return;
 			}
 
-			Clipboard.Clear();
-			Clipboard.SetText(name);
+			System.Windows.Forms.Clipboard.Clear();
+			System.Windows.Forms.Clipboard.SetText(name);
 		}
 
 		void copyClassNameItem_Click(object sender, EventArgs e)
@@ -751,8 +751,8 @@ namespace ZalsaNia.Kernel.WX.Controls.Diagnostics
 				return;
 			}
 
-			Clipboard.Clear();
-			Clipboard.SetText(name);
+			System.Windows.Forms.Clipboard.Clear();
+			System.Windows.Forms.Clipboard.SetText(name);
 		}
 
 		void copyFullClassNameItem_Click(object sender, EventArgs e)
@@ -769,8 +769,8 @@ namespace ZalsaNia.Kernel.WX.Controls.Diagnostics
 				return;
 			}
 
-			Clipboard.Clear();
-			Clipboard.SetText(name);
+			System.Windows.Forms.Clipboard.Clear();
+			System.Windows.Forms.Clipboard.SetText(name);
 		}
 
 		void showInControlTreeItem_Click(object sender, EventArgs e)

@@ -17,6 +17,8 @@ using ToolStripLabel = ZalsaNia.Kernel.WX.ToolStrips.ToolStripLabel;
 using ToolStripMenuItem = ZalsaNia.Kernel.WX.ToolStrips.ToolStripMenuItem;
 using ToolStripSeparator = ZalsaNia.Kernel.WX.ToolStrips.ToolStripSeparator;
 using ToolStripTextBox = ZalsaNia.Kernel.WX.ToolStrips.ToolStripTextBox;
+using Font = System.Drawing.Font;
+using Environment = System.Environment;
 
 namespace ZalsaNia.Kernel.WX.Controls.Graphs
 {
