@@ -287,7 +287,7 @@ namespace ZalsaNia.Kernel.WX.Controls {
     /// and 3 March 23:59 pass and 4 March 00:00 does not.
     /// </summary>
     static PropertyAndCondition GetDateTimeRangePropertyCondition(IPdmPropertyDefinition inPropertyDefinition, DateTimeProperty inDateTimeProperty) {
-      PropertyFieldCondition lGreaterThanOrEquifToSelectedDate = new PropertyFieldCondition(inPropertyDefinition, PropertyOperator.GreaterThanOrEqualTo, inDateTimeProperty);
+      PropertyFieldCondition lGreaterThanOrEquifToSelectedDate = new PropertyFieldCondition(inPropertyDefinition, PropertyOperator.GreaterThanOrEquals, inDateTimeProperty);
       DateTimeProperty lPlus24Hour = new DateTimeProperty(inDateTimeProperty);
       lPlus24Hour.Value = lPlus24Hour.Value.AddDays(1);
       PropertyFieldCondition lLessThan = new PropertyFieldCondition(inPropertyDefinition, PropertyOperator.LessThan, lPlus24Hour);
@@ -314,7 +314,7 @@ namespace ZalsaNia.Kernel.WX.Controls {
           PropertyList lFilterPropertyList = new PropertyList();
           Property lGlobalSeacrhPropertyValue = null;
           switch (lPropertyDefinition.Type.TypeId) {
-            case PropertyTypeId.BooleanType:
+            case PropertyTypeId.Boolean:
               if (lFilter != null) {
                 if (lFilter.CurrentConditionValues.Count > 0) {
                   // The condition value is cast directly, so it must already be a bool, an int or
@@ -328,11 +328,11 @@ namespace ZalsaNia.Kernel.WX.Controls {
                 }
               }
               break;
-            case PropertyTypeId.IntegerType:
-            case PropertyTypeId.EnumType:
+            case PropertyTypeId.Integer:
+            case PropertyTypeId.Enumeration:
             case PropertyTypeId.MultilevelType:
             case PropertyTypeId.MultivalueType:
-            case PropertyTypeId.ShortType:
+            case PropertyTypeId.Short:
               if (lFilter != null) {
                 if (lFilter.CurrentConditionValues.Count > 0) {
                   lInFilterPropertyValue = new IntegerProperty((int)lFilter.CurrentConditionValues[0]);
@@ -354,7 +354,7 @@ namespace ZalsaNia.Kernel.WX.Controls {
                 }
               }
               break;
-            case PropertyTypeId.LocalizableTextType:
+            case PropertyTypeId.LocalizableText:
               if (lFilter != null) {
                 if (lFilter.CurrentConditionValues.Count > 0) {
                   lInFilterPropertyValue = new LocalizableTextProperty((string)lFilter.CurrentConditionValues[0]);
@@ -369,7 +369,7 @@ namespace ZalsaNia.Kernel.WX.Controls {
                 lGlobalSeacrhPropertyValue = new LocalizableTextProperty(inGlobalSearchedText);
               }
               break;
-            case PropertyTypeId.TextType:
+            case PropertyTypeId.Text:
               if (lFilter != null) {
                 if (lFilter.CurrentConditionValues.Count > 0) {
                   lInFilterPropertyValue = new TextProperty((string)lFilter.CurrentConditionValues[0]);
@@ -384,7 +384,7 @@ namespace ZalsaNia.Kernel.WX.Controls {
                 lGlobalSeacrhPropertyValue = new TextProperty(inGlobalSearchedText);
               }
               break;
-            case PropertyTypeId.DateTimeType:
+            case PropertyTypeId.DateTime:
               if (lFilter != null) {
                 if (lFilter.CurrentConditionValues.Count > 0) {
                   Object lCurrentConditionValue = lFilter.CurrentConditionValues[0];
@@ -441,34 +441,34 @@ namespace ZalsaNia.Kernel.WX.Controls {
                 PropertyOperator? op = null;
                 switch (lFilter.CurrentCondition) {
                   case DataGridViewFilterCondition.Contains:
-                    op = PropertyOperator.Contains;
+                    op = PropertyOperator.Like;
                     break;
                   case DataGridViewFilterCondition.DoesNotContain:
-                    op = PropertyOperator.DoesNotContain;
+                    op = PropertyOperator.NotLike;
                     break;
                   case DataGridViewFilterCondition.BeginsWith:
-                    op = PropertyOperator.BeginsWith;
+                    op = PropertyOperator.StartWith;
                     break;
                   case DataGridViewFilterCondition.EndsWith:
-                    op = PropertyOperator.EndsWith;
+                    op = PropertyOperator.EndWith;
                     break;
                   case DataGridViewFilterCondition.Equals:
-                    op = PropertyOperator.EqualTo;
+                    op = PropertyOperator.Equals;
                     break;
                   case DataGridViewFilterCondition.Different:
-                    op = PropertyOperator.DifferentFrom;
+                    op = PropertyOperator.Different;
                     break;
                   case DataGridViewFilterCondition.IsLessThan:
                     op = PropertyOperator.LessThan;
                     break;
                   case DataGridViewFilterCondition.IsLessThanOrEqualTo:
-                    op = PropertyOperator.LessThanOrEqualTo;
+                    op = PropertyOperator.LessThanOrEquals;
                     break;
                   case DataGridViewFilterCondition.IsGreaterThan:
                     op = PropertyOperator.GreaterThan;
                     break;
                   case DataGridViewFilterCondition.IsGreaterThanOrEqualTo:
-                    op = PropertyOperator.GreaterThanOrEqualTo;
+                    op = PropertyOperator.GreaterThanOrEquals;
                     break;
                   default:
                     break;
@@ -480,7 +480,7 @@ namespace ZalsaNia.Kernel.WX.Controls {
                 }
                 // A date compared for equality becomes a one-day range, so values carrying a time
                 // of day still match the chosen date.
-                if (op == PropertyOperator.EqualTo) {
+                if (op == PropertyOperator.Equals) {
                   DateTimeProperty lInFilterPropertyDateValue = lInFilterPropertyValue as DateTimeProperty;
                   if (lInFilterPropertyDateValue != null) {
                     lInFilterConditionToAdd = GetDateTimeRangePropertyCondition(lPropertyDefinition, lInFilterPropertyDateValue);
@@ -503,7 +503,7 @@ namespace ZalsaNia.Kernel.WX.Controls {
                   PropertyAndCondition lDayCondition = GetDateTimeRangePropertyCondition(lPropertyDefinition, lDateTimePropertyValue);
                   (lFilteringConditionsToAdd as PropertyOrCondition).AddCondition(lDayCondition);
                 } else {
-                  PropertyFieldCondition lCondition = new PropertyFieldCondition(lPropertyDefinition, PropertyOperator.EqualTo, lPropertyValue);
+                  PropertyFieldCondition lCondition = new PropertyFieldCondition(lPropertyDefinition, PropertyOperator.Equals, lPropertyValue);
                   (lFilteringConditionsToAdd as PropertyOrCondition).AddCondition(lCondition);
                 }
               }
@@ -522,7 +522,7 @@ namespace ZalsaNia.Kernel.WX.Controls {
 
           PropertyFieldCondition lGlobalSearchFieldCondition = null;
           if (!String.IsNullOrEmpty(inGlobalSearchedText) && lGlobalSeacrhPropertyValue != null) {
-            lGlobalSearchFieldCondition = new PropertyFieldCondition(lPropertyDefinition, PropertyOperator.Contains, lGlobalSeacrhPropertyValue);
+            lGlobalSearchFieldCondition = new PropertyFieldCondition(lPropertyDefinition, PropertyOperator.Like, lGlobalSeacrhPropertyValue);
           }
 
           if (lInFilterColumnOrClauseCondition != null) {

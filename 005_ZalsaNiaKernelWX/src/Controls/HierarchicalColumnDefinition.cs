@@ -147,7 +147,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 				case PropertyTypeId.Integer:
 				case PropertyTypeId.Real:
 				case PropertyTypeId.Quantity:
-				case PropertyTypeId.Scale:
+				case PropertyTypeId.ScaleFactor:
 				case PropertyTypeId.Time:
 					return DataGridViewFilterType.Number;
 				default:
