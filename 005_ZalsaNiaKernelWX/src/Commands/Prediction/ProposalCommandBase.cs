@@ -94,7 +94,7 @@ namespace ZalsaNia.Kernel.WX.Commands.Prediction
 		{
 			// Read once per instance from the current user's settings; it defaults to false when
 			// the value is missing.
-			isProposalEnabled = Advapi32.ReadCurrentUserZalsaNiaBooleanValue("CommandPrediction", "Enable", false);
+			isProposalEnabled = ZalsaNia.Kernel.WX.Win32.Advapi32.ReadCurrentUserZalsaNiaBooleanValue("CommandPrediction", "Enable", false);
 		}
 
 		/// <summary>
