@@ -36,13 +36,13 @@ namespace ZalsaNia.Kernel.WX
 
 			if (!int.TryParse(lText, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.CurrentCulture, out int lValue))
 			{
-				outErrMsg = Controls.Resources.Manager.GetString("Invalid integer value.");
+				outErrMsg = ZalsaNia.Kernel.WX.Controls.Resources.Manager.GetString("Invalid integer value.");
 				return false;
 			}
 
 			if (lValue < inEdit.MinimumValue || lValue > inEdit.MaximumValue)
 			{
-				outErrMsg = string.Format(Controls.Resources.Manager.GetString("The value must be between {0} and {1}."), inEdit.MinimumValue, inEdit.MaximumValue);
+				outErrMsg = string.Format(ZalsaNia.Kernel.WX.Controls.Resources.Manager.GetString("The value must be between {0} and {1}."), inEdit.MinimumValue, inEdit.MaximumValue);
 				return false;
 			}
 

@@ -24,6 +24,7 @@ namespace ZalsaNia.Kernel.WX.Commands
 		#region Fields
 
 		private Type nextCommandType;
+		private CommandDevelopmentState developmentState = CommandDevelopmentState.Release;
 
 		/// <summary>
 		/// Running commands, the active one last.
@@ -270,11 +271,13 @@ namespace ZalsaNia.Kernel.WX.Commands
 		}
 
 		/// <summary>
-		/// Gets the development state of the command; debug commands are only offered outside released versions.
+		/// Gets or sets the development state of the command (Release unless the command says otherwise); debug
+		/// commands are only offered outside released versions.
 		/// </summary>
 		public virtual CommandDevelopmentState DevelopmentState
 		{
-			get { return CommandDevelopmentState.Release; }
+			get { return developmentState; }
+			set { developmentState = value; }
 		}
 
 		/// <summary>

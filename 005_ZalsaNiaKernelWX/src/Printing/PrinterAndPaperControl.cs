@@ -54,7 +54,7 @@ namespace ZalsaNia.Kernel.WX.Printing
       // default, so the first instance created sets it. If the application itself runs with
       // NoneEnabled, the capture is simply repeated by later instances.
       if (originalVisualStyle == VisualStyleState.NoneEnabled)
-        originalVisualStyle = Application.VisualStyleState;
+        originalVisualStyle = System.Windows.Forms.Application.VisualStyleState;
     }
 
     [Browsable(false)]
@@ -538,8 +538,8 @@ namespace ZalsaNia.Kernel.WX.Printing
       }
 
       // Restores the original visual style if it has changed.
-      if (Application.VisualStyleState != originalVisualStyle)
-        Application.VisualStyleState = originalVisualStyle;
+      if (System.Windows.Forms.Application.VisualStyleState != originalVisualStyle)
+        System.Windows.Forms.Application.VisualStyleState = originalVisualStyle;
     }
 
     private void comboPaperSize_SelectedIndexChanged(object sender, EventArgs e)

@@ -299,14 +299,14 @@ namespace ZalsaNia.Kernel.WX.Pdm.Controls
 				textBoxTemplate.SetBounds(0, 0, currentCell.Size.Width, currentCell.Size.Height);
 			// The explorer opens on the next idle, after the grid has finished showing this
 			// editor.
-			Application.Idle += Application_Idle;
+			System.Windows.Forms.Application.Idle += Application_Idle;
 		}
 
 		private void Application_Idle(object sender, EventArgs e)
 		{
 			// Unsubscribed first, so the explorer opens only once for each time the editor is
 			// shown.
-			Application.Idle -= Application_Idle;
+			System.Windows.Forms.Application.Idle -= Application_Idle;
 			DataGridViewCell currentCell = DataGridView.CurrentCell;
 			// The cell's current template is preselected in the explorer.
 			ShowDocumentTemplatesExplorer(showsBlankTemplate, currentCell.Value as IDocumentItem);
