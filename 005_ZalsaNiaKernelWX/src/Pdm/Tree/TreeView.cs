@@ -993,7 +993,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Tree
 
                     string reason;
                     // Without read permission, a warning is shown and the expansion is cancelled.
-                    if (theObjectToOpen != null && !theObjectToOpen.HasPermission(Right.Read, out reason))
+                    if (theObjectToOpen != null && !theObjectToOpen.HasPermission(ZalsaNia.Kernel.TX.Pdm.Security.Right.Read, out reason))
                     {
                         Reporting.ReportWarning(reason);
                         e.Cancel = true;
@@ -1193,7 +1193,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Tree
                         IDocumentMinorRevision theNewDocumentLastMinorRevision = theNewDocumentItem.GetLastValidMinorRevision();
                         if (theNewDocumentLastMinorRevision != null)
                         {
-                            IDocument theNewMasterDocument = theNewDocumentLastMinorRevision.OpenDocument();
+                            ZalsaNia.Kernel.TX.Documents.IDocument theNewMasterDocument = theNewDocumentLastMinorRevision.OpenDocument();
                             if (theNewMasterDocument != null && theNewMasterDocument.IsDirty)
                                 theNewMasterDocument.Update(false, false);
                         }
