@@ -13,6 +13,7 @@ namespace ZalsaNia.Kernel.WX.Units {
   using ZalsaNia.Kernel.WX.Drawing;
   using DataGridView = System.Windows.Forms.DataGridView;
   using Tools = ZalsaNia.Kernel.WX.Controls.Tools;
+  using Application = ZalsaNia.Kernel.WX.Application;
 
   /// <summary>
   /// Provides a text box to edit <see cref="Real"/> values. Values may be displayed and should be
@@ -316,7 +317,7 @@ namespace ZalsaNia.Kernel.WX.Units {
         // The designer toggles real visibility so the button can be laid out; at run time IsShown
         // is used instead.
         if (IsDesigned) {
-          UnitButton.Visible = value;
+          ((System.Windows.Forms.Control)UnitButton).Visible = value;
         } else {
           UnitButton.IsShown = value;
         }
