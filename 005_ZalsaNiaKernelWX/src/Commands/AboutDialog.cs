@@ -208,7 +208,7 @@ namespace ZalsaNia.Kernel.WX.Commands
 			{
 				// Only a changed name is written, and the restart is deferred to OnClosed so the
 				// dialog finishes closing first.
-				Config.SetStringValue(typeof(ZalsaNia.Kernel.WX.Application), "CurrentUICulture", string.Empty, selected_ui_culture.Name);
+				Config.SetStringValue(typeof(ZalsaNia.Kernel.WX.Application), "CurrentUICulture", string.Empty, selected_ui_culture.Name, false, true);
 				restart = true;
 			}
 		}
