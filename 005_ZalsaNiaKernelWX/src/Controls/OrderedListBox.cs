@@ -96,6 +96,13 @@ namespace ZalsaNia.Kernel.WX.Controls
 
 		[Browsable(false)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public System.Windows.Forms.ListBox.SelectedObjectCollection SelectedItems
+		{
+			get { return listBox.SelectedItems; }
+		}
+
+		[Browsable(false)]
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public int SelectedIndex
 		{
 			get { return listBox.SelectedIndex; }

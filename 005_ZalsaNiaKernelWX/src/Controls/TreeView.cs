@@ -399,14 +399,14 @@ namespace ZalsaNia.Kernel.WX.Controls
 					if (node.IsExpanded)
 						imageIndex = node.ExpandedImageIndex;
 					else
-						imageIndex = node.SelectedImageIndex;
+						imageIndex = node.SelectedCollapsedImageIndex;
 				}
 				else
 				{
 					if (node.IsExpanded)
 						imageIndex = node.ExpandedImageIndex;
 					else
-						imageIndex = node.ImageIndex;
+						imageIndex = node.CollapsedImageIndex;
 				}
 				if (imageIndex == -1 && useFirstImageWhenEmpty)
 					imageIndex = 0;

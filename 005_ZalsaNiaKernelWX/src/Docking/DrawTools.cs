@@ -458,10 +458,8 @@ namespace ZalsaNia.Kernel.WX.Docking
 
 			nint tmpResult;
 
-			using (System.Drawing.Graphics g = System.Drawing.Graphics.FromHdc(Win32.User32.GetDC(System.IntPtr.Zero)))
-			{
-				tmpResult = tmpRegion.GetHrgn(g);
-			}
+			// The region joins the managed GDI's table (no screen device context under Mono).
+			tmpResult = Win32.Gdi32.CreateRgn(tmpRegion);
 
 			Win32.User32.ReleaseDC(DrawTools.overlayControl.Handle, tmpHandle);
 

@@ -238,6 +238,14 @@ namespace ZalsaNia.Kernel.WX.Win32
 
 		#region Regions and brushes
 
+		/// <summary>
+		/// Puts a region into the table, as Region.GetHrgn gives its handle on Windows; DeleteObject frees it.
+		/// </summary>
+		internal static IntPtr CreateRgn(Region inRegion)
+		{
+			return Add(inRegion);
+		}
+
 		public static IntPtr CreateRectRgnIndirect(ref RECT inRect)
 		{
 			return Add(new Region(Rectangle.FromLTRB(inRect.left, inRect.top, inRect.right, inRect.bottom)));
