@@ -13,6 +13,7 @@ using Label = System.Windows.Forms.Label;
 using TreeNode = ZalsaNia.Kernel.WX.Controls.TreeNode;
 using TreeView = ZalsaNia.Kernel.WX.Controls.TreeView;
 using UserControl = ZalsaNia.Kernel.WX.Controls.UserControl;
+using Panel = ZalsaNia.Kernel.WX.Controls.Panel;
 
 namespace ZalsaNia.Kernel.WX
 {
