@@ -8,7 +8,11 @@ namespace ZalsaNia.Kernel.WX.Menus
 	/// </summary>
 	internal static class MenuCustomizer
 	{
-		private static CustomizeApplicationDialog dialog;
+		/// <summary>
+		/// The customize dialog showing its menus page (a CustomizeApplicationDialog); typed as a dialog so that the
+		/// menus do not depend on the dialog's controls.
+		/// </summary>
+		private static Dialogs.Dialog dialog;
 
 		/// <summary>
 		/// Gets whether the menu is being customized.
@@ -42,7 +46,7 @@ namespace ZalsaNia.Kernel.WX.Menus
 		/// <summary>
 		/// Starts customizing the menu of the ribbon from inDialog; nothing changes when it is already customized.
 		/// </summary>
-		public static void Activate(CustomizeApplicationDialog inDialog)
+		public static void Activate(Dialogs.Dialog inDialog)
 		{
 			if (dialog == inDialog)
 				return;
