@@ -7,6 +7,10 @@ namespace ZalsaNia.Kernel.WX.Commands
 		Local = 0,
 
 		/// <summary>Indicates that the help is accessed online.</summary>
-		Online = 1
+		Online = 1,
+
+		/// <summary>Indicates that the help is stored locally, the company's own pages first where it provides them;
+		/// the choice an options reset makes.</summary>
+		LocalCompany = 2
 	}
 }

@@ -28,6 +28,7 @@ using DialogResult = System.Windows.Forms.DialogResult;
 using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
 using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
 using Process = System.Diagnostics.Process;
+using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
 
 namespace ZalsaNia.Kernel.WX.ErrorReporting
 {

@@ -17,6 +17,10 @@ using ZalsaNia.Kernel.WX.Dialogs;
 
 using TSDiagnostics = ZalsaNia.Kernel.SX.Diagnostics;
 using TSNet = ZalsaNia.Kernel.SX.Net;
+using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
+using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
+using DataGridViewCellStyle = System.Windows.Forms.DataGridViewCellStyle;
+using DataGridViewRow = System.Windows.Forms.DataGridViewRow;
 
 namespace ZalsaNia.Kernel.WX.Statistics
 {

@@ -15,6 +15,7 @@ using ZalsaNia.Kernel.TX.Properties;
 using ZalsaNia.Kernel.TX.Properties.Conditions;
 using Environment=System.Environment;
 using WaitCursor = ZalsaNia.Kernel.WX.Cursors.WaitCursor;
+using LicenseManager = ZalsaNia.Kernel.SX.Protection.LicenseManager;
 
 namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
 {

@@ -28,6 +28,7 @@ using DpiHelper = ZalsaNia.Kernel.SX.Drawing.DpiHelper;
 using GroupBox = ZalsaNia.Kernel.WX.Controls.GroupBox;
 using Label = ZalsaNia.Kernel.WX.Controls.Label;
 using License = ZalsaNia.Kernel.SX.Protection.License;
+using LicenseManager = ZalsaNia.Kernel.SX.Protection.LicenseManager;
 using LicenseService = ZalsaNia.Kernel.SX.Protection.Cls.License.LicenseService;
 using LinkLabel = ZalsaNia.Kernel.WX.Controls.LinkLabel;
 using ListBox = ZalsaNia.Kernel.WX.Controls.ListBox;
