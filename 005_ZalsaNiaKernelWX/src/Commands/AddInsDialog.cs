@@ -173,7 +173,7 @@ namespace ZalsaNia.Kernel.WX.Commands
         if (addInFileName == "ZalsaNia.Pdm.AddIn.dll" || addInFileName == "ZalsaNia.Cad.Design.AddIn.dll")
         {
           string message = ((System.Resources.ResourceManager)Resources.Manager).GetString("By removing this Add-In, you won't be able to create or open documents anymore.");
-          ZalsaNia.Kernel.WX.Controls.MessageBox.Show(message
+          ZalsaNia.Kernel.WX.MessageBox.Show(message
             , "Zalsania", MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
       }
@@ -212,7 +212,7 @@ namespace ZalsaNia.Kernel.WX.Commands
         string part2 = ((System.Resources.ResourceManager)Resources.Manager).GetString("For creating and opening documents again you will have to reactivate these Add-Ins.");
         // Button2 makes "No" the default. Answering No returns before anything is written, so
         // neither the loaded flags nor the folders change.
-        if (ZalsaNia.Kernel.WX.Controls.MessageBox.Show(part1 + part2, "Zalsania"
+        if (ZalsaNia.Kernel.WX.MessageBox.Show(part1 + part2, "Zalsania"
           , MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2)
           == DialogResult.No)
           return;

@@ -548,7 +548,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 				// the text is uppercased whenever that exact family name is selected.
 				if (IsInUpperCase || FontName == "ZalsaNiaFont Code 39")
 				{
-					textToDisplay = textToDisplay.ToUpper(ZalsaNia.Kernel.TX.Application.CurrentDocument.CurrentCulture);
+					textToDisplay = textToDisplay.ToUpper(ZalsaNia.Kernel.WX.Application.CurrentDocument.CurrentCulture);
 				}
 				if (IsBarCode39)
 				{

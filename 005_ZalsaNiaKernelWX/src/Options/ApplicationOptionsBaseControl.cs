@@ -7,7 +7,7 @@ namespace ZalsaNia.Kernel.WX.Options
 	/// A page of the options dialog. Every non-abstract subclass in the searched assemblies is a page; the pages are
 	/// ordered by priority and placed under the page of their parent type.
 	/// </summary>
-	public abstract class ApplicationOptionsBaseControl : UserControl
+	public abstract class ApplicationOptionsBaseControl : ZalsaNia.Kernel.WX.Controls.UserControl
 	{
 		/// <summary>
 		/// Gets the order of the page among its sisters, the smallest first.

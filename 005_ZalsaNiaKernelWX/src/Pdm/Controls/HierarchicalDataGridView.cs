@@ -869,7 +869,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Controls
             this.myRowToData = new Hashtable();
             this.mainSplitContainer.Panel1Collapsed = true;
 
-            Application.Idle += new EventHandler(this.Application_Idle_ForSplitContainer);
+            System.Windows.Forms.Application.Idle += new EventHandler(this.Application_Idle_ForSplitContainer);
         }
 
         private bool allowToggle = true;
@@ -1724,7 +1724,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Controls
         {
             // Runs once, on the first idle after construction. Toggling the collapsed panel forces
             // the split container to lay out the remaining panel at full size when it did not.
-            Application.Idle -= new EventHandler(this.Application_Idle_ForSplitContainer);
+            System.Windows.Forms.Application.Idle -= new EventHandler(this.Application_Idle_ForSplitContainer);
             // A zero-sized control has nothing to lay out yet.
             if ((this.Width == 0) || (this.Height == 0))
             {
