@@ -702,7 +702,7 @@ namespace ZalsaNia.Kernel.WX.Statistics
         {
             // Cells are compared with a logical comparison instead of the default text comparison,
             // so numbers and percentages order by value.
-            e.SortResult = LogicalComparer.Compare(e.CellValue1, e.CellValue2);
+            e.SortResult = LogicalComparer.Compare(e.CellValue1?.ToString(), e.CellValue2?.ToString());
             e.Handled = true;
         }
 
