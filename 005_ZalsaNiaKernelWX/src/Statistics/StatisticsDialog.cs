@@ -17,6 +17,10 @@ using ZalsaNia.Kernel.WX.Dialogs;
 
 using TSDiagnostics = ZalsaNia.Kernel.SX.Diagnostics;
 using TSNet = ZalsaNia.Kernel.SX.Net;
+using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
+using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
+using DataGridViewCellStyle = System.Windows.Forms.DataGridViewCellStyle;
+using DataGridViewRow = System.Windows.Forms.DataGridViewRow;
 
 namespace ZalsaNia.Kernel.WX.Statistics
 {
@@ -698,7 +702,7 @@ namespace ZalsaNia.Kernel.WX.Statistics
         {
             // Cells are compared with a logical comparison instead of the default text comparison,
             // so numbers and percentages order by value.
-            e.SortResult = LogicalComparer.Compare(e.CellValue1, e.CellValue2);
+            e.SortResult = LogicalComparer.Compare(e.CellValue1?.ToString(), e.CellValue2?.ToString());
             e.Handled = true;
         }
 
