@@ -816,20 +816,20 @@ namespace ZalsaNia.Kernel.WX.Controls
 
 		private PropertyCondition GetConditionFromRow(DataGridViewRow inRow)
 		{
-			DataGridViewCell propertyCell = inRow.Cells[propertyColumnIndex];
+			System.Windows.Forms.DataGridViewCell propertyCell = inRow.Cells[propertyColumnIndex];
 			if (propertyCell == null) return null;
 
 			IPropertyDefinition property = propertyCell.Value as IPropertyDefinition;
 			if (property == null) return null;
 
-			DataGridViewCell propertyOperatorCell = inRow.Cells[propertyOperatorColumnIndex];
+			System.Windows.Forms.DataGridViewCell propertyOperatorCell = inRow.Cells[propertyOperatorColumnIndex];
 			if (propertyOperatorCell.Value == null) return null;
 			// The cell holds the operator as an int. It is narrowed through byte because that is
 			// how the enum is stored here, and a direct unboxing to the enum would fail on a boxed
 			// int.
 			PropertyOperator propertyOperator = (PropertyOperator)(byte)(int)propertyOperatorCell.Value;
 
-			DataGridViewCell propertyValueCell = inRow.Cells[propertyValueColumnIndex];
+			System.Windows.Forms.DataGridViewCell propertyValueCell = inRow.Cells[propertyValueColumnIndex];
 			// An empty text cell is given an empty text property, so that an unfilled row still
 			// produces a field condition rather than a null value.
 			if (propertyValueCell is DataGridViewTextBoxCell && propertyValueCell.Value == null)
@@ -931,7 +931,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		/// </summary>
 		private ConditionOperator GetConditionOperatorFromRow(DataGridViewRow inRow)
 		{
-			DataGridViewCell c = inRow.Cells[conditionOperatorColumnIndex];
+			System.Windows.Forms.DataGridViewCell c = inRow.Cells[conditionOperatorColumnIndex];
 			ConditionOperator cop;
 			if (c.Value == null)
 			{
@@ -1160,7 +1160,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		{
 			base.OnCellBeginEdit(e);
 
-			DataGridViewCell cell = this.Rows[e.RowIndex].Cells[e.ColumnIndex];
+			System.Windows.Forms.DataGridViewCell cell = this.Rows[e.RowIndex].Cells[e.ColumnIndex];
 			// Row 0 has no predecessor, so its join operator cell can never be edited.
 			if (e.RowIndex == 0
 							&& e.ColumnIndex == conditionOperatorColumnIndex)
@@ -1282,7 +1282,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			DataGridViewRow row = Rows[e.RowIndex] as DataGridViewRow;
 			if (row != null)
 			{
-				DataGridViewCell cell = row.Cells[e.ColumnIndex];
+				System.Windows.Forms.DataGridViewCell cell = row.Cells[e.ColumnIndex];
 				if (cell != null)
 				{
 					if (e.ColumnIndex == propertyColumnIndex)
@@ -1294,7 +1294,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 					// holds no value or a value below And.
 					if (e.ColumnIndex == conditionOperatorColumnIndex && Rows.Count >= 2 && e.RowIndex != 0)
 					{
-						DataGridViewCell conditionCell = row.Cells[conditionOperatorColumnIndex];
+						System.Windows.Forms.DataGridViewCell conditionCell = row.Cells[conditionOperatorColumnIndex];
 						if (conditionCell.Value == null || (int)conditionCell.Value < (int)ConditionOperator.And)
 						{
 							conditionCell.ReadOnly = false;
@@ -1563,7 +1563,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			if (row.Cells.Count < 2)
 				return;
 
-			DataGridViewCell lastRowConditionCell = row.Cells[conditionOperatorColumnIndex];
+			System.Windows.Forms.DataGridViewCell lastRowConditionCell = row.Cells[conditionOperatorColumnIndex];
 			// Row 0 is fixed to Unknown and made read-only.
 			if (e.RowIndex == 0)
 			{
@@ -1576,7 +1576,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			if (Rows.Count > 2)
 			{
 				// get last added line (if any)
-				DataGridViewCell editableRowConditionCell = Rows[e.RowIndex - 1].Cells[conditionOperatorColumnIndex];
+				System.Windows.Forms.DataGridViewCell editableRowConditionCell = Rows[e.RowIndex - 1].Cells[conditionOperatorColumnIndex];
 				if (editableRowConditionCell.Value == null || (int)editableRowConditionCell.Value < (int)ConditionOperator.And)
 				{
 					editableRowConditionCell.Value = (int)ConditionOperator.And;

@@ -40,7 +40,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			foreach (System.Windows.Forms.DataGridViewRow dataGridViewRow in this.Rows)
 			{
 				line = new System.Text.StringBuilder();
-				foreach (DataGridViewCell column in dataGridViewRow.Cells)
+				foreach (System.Windows.Forms.DataGridViewCell column in dataGridViewRow.Cells)
 				{
 					// A null value is written as an empty field.
 					line.Append(column.Value?.ToString() + inOptions.Separator);
@@ -108,7 +108,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		public static IDataGridViewGenericEditingControl GetEditingControlTemplateForCell(IDataGridViewEditingCell inCell)
 		{
 			// Returns null when the cell belongs to a grid that is not this DataGridView type.
-			DataGridViewCell cell = inCell as DataGridViewCell;
+			System.Windows.Forms.DataGridViewCell cell = inCell as System.Windows.Forms.DataGridViewCell;
 			DataGridView dataGridView = cell.DataGridView as DataGridView;
 			if (dataGridView == null)
 			{
@@ -127,7 +127,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			IDataGridViewGenericEditingControl editingControl = null;
 
 			//if inCell is in edit mode, returns the DataGridView.EditingControl
-			DataGridViewCell cell = (inCell as DataGridViewCell);
+			System.Windows.Forms.DataGridViewCell cell = (inCell as System.Windows.Forms.DataGridViewCell);
 			var dataGridView = cell.DataGridView;
 			// The live editor is returned only when this exact cell is current and in edit mode;
 			// otherwise the template is returned.
@@ -296,12 +296,12 @@ namespace ZalsaNia.Kernel.WX.Controls
 		private bool isShown;
 
 		private ToolTip toolTip;
-		private DataGridViewCell cellToolTip;
+		private System.Windows.Forms.DataGridViewCell cellToolTip;
 		private Timer toolTipTimer;
 		private Menus.ContextMenuMaker contextMenuMaker;
 		private CultureInfo editingCulture;
 		private SX.Collections.Generic.List<object> bufferRow;
-		private DataGridViewCell cellDown;
+		private System.Windows.Forms.DataGridViewCell cellDown;
 		private bool noCellDown = true;
 		private int rowMinimumHeight = 0;
 		private string backgroundText = null;
@@ -789,7 +789,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 					row.ContextMenuStrip = null;
 				}
 
-				foreach (DataGridViewCell cell in row.Cells)
+				foreach (System.Windows.Forms.DataGridViewCell cell in row.Cells)
 				{
 					if (cell.ContextMenuStrip != null)
 					{
@@ -847,7 +847,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 						row.ContextMenuStrip = null;
 					}
 
-					foreach (DataGridViewCell cell in row.Cells)
+					foreach (System.Windows.Forms.DataGridViewCell cell in row.Cells)
 					{
 						if (cell.ContextMenuStrip != null)
 						{
@@ -1371,7 +1371,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			System.Windows.Forms.DataGridViewColumn lColumn = inEditingControlTemplate.ColumnType.GetConstructor(Type.EmptyTypes).Invoke(null) as System.Windows.Forms.DataGridViewColumn;
 			lColumn.HeaderCell.Value = inHeaderText;
 			lColumn.ValueType = inEditingControlTemplate.EditingValueType;
-			lColumn.CellTemplate = (DataGridViewCell)lCell;
+			lColumn.CellTemplate = (System.Windows.Forms.DataGridViewCell)lCell;
 			IDataGridViewEditingColumn lNewColumn = lColumn as IDataGridViewEditingColumn;
 			if(lNewColumn == null)
 			{
@@ -1611,7 +1611,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			for (int i = 0; i < inValues.Count; ++i)
 			{
 				// Get the cell template.
-				DataGridViewCell templateCell = Columns[i].CellTemplate;
+				System.Windows.Forms.DataGridViewCell templateCell = Columns[i].CellTemplate;
 				if (templateCell == null)
 				{
 					throw new Exception("No cell template for editing the column of index " + i.ToString() + ".");
@@ -1625,7 +1625,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 				}
 
 				// Clone the cell template.
-				DataGridViewCell cell = (DataGridViewCell)templateCell.Clone();
+				System.Windows.Forms.DataGridViewCell cell = (System.Windows.Forms.DataGridViewCell)templateCell.Clone();
 
 				// Assign the value to the cell.
 				cell.Value = value;
@@ -1871,7 +1871,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		/// <param name="inCell">Cell to edit.</param>
 		public virtual IDataGridViewGenericEditingControl GetEditingControlTemplate(IDataGridViewEditingCell inCell)
 		{
-			DataGridViewCell cell = inCell as DataGridViewCell;
+			System.Windows.Forms.DataGridViewCell cell = inCell as System.Windows.Forms.DataGridViewCell;
 			if (cell == null)
 			{
 				return null;
@@ -2178,7 +2178,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		/// Makes the cell current and starts editing it. In the first column of a DataGridTreeView
 		/// the tree label editor is opened instead of the cell editor.
 		/// </summary>
-		private void EditCell(DataGridViewCell inCell)
+		private void EditCell(System.Windows.Forms.DataGridViewCell inCell)
 		{
 			inCell.Selected = true;
 
@@ -2250,7 +2250,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 							// current cell's state. If any selected cell is not checkable the
 							// whole toggle is dropped; read-only checkable cells are skipped.
 							var lNewChecked = false;
-							foreach (DataGridViewCell lCell in SelectedCells)
+							foreach (System.Windows.Forms.DataGridViewCell lCell in SelectedCells)
 							{
 								var lCheckableCell = lCell as IDataGridViewCheckableCell;
 								if (lCheckableCell != null)
@@ -2281,7 +2281,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 						}
 						else if (EmptiesCellsOnDelKey && msg.WParam == new IntPtr((int)System.Windows.Forms.Keys.Delete))
 						{
-							foreach (DataGridViewCell lCell in this.SelectedCells)
+							foreach (System.Windows.Forms.DataGridViewCell lCell in this.SelectedCells)
 							{
 								if (!lCell.ReadOnly)
 								{
@@ -2851,7 +2851,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			// DO NOT select a cell while editing another one
 			if ((e.Button == MouseButtons.Left) && (Control.ModifierKeys == 0) && (SelectedCells.Count > 0) && (e.RowIndex >= 0))
 			{
-				foreach (DataGridViewCell selectedCell in SelectedCells)
+				foreach (System.Windows.Forms.DataGridViewCell selectedCell in SelectedCells)
 				{
 					if ((selectedCell.RowIndex == e.RowIndex) && (selectedCell.ColumnIndex == e.ColumnIndex))
 					{
@@ -3323,7 +3323,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		}
 
 		//Protected methods
-		internal void SetSelectedCellCore(DataGridViewCell inCell, bool inSelected)
+		internal void SetSelectedCellCore(System.Windows.Forms.DataGridViewCell inCell, bool inSelected)
 		{
 			SetSelectedCellCore(inCell.ColumnIndex, inCell.RowIndex, inSelected);
 		}
@@ -3404,7 +3404,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		{
 			base.OnMouseMove(e);
 
-			DataGridViewCell cell;
+			System.Windows.Forms.DataGridViewCell cell;
 			string toolTipText = GetToolTipText(out cell);
 
 			// The tooltip is rescheduled only when the cell under the mouse changes, not on every
@@ -3443,7 +3443,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			}
 		}
 
-		private string GetToolTipText(out DataGridViewCell outCell)
+		private string GetToolTipText(out System.Windows.Forms.DataGridViewCell outCell)
 		{
 			outCell = null;
 
@@ -3508,7 +3508,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			toolTipTimer.Tick -= toolTipTimer_Tick;
 			toolTipTimer.Stop();
 
-			DataGridViewCell lCell;
+			System.Windows.Forms.DataGridViewCell lCell;
 			string lToolTipText = GetToolTipText(out lCell);
 			// If the mouse has moved to another cell since the timer started, the tooltip is not
 			// shown.

@@ -11,7 +11,7 @@ namespace ZalsaNia.Kernel.WX.Controls
     /// <summary>
     /// Represents a cell that contains the value of a <see cref="bool" /> object.
     /// </summary>
-    public class DataGridViewCheckableCell : DataGridViewCell, IDataGridViewCheckableCell
+    public class DataGridViewCheckableCell : System.Windows.Forms.DataGridViewCell, IDataGridViewCheckableCell
     {        
         private object defaultNewRowValue;
         private bool isMouseHovering;

@@ -12,7 +12,7 @@ namespace ZalsaNia.Kernel.WX.Controls {
 		public DataGridViewColumn() { }
 		
 		/// <summary>Initializes a new instance of the <see cref="DataGridViewColumn"/> class.</summary>
-		public DataGridViewColumn(string inHeaderText, DataGridViewCell inCellTemplate) : base(inCellTemplate) {
+		public DataGridViewColumn(string inHeaderText, System.Windows.Forms.DataGridViewCell inCellTemplate) : base(inCellTemplate) {
 			// The header cell is replaced right after this, but the text is carried over by
 			// EnableFiltering.
 			HeaderCell.Value = inHeaderText;

@@ -13,7 +13,7 @@ namespace ZalsaNia.Kernel.WX.Controls {
 		/// <summary>
 		/// Gets or sets the template used to create new cells.
 		/// </summary>
-		public override DataGridViewCell CellTemplate { get { return base.CellTemplate; }
+		public override System.Windows.Forms.DataGridViewCell CellTemplate { get { return base.CellTemplate; }
 			set {
 				base.CellTemplate = value;
 			}

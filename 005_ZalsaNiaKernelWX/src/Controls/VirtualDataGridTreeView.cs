@@ -149,7 +149,7 @@ namespace ZalsaNia.Kernel.WX.Controls
       // Scroll position, current cell and the selected node's key are captured before rebuilding,
       // because the rows are replaced and their indices may shift.
       int firstDisplayedScrollingRowIndex = DataGridView.FirstDisplayedScrollingRowIndex;
-      DataGridViewCell currentCell = DataGridView.CurrentCell;
+      System.Windows.Forms.DataGridViewCell currentCell = DataGridView.CurrentCell;
       int currentRowIndex = currentCell != null ? currentCell.RowIndex : -1;
       int currentColumnIndex = currentCell != null ? currentCell.ColumnIndex : -1;
       DataGridTreeRow currentRow = currentCell?.OwningRow as DataGridTreeRow;
@@ -224,7 +224,7 @@ namespace ZalsaNia.Kernel.WX.Controls
         // formatting sees the final rows; empty texts leave the node label unchanged.
         if (row.Cells.Count == 0)
           continue;
-        DataGridViewCell cell = row.Cells[0];
+        System.Windows.Forms.DataGridViewCell cell = row.Cells[0];
         if (cell == null)
           continue;
         object formattedValue = cell.FormattedValue;

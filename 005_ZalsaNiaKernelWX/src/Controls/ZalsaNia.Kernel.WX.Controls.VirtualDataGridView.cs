@@ -140,7 +140,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 
             for (int ti = 0; ti < this.ColumnCount; ti++)
             {
-                DataGridViewCell columnTemplate = this.Columns[ti].CellTemplate;
+                System.Windows.Forms.DataGridViewCell columnTemplate = this.Columns[ti].CellTemplate;
                 // Copying needs an existing previous row; with none, the column's template default
                 // is used, and null when there is no template.
                 if (this.CopiesPreviousRowValues && previousRowIndex != -1)
@@ -420,7 +420,7 @@ namespace ZalsaNia.Kernel.WX.Controls
             // same place to keep them aligned.
             if (this.newRow != null)
             {
-                DataGridViewCell cellTemplate = e.Column.CellTemplate;
+                System.Windows.Forms.DataGridViewCell cellTemplate = e.Column.CellTemplate;
 
                 if (cellTemplate != null)
                 {
