@@ -249,7 +249,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			// adds property operator column
 			ComboBoxEnum comboBoxDefinitionOperator = new ComboBoxEnum();
 			comboBoxDefinitionOperator.EnumTypeFullName = typeof(PropertyOperator).FullName;
-			comboBoxDefinitionOperator.MinimumValue = (int)PropertyOperator.EqualTo;
+			comboBoxDefinitionOperator.MinimumValue = (int)PropertyOperator.Equals;
 			propertyOperatorColumnIndex = this.AddEditingColumn(resources.GetString("Property Operator"), comboBoxDefinitionOperator);
 
 			// adds property value column
@@ -494,17 +494,17 @@ namespace ZalsaNia.Kernel.WX.Controls
 
 			ComboBoxEnum comboBoxPropertyOperator = new ComboBoxEnum();
 			comboBoxPropertyOperator.EnumTypeFullName = typeof(PropertyOperator).FullName;
-			comboBoxPropertyOperator.MinimumValue = (int)PropertyOperator.EqualTo;
+			comboBoxPropertyOperator.MinimumValue = (int)PropertyOperator.Equals;
 			comboBoxPropertyOperator.SelectedValue = (int)inOperator;
 
 			ComboBoxEnum comboBoxConditionOperator = new ComboBoxEnum();
 			comboBoxConditionOperator.EnumTypeFullName = typeof(ConditionOperator).FullName;
-			comboBoxConditionOperator.MinimumValue = (int)ConditionOperator.Unknown;
+			comboBoxConditionOperator.MinimumValue = (int)ConditionOperator.None;
 			comboBoxConditionOperator.SelectedValue = (int)inLineOperator;
 
 			if (propertyDefinition.Type != PropertyType.Boolean)
 			{
-				if (inLineOperator == ConditionOperator.Unknown)
+				if (inLineOperator == ConditionOperator.None)
 				{
 					Rows.Add(
 							null,
@@ -533,7 +533,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 				DataGridViewBooleanPropertyCell valueDataGridViewCell = new DataGridViewBooleanPropertyCell();
 				valueDataGridViewCell.Value = inValue;
 				DataGridViewRow tempRow = new DataGridViewRow();
-				if (inLineOperator == ConditionOperator.Unknown)
+				if (inLineOperator == ConditionOperator.None)
 				{
 					tempRow.CreateCells(
 					this,
@@ -576,7 +576,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 
 			ComboBoxEnum comboBoxPropertyOperator = new ComboBoxEnum();
 			comboBoxPropertyOperator.EnumTypeFullName = typeof(PropertyOperator).FullName;
-			comboBoxPropertyOperator.MinimumValue = (int)PropertyOperator.EqualTo;
+			comboBoxPropertyOperator.MinimumValue = (int)PropertyOperator.Equals;
 			comboBoxPropertyOperator.SelectedValue = (int)inOperator;
 			comboBoxPropertyOperator.SkippedValues.Clear();
 			foreach (PropertyOperator mop in System.Enum.GetValues(typeof(PropertyOperator)))
@@ -589,16 +589,16 @@ namespace ZalsaNia.Kernel.WX.Controls
 
 			ComboBoxEnum comboBoxConditionOperator = new ComboBoxEnum();
 			comboBoxConditionOperator.EnumTypeFullName = typeof(ConditionOperator).FullName;
-			comboBoxConditionOperator.MinimumValue = (int)ConditionOperator.Unknown;
+			comboBoxConditionOperator.MinimumValue = (int)ConditionOperator.None;
 			comboBoxConditionOperator.SelectedValue = (int)inLineOperator;
 			// Only the new-row line exists, so this row becomes row 0, and row 0 never has a join
 			// operator.
 			if (Rows.Count == 1)
-				comboBoxConditionOperator.SelectedValue = (int)ConditionOperator.Unknown;
+				comboBoxConditionOperator.SelectedValue = (int)ConditionOperator.None;
 
 			if (inProperty.Type != PropertyType.Boolean)
 			{
-				if (inLineOperator == ConditionOperator.Unknown)
+				if (inLineOperator == ConditionOperator.None)
 				{
 					index = Rows.Add(
 							null,
@@ -626,7 +626,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 				DataGridViewBooleanPropertyCell valueDataGridViewCell = new DataGridViewBooleanPropertyCell();
 				valueDataGridViewCell.Value = inValue;
 				DataGridViewRow tempRow = new DataGridViewRow();
-				if (inLineOperator == ConditionOperator.Unknown)
+				if (inLineOperator == ConditionOperator.None)
 				{
 					tempRow.CreateCells(
 					this,
@@ -697,7 +697,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 				// addingRows makes the value-changed, end-edit and rows-added handlers skip their
 				// work, so rebuilding rows does not write back into the tree that is being read.
 				addingRows = true;
-				CreateConditionRows(conditions, ConditionOperator.Unknown);
+				CreateConditionRows(conditions, ConditionOperator.None);
 			}
 			finally
 			{
@@ -731,10 +731,10 @@ namespace ZalsaNia.Kernel.WX.Controls
 				}
 				else
 				{
-					addOperator = ConditionOperator.Unknown;
+					addOperator = ConditionOperator.None;
 				}
 			}
-			else if (inOperator == ConditionOperator.Unknown)
+			else if (inOperator == ConditionOperator.None)
 			{
 				addOperator = ConditionOperator.And;
 			}
@@ -865,11 +865,11 @@ namespace ZalsaNia.Kernel.WX.Controls
 					// EqualTo becomes "at or after the day's start AND before the next day's
 					// start". A pair of conditions is needed because a single comparison cannot
 					// cover every time within the day.
-					if (propertyOperator == PropertyOperator.EqualTo)
+					if (propertyOperator == PropertyOperator.Equals)
 					{
 						PropertyMixedCondition logicalCondition = new PropertyMixedCondition();
 						PropertyFieldCondition condition1 = new PropertyFieldCondition(
-							property, PropertyOperator.GreaterThanOrEqualTo, new DateTimeProperty(new DateTimeWithFormat(valueDateTimeDay, DateTimeFormatFlags.Date)));
+							property, PropertyOperator.GreaterThanOrEquals, new DateTimeProperty(new DateTimeWithFormat(valueDateTimeDay, DateTimeFormatFlags.Date)));
 						logicalCondition.AddCondition(condition1);
 						// The upper bound is the next midnight, used with LessThan. The
 						// 23:59:59.999 end is not used here, so that no value within the day's
@@ -880,7 +880,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 						logicalCondition.AddCondition(condition2, ConditionOperator.And);
 						propertyCondition = logicalCondition;
 					}
-					else if (propertyOperator == PropertyOperator.NotEqualTo)
+					else if (propertyOperator == PropertyOperator.Different)
 					{
 						PropertyMixedCondition logicalCondition = new PropertyMixedCondition();
 						PropertyFieldCondition condition1 = new PropertyFieldCondition(
@@ -888,7 +888,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 						logicalCondition.AddCondition(condition1);
 						valueDateTimeDayEnd = valueDateTimeDay.Add(new TimeSpan(1, 0, 0, 0));
 						PropertyFieldCondition condition2 = new PropertyFieldCondition(
-							property,	PropertyOperator.GreaterThanOrEqualTo, new DateTimeProperty(new DateTimeWithFormat(valueDateTimeDayEnd, DateTimeFormatFlags.Date)));
+							property,	PropertyOperator.GreaterThanOrEquals, new DateTimeProperty(new DateTimeWithFormat(valueDateTimeDayEnd, DateTimeFormatFlags.Date)));
 						logicalCondition.AddCondition(condition2, ConditionOperator.Or);
 						propertyCondition = logicalCondition;
 					}
@@ -897,20 +897,20 @@ namespace ZalsaNia.Kernel.WX.Controls
 						propertyCondition = new PropertyFieldCondition(
 							property, PropertyOperator.GreaterThan, new DateTimeProperty(new DateTimeWithFormat(valueDateTimeDayEnd, DateTimeFormatFlags.Date)));
 					}
-					else if (propertyOperator == PropertyOperator.GreaterThanOrEqualTo)
+					else if (propertyOperator == PropertyOperator.GreaterThanOrEquals)
 					{
 						propertyCondition = new PropertyFieldCondition(
-							property, PropertyOperator.GreaterThanOrEqualTo, new DateTimeProperty(new DateTimeWithFormat(valueDateTimeDay, DateTimeFormatFlags.Date)));
+							property, PropertyOperator.GreaterThanOrEquals, new DateTimeProperty(new DateTimeWithFormat(valueDateTimeDay, DateTimeFormatFlags.Date)));
 					}
 					else if (propertyOperator == PropertyOperator.LessThan)
 					{
 						propertyCondition = new PropertyFieldCondition(
 							property, PropertyOperator.LessThan, new DateTimeProperty(new DateTimeWithFormat(valueDateTimeDay, DateTimeFormatFlags.Date)));
 					}
-					else if (propertyOperator == PropertyOperator.LessThanOrEqualTo)
+					else if (propertyOperator == PropertyOperator.LessThanOrEquals)
 					{
 						propertyCondition = new PropertyFieldCondition(
-							property, PropertyOperator.LessThanOrEqualTo, new DateTimeProperty(new DateTimeWithFormat(valueDateTimeDayEnd, DateTimeFormatFlags.Date)));
+							property, PropertyOperator.LessThanOrEquals, new DateTimeProperty(new DateTimeWithFormat(valueDateTimeDayEnd, DateTimeFormatFlags.Date)));
 					}
 					else
 					{
@@ -935,13 +935,13 @@ namespace ZalsaNia.Kernel.WX.Controls
 			ConditionOperator cop;
 			if (c.Value == null)
 			{
-				cop = ConditionOperator.Unknown;
+				cop = ConditionOperator.None;
 			}
 			else
 			{
 				ComboBoxEnum comboBoxConditionOperator = new ComboBoxEnum();
 				comboBoxConditionOperator.EnumTypeFullName = typeof(ConditionOperator).FullName;
-				comboBoxConditionOperator.MinimumValue = (int)ConditionOperator.Unknown;
+				comboBoxConditionOperator.MinimumValue = (int)ConditionOperator.None;
 				comboBoxConditionOperator.SelectedValue = (int)c.Value;
 				cop = (ConditionOperator)(byte)comboBoxConditionOperator.SelectedValue;
 			}
@@ -975,7 +975,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 
 			mixedParent.RemoveCondition(inGroup);
 
-			ConditionOperator cop = ConditionOperator.Unknown;
+			ConditionOperator cop = ConditionOperator.None;
 			// A group that starts at row 0 has no operator in front of it. The operator of the row
 			// right after the group is moved to the front of the parent's list so that the pairing
 			// stays aligned.
@@ -983,7 +983,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			{
 				// insert at the beginning of the list
 				ConditionOperator bcop = this.GetConditionOperatorFromRow(Rows[inGroup.LastRowIndex + 1]);
-				if (bcop != ConditionOperator.Unknown)
+				if (bcop != ConditionOperator.None)
 				{
 					mixedParent.ConditionOperators.Insert(0, bcop);
 				}
@@ -1070,7 +1070,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			// create new mixed condition on the fly
 			PropertyMixedCondition mixedCondition = new PropertyMixedCondition();
 
-			ConditionOperator cop = ConditionOperator.Unknown;
+			ConditionOperator cop = ConditionOperator.None;
 			foreach (PropertyCondition condition in selectedConditions)
 			{
 				PropertyFieldCondition fieldCondition = condition as PropertyFieldCondition;
@@ -1079,7 +1079,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 					// get selected operator:
 					if (mixedCondition.Conditions.Count == 0)
 					{
-						cop = ConditionOperator.Unknown;
+						cop = ConditionOperator.None;
 					}
 					else
 					{
@@ -1091,7 +1091,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 				{
 					if (mixedCondition.Conditions.Count == 0)
 					{
-						cop = ConditionOperator.Unknown;
+						cop = ConditionOperator.None;
 					}
 					else
 					{
@@ -1231,14 +1231,14 @@ namespace ZalsaNia.Kernel.WX.Controls
 					{
 						PropertyFieldCondition child = mixedCondition.Conditions[i] as PropertyFieldCondition;
 						child.RowIndex = inRow.Index + i;
-						ConditionOperator condition = ConditionOperator.Unknown;
+						ConditionOperator condition = ConditionOperator.None;
 						if (i == 0)
 						{
 							// The first part takes the row's own join operator, except on row 0,
 							// which has none. The later parts keep the operator inside the pair.
 							if (inRow.Index == 0)
 							{
-								condition = ConditionOperator.Unknown;
+								condition = ConditionOperator.None;
 							}
 							else
 							{
@@ -1383,7 +1383,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			DataGridViewComboBoxCell propertyOperatorCell = inRow.Cells[propertyOperatorColumnIndex] as DataGridViewComboBoxCell;
 
 			PropertyFieldCondition fieldCondition = GetConditionFromRow(inRow) as PropertyFieldCondition;
-			PropertyOperator currentOperator = PropertyOperator.EqualTo;
+			PropertyOperator currentOperator = PropertyOperator.Equals;
 			if (fieldCondition != null)
 			{
 				currentOperator = fieldCondition.PropertyOperator;
@@ -1402,7 +1402,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 
 			ComboBoxEnum comboBoxPropertyOperatorNew = new ComboBoxEnum();
 			comboBoxPropertyOperatorNew.EnumTypeFullName = typeof(PropertyOperator).FullName;
-			comboBoxPropertyOperatorNew.MinimumValue = (int)PropertyOperator.EqualTo;
+			comboBoxPropertyOperatorNew.MinimumValue = (int)PropertyOperator.Equals;
 			comboBoxPropertyOperatorNew.SkippedValues.Clear();
 			foreach (PropertyOperator mop in System.Enum.GetValues(typeof(PropertyOperator)))
 			{
@@ -1567,7 +1567,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			// Row 0 is fixed to Unknown and made read-only.
 			if (e.RowIndex == 0)
 			{
-				lastRowConditionCell.Value = (int)ConditionOperator.Unknown;
+				lastRowConditionCell.Value = (int)ConditionOperator.None;
 				lastRowConditionCell.ReadOnly = true;
 				return;
 			}

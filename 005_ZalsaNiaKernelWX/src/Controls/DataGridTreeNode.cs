@@ -14,6 +14,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		private readonly DataGridTreeView dataGridTreeView;
 		private readonly DataGridTreeRow row;
 		private DataGridTreeNodeCollection nodes;
+		private CheckState checkState;
 
 		#endregion Fields
 
@@ -41,6 +42,27 @@ namespace ZalsaNia.Kernel.WX.Controls
 		public DataGridTreeView DataGridTreeView
 		{
 			get { return dataGridTreeView; }
+		}
+
+		/// <summary>
+		/// The parent node, null for a root node.
+		/// </summary>
+		public new DataGridTreeNode Parent
+		{
+			get { return base.Parent as DataGridTreeNode; }
+		}
+
+		/// <summary>
+		/// The check state of the node: checked with its check box, else unchecked or indeterminate as set.
+		/// </summary>
+		public CheckState CheckState
+		{
+			get { return Checked ? CheckState.Checked : checkState == CheckState.Indeterminate ? CheckState.Indeterminate : CheckState.Unchecked; }
+			set
+			{
+				checkState = value;
+				Checked = value == CheckState.Checked;
+			}
 		}
 
 		/// <summary>

@@ -1734,13 +1734,12 @@ namespace ZalsaNia.Kernel.WX.Controls
 					case TX.Properties.PropertyTypeId.Integer:
 					case TX.Properties.PropertyTypeId.LongInteger:
 					case TX.Properties.PropertyTypeId.Real:
-					case TX.Properties.PropertyTypeId.LongReal:
 						lPossibilities = DataGridViewFilterType.Number;
 						break;
 					case TX.Properties.PropertyTypeId.Boolean:
 						lPossibilities = DataGridViewFilterType.Boolean;
 						break;
-					case TX.Properties.PropertyTypeId.TimeStamp:
+					case TX.Properties.PropertyTypeId.DateTime:
 						lPossibilities = DataGridViewFilterType.DateTime;
 						break;
 					default:
