@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using ZalsaNia.Kernel.SX.Diagnostics;
 
 namespace ZalsaNia.Kernel.WX
 {
@@ -18,24 +17,12 @@ namespace ZalsaNia.Kernel.WX
 		/// </summary>
 		public static void Show()
 		{
-			try
+			if (process != null && !process.HasExited)
 			{
-				if (process != null && !process.HasExited)
-				{
-					return;
-				}
-				string lPath = FindKeyboard();
-				if (lPath == null)
-				{
-					return;
-				}
-				process = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(lPath) { UseShellExecute = true });
+				return;
 			}
-			catch (Exception lException)
-			{
-				Trace.WriteTimeAndLine("VirtualKeyboard.Show: " + lException.Message);
-				process = null;
-			}
+			string lPath = FindKeyboard();
+			process = lPath == null ? null : System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(lPath) { UseShellExecute = true });
 		}
 
 		/// <summary>
@@ -43,21 +30,11 @@ namespace ZalsaNia.Kernel.WX
 		/// </summary>
 		public static void Hide()
 		{
-			try
+			if (process != null && !process.HasExited)
 			{
-				if (process != null && !process.HasExited)
-				{
-					process.CloseMainWindow();
-				}
+				process.CloseMainWindow();
 			}
-			catch (Exception lException)
-			{
-				Trace.WriteTimeAndLine("VirtualKeyboard.Hide: " + lException.Message);
-			}
-			finally
-			{
-				process = null;
-			}
+			process = null;
 		}
 
 		private static string FindKeyboard()

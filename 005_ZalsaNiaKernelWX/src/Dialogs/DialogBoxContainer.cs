@@ -403,22 +403,6 @@ namespace ZalsaNia.Kernel.WX.Dialogs
             this.PerformLayout();
         }
 
-        /// <summary>
-        /// The Win32 WINDOWPOS a WM_WINDOWPOSCHANGING message points to (read and written back through the
-        /// marshaller, so no unsafe code is needed).
-        /// </summary>
-        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
-        private struct WindowPos
-        {
-            public IntPtr hwnd;
-            public IntPtr hwndInsertAfter;
-            public int x;
-            public int y;
-            public int cx;
-            public int cy;
-            public uint flags;
-        }
-
         private void DockPaneOnZone(WindowZone inZone)
         {
             this.dockedZone = inZone;
@@ -998,19 +982,19 @@ namespace ZalsaNia.Kernel.WX.Dialogs
                                 this.SetDockingState(DockingState.Floating, true);
 
                             // Move at the right location.
+                            unsafe
                             {
                                 // WINDOWPOS is rewritten in place before the base WndProc applies
                                 // it: the undocked pane lands with the cursor 50 px in and 10 px
                                 // down from its top-left corner, at its floating size.
-                                WindowPos wndPos = (WindowPos)System.Runtime.InteropServices.Marshal.PtrToStructure(m.LParam, typeof(WindowPos));
+                                WINDOWPOS* wndPos = (WINDOWPOS*)m.LParam;
                                 Point mouseLocation = Cursor.Position;
-                                wndPos.x = mouseLocation.X - 50;
-                                wndPos.y = mouseLocation.Y - 10;
+                                wndPos->x = mouseLocation.X - 50;
+                                wndPos->y = mouseLocation.Y - 10;
 
                                 Rectangle preferred = this.GetFloatingBounds();
-                                wndPos.cx = preferred.Width;
-                                wndPos.cy = preferred.Height;
-                                System.Runtime.InteropServices.Marshal.StructureToPtr(wndPos, m.LParam, false);
+                                wndPos->cx = preferred.Width;
+                                wndPos->cy = preferred.Height;
                             }
                         }
                     }
