@@ -1,3 +1,4 @@
+using ZalsaNia.Kernel.TX.Example;
 using ZalsaNia.Kernel.TX.Pdm;
 
 namespace ZalsaNia.Kernel.TX.Tests
