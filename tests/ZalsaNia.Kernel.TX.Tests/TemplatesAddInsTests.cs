@@ -29,11 +29,28 @@ namespace ZalsaNia.Kernel.TX.Tests
 		public override void EndSession() => EndedCount++;
 	}
 
-	public class TemplatesAddInsTests
+	public class TemplatesAddInsTests : IDisposable
 	{
+		private readonly string configFolder = Path.Combine(Path.GetTempPath(), "TXTests-config-" + Guid.NewGuid().ToString("N"));
+		private readonly string previousConfigHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
 		public TemplatesAddInsTests()
 		{
 			Kernel.Start();
+			// The add-ins are registered in a configuration of this test, not the user's: Mono takes
+			// the user's application data folder from XDG_CONFIG_HOME.
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configFolder);
+			SX.Config.UserConfigData = null;
+			SX.Config.CompanyConfigData = null;
+		}
+
+		public void Dispose()
+		{
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", previousConfigHome);
+			SX.Config.UserConfigData = null;
+			SX.Config.CompanyConfigData = null;
+			if (Directory.Exists(configFolder))
+				Directory.Delete(configFolder, true);
 		}
 
 		[Fact]
@@ -53,8 +70,7 @@ namespace ZalsaNia.Kernel.TX.Tests
 		[Fact]
 		public void RegisteredAddInIsLoadedStartedAndEnded()
 		{
-			// Only this add-in is registered.
-			SX.Config.DeleteAll(typeof(AddInStore));
+			// Only this add-in is registered in the new configuration.
 			string lPath = typeof(TestAddIn).Assembly.Location;
 			int lIndex = AddInStore.RegisterAddIn(lPath);
 			Assert.Equal(lIndex, AddInStore.RegisterAddIn(lPath));
