@@ -26,7 +26,7 @@ namespace ZalsaNia.Kernel.TX.Tests
 		/// <summary>
 		/// Makes a dictionary with an entry of invariant text for each text.
 		/// </summary>
-		internal static PdmDictionaryDocument MakeDictionary(params string[] inTexts)
+		private static PdmDictionaryDocument MakeDictionary(params string[] inTexts)
 		{
 			PdmDictionaryDocument lDocument = new PdmDictionaryDocument();
 			lDocument.InvariantDictionary = new PdmDictionary(CultureInfo.InvariantCulture);

@@ -25,17 +25,13 @@ namespace ZalsaNia.Kernel.TX.Tests
 			Assert.Equal("1.5in", lInches.Format(Invariant, 0.0381));
 			lIx = 0;
 			Assert.Equal(0.0381, lInches.Parse(Invariant, UnitType.Length, LengthUnits.Inch.Index, "1.5in", ref lIx), 12);
-		}
 
-		[Fact]
-		public void LengthFormatsAndParsesBackAsAFractionOfInch()
-		{
-			UnitFormat lInches = new UnitFormat(LengthUnits.Inch.Id);
+			// The fraction form.
 			lInches.UsesFraction = true;
 			lInches.UsesFractionWithIntegralPart = true;
 			lInches.SimplifiesFraction = true;
 			Assert.Equal("2 3/8in", lInches.Format(Invariant, 2.375 * 0.0254));
-			int lIx = 0;
+			lIx = 0;
 			Assert.Equal(2.375 * 0.0254, lInches.Parse(Invariant, UnitType.Length, LengthUnits.Inch.Index, "2 3/8in", ref lIx), 12);
 		}
 
