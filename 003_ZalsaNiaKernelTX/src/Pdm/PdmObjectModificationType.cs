@@ -4,7 +4,7 @@ namespace ZalsaNia.Kernel.TX.Pdm
 {
 	/// <summary>PDM object modification type.</summary>
 	[Flags]
-	public enum PdmObjectModificationType : short
+	public enum PdmObjectModificationType
 	{
 		/// <summary>No modification type defined.</summary>
 		None = 0x0,
@@ -46,6 +46,27 @@ namespace ZalsaNia.Kernel.TX.Pdm
 		ProjectReferencesModified = 0x800,
 
 		/// <summary>An object has been restored.</summary>
-		ObjectRestored = 0x1000
+		ObjectRestored = 0x1000,
+
+		/// <summary>The projects the object belongs to changed.</summary>
+		Project = 0x2000,
+
+		/// <summary>The name property changed.</summary>
+		PropertyName = 0x4000,
+
+		/// <summary>The preview bitmap changed.</summary>
+		PreviewBitmap = 0x8000,
+
+		/// <summary>A child is created.</summary>
+		ChildCreation = 0x10000,
+
+		/// <summary>The object is being renamed.</summary>
+		Renaming = 0x20000,
+
+		/// <summary>The object has been renamed.</summary>
+		Renamed = 0x40000,
+
+		/// <summary>Properties changed.</summary>
+		PropertiesChanged = 0x80000
 	}
 }

@@ -5,7 +5,7 @@ namespace ZalsaNia.Kernel.TX.Pdm
 	/// <summary>Are the available options in the project explorer.</summary>
 	[Serializable]
 	[Flags]
-	public enum ProjectExplorerOption : byte
+	public enum ProjectExplorerOption
 	{
 		/// <summary>No option in the dialog box.</summary>
 		None = 0,
@@ -26,6 +26,20 @@ namespace ZalsaNia.Kernel.TX.Pdm
 		ShowsRecycleBinFolder = 0x10,
 
 		/// <summary>Show only document in browser.</summary>
-		SelectOnlyDocuments = 0x20
+		SelectOnlyDocuments = 0x20,
+
+		/// <summary>Shows documents and folders, only a document can be chosen.</summary>
+		DocumentsAndFolders = 0x40,
+
+		/// <summary>The explorer is opened to edit a choice.</summary>
+		EditMode = 0x80,
+
+		/// <summary>All documents are shown expanded when the explorer opens.</summary>
+		AllDocumentsInitiallyExpanded = 0x100,
+
+		/// <summary>Names other code uses for the same options.</summary>
+		SingleFolderSelection = ShowsOnlyFolders,
+		MultipleNodeObjectSelection = AllowsMultipleSelections,
+		DocumentItem = SelectOnlyDocuments
 	}
 }

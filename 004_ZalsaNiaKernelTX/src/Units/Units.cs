@@ -84,7 +84,13 @@ namespace ZalsaNia.Kernel.TX.Units
         SpecificVolume,
         VaporPermeability,
         MolecularWeight,
-        Luminance
+        Luminance,
+
+        /// <summary>
+        /// Names other code uses for a value without unit.
+        /// </summary>
+        Null = None,
+        Integer = None
     }
 
     //! \brief The UnitFormatFlags struct enumerates unit formatting options.

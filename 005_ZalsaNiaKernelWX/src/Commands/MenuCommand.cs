@@ -1364,7 +1364,7 @@ namespace ZalsaNia.Kernel.WX.Commands {
         foreach (License license in LicenseManager.Licenses) {
           LicenseStatus status = license.GetStatus();
 
-          if (status == LicenseStatus.Valid || status == LicenseStatus.UnderHaspLicenseReceptionTime) {
+          if (status == LicenseStatus.Active || status == LicenseStatus.UnderHaspLicenseReceptionTime) {
             // A licence contributes its group when it has one, and its module only when it has no
             // group.
             if (license.Group != null) {

@@ -94,11 +94,11 @@ namespace ZalsaNia.Kernel.WX.Pdm
                     resourceString = resourceManager.GetString("$Classification");
                     break;
 
-                case PdmPropertyCategory.Universal:
+                case PdmPropertyCategory.UniversalProperty:
                     resourceString = resourceManager.GetString("$UniversalProperty");
                     break;
 
-                case PdmPropertyCategory.User:
+                case PdmPropertyCategory.UserProperty:
                     resourceString = resourceManager.GetString("$UserProperty");
                     break;
 

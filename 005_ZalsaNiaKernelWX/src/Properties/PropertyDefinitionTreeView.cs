@@ -824,7 +824,7 @@ namespace ZalsaNia.Kernel.WX.Properties
 
         switch ((PdmPropertyCategory)inCategory)
         {
-          case PdmPropertyCategory.Function:
+          case PdmPropertyCategory.FunctionParameter:
             pdmCategoryName = resources.GetString("$FunctionParameter");
             break;
 

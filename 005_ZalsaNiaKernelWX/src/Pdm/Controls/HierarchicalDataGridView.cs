@@ -1813,7 +1813,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Controls
                 {
                     value = this.myDraggedRow.Cells[this.myDraggedColumn.Index].Value;
                 }
-                this.ConditionDataGridView.AddRow(dgCol, PropertyOperator.Equality, value, ConditionOperator.And);
+                this.ConditionDataGridView.AddRow(dgCol, PropertyOperator.Equals, value, ConditionOperator.And);
 
                 this.myDraggedColumn = null;
                 this.myDraggedRow = null;
@@ -1836,7 +1836,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Controls
                 DataGridViewRow row = this.DataGridView.Rows[(node.CategoryDataGridViewRow.Index + 1)];
                 object value = row.Cells[column.Index].Value;
                 ZalsaNia.Kernel.WX.Controls.DataGridViewColumn dgCol = column as ZalsaNia.Kernel.WX.Controls.DataGridViewColumn;
-                this.ConditionDataGridView.AddRow(dgCol, PropertyOperator.Equality, value, ConditionOperator.And);
+                this.ConditionDataGridView.AddRow(dgCol, PropertyOperator.Equals, value, ConditionOperator.And);
             }
         }
 
@@ -1986,7 +1986,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.Controls
                     value = this.myDraggedRow.Cells[this.myDraggedColumn.Index].Value;
                 }
 
-                this.ConditionDataGridView.AddRow(dgCol, PropertyOperator.Equality, value, ConditionOperator.And);
+                this.ConditionDataGridView.AddRow(dgCol, PropertyOperator.Equals, value, ConditionOperator.And);
 
                 this.myDraggedColumn = null;
                 this.myDraggedRow = null;
