@@ -501,12 +501,12 @@ namespace ZalsaNia.Kernel.WX.Controls
 
 			ComboBoxEnum comboBoxConditionOperator = new ComboBoxEnum();
 			comboBoxConditionOperator.EnumTypeFullName = typeof(ConditionOperator).FullName;
-			comboBoxConditionOperator.MinimumValue = (int)ConditionOperator.Unknown;
+			comboBoxConditionOperator.MinimumValue = (int)ConditionOperator.None;
 			comboBoxConditionOperator.SelectedValue = (int)inLineOperator;
 
 			if (propertyDefinition.Type != PropertyType.Boolean)
 			{
-				if (inLineOperator == ConditionOperator.Unknown)
+				if (inLineOperator == ConditionOperator.None)
 				{
 					Rows.Add(
 							null,
@@ -535,7 +535,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 				DataGridViewBooleanPropertyCell valueDataGridViewCell = new DataGridViewBooleanPropertyCell();
 				valueDataGridViewCell.Value = inValue;
 				DataGridViewRow tempRow = new DataGridViewRow();
-				if (inLineOperator == ConditionOperator.Unknown)
+				if (inLineOperator == ConditionOperator.None)
 				{
 					tempRow.CreateCells(
 					this,
@@ -591,16 +591,16 @@ namespace ZalsaNia.Kernel.WX.Controls
 
 			ComboBoxEnum comboBoxConditionOperator = new ComboBoxEnum();
 			comboBoxConditionOperator.EnumTypeFullName = typeof(ConditionOperator).FullName;
-			comboBoxConditionOperator.MinimumValue = (int)ConditionOperator.Unknown;
+			comboBoxConditionOperator.MinimumValue = (int)ConditionOperator.None;
 			comboBoxConditionOperator.SelectedValue = (int)inLineOperator;
 			// Only the new-row line exists, so this row becomes row 0, and row 0 never has a join
 			// operator.
 			if (Rows.Count == 1)
-				comboBoxConditionOperator.SelectedValue = (int)ConditionOperator.Unknown;
+				comboBoxConditionOperator.SelectedValue = (int)ConditionOperator.None;
 
 			if (inProperty.Type != PropertyType.Boolean)
 			{
-				if (inLineOperator == ConditionOperator.Unknown)
+				if (inLineOperator == ConditionOperator.None)
 				{
 					index = Rows.Add(
 							null,
@@ -628,7 +628,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 				DataGridViewBooleanPropertyCell valueDataGridViewCell = new DataGridViewBooleanPropertyCell();
 				valueDataGridViewCell.Value = inValue;
 				DataGridViewRow tempRow = new DataGridViewRow();
-				if (inLineOperator == ConditionOperator.Unknown)
+				if (inLineOperator == ConditionOperator.None)
 				{
 					tempRow.CreateCells(
 					this,
@@ -699,7 +699,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 				// addingRows makes the value-changed, end-edit and rows-added handlers skip their
 				// work, so rebuilding rows does not write back into the tree that is being read.
 				addingRows = true;
-				CreateConditionRows(conditions, ConditionOperator.Unknown);
+				CreateConditionRows(conditions, ConditionOperator.None);
 			}
 			finally
 			{
@@ -733,10 +733,10 @@ namespace ZalsaNia.Kernel.WX.Controls
 				}
 				else
 				{
-					addOperator = ConditionOperator.Unknown;
+					addOperator = ConditionOperator.None;
 				}
 			}
-			else if (inOperator == ConditionOperator.Unknown)
+			else if (inOperator == ConditionOperator.None)
 			{
 				addOperator = ConditionOperator.And;
 			}
@@ -937,13 +937,13 @@ namespace ZalsaNia.Kernel.WX.Controls
 			ConditionOperator cop;
 			if (c.Value == null)
 			{
-				cop = ConditionOperator.Unknown;
+				cop = ConditionOperator.None;
 			}
 			else
 			{
 				ComboBoxEnum comboBoxConditionOperator = new ComboBoxEnum();
 				comboBoxConditionOperator.EnumTypeFullName = typeof(ConditionOperator).FullName;
-				comboBoxConditionOperator.MinimumValue = (int)ConditionOperator.Unknown;
+				comboBoxConditionOperator.MinimumValue = (int)ConditionOperator.None;
 				comboBoxConditionOperator.SelectedValue = (int)c.Value;
 				cop = (ConditionOperator)(byte)comboBoxConditionOperator.SelectedValue;
 			}
@@ -977,7 +977,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 
 			mixedParent.RemoveCondition(inGroup);
 
-			ConditionOperator cop = ConditionOperator.Unknown;
+			ConditionOperator cop = ConditionOperator.None;
 			// A group that starts at row 0 has no operator in front of it. The operator of the row
 			// right after the group is moved to the front of the parent's list so that the pairing
 			// stays aligned.
@@ -985,7 +985,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			{
 				// insert at the beginning of the list
 				ConditionOperator bcop = this.GetConditionOperatorFromRow(Rows[inGroup.LastRowIndex + 1]);
-				if (bcop != ConditionOperator.Unknown)
+				if (bcop != ConditionOperator.None)
 				{
 					mixedParent.ConditionOperators.Insert(0, bcop);
 				}
@@ -1072,7 +1072,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			// create new mixed condition on the fly
 			PropertyMixedCondition mixedCondition = new PropertyMixedCondition();
 
-			ConditionOperator cop = ConditionOperator.Unknown;
+			ConditionOperator cop = ConditionOperator.None;
 			foreach (PropertyCondition condition in selectedConditions)
 			{
 				PropertyFieldCondition fieldCondition = condition as PropertyFieldCondition;
@@ -1081,7 +1081,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 					// get selected operator:
 					if (mixedCondition.Conditions.Count == 0)
 					{
-						cop = ConditionOperator.Unknown;
+						cop = ConditionOperator.None;
 					}
 					else
 					{
@@ -1093,7 +1093,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 				{
 					if (mixedCondition.Conditions.Count == 0)
 					{
-						cop = ConditionOperator.Unknown;
+						cop = ConditionOperator.None;
 					}
 					else
 					{
@@ -1233,14 +1233,14 @@ namespace ZalsaNia.Kernel.WX.Controls
 					{
 						PropertyFieldCondition child = mixedCondition.Conditions[i] as PropertyFieldCondition;
 						child.RowIndex = inRow.Index + i;
-						ConditionOperator condition = ConditionOperator.Unknown;
+						ConditionOperator condition = ConditionOperator.None;
 						if (i == 0)
 						{
 							// The first part takes the row's own join operator, except on row 0,
 							// which has none. The later parts keep the operator inside the pair.
 							if (inRow.Index == 0)
 							{
-								condition = ConditionOperator.Unknown;
+								condition = ConditionOperator.None;
 							}
 							else
 							{
@@ -1569,7 +1569,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			// Row 0 is fixed to Unknown and made read-only.
 			if (e.RowIndex == 0)
 			{
-				lastRowConditionCell.Value = (int)ConditionOperator.Unknown;
+				lastRowConditionCell.Value = (int)ConditionOperator.None;
 				lastRowConditionCell.ReadOnly = true;
 				return;
 			}
