@@ -14,7 +14,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 	{
 		#region Fields
 
-		private readonly SXList recentValues = new SXList();
+		private readonly ZalsaNia.Kernel.SX.Collections.Generic.List<string> recentValues = new ZalsaNia.Kernel.SX.Collections.Generic.List<string>();
 		private bool presetsRecentValues = true;
 		private int maximumItemsCount = 10;
 
@@ -55,6 +55,14 @@ namespace ZalsaNia.Kernel.WX.Controls
 			get { return null; }
 		}
 
+		/// <summary>
+		/// The texts of the recent values, the latest first.
+		/// </summary>
+		protected ZalsaNia.Kernel.SX.Collections.Generic.List<string> MostRecentStrings
+		{
+			get { return recentValues; }
+		}
+
 		#endregion Properties
 
 		#region Methods
@@ -66,7 +74,12 @@ namespace ZalsaNia.Kernel.WX.Controls
 
 		public virtual SXList GetRecentPresetValues()
 		{
-			return new SXList(recentValues);
+			SXList lValues = new SXList();
+			foreach (string lText in recentValues)
+			{
+				lValues.Add(lText);
+			}
+			return lValues;
 		}
 
 		public void SetRecentPresetValues(SXList inValues)
@@ -84,7 +97,13 @@ namespace ZalsaNia.Kernel.WX.Controls
 		protected virtual void SetRecentPresetValuesRaw(SXList inValues)
 		{
 			recentValues.Clear();
-			recentValues.AddRange(inValues);
+			foreach (object lValue in inValues)
+			{
+				if (lValue != null)
+				{
+					recentValues.Add(lValue.ToString());
+				}
+			}
 		}
 
 		protected override void GetComboBoxItems(ZalsaNia.Kernel.SX.Collections.Generic.List<string> ioItems)
@@ -93,9 +112,8 @@ namespace ZalsaNia.Kernel.WX.Controls
 			{
 				return;
 			}
-			foreach (object lValue in recentValues)
+			foreach (string lText in recentValues)
 			{
-				string lText = lValue != null ? lValue.ToString() : null;
 				if (!string.IsNullOrEmpty(lText) && !ioItems.Contains(lText))
 				{
 					ioItems.Add(lText);
@@ -117,7 +135,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			IComparer<string> lComparer = ItemComparer ?? Comparer<string>.Default;
 			for (int i = recentValues.Count - 1; i >= 0; i--)
 			{
-				string lRecent = recentValues[i] as string;
+				string lRecent = recentValues[i];
 				if (lRecent != null && lComparer.Compare(lRecent, lText) == 0)
 				{
 					recentValues.RemoveAt(i);
