@@ -18,6 +18,8 @@ using ZalsaNia.Kernel.WX.Statistics;
 using CultureInfo = System.Globalization.CultureInfo;
 using DpiHelper = ZalsaNia.Kernel.SX.Drawing.DpiHelper;
 using ThemeManager = ZalsaNia.Kernel.SX.Drawing.ThemeManager;
+using Environment = System.Environment;
+using String = System.String;
 
 namespace ZalsaNia.Kernel.WX.Commands
 {
@@ -206,7 +208,7 @@ namespace ZalsaNia.Kernel.WX.Commands
 			{
 				// Only a changed name is written, and the restart is deferred to OnClosed so the
 				// dialog finishes closing first.
-				Config.SetStringValue(typeof(ZalsaNia.Kernel.WX.Application), "CurrentUICulture", string.Empty, selected_ui_culture.Name);
+				Config.SetStringValue(typeof(ZalsaNia.Kernel.WX.Application), "CurrentUICulture", string.Empty, selected_ui_culture.Name, false, true);
 				restart = true;
 			}
 		}

@@ -20,6 +20,7 @@ namespace ZalsaNia.Kernel.WX.Commands
 
 	using ZalsaNia.Kernel.WX;
 	using ZalsaNia.Kernel.WX.Drawing;
+	using Environment = System.Environment;
 
 	/// <summary>
 	/// Dialog of the <see cref="CustomizeApplicationCommand"/>.
@@ -49,7 +50,7 @@ namespace ZalsaNia.Kernel.WX.Commands
 
 		#region Private fields
 
-		List<MenuCommand> shortcutKeysCommands = new List<MenuCommand>();
+		System.Collections.Generic.List<MenuCommand> shortcutKeysCommands = new System.Collections.Generic.List<MenuCommand>();
 		Dictionary<MenuCommand, Keys> modifiedShortcutKeys = new Dictionary<MenuCommand, Keys>();
 
 		#endregion Private fields
@@ -154,7 +155,7 @@ namespace ZalsaNia.Kernel.WX.Commands
 				comboBoxToolbarsCategory.MaxDropDownItems = 16;
 				comboBoxToolbarsCategory.SelectedIndexChanged += new EventHandler(comboBoxToolbarsCategories_SelectedIndexChanged);
 
-				listViewToolbarCommands.Cursor = Cursors.Hand;
+				listViewToolbarCommands.Cursor = System.Windows.Forms.Cursors.Hand;
 				// In the single-select list, a key release re-sends a left-button-down at the
 				// selected item's screen position so that keyboard selection can start a drag like
 				// a mouse click would.
@@ -357,7 +358,7 @@ namespace ZalsaNia.Kernel.WX.Commands
 				l_Category = comboBoxToolbarsCategory.SelectedItem.ToString();
             }
 
-			List<MenuCommand> l_Commands = new List<MenuCommand>();
+			System.Collections.Generic.List<MenuCommand> l_Commands = new System.Collections.Generic.List<MenuCommand>();
 			DocumentWindowFactory l_CurrentFactory = Application.ActiveDocumentWindow != null ? Application.ActiveDocumentWindow.Factory : null;
 
 			foreach (MenuCommand l_Command in MenuCommandStore.Commands)

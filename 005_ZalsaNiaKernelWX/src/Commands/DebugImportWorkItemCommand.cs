@@ -25,33 +25,12 @@ using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX.Diagnostics;
 using ZalsaNia.Kernel.SX.Globalization;
 using ZalsaNia.Kernel.TX;
-using ZalsaNia.Kernel.TX.Boundaries.Converting;
-using ZalsaNia.Kernel.TX.Boundaries.Geometric;
-using ZalsaNia.Kernel.TX.Boundaries.Graphic;
-using ZalsaNia.Kernel.TX.Boundaries.Publishing;
-using ZalsaNia.Kernel.TX.Boundaries.Storing;
-using ZalsaNia.Kernel.TX.Constraints;
-using ZalsaNia.Kernel.TX.DataCenter;
-using ZalsaNia.Kernel.TX.Delivering;
-using ZalsaNia.Kernel.TX.Designing;
-using ZalsaNia.Kernel.TX.Documenting;
-using ZalsaNia.Kernel.TX.Features;
-using ZalsaNia.Kernel.TX.Graphics;
-using ZalsaNia.Kernel.TX.IO;
-using ZalsaNia.Kernel.TX.LifeCycles.Techno;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.TX.Properties;
-using ZalsaNia.Kernel.TX.Reporting;
-using ZalsaNia.Kernel.TX.Reporting.Techno;
-using ZalsaNia.Kernel.TX.Projecting;
-using ZalsaNia.Kernel.TX.Scripting;
-using ZalsaNia.Kernel.TX.Steps;
-using ZalsaNia.Kernel.TX.Supervision;
-using ZalsaNia.Kernel.TX.Undoing;
-using ZalsaNia.Kernel.TX.UI;
 using ZalsaNia.Kernel.WX.Documents;
 using ZalsaNia.Kernel.WX.Dialogs;
 using ZalsaNia.Kernel.WX.Controls;
+using CultureInfo = System.Globalization.CultureInfo;
 
 #pragma warning disable 1591
 #pragma warning disable 1573

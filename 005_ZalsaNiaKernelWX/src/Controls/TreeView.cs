@@ -25,6 +25,8 @@ namespace ZalsaNia.Kernel.WX.Controls
 	using Font = System.Drawing.Font;
 	using Guid = System.Guid;
 	using Object = System.Object;
+	using Math = System.Math;
+	using Environment = System.Environment;
 
 	/// <summary>
 	/// Provide a extended <see cref="System.Windows.Forms.TreeView"/>.
@@ -397,14 +399,14 @@ namespace ZalsaNia.Kernel.WX.Controls
 					if (node.IsExpanded)
 						imageIndex = node.ExpandedImageIndex;
 					else
-						imageIndex = node.SelectedImageIndex;
+						imageIndex = node.SelectedCollapsedImageIndex;
 				}
 				else
 				{
 					if (node.IsExpanded)
 						imageIndex = node.ExpandedImageIndex;
 					else
-						imageIndex = node.ImageIndex;
+						imageIndex = node.CollapsedImageIndex;
 				}
 				if (imageIndex == -1 && useFirstImageWhenEmpty)
 					imageIndex = 0;

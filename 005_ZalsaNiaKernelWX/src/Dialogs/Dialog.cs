@@ -7,7 +7,6 @@ using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX.Diagnostics;
 using ZalsaNia.Kernel.TX.Documents;
-using ZalsaNia.Kernel.TX.Parameters;
 using ZalsaNia.Kernel.TX.Properties;
 using ZalsaNia.Kernel.TX.Undo;
 
@@ -17,6 +16,7 @@ using ZalsaNia.Kernel.WX.EnhancedContainers;
 using ZalsaNia.Kernel.WX.ToolStrips;
 
 using MenuStrip = ZalsaNia.Kernel.WX.ToolStrips.MenuStrip;
+using Environment = System.Environment;
 
 namespace ZalsaNia.Kernel.WX.Dialogs
 {
@@ -170,7 +170,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 		{
 			get
 			{
-				if (Command.UndoType == UndoType.None)
+				if (Command.UndoType == CommandUndoType.None)
 					return false;
 				else if (_firstSequenceName != null)
 					return true;
@@ -1381,6 +1381,14 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 		public void Close()
 		{
 			this.NotifyCancel();
+		}
+
+		/// <summary>
+		/// Shows the dialog; <see cref="DialogBox"/> and <see cref="DialogPane"/> decide how and where.
+		/// </summary>
+		public new virtual void Show()
+		{
+			base.Show();
 		}
 
 		internal void SetPreviousDialog(Dialog inDialog)

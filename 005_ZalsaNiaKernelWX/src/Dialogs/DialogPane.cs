@@ -11,7 +11,6 @@ using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.TX;
 using ZalsaNia.Kernel.TX.Documents;
-using ZalsaNia.Kernel.TX.UI;
 using ZalsaNia.Kernel.WX.Commands;
 using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.WX.Designers;
@@ -21,6 +20,10 @@ using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.EnhancedContainers;
 using ZalsaNia.Kernel.WX.Properties;
 using ZalsaNia.Kernel.WX.Views;
+using Guid = System.Guid;
+using Math = System.Math;
+using View = ZalsaNia.Kernel.WX.Views.View;
+using MenuCommand = ZalsaNia.Kernel.WX.Commands.MenuCommand;
 
 namespace ZalsaNia.Kernel.WX.Dialogs
 {
@@ -322,7 +325,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
             }
 
             // While painting is locked, the pane only schedules a repaint and defers the layout.
-            if (Application.IsPaintingLocked)
+            if (SX.UI.Application.IsPaintingLocked)
             {
                 Invalidate();
                 return;
@@ -337,7 +340,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 
             // Layout is always done by the outermost layout control, so a nested pane forwards the
             // request instead of laying itself out.
-            ILayoutControl layoutControl = Tools.SearchTopMostLayoutControl(this);
+            ILayoutControl layoutControl = ZalsaNia.Kernel.WX.Controls.Tools.SearchTopMostLayoutControl(this);
             if (layoutControl == this)
             {
                 UpdateLayout();
@@ -863,7 +866,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 
             if (viewList != null && viewList.Count > 0)
             {
-                List<Control> controls = new List<Control>();
+                System.Collections.Generic.List<Control> controls = new System.Collections.Generic.List<Control>();
 
                 foreach (View view in Application.ActiveDocumentWindow.Views)
                 {
@@ -1084,7 +1087,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
                 return;
             }
 
-            if (Application.IsPaintingLocked)
+            if (SX.UI.Application.IsPaintingLocked)
             {
                 Invalidate();
                 return;
@@ -1342,7 +1345,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
                 return;
             }
 
-            if (Application.IsPaintingLocked)
+            if (SX.UI.Application.IsPaintingLocked)
             {
                 Invalidate();
                 return;

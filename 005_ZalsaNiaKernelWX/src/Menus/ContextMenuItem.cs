@@ -6,7 +6,6 @@ using System.Reflection;
 using Microsoft.Xml.Serialization;
 using ZalsaNia.Kernel.SX.Reflection;
 using ZalsaNia.Kernel.SX.Protection;
-using ZalsaNia.Kernel.WX.Menus.BaseMenuItemRenderers;
 using ZalsaNia.Kernel.WX.Commands;
 using Assembly = ZalsaNia.Kernel.SX.Reflection.Assembly;
 
@@ -309,7 +308,7 @@ namespace ZalsaNia.Kernel.WX.Menus
 
 		#region Data
 
-		private static GeneratedAssembly.ContextMenuItemSerializer contextSerializer = new GeneratedAssembly.ContextMenuItemSerializer();
+		private static Microsoft.Xml.Serialization.GeneratedAssembly.ContextMenuItemSerializer contextSerializer = new Microsoft.Xml.Serialization.GeneratedAssembly.ContextMenuItemSerializer();
 
 		private MenuItemList menuStripItems;
 		private MenuItemList toolStripItems;

@@ -10,6 +10,8 @@ using ZalsaNia.Kernel.SX.Collections.Generic;
 using ZalsaNia.Kernel.SX.Selections;
 using ZalsaNia.Kernel.SX.UI;
 using ZalsaNia.Kernel.WX.ToolStrips;
+using Object = System.Object;
+using Environment = System.Environment;
 
 namespace ZalsaNia.Kernel.WX.Menus
 {

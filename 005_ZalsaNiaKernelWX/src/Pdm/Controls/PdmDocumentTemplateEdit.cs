@@ -8,7 +8,6 @@ using ZalsaNia.Kernel.TX.Documents;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.TX.Properties.Conditions;
 using ZalsaNia.Kernel.WX.Controls;
-using ZalsaNia.Kernel.WX.Controls.Design;
 using Resources = ZalsaNia.Kernel.WX.Resources;
 using TextBox = ZalsaNia.Kernel.WX.Controls.TextBox;
 using Button = ZalsaNia.Kernel.WX.Controls.Button;
@@ -300,14 +299,14 @@ namespace ZalsaNia.Kernel.WX.Pdm.Controls
 				textBoxTemplate.SetBounds(0, 0, currentCell.Size.Width, currentCell.Size.Height);
 			// The explorer opens on the next idle, after the grid has finished showing this
 			// editor.
-			Application.Idle += Application_Idle;
+			System.Windows.Forms.Application.Idle += Application_Idle;
 		}
 
 		private void Application_Idle(object sender, EventArgs e)
 		{
 			// Unsubscribed first, so the explorer opens only once for each time the editor is
 			// shown.
-			Application.Idle -= Application_Idle;
+			System.Windows.Forms.Application.Idle -= Application_Idle;
 			DataGridViewCell currentCell = DataGridView.CurrentCell;
 			// The cell's current template is preselected in the explorer.
 			ShowDocumentTemplatesExplorer(showsBlankTemplate, currentCell.Value as IDocumentItem);

@@ -6,13 +6,14 @@ using ZalsaNia.Kernel.TX;
 using ZalsaNia.Kernel.TX.Documents;
 using ZalsaNia.Kernel.TX.Pdm;
 using ZalsaNia.Kernel.WX.Controls;
+using String = System.String;
 
 namespace ZalsaNia.Kernel.WX.Pdm.Tree
 {
 	/// <summary>
 	/// Describes a node in a tree view representing PDM structural entity.
 	/// </summary>
-	public abstract class TreeNode : Controls.TreeNode
+	public abstract class TreeNode : ZalsaNia.Kernel.WX.Controls.TreeNode
 	{
 		/// <summary>
 		/// Hides the base property so callers get the PDM tree view, or null when the node sits in
