@@ -257,7 +257,7 @@ namespace ZalsaNia.Deployment.TX.Setups
 			writer.Write(" Manufacturer=\"ZALSANIA\"");
 			writer.Write(" InstallerVersion=\"405\"");
 			// Only Standalone and Master packages are compressed.
-			writer.Write(" Compressed=" + ((inSetup.SetupType==SetupType.Standalone)|| (inSetup.SetupType == SetupType.Master) ? "\"yes\"" : "\"no\""));
+			writer.Write(" Compressed=" + ((inSetup.SetupType==SetupType.Setup)|| (inSetup.SetupType == SetupType.Master) ? "\"yes\"" : "\"no\""));
 			writer.Write(" Languages=\"1033\"");
 			if (isX64)
 				writer.Write(" Platform=\"x64\"");

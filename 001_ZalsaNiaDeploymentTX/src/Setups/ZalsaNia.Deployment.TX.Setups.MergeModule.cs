@@ -9,6 +9,7 @@ namespace ZalsaNia.Deployment.TX.Setups
     public enum MergeModule : ulong
     {
         None = 0,
+        No = None,
         VC80_CRT = 0x1,
         VC80_MFC = 0x2,
         VC80_MFCLOC = 0x4,

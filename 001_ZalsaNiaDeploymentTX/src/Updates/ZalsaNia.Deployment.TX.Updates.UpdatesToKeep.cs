@@ -11,6 +11,8 @@ namespace ZalsaNia.Deployment.TX.Updates
         Last3Updates,
         Last4Updates,
         Last5Updates,
-        AllUpdates
+        AllUpdates,
+
+        Last = LastUpdate
     }
 }
