@@ -179,10 +179,12 @@ namespace ZalsaNia.Deployment.Update
 					continue;
 				}
 				Trace.WriteTimeAndLine($"NotificationsManager.ShowNotifications: ShowAll: {ShowAll.ToString()}");
-				// ShowAll bypasses the version, country and date filters but not the access-level
-				// filter.
+				// ShowAll bypasses the already-shown, version, country and date filters but not the
+				// access-level filter.
 				if (!ShowAll)
 				{
+					if (IsAlreadyDisplayed(notif.Id))
+						continue;
 					if (notif.Version != null)
 					{
 						// new System.Version throws on text that is not a version, and that

@@ -1,6 +1,7 @@
 using System;
 using ZalsaNia.Kernel.SX;
 using Version = ZalsaNia.Kernel.SX.Version;
+using Guid = System.Guid;
 
 namespace ZalsaNia.Deployment.TX.Setups
 {

@@ -16,7 +16,7 @@ namespace ZalsaNia.Deployment.Update.Updates
 		//---------------------------------------------------------------------
 		public CustomUpdate(FtpServer inFtpServer, string inUpdatePrefix, 
 			ZalsaNia.Deployment.TX.Platform inPlatform, int inMajor, int inMinor, string inCommandArgs, int inRequiredExitCode, UpdateType inUpdateType, params Executable[] inExecutables)
-			: base(inFtpServer, inUpdatePrefix, productVersion: null, inPlatform: inPlatform, inMajor: inMajor, inMinor: inMinor, inUpdateType: inUpdateType, inExecutables: inExecutables)
+			: base(inFtpServer, inUpdatePrefix, inProductCode: null, inPlatform: inPlatform, inMajor: inMajor, inMinor: inMinor, inUpdateType: inUpdateType, inExecutables: inExecutables)
 		{
 			FtpServer		= inFtpServer;
 			commandArguments = inCommandArgs;

@@ -34,7 +34,7 @@ namespace ZalsaNia.Deployment.Update.Updates
 			AddV7Update( "ZalsaNia'Design", release, "{6A174E13-6DB0-4A3C-BE6B-FC3B4B139716}", Platform.x64, UpdateType.Cad
 				, new Executable( "ZalsaNia", "ZalsaNia.exe" )
 				, new Executable( "ZalsaNia'Pdm Server", "ZalsaNia.Pdm.ServerService.exe", "ZalsaNia'Local Pdm Server 7." + release.ToString() )
-				, new Executable( "ZalsaNia'Pdm Server Admin", "ZalsaNia.Pdm.ServerServiceAdmin.exe", restart: true ) );
+				, new Executable( "ZalsaNia'Pdm Server Admin", "ZalsaNia.Pdm.ServerServiceAdmin.exe", inToKill: true ) );
 
 			// ZalsaNia'Interop Spatial Kernel
 			AddV7Update( "ZalsaNia'Interop Spatial Kernel", release, "{584582AE-3923-4870-9D67-CF696F9F25B7}", Platform.x64, UpdateType.Cad
@@ -201,7 +201,7 @@ namespace ZalsaNia.Deployment.Update.Updates
 				, new Executable[]
 					{
 					new Executable( "ZalsaNia'ShopFloor Server", "ZalsaNia.ShopFloor.ServerService.exe" ),
-					new Executable( "ZalsaNia'ShoFloor Server Admin", "ZalsaNia.ShopFloor.ServerServiceAdmin.exe", restart: true )
+					new Executable( "ZalsaNia'ShoFloor Server Admin", "ZalsaNia.ShopFloor.ServerServiceAdmin.exe", inToKill: true )
 					} );
 
 			// ZalsaNia'ShopFloor Client
@@ -404,7 +404,7 @@ namespace ZalsaNia.Deployment.Update.Updates
 			AddV7Update( "ZalsaNia'Erp Server", release, "{D99EE9FB-3E2E-4850-BB21-230A2AA7EFCF}", Platform.x64, UpdateType.Erp
 				, new Executable( "ZalsaNia'Erp Server", "ZalsaNia.Erp.ServerService.exe", "ZalsaNia'Erp Server 7." + release.ToString() )
 				, new Executable( "ZalsaNia'Erp Server Lock Management", "ZalsaNia.Erp.LockServiceAdmin.exe" )
-				, new Executable( "ZalsaNia'Erp Server Management", "ZalsaNia.Erp.ServerServiceAdmin.exe", restart: true ) );
+				, new Executable( "ZalsaNia'Erp Server Management", "ZalsaNia.Erp.ServerServiceAdmin.exe", inToKill: true ) );
 
 			// ZalsaNia'Erp Quote
 			AddV7Update( "ZalsaNia'Erp Quote", release, "{EF8A3BE5-DABA-4D28-A4D0-673837D862C3}", Platform.x64, UpdateType.Erp
@@ -421,7 +421,7 @@ namespace ZalsaNia.Deployment.Update.Updates
 			// ZalsaNia'Pdm Server
 			AddV7Update( "ZalsaNia'Pdm Server", release, "{ECA7A0ED-BD9E-4B7D-82DD-90C18FCE7A56}", Platform.x64, UpdateType.Cad
 				, new Executable( "ZalsaNia'Pdm Server", "ZalsaNia.Pdm.ServerService.exe", "ZalsaNia'Pdm Server 7." + release.ToString() )
-				, new Executable( "ZalsaNia'Pdm Server Admin", "ZalsaNia.Pdm.ServerServiceAdmin.exe", restart: true ) );
+				, new Executable( "ZalsaNia'Pdm Server Admin", "ZalsaNia.Pdm.ServerServiceAdmin.exe", inToKill: true ) );
 
 			// ZalsaNia'Pdm Explorer
 			AddV7Update( "ZalsaNia'Pdm Explorer", release, "{C9384038-49EC-409F-BC11-131F93B21DD5}", new Executable( "ZalsaNia'Pdm Explorer", "ZalsaNia.Pdm.Explorer.exe" )

@@ -1,4 +1,5 @@
 using ZalsaNia.Deployment.TX;
+using static ZalsaNia.Deployment.TX.Platform;
 
 namespace ZalsaNia.Deployment.Update.Updates
 {

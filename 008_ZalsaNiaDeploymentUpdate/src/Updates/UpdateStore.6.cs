@@ -9,7 +9,7 @@ namespace ZalsaNia.Deployment.Update.Updates
 	/// its installer identifier, category, target platform and the executables or services to
 	/// watch.
 	/// </summary>
-	internal static class UpdateStore
+	internal static partial class UpdateStore
 	{
 		#region V15
 		/// <summary>

@@ -19,17 +19,17 @@ namespace ZalsaNia.Deployment.Update.Updates
 		private bool reinstalls;
 		//---------------------------------------------------------------------
 		public ZalsaNiaInstallShieldUpdate(string inUpdatePrefix, ZalsaNia.Deployment.TX.Platform inPlatform, int inMinor, UpdateType inUpdateType, params Executable[] inExecutables)
-			: base(UpdateStore.DefaultFtpServer, inUpdatePrefix, productVersion: null, inPlatform: inPlatform, inMajor: 6, inMinor: inMinor, inUpdateType: inUpdateType, inExecutables: inExecutables)
+			: base(UpdateStore.DefaultFtpServer, inUpdatePrefix, inProductCode: null, inPlatform: inPlatform, inMajor: 6, inMinor: inMinor, inUpdateType: inUpdateType, inExecutables: inExecutables)
 		{
 		}
 		//---------------------------------------------------------------------
 		public ZalsaNiaInstallShieldUpdate(string inUpdatePrefix, ZalsaNia.Deployment.TX.Platform inPlatform, int inMajor, int inMinor, UpdateType inUpdateType, params Executable[] inExecutables)
-			: base(UpdateStore.DefaultFtpServer, inUpdatePrefix, productVersion: null, inPlatform: inPlatform, inMajor: inMajor, inMinor: inMinor, inUpdateType: inUpdateType, inExecutables: inExecutables)
+			: base(UpdateStore.DefaultFtpServer, inUpdatePrefix, inProductCode: null, inPlatform: inPlatform, inMajor: inMajor, inMinor: inMinor, inUpdateType: inUpdateType, inExecutables: inExecutables)
 		{
 		}
 		//---------------------------------------------------------------------
 		public ZalsaNiaInstallShieldUpdate(string inUpdatePrefix, string inProductCode, ZalsaNia.Deployment.TX.Platform inPlatform, int inMinor, UpdateType inUpdateType, params Executable[] inExecutables)
-			: base(UpdateStore.DefaultFtpServer, inUpdatePrefix, productVersion: inProductCode, inPlatform: inPlatform, inMajor: 6, inMinor: inMinor, inUpdateType: inUpdateType, inExecutables: inExecutables)
+			: base(UpdateStore.DefaultFtpServer, inUpdatePrefix, inProductCode: inProductCode, inPlatform: inPlatform, inMajor: 6, inMinor: inMinor, inUpdateType: inUpdateType, inExecutables: inExecutables)
 		{
 			reinstalls = true;
 		}
