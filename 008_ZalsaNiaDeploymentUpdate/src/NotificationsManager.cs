@@ -7,6 +7,8 @@ using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Diagnostics;
 using Microsoft.Toolkit.Uwp.Notifications;
 using Version = ZalsaNia.Kernel.SX.Version;
+using String = System.String;
+using Environment = System.Environment;
 
 namespace ZalsaNia.Deployment.Update
 {

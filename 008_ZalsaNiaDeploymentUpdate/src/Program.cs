@@ -24,6 +24,10 @@ using System.Diagnostics.Eventing.Reader;
 using Application = System.Windows.Forms.Application;
 using MessageBox = ZalsaNia.Kernel.WX.MessageBox;
 using Trace = ZalsaNia.Kernel.SX.Diagnostics.Trace;
+using Directory = System.IO.Directory;
+using Path = System.IO.Path;
+using String = System.String;
+using Environment = System.Environment;
 
 namespace ZalsaNia.Deployment.Update
 {

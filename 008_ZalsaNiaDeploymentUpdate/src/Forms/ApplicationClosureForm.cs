@@ -12,6 +12,7 @@ using ZalsaNia.Deployment.TX;
 using ZalsaNia.Deployment.Update.Updates;
 using ZalsaNia.Kernel.WX;
 using Trace = ZalsaNia.Kernel.SX.Diagnostics.Trace;
+using Process = System.Diagnostics.Process;
 
 namespace ZalsaNia.Deployment.Update.Forms
 {

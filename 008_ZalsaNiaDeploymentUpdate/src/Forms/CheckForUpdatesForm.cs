@@ -16,6 +16,7 @@ using ZalsaNia.Deployment.Update.Updates;
 using MessageBox = ZalsaNia.Kernel.WX.MessageBox;
 using String = ZalsaNia.Kernel.SX.String;
 using Version = ZalsaNia.Kernel.SX.Version;
+using Environment = System.Environment;
 
 namespace ZalsaNia.Deployment.Update.Forms
 {

@@ -20,6 +20,7 @@ using Application = System.Windows.Forms.Application;
 using Version = ZalsaNia.Kernel.SX.Version;
 using Trace = ZalsaNia.Kernel.SX.Diagnostics.Trace;
 using MessageBox = ZalsaNia.Kernel.WX.MessageBox;
+using Environment = System.Environment;
 
 namespace ZalsaNia.Deployment.Update.Forms
 {

@@ -19,6 +19,7 @@ using ZalsaNia.Deployment.Update.Properties;
 using MessageBox = ZalsaNia.Kernel.WX.MessageBox;
 using Trace = ZalsaNia.Kernel.SX.Diagnostics.Trace;
 using Version = ZalsaNia.Kernel.SX.Version;
+using Environment = System.Environment;
 
 #pragma warning disable 1591
 

@@ -8,6 +8,7 @@ using ZalsaNia.Deployment.TX.Updates;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Diagnostics;
 using ZalsaNia.Kernel.SX.IO;
+using String = System.String;
 
 namespace ZalsaNia.Deployment.Update.Updates
 {
