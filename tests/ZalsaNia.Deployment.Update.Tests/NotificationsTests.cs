@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using Microsoft.Win32;
+using Xunit;
+using ZalsaNia.Deployment.TX;
+
+namespace ZalsaNia.Deployment.Update.Tests
+{
+	public class NotificationsTests : IDisposable
+	{
+		readonly string folder = Path.Combine(Path.GetTempPath(), "NotificationsTests" + Guid.NewGuid().ToString("N"));
+		readonly string id = "test" + Guid.NewGuid().ToString("N");
+
+		public NotificationsTests()
+		{
+			Directory.CreateDirectory(Path.Combine(folder, "Notifications"));
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(folder, true);
+			Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\ZALSANIA\Notifications\" + id, false);
+			Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\ZALSANIA\Notifications\" + id + "t", false);
+		}
+
+		string Entry(string inId, string inAccessLevel)
+		{
+			return "<notification id=\"" + inId + "\" accesslevel=\"" + inAccessLevel + "\"><countrysdisplay /><langages>" +
+				"<language name=\"en\" message=\"New release\\nSee what is new\" link=\"https://example.com/news\" image=\"\" /></langages></notification>";
+		}
+
+		string Show(Notifications inNotifications)
+		{
+			TextWriter lOut = Console.Out;
+			StringWriter lShown = new StringWriter();
+			Console.SetOut(lShown);
+			try
+			{
+				NotificationsManager.ShowNotifications(inNotifications, AccessLevel.Normal);
+			}
+			finally
+			{
+				Console.SetOut(lOut);
+			}
+			return lShown.ToString();
+		}
+
+		[Fact]
+		public void FeedNoticeIsShownOnceToItsLevel()
+		{
+			File.WriteAllText(Path.Combine(folder, "Notifications", "Notifications.xml"),
+				"<root><notifications>" + Entry(id, "Normal") + Entry(id + "t", "Test") + "</notifications></root>");
+
+			using (LocalServer lServer = new LocalServer(folder))
+			{
+				NotificationsManager.XmlURL = new Uri(lServer.Address + "/");
+				Notifications lNotifications = NotificationsManager.LoadNotifications("", "", null, null);
+				Assert.Equal(2, lNotifications.NotificationList.Count);
+
+				string lShown = Show(lNotifications);
+				Assert.Contains("Toast [" + id + "] New release | See what is new", lShown);
+				Assert.DoesNotContain(id + "t]", lShown);
+				Assert.Equal("True", Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ZALSANIA\Notifications\" + id).GetValue("AlreadyDisplayed"));
+
+				Assert.Equal(string.Empty, Show(lNotifications));
+			}
+		}
+
+		[Fact]
+		public void UnreachableFeedGivesNoNotice()
+		{
+			using (LocalServer lServer = new LocalServer(folder))
+				NotificationsManager.XmlURL = new Uri(lServer.Address + "/");
+
+			Assert.Empty(NotificationsManager.LoadNotifications("", "", null, null).NotificationList);
+		}
+	}
+}
