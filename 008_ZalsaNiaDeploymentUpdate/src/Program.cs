@@ -27,6 +27,7 @@ using Trace = ZalsaNia.Kernel.SX.Diagnostics.Trace;
 using Directory = System.IO.Directory;
 using Path = System.IO.Path;
 using String = System.String;
+using Object = System.Object;
 using Environment = System.Environment;
 
 namespace ZalsaNia.Deployment.Update
@@ -180,8 +181,8 @@ namespace ZalsaNia.Deployment.Update
 			#region Other Instances
 
 			Trace.WriteTimeAndLine("Program.Main: Checking running instances");
-			// The first thread id of this process tells it apart from other processes with the
-			// same name.
+			// The process id tells this process apart from other processes with the same name
+			// (Mono lists the threads of a process without their ids).
 			ProcessThreadCollection thisThreads = Process.GetCurrentProcess().Threads;
 			if (thisThreads.Count > 0)
 			{
@@ -191,7 +192,7 @@ namespace ZalsaNia.Deployment.Update
 					ProcessThreadCollection procThreads = proc.Threads;
 					if (procThreads.Count != 0)
 					{
-						if (procThreads[0].Id != thisThreads[0].Id)
+						if (proc.Id != Process.GetCurrentProcess().Id)
 						{
 							// Another running instance is tolerated only when this run is elevated
 							// or starts with an autoupdate argument, and that instance then exits

@@ -17,6 +17,7 @@ using MessageBox = ZalsaNia.Kernel.WX.MessageBox;
 using String = ZalsaNia.Kernel.SX.String;
 using Version = ZalsaNia.Kernel.SX.Version;
 using Environment = System.Environment;
+using Application = System.Windows.Forms.Application;
 
 namespace ZalsaNia.Deployment.Update.Forms
 {

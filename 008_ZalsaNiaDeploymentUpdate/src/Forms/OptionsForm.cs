@@ -21,6 +21,10 @@ using Version = ZalsaNia.Kernel.SX.Version;
 using Trace = ZalsaNia.Kernel.SX.Diagnostics.Trace;
 using MessageBox = ZalsaNia.Kernel.WX.MessageBox;
 using Environment = System.Environment;
+using Process = System.Diagnostics.Process;
+using DialogResult = System.Windows.Forms.DialogResult;
+using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
+using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
 
 namespace ZalsaNia.Deployment.Update.Forms
 {

@@ -20,6 +20,9 @@ using MessageBox = ZalsaNia.Kernel.WX.MessageBox;
 using Trace = ZalsaNia.Kernel.SX.Diagnostics.Trace;
 using Version = ZalsaNia.Kernel.SX.Version;
 using Environment = System.Environment;
+using ProgressDelegate = ZalsaNia.Kernel.SX.Net.ProgressDelegate;
+using Application = System.Windows.Forms.Application;
+using Process = System.Diagnostics.Process;
 
 #pragma warning disable 1591
 
@@ -1856,8 +1859,9 @@ namespace ZalsaNia.Deployment.Update.Updates
 		{
 			while (true)
 			{
+				// No separator before the closing quote of INSTALLDIR: a backslash there would escape the quote.
 				string argument				= "INSTALLDIR=\""
-												+ InstallationDirectory.Replace("/", "\\")
+												+ InstallationDirectory.Replace("/", "\\").TrimEnd('\\')
 												+ "\" /package \""
 												+ inUpdateFile.FilePath.Replace("/", "\\")
 												+ "\""

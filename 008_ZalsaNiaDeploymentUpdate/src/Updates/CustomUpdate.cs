@@ -5,6 +5,7 @@ using ZalsaNia.Kernel.SX;
 using ZalsaNia.Deployment.TX.Updates;
 using ZalsaNia.Kernel.SX.Diagnostics;
 using Trace = ZalsaNia.Kernel.SX.Diagnostics.Trace;
+using Process = System.Diagnostics.Process;
 
 namespace ZalsaNia.Deployment.Update.Updates
 {

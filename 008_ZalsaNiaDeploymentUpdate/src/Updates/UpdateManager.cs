@@ -18,6 +18,10 @@ using ZalsaNia.Kernel.WX;
 using MessageBox = ZalsaNia.Kernel.WX.MessageBox;
 using Net = ZalsaNia.Kernel.SX.Net;
 using Version = ZalsaNia.Kernel.SX.Version;
+using Application = System.Windows.Forms.Application;
+using DialogResult = System.Windows.Forms.DialogResult;
+using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
+using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
 
 
 namespace ZalsaNia.Deployment.Update.Updates

@@ -9,6 +9,7 @@ using ZalsaNia.Kernel.SX.IO;
 using ZalsaNia.Kernel.SX.Diagnostics;
 using ZalsaNia.Kernel.WX;
 using Trace = ZalsaNia.Kernel.SX.Diagnostics.Trace;
+using Process = System.Diagnostics.Process;
 
 namespace ZalsaNia.Deployment.Update.Updates
 {
