@@ -5,19 +5,21 @@ namespace ZalsaNia.Deployment.TX
     /// </summary>
     public enum AccessLevel
     {
+        // The names update files use (declared first: the user level names below are the ones shown).
+        Public = Day,
+        Shared = Dev,
+        Help = Test,
+        Install = Com,
+
         Day = 1,
         Dev = 2,
         Test = 3,
         Com = 4,
 
-        // The names callers use: user levels (registry values) and update levels; lower sees more.
+        // The user levels (registry values); a lower level sees more.
         DevDay4MS = Day,
-        Public = Day,
         Dev4MS = Dev,
-        Shared = Dev,
-        Help = Test,
         Normal = Com,
-        Install = Com,
 
         /// <summary>Shown to every level (announcements whose level is unknown).</summary>
         Export = 5,

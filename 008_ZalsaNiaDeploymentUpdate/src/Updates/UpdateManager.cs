@@ -637,7 +637,7 @@ namespace ZalsaNia.Deployment.Update.Updates
 
 					// ExecutablePath is static and is set before installing so the installer can
 					// use it; it points into the new installation's bin folder.
-					ZalsaNia.Deployment.Update.Updates.AutoUpdate.ExecutablePath = autoUpdate.InstallationDirectory + "bin\\ZalsaNia.Update.exe";
+					ZalsaNia.Deployment.Update.Updates.AutoUpdate.ExecutablePath = autoUpdate.InstallationDirectory + "bin/ZalsaNia.Update.exe";
 					autoUpdate.Uninstalled += autoUpdate_Uninstalled;
 
 					if (autoUpdate.InstallUpdate() != InstallResult.Succeeded)
