@@ -274,7 +274,8 @@ namespace ZalsaNia.Deployment.Update.Forms
 							arguments += " /version " + Program.StartVersion;
 						}
 
-						string fileName2 = destinationDirectory1 + @"bin\ZalsaNia.Update.exe";
+						// Full path: one kind of separator, from which Mono takes the folder of the program and its assemblies.
+						string fileName2 = Path.GetFullPath(destinationDirectory1 + @"bin\ZalsaNia.Update.exe");
 
 						// A failed start is only traced. The form still closes with Abort below.
 						try
