@@ -17,6 +17,24 @@ namespace ZalsaNia.Kernel.TX.Pdm
 		ExplorerWithoutUserInterface,
 
 		/// <summary>Modifying administration mode.</summary>
-		ModifyingAdministration
+		ModifyingAdministration,
+
+		/// <summary>
+		/// Modes of the PDM client the application runs in.
+		/// </summary>
+		Direct,
+		File,
+		Local,
+		PdmExplorer,
+		PdmExplorerRunningInViewerControl,
+		PdmServer,
+		PdmStoreServer,
+		PdmStoreServerService,
+		Server,
+
+		/// <summary>
+		/// The standard client of the PDM.
+		/// </summary>
+		Client = Standard
 	}
 }
