@@ -6,7 +6,8 @@ using ZalsaNia.Kernel.SX.Collections;
 using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.Dialogs;
-using ZalsaNia.Kernel.WX.Help;
+using Color = System.Drawing.Color;
+using Font = System.Drawing.Font;
 namespace ZalsaNia.Kernel.WX.Controls
 {
 	/// <summary>
@@ -1227,7 +1228,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		/// </summary>
 		/// <param name="inDataGridViewCellStyle">The cell style to apply.</param>
 		/// <filterpriority>1</filterpriority> 
-		public void ApplyCellStyleToEditingControl(DataGridViewCellStyle inDataGridViewCellStyle)
+		public void ApplyCellStyleToEditingControl(System.Windows.Forms.DataGridViewCellStyle inDataGridViewCellStyle)
 		{
 		}
 		

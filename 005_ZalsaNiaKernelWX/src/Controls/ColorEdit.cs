@@ -7,6 +7,7 @@ using ZalsaNia.Kernel.WX.Dialogs;
 using ZalsaNia.Kernel.WX.Drawing;
 using Color = ZalsaNia.Kernel.SX.Drawing.Color;
 using ColorDialog = ZalsaNia.Kernel.WX.Dialogs.ColorDialog;
+using Bitmap = System.Drawing.Bitmap;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {
@@ -425,11 +426,11 @@ namespace ZalsaNia.Kernel.WX.Controls
 			RequiresValue=colorPickerTextBox.RequiresValue;
 		}
 
-		DataGridView dataGridView;
+		System.Windows.Forms.DataGridView dataGridView;
 		
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		[Browsable(false)]
-		public DataGridView EditingControlDataGridView
+		public System.Windows.Forms.DataGridView EditingControlDataGridView
 		{
 			get { return dataGridView; }
 			set { dataGridView=value; }
@@ -479,7 +480,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		[Browsable(false)]
 		public Cursor EditingPanelCursor { get { return Cursor; } }
 
-		public virtual void ApplyCellStyleToEditingControl(DataGridViewCellStyle inDataGridViewCellStyle)
+		public virtual void ApplyCellStyleToEditingControl(System.Windows.Forms.DataGridViewCellStyle inDataGridViewCellStyle)
 		{
 		}
 

@@ -8,9 +8,15 @@ using ZalsaNia.Kernel.SX.Diagnostics;
 using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.Win32;
+using Bitmap = System.Drawing.Bitmap;
+using Color = System.Drawing.Color;
+using Font = System.Drawing.Font;
+using Guid = System.Guid;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {
+	using Cursors = System.Windows.Forms.Cursors;
+
 	public class TreeNode : System.Windows.Forms.TreeNode, IComparer<TreeNode>, IComparable<TreeNode>
 	{
 		static private Bitmap shortcutBitmap = null;
