@@ -14,6 +14,8 @@ using ZalsaNia.Kernel.SX.Deployment;
 using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.SX.Tools.AssemblyObfuscator;
 using ZalsaNia.Kernel.WX;
+using Environment = System.Environment;
+using Guid = System.Guid;
 
 namespace ZalsaNia.Deployment.TX.Setups
 {
