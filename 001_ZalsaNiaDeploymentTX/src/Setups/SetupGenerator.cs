@@ -1912,7 +1912,7 @@ namespace ZalsaNia.Deployment.TX.Setups
 			}
 
 			Process process = new Process();
-			process.StartInfo.FileName = "\"" + Path.Combine(WixDirectory, "bin", "candle.exe") + "\"";
+			process.StartInfo.FileName = Path.Combine(WixDirectory, "bin", "candle.exe");
 			process.StartInfo.Arguments = arguments;
 			process.StartInfo.RedirectStandardOutput = true;
 			process.StartInfo.UseShellExecute = false;
@@ -1961,7 +1961,7 @@ namespace ZalsaNia.Deployment.TX.Setups
 			}
 
 			process = new Process();
-			process.StartInfo.FileName = "\"" + Path.Combine(WixDirectory, "bin", "light.exe") + "\"";
+			process.StartInfo.FileName = Path.Combine(WixDirectory, "bin", "light.exe");
 			process.StartInfo.Arguments = urlInfo;
 			process.StartInfo.RedirectStandardOutput = true;
 			process.StartInfo.UseShellExecute = false;
