@@ -14,13 +14,15 @@ namespace ZalsaNia.Deployment.Update.Tests
 		public NotificationsTests()
 		{
 			Directory.CreateDirectory(Path.Combine(folder, "Notifications"));
+			// Shown notices are recorded under the key of the installed products.
+			Registry.LocalMachine.CreateSubKey(@"SOFTWARE\ZALSANIA").Dispose();
 		}
 
 		public void Dispose()
 		{
 			Directory.Delete(folder, true);
-			Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\ZALSANIA\Notifications\" + id, false);
-			Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\ZALSANIA\Notifications\" + id + "t", false);
+			TestRegistry.Delete(@"SOFTWARE\ZALSANIA\Notifications\" + id);
+			TestRegistry.Delete(@"SOFTWARE\ZALSANIA\Notifications\" + id + "t");
 		}
 
 		string Entry(string inId, string inAccessLevel)

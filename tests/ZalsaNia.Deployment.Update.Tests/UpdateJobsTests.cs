@@ -81,9 +81,9 @@ namespace ZalsaNia.Deployment.Update.Tests
 		public void Dispose()
 		{
 			Server.Dispose();
-			Registry.LocalMachine.DeleteSubKeyTree(SettingsKey, false);
+			TestRegistry.Delete(SettingsKey);
 			foreach (string lKey in ProductKeys)
-				Registry.LocalMachine.DeleteSubKeyTree(lKey, false);
+				TestRegistry.Delete(lKey);
 			Directory.Delete(Root, true);
 		}
 	}
