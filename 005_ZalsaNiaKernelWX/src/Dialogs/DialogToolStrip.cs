@@ -7,12 +7,13 @@ using System.ComponentModel;
 
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Drawing;
-using ZalsaNia.Kernel.TX.Collections;
 using ZalsaNia.Kernel.WX.Commands;
 using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.Properties;
 using ZalsaNia.Kernel.WX.ToolStrips;
+using Bitmap = System.Drawing.Bitmap;
+using ToolStripButton = ZalsaNia.Kernel.WX.ToolStrips.ToolStripButton;
 
 namespace ZalsaNia.Kernel.WX.Dialogs
 {
