@@ -5,9 +5,15 @@ namespace ZalsaNia.Kernel.SX
 	/// </summary>
 	public static class UserLevel
 	{
+		private static bool? isAdvanced;
+
+		/// <summary>
+		/// Advanced as set for this session, else as configured.
+		/// </summary>
 		public static bool IsAdvanced
 		{
-			get { return Config.GetBoolValue(typeof(UserLevel), "IsAdvanced", false); }
+			get { return isAdvanced ?? Config.GetBoolValue(typeof(UserLevel), "IsAdvanced", false); }
+			internal set { isAdvanced = value; }
 		}
 	}
 }

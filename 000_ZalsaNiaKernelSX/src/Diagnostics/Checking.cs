@@ -6,9 +6,9 @@ namespace ZalsaNia.Kernel.SX.Diagnostics
 	public static class Checking
 	{
 #if DEBUG
-		public static bool IsOn => true;
+		public static bool IsOn { get; internal set; } = true;
 #else
-		public static bool IsOn => false;
+		public static bool IsOn { get; internal set; }
 #endif
 	}
 }
