@@ -20,6 +20,11 @@ namespace ZalsaNia.Kernel.SX.Globalization
 		public static SystemCultureInfo OperatingSystemUICulture { get; set; } = SystemCultureInfo.InstalledUICulture;
 
 		/// <summary>
+		/// Language the user interface is shown in: the one the application chose among its installed languages.
+		/// </summary>
+		public static SystemCultureInfo LocalizationCulture => SystemCultureInfo.CurrentUICulture;
+
+		/// <summary>
 		/// The colon as the current language writes it after a label (French puts a space before it).
 		/// </summary>
 		public static string LocalizedColon => SystemCultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "fr" ? " :" : ":";
