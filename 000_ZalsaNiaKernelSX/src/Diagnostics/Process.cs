@@ -34,6 +34,14 @@ namespace ZalsaNia.Kernel.SX.Diagnostics
 		public static bool IsWow64 => System.Environment.Is64BitOperatingSystem && !System.Environment.Is64BitProcess;
 
 		/// <summary>
+		/// The processor of the machine, as Linux describes it in /proc/cpuinfo.
+		/// </summary>
+		public static XK.CpuCaps.CpuInfo CpuInfo
+		{
+			get { return new XK.CpuCaps.CpuInfo(File.Exists("/proc/cpuinfo") ? File.ReadAllLines("/proc/cpuinfo") : new string[0]); }
+		}
+
+		/// <summary>
 		/// Whether the shell can open <paramref name="inPath"/>: an existing file or folder, or a web address.
 		/// </summary>
 		public static bool CanStartWithShellExecute(string inPath)
