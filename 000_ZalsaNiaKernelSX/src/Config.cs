@@ -181,6 +181,10 @@ namespace ZalsaNia.Kernel.SX
 		/// </summary>
 		public static void SetIntValue(Type inType, string inName, int inDefault, int inValue, bool inWritesCompany, bool inWritesUser) => SetValue(inType, string.Empty, inName, inDefault, inValue, inWritesCompany, inWritesUser);
 
+		public static void SetIntValue(Type inType, int inIndex, string inName, int inValue) => CurrentData.SetValue(inType, string.Empty, MakeName(inIndex, inName), inValue);
+
+		public static void SetIntValue(Type inType, int inIndex, string inName, int inDefault, int inValue, bool inWritesCompany, bool inWritesUser) => SetValue(inType, string.Empty, MakeName(inIndex, inName), inDefault, inValue, inWritesCompany, inWritesUser);
+
 		public static void SetDoubleValue(Type inType, string inName, double inValue) => CurrentData.SetValue(inType, string.Empty, inName, inValue);
 
 		public static void SetDoubleValue(Type inType, string inName, double inDefault, double inValue) => SetValue(inType, string.Empty, inName, inDefault, inValue, false, true);
@@ -192,6 +196,8 @@ namespace ZalsaNia.Kernel.SX
 		public static void SetStringValue(Type inType, int inIndex, string inName, string inValue) => CurrentData.SetValue(inType, string.Empty, MakeName(inIndex, inName), inValue ?? string.Empty);
 
 		public static void SetStringValue(Type inType, string inName, string inDefault, string inValue, bool inWritesCompany, bool inWritesUser) => SetValue(inType, string.Empty, inName, inDefault, inValue ?? string.Empty, inWritesCompany, inWritesUser);
+
+		public static void SetStringValue(Type inType, int inIndex, string inName, string inDefault, string inValue, bool inWritesCompany, bool inWritesUser) => SetValue(inType, string.Empty, MakeName(inIndex, inName), inDefault, inValue ?? string.Empty, inWritesCompany, inWritesUser);
 
 		public static void SetFolderIntValue(Type inType, string inFolder, string inName, int inValue) => CurrentData.SetValue(inType, inFolder, inName, inValue);
 
