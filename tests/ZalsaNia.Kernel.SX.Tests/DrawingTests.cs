@@ -112,5 +112,13 @@ namespace ZalsaNia.Kernel.SX.Tests
 			}
 			Assert.Null(Drawing.Bitmap.GetBitmap(typeof(DrawingTests), "Missing.png"));
 		}
+
+		[Fact]
+		public void BarCodeEncoderFramesTheTextAndWeighsTheCode128Check()
+		{
+			Assert.Equal("*AB*", BarCodeEncoder.Encode39("AB"));
+			// Check (104 + 1*33 + 2*34) % 103 = 102, written 102 + 100 = "\u00CA".
+			Assert.Equal("\u00CCAB\u00CA\u00CE", BarCodeEncoder.Encode128("AB"));
+		}
 	}
 }
