@@ -55,6 +55,14 @@ namespace ZalsaNia.Kernel.SX.Globalization
 			return Dictionary.GetString(text) ?? text;
 		}
 
+		/// <summary>
+		/// The string in the invariant culture: the key of a localized string.
+		/// </summary>
+		public string GetInvariantString()
+		{
+			return GetString(SystemCultureInfo.InvariantCulture);
+		}
+
 		public bool IsEquivalentTo(LocalizableString inOther)
 		{
 			return inOther != null && inOther.text == text;
