@@ -249,7 +249,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			// adds property operator column
 			ComboBoxEnum comboBoxDefinitionOperator = new ComboBoxEnum();
 			comboBoxDefinitionOperator.EnumTypeFullName = typeof(PropertyOperator).FullName;
-			comboBoxDefinitionOperator.MinimumValue = (int)PropertyOperator.EqualTo;
+			comboBoxDefinitionOperator.MinimumValue = (int)PropertyOperator.Equals;
 			propertyOperatorColumnIndex = this.AddEditingColumn(resources.GetString("Property Operator"), comboBoxDefinitionOperator);
 
 			// adds property value column
@@ -494,7 +494,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 
 			ComboBoxEnum comboBoxPropertyOperator = new ComboBoxEnum();
 			comboBoxPropertyOperator.EnumTypeFullName = typeof(PropertyOperator).FullName;
-			comboBoxPropertyOperator.MinimumValue = (int)PropertyOperator.EqualTo;
+			comboBoxPropertyOperator.MinimumValue = (int)PropertyOperator.Equals;
 			comboBoxPropertyOperator.SelectedValue = (int)inOperator;
 
 			ComboBoxEnum comboBoxConditionOperator = new ComboBoxEnum();
@@ -576,7 +576,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 
 			ComboBoxEnum comboBoxPropertyOperator = new ComboBoxEnum();
 			comboBoxPropertyOperator.EnumTypeFullName = typeof(PropertyOperator).FullName;
-			comboBoxPropertyOperator.MinimumValue = (int)PropertyOperator.EqualTo;
+			comboBoxPropertyOperator.MinimumValue = (int)PropertyOperator.Equals;
 			comboBoxPropertyOperator.SelectedValue = (int)inOperator;
 			comboBoxPropertyOperator.SkippedValues.Clear();
 			foreach (PropertyOperator mop in System.Enum.GetValues(typeof(PropertyOperator)))
@@ -816,20 +816,20 @@ namespace ZalsaNia.Kernel.WX.Controls
 
 		private PropertyCondition GetConditionFromRow(DataGridViewRow inRow)
 		{
-			DataGridViewCell propertyCell = inRow.Cells[propertyColumnIndex];
+			System.Windows.Forms.DataGridViewCell propertyCell = inRow.Cells[propertyColumnIndex];
 			if (propertyCell == null) return null;
 
 			IPropertyDefinition property = propertyCell.Value as IPropertyDefinition;
 			if (property == null) return null;
 
-			DataGridViewCell propertyOperatorCell = inRow.Cells[propertyOperatorColumnIndex];
+			System.Windows.Forms.DataGridViewCell propertyOperatorCell = inRow.Cells[propertyOperatorColumnIndex];
 			if (propertyOperatorCell.Value == null) return null;
 			// The cell holds the operator as an int. It is narrowed through byte because that is
 			// how the enum is stored here, and a direct unboxing to the enum would fail on a boxed
 			// int.
 			PropertyOperator propertyOperator = (PropertyOperator)(byte)(int)propertyOperatorCell.Value;
 
-			DataGridViewCell propertyValueCell = inRow.Cells[propertyValueColumnIndex];
+			System.Windows.Forms.DataGridViewCell propertyValueCell = inRow.Cells[propertyValueColumnIndex];
 			// An empty text cell is given an empty text property, so that an unfilled row still
 			// produces a field condition rather than a null value.
 			if (propertyValueCell is DataGridViewTextBoxCell && propertyValueCell.Value == null)
@@ -865,11 +865,11 @@ namespace ZalsaNia.Kernel.WX.Controls
 					// EqualTo becomes "at or after the day's start AND before the next day's
 					// start". A pair of conditions is needed because a single comparison cannot
 					// cover every time within the day.
-					if (propertyOperator == PropertyOperator.EqualTo)
+					if (propertyOperator == PropertyOperator.Equals)
 					{
 						PropertyMixedCondition logicalCondition = new PropertyMixedCondition();
 						PropertyFieldCondition condition1 = new PropertyFieldCondition(
-							property, PropertyOperator.GreaterThanOrEqualTo, new DateTimeProperty(new DateTimeWithFormat(valueDateTimeDay, DateTimeFormatFlags.Date)));
+							property, PropertyOperator.GreaterThanOrEquals, new DateTimeProperty(new DateTimeWithFormat(valueDateTimeDay, DateTimeFormatFlags.Date)));
 						logicalCondition.AddCondition(condition1);
 						// The upper bound is the next midnight, used with LessThan. The
 						// 23:59:59.999 end is not used here, so that no value within the day's
@@ -880,7 +880,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 						logicalCondition.AddCondition(condition2, ConditionOperator.And);
 						propertyCondition = logicalCondition;
 					}
-					else if (propertyOperator == PropertyOperator.NotEqualTo)
+					else if (propertyOperator == PropertyOperator.Different)
 					{
 						PropertyMixedCondition logicalCondition = new PropertyMixedCondition();
 						PropertyFieldCondition condition1 = new PropertyFieldCondition(
@@ -888,7 +888,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 						logicalCondition.AddCondition(condition1);
 						valueDateTimeDayEnd = valueDateTimeDay.Add(new TimeSpan(1, 0, 0, 0));
 						PropertyFieldCondition condition2 = new PropertyFieldCondition(
-							property,	PropertyOperator.GreaterThanOrEqualTo, new DateTimeProperty(new DateTimeWithFormat(valueDateTimeDayEnd, DateTimeFormatFlags.Date)));
+							property,	PropertyOperator.GreaterThanOrEquals, new DateTimeProperty(new DateTimeWithFormat(valueDateTimeDayEnd, DateTimeFormatFlags.Date)));
 						logicalCondition.AddCondition(condition2, ConditionOperator.Or);
 						propertyCondition = logicalCondition;
 					}
@@ -897,20 +897,20 @@ namespace ZalsaNia.Kernel.WX.Controls
 						propertyCondition = new PropertyFieldCondition(
 							property, PropertyOperator.GreaterThan, new DateTimeProperty(new DateTimeWithFormat(valueDateTimeDayEnd, DateTimeFormatFlags.Date)));
 					}
-					else if (propertyOperator == PropertyOperator.GreaterThanOrEqualTo)
+					else if (propertyOperator == PropertyOperator.GreaterThanOrEquals)
 					{
 						propertyCondition = new PropertyFieldCondition(
-							property, PropertyOperator.GreaterThanOrEqualTo, new DateTimeProperty(new DateTimeWithFormat(valueDateTimeDay, DateTimeFormatFlags.Date)));
+							property, PropertyOperator.GreaterThanOrEquals, new DateTimeProperty(new DateTimeWithFormat(valueDateTimeDay, DateTimeFormatFlags.Date)));
 					}
 					else if (propertyOperator == PropertyOperator.LessThan)
 					{
 						propertyCondition = new PropertyFieldCondition(
 							property, PropertyOperator.LessThan, new DateTimeProperty(new DateTimeWithFormat(valueDateTimeDay, DateTimeFormatFlags.Date)));
 					}
-					else if (propertyOperator == PropertyOperator.LessThanOrEqualTo)
+					else if (propertyOperator == PropertyOperator.LessThanOrEquals)
 					{
 						propertyCondition = new PropertyFieldCondition(
-							property, PropertyOperator.LessThanOrEqualTo, new DateTimeProperty(new DateTimeWithFormat(valueDateTimeDayEnd, DateTimeFormatFlags.Date)));
+							property, PropertyOperator.LessThanOrEquals, new DateTimeProperty(new DateTimeWithFormat(valueDateTimeDayEnd, DateTimeFormatFlags.Date)));
 					}
 					else
 					{
@@ -931,7 +931,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		/// </summary>
 		private ConditionOperator GetConditionOperatorFromRow(DataGridViewRow inRow)
 		{
-			DataGridViewCell c = inRow.Cells[conditionOperatorColumnIndex];
+			System.Windows.Forms.DataGridViewCell c = inRow.Cells[conditionOperatorColumnIndex];
 			ConditionOperator cop;
 			if (c.Value == null)
 			{
@@ -1160,7 +1160,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		{
 			base.OnCellBeginEdit(e);
 
-			DataGridViewCell cell = this.Rows[e.RowIndex].Cells[e.ColumnIndex];
+			System.Windows.Forms.DataGridViewCell cell = this.Rows[e.RowIndex].Cells[e.ColumnIndex];
 			// Row 0 has no predecessor, so its join operator cell can never be edited.
 			if (e.RowIndex == 0
 							&& e.ColumnIndex == conditionOperatorColumnIndex)
@@ -1282,7 +1282,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			DataGridViewRow row = Rows[e.RowIndex] as DataGridViewRow;
 			if (row != null)
 			{
-				DataGridViewCell cell = row.Cells[e.ColumnIndex];
+				System.Windows.Forms.DataGridViewCell cell = row.Cells[e.ColumnIndex];
 				if (cell != null)
 				{
 					if (e.ColumnIndex == propertyColumnIndex)
@@ -1294,7 +1294,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 					// holds no value or a value below And.
 					if (e.ColumnIndex == conditionOperatorColumnIndex && Rows.Count >= 2 && e.RowIndex != 0)
 					{
-						DataGridViewCell conditionCell = row.Cells[conditionOperatorColumnIndex];
+						System.Windows.Forms.DataGridViewCell conditionCell = row.Cells[conditionOperatorColumnIndex];
 						if (conditionCell.Value == null || (int)conditionCell.Value < (int)ConditionOperator.And)
 						{
 							conditionCell.ReadOnly = false;
@@ -1383,7 +1383,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			DataGridViewComboBoxCell propertyOperatorCell = inRow.Cells[propertyOperatorColumnIndex] as DataGridViewComboBoxCell;
 
 			PropertyFieldCondition fieldCondition = GetConditionFromRow(inRow) as PropertyFieldCondition;
-			PropertyOperator currentOperator = PropertyOperator.EqualTo;
+			PropertyOperator currentOperator = PropertyOperator.Equals;
 			if (fieldCondition != null)
 			{
 				currentOperator = fieldCondition.PropertyOperator;
@@ -1402,7 +1402,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 
 			ComboBoxEnum comboBoxPropertyOperatorNew = new ComboBoxEnum();
 			comboBoxPropertyOperatorNew.EnumTypeFullName = typeof(PropertyOperator).FullName;
-			comboBoxPropertyOperatorNew.MinimumValue = (int)PropertyOperator.EqualTo;
+			comboBoxPropertyOperatorNew.MinimumValue = (int)PropertyOperator.Equals;
 			comboBoxPropertyOperatorNew.SkippedValues.Clear();
 			foreach (PropertyOperator mop in System.Enum.GetValues(typeof(PropertyOperator)))
 			{
@@ -1563,7 +1563,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			if (row.Cells.Count < 2)
 				return;
 
-			DataGridViewCell lastRowConditionCell = row.Cells[conditionOperatorColumnIndex];
+			System.Windows.Forms.DataGridViewCell lastRowConditionCell = row.Cells[conditionOperatorColumnIndex];
 			// Row 0 is fixed to Unknown and made read-only.
 			if (e.RowIndex == 0)
 			{
@@ -1576,7 +1576,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			if (Rows.Count > 2)
 			{
 				// get last added line (if any)
-				DataGridViewCell editableRowConditionCell = Rows[e.RowIndex - 1].Cells[conditionOperatorColumnIndex];
+				System.Windows.Forms.DataGridViewCell editableRowConditionCell = Rows[e.RowIndex - 1].Cells[conditionOperatorColumnIndex];
 				if (editableRowConditionCell.Value == null || (int)editableRowConditionCell.Value < (int)ConditionOperator.And)
 				{
 					editableRowConditionCell.Value = (int)ConditionOperator.And;
