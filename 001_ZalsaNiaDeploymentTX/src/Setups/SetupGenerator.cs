@@ -14,6 +14,8 @@ using ZalsaNia.Kernel.SX.Deployment;
 using ZalsaNia.Kernel.SX.Drawing;
 using ZalsaNia.Kernel.SX.Tools.AssemblyObfuscator;
 using ZalsaNia.Kernel.WX;
+using Environment = System.Environment;
+using Guid = System.Guid;
 
 namespace ZalsaNia.Deployment.TX.Setups
 {
@@ -257,7 +259,7 @@ namespace ZalsaNia.Deployment.TX.Setups
 			writer.Write(" Manufacturer=\"ZALSANIA\"");
 			writer.Write(" InstallerVersion=\"405\"");
 			// Only Standalone and Master packages are compressed.
-			writer.Write(" Compressed=" + ((inSetup.SetupType==SetupType.Standalone)|| (inSetup.SetupType == SetupType.Master) ? "\"yes\"" : "\"no\""));
+			writer.Write(" Compressed=" + ((inSetup.SetupType==SetupType.Setup)|| (inSetup.SetupType == SetupType.Master) ? "\"yes\"" : "\"no\""));
 			writer.Write(" Languages=\"1033\"");
 			if (isX64)
 				writer.Write(" Platform=\"x64\"");
@@ -1910,7 +1912,7 @@ namespace ZalsaNia.Deployment.TX.Setups
 			}
 
 			Process process = new Process();
-			process.StartInfo.FileName = "\"" + Path.Combine(WixDirectory, "bin", "candle.exe") + "\"";
+			process.StartInfo.FileName = Path.Combine(WixDirectory, "bin", "candle.exe");
 			process.StartInfo.Arguments = arguments;
 			process.StartInfo.RedirectStandardOutput = true;
 			process.StartInfo.UseShellExecute = false;
@@ -1959,7 +1961,7 @@ namespace ZalsaNia.Deployment.TX.Setups
 			}
 
 			process = new Process();
-			process.StartInfo.FileName = "\"" + Path.Combine(WixDirectory, "bin", "light.exe") + "\"";
+			process.StartInfo.FileName = Path.Combine(WixDirectory, "bin", "light.exe");
 			process.StartInfo.Arguments = urlInfo;
 			process.StartInfo.RedirectStandardOutput = true;
 			process.StartInfo.UseShellExecute = false;

@@ -18,6 +18,10 @@ using ZalsaNia.Kernel.WX;
 using MessageBox = ZalsaNia.Kernel.WX.MessageBox;
 using Net = ZalsaNia.Kernel.SX.Net;
 using Version = ZalsaNia.Kernel.SX.Version;
+using Application = System.Windows.Forms.Application;
+using DialogResult = System.Windows.Forms.DialogResult;
+using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
+using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
 
 
 namespace ZalsaNia.Deployment.Update.Updates
@@ -633,7 +637,7 @@ namespace ZalsaNia.Deployment.Update.Updates
 
 					// ExecutablePath is static and is set before installing so the installer can
 					// use it; it points into the new installation's bin folder.
-					ZalsaNia.Deployment.Update.Updates.AutoUpdate.ExecutablePath = autoUpdate.InstallationDirectory + "bin\\ZalsaNia.Update.exe";
+					ZalsaNia.Deployment.Update.Updates.AutoUpdate.ExecutablePath = autoUpdate.InstallationDirectory + "bin/ZalsaNia.Update.exe";
 					autoUpdate.Uninstalled += autoUpdate_Uninstalled;
 
 					if (autoUpdate.InstallUpdate() != InstallResult.Succeeded)
