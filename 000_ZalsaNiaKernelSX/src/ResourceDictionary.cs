@@ -65,6 +65,14 @@ namespace ZalsaNia.Kernel.SX
 		}
 
 		/// <summary>
+		/// The image of that name at the standard size, scaled as <see cref="Drawing.Bitmap.GetSize(Drawing.BitmapSize)"/> gives it.
+		/// </summary>
+		public static Bitmap GetResourceBitmap(Type inType, string inName, Drawing.BitmapSize inBitmapSize)
+		{
+			return GetResourceBitmap(inType, inName, Drawing.Bitmap.GetSize(inBitmapSize));
+		}
+
+		/// <summary>
 		/// The icon embedded under that file name (see <see cref="Drawing.Icon.GetIcon(Type, string, Size)"/>), at the size nearest
 		/// <paramref name="inSize"/>.
 		/// </summary>
