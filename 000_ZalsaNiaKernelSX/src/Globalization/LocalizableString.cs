@@ -32,6 +32,11 @@ namespace ZalsaNia.Kernel.SX.Globalization
 		{
 		}
 
+		/// <summary>
+		/// A plain string as a localizable string, as the grid filter passes its typed text to a localizable text property.
+		/// </summary>
+		public static implicit operator LocalizableString(string inText) => new LocalizableString(inText);
+
 		public bool IsEmpty => text.Length == 0;
 
 		/// <summary>
