@@ -53,6 +53,33 @@ namespace ZalsaNia.Kernel.TX.Properties
 		{
 			return inProperty == null || inProperty.TypeId == typeId;
 		}
+		/// <summary>
+		/// Indicates whether the conditions on properties of this type evaluate the operator (see <see cref="Property.Satisfies"/>):
+		/// texts also compare by Like, StartWith and EndWith; booleans, colours, images, enumerations, classifications, intervals
+		/// and tolerances are only equal or different; the other types are also ordered.
+		/// </summary>
+		/// <param name="inOperator"> operator</param>
+		/// <returns>whether evaluated</returns>
+		public bool AcceptsOperator(PropertyOperator inOperator)
+		{
+			switch (typeId)
+			{
+				case PropertyTypeId.Text:
+				case PropertyTypeId.LocalizableText:
+					return inOperator != PropertyOperator.NotLike;
+				case PropertyTypeId.Boolean:
+				case PropertyTypeId.Color:
+				case PropertyTypeId.ColorWithDescription:
+				case PropertyTypeId.Image:
+				case PropertyTypeId.Enumeration:
+				case PropertyTypeId.Classification:
+				case PropertyTypeId.RealInterval:
+				case PropertyTypeId.Tolerance:
+					return inOperator == PropertyOperator.Equals || inOperator == PropertyOperator.Different;
+				default:
+					return inOperator <= PropertyOperator.GreaterThanOrEquals;
+			}
+		}
 		/// <inheritdoc />
 		public override bool Equals(object inObject)
 		{
