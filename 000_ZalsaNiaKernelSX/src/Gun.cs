@@ -5,10 +5,11 @@ namespace ZalsaNia.Kernel.SX
 {
 	/// <summary>
 	/// Global unique name: identifies an object (property definition, template, resource...) by a domain, the namespace
-	/// that defines it (e.g. "$ZalsaNia.Kernel.TX.Templates"), and a name unique in that domain.
+	/// that defines it (e.g. "$ZalsaNia.Kernel.TX.Templates"), and a name unique in that domain. A value type: an editor
+	/// holds a Gun? when it has none.
 	/// </summary>
 	[Serializable]
-	public sealed class Gun : IComparable<Gun>, IEquatable<Gun>, IWritable
+	public struct Gun : IComparable<Gun>, IEquatable<Gun>, IWritable
 	{
 		#region Fields
 
@@ -44,21 +45,21 @@ namespace ZalsaNia.Kernel.SX
 
 		#region Properties
 
-		public string Domain => domain;
+		public string Domain => domain ?? string.Empty;
 
-		public string Name => name;
+		public string Name => name ?? string.Empty;
 
-		public bool IsEmpty => domain.Length == 0 && name.Length == 0;
+		public bool IsEmpty => Domain.Length == 0 && Name.Length == 0;
 
 		/// <summary>
 		/// "domain.name".
 		/// </summary>
-		public string FullName => domain + "." + name;
+		public string FullName => Domain + "." + Name;
 
 		/// <summary>
 		/// The name alone, as shown to users.
 		/// </summary>
-		public string FriendlyName => name;
+		public string FriendlyName => Name;
 
 		#endregion
 
@@ -80,36 +81,34 @@ namespace ZalsaNia.Kernel.SX
 		/// </summary>
 		public string Format()
 		{
-			return IsEmpty ? string.Empty : domain + Separator + name;
+			return IsEmpty ? string.Empty : Domain + Separator + Name;
 		}
 
 		public void Write(IWriter inWriter)
 		{
-			inWriter.Write(domain);
-			inWriter.Write(name);
+			inWriter.Write(Domain);
+			inWriter.Write(Name);
 		}
 
 		public int CompareTo(Gun inOther)
 		{
-			if ((object)inOther == null)
-				return 1;
-			int lResult = string.CompareOrdinal(domain, inOther.domain);
-			return lResult != 0 ? lResult : string.CompareOrdinal(name, inOther.name);
+			int lResult = string.CompareOrdinal(Domain, inOther.Domain);
+			return lResult != 0 ? lResult : string.CompareOrdinal(Name, inOther.Name);
 		}
 
 		public bool Equals(Gun inOther)
 		{
-			return (object)inOther != null && domain == inOther.domain && name == inOther.name;
+			return Domain == inOther.Domain && Name == inOther.Name;
 		}
 
 		public override bool Equals(object inObject)
 		{
-			return Equals(inObject as Gun);
+			return inObject is Gun lOther && Equals(lOther);
 		}
 
 		public override int GetHashCode()
 		{
-			return domain.GetHashCode() * 397 ^ name.GetHashCode();
+			return Domain.GetHashCode() * 397 ^ Name.GetHashCode();
 		}
 
 		public override string ToString()
@@ -119,7 +118,7 @@ namespace ZalsaNia.Kernel.SX
 
 		public static bool operator ==(Gun inLeft, Gun inRight)
 		{
-			return (object)inLeft == null ? (object)inRight == null : inLeft.Equals(inRight);
+			return inLeft.Equals(inRight);
 		}
 
 		public static bool operator !=(Gun inLeft, Gun inRight)

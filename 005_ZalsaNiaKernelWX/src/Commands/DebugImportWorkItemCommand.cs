@@ -17,7 +17,6 @@ using System.Security.Principal;
 using System.Globalization;
 using System.Linq;
 using ZalsaNia.Kernel.Automating;
-using ZalsaNia.Kernel.Mathematics;
 using ZalsaNia.Kernel.MX.Subdivision;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Collections;

@@ -9,7 +9,6 @@ using System.ServiceModel;
 using System.Security;
 using System.Security.Principal;
 using ZalsaNia.Kernel.Automating;
-using ZalsaNia.Kernel.Mathematics;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Collections;
 using ZalsaNia.Kernel.TX;
