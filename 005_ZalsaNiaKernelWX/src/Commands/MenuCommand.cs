@@ -324,6 +324,12 @@ namespace ZalsaNia.Kernel.WX.Commands {
     #region methods 
 
     /// <summary>
+    /// Tells whether invoking the command changes the current document (the command bar offers such a command only
+    /// while a document is open).
+    /// </summary>
+    internal bool ModifiesReallyCurrentDocument => this.ModifiesCurrentDocument;
+
+    /// <summary>
     /// The method called to indicate whether the status is ENABLED or DISABLED.
     /// </summary>
     public bool IsEnabled {

@@ -101,6 +101,12 @@ namespace ZalsaNia.Kernel.WX.Controls
 			set { base.Value = value < MinDate ? MinDate : value > MaxDate ? MaxDate : value; }
 		}
 
+		/// <summary>
+		/// Tells or sets whether the value is preset with the last value.
+		/// </summary>
+		[DefaultValue(true)]
+		public virtual bool PresetsValue { get; set; } = true;
+
 		[Browsable(false)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public virtual Type EditingValueType

@@ -65,7 +65,7 @@ namespace ZalsaNia.Kernel.WX.Controls
             else
             {
                 ComboBox.Select(0, Text.Length);
-                Reporting.ReportError(Kernel.WX.Resources.Manager.GetString("Value isn't a name of the form domain:name."));
+                SX.UI.Reporting.ReportError(Kernel.WX.Resources.Manager.GetString("Value isn't a name of the form domain:name."));
             }
         }
 
