@@ -1,6 +1,5 @@
 using ZalsaNia.Deployment.TX;
 using ZalsaNia.Kernel.SX.Diagnostics;
-using ZalsaNia.Kernel.SX.IO.Compression;
 
 namespace ZalsaNia.Deployment.Update.Updates
 {
