@@ -475,6 +475,18 @@ namespace ZalsaNia.Kernel.WX
 			PlaceTreeView();
 		}
 
+		/// <summary>
+		/// Resizes every column in the given mode.
+		/// </summary>
+		public void AutoResizeColumns(DataGridViewAutoSizeColumnMode inMode)
+		{
+			for (int i = 0; i < dataGridView.ColumnCount; i++)
+			{
+				dataGridView.AutoResizeColumn(i, inMode);
+			}
+			PlaceTreeView();
+		}
+
 		#endregion Columns and filters
 
 		#region Nodes

@@ -20,6 +20,14 @@ namespace ZalsaNia.Kernel.TX.Properties
         Like,
         NotLike,
         StartWith,
-        EndWith
+        EndWith,
+        /// <summary>
+        /// The property is missing, holds no value or shows no text; no other value is read.
+        /// </summary>
+        Blank,
+        /// <summary>
+        /// The opposite of <see cref="Blank"/>.
+        /// </summary>
+        NotBlank
     }
 }

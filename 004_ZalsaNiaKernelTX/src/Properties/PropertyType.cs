@@ -56,12 +56,16 @@ namespace ZalsaNia.Kernel.TX.Properties
 		/// <summary>
 		/// Indicates whether the conditions on properties of this type evaluate the operator (see <see cref="Property.Satisfies"/>):
 		/// texts also compare by Like, StartWith and EndWith; booleans, colours, images, enumerations, classifications, intervals
-		/// and tolerances are only equal or different; the other types are also ordered.
+		/// and tolerances are only equal or different; the other types are also ordered. Every type is blank or not blank.
 		/// </summary>
 		/// <param name="inOperator"> operator</param>
 		/// <returns>whether evaluated</returns>
 		public bool AcceptsOperator(PropertyOperator inOperator)
 		{
+			if (inOperator == PropertyOperator.Blank || inOperator == PropertyOperator.NotBlank)
+			{
+				return true;
+			}
 			switch (typeId)
 			{
 				case PropertyTypeId.Text:

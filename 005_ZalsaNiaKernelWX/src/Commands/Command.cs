@@ -153,6 +153,14 @@ namespace ZalsaNia.Kernel.WX.Commands
 			set { invokingMode = value; }
 		}
 
+		/// <summary>
+		/// Gets how the command ended: accepted or canceled (None while it runs).
+		/// </summary>
+		public CommandResult Result
+		{
+			get { return result; }
+		}
+
 		internal CommandInvokingState InvokingState
 		{
 			get { return invokingState; }

@@ -199,7 +199,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		{
 			// Raising Idle before editing starts runs pending idle-time updates, so the cell
 			// reflects the latest state when the mouse opens the editor.
-			Application.RaiseIdle(EventArgs.Empty);
+			System.Windows.Forms.Application.RaiseIdle(EventArgs.Empty);
 		}
 
 		protected override void OnLeave(EventArgs e)
@@ -982,7 +982,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			if (inGroup.FirstRowIndex == 0)
 			{
 				// insert at the beginning of the list
-				ConditionOperator bcop = this.GetConditionOperatorFromRow(Rows[inGroup.LastRowIndex + 1]);
+				ConditionOperator bcop = this.GetConditionOperatorFromRow((DataGridViewRow)Rows[inGroup.LastRowIndex + 1]);
 				if (bcop != ConditionOperator.None)
 				{
 					mixedParent.ConditionOperators.Insert(0, bcop);
@@ -994,12 +994,12 @@ namespace ZalsaNia.Kernel.WX.Controls
 				PropertyFieldCondition fieldChild = child as PropertyFieldCondition;
 				if (fieldChild != null)
 				{
-					cop = this.GetConditionOperatorFromRow(Rows[fieldChild.RowIndex]);
+					cop = this.GetConditionOperatorFromRow((DataGridViewRow)Rows[fieldChild.RowIndex]);
 				}
 				PropertyMixedCondition mixedChild = child as PropertyMixedCondition;
 				if (mixedChild != null)
 				{
-					cop = this.GetConditionOperatorFromRow(Rows[mixedChild.FirstRowIndex]);
+					cop = this.GetConditionOperatorFromRow((DataGridViewRow)Rows[mixedChild.FirstRowIndex]);
 				}
 				mixedParent.InsertCondition(
 					child,
@@ -1083,7 +1083,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 					}
 					else
 					{
-						cop = this.GetConditionOperatorFromRow(Rows[fieldCondition.RowIndex]);
+						cop = this.GetConditionOperatorFromRow((DataGridViewRow)Rows[fieldCondition.RowIndex]);
 					}
 				}
 				PropertyMixedCondition subMixedCondition = condition as PropertyMixedCondition;
@@ -1095,7 +1095,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 					}
 					else
 					{
-						cop = this.GetConditionOperatorFromRow(Rows[subMixedCondition.FirstRowIndex]);
+						cop = this.GetConditionOperatorFromRow((DataGridViewRow)Rows[subMixedCondition.FirstRowIndex]);
 					}
 				}
 				mixedCondition.AddCondition(condition, cop);
@@ -1117,7 +1117,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			// insert new mixed condition into last parent
 			conditionParent.InsertCondition(
 				mixedCondition,
-				this.GetConditionOperatorFromRow(Rows[displayedConditionIndex]));
+				this.GetConditionOperatorFromRow((DataGridViewRow)Rows[displayedConditionIndex]));
 
 			// refresh display
 			InitializeFromConditions(conditions);
@@ -1201,7 +1201,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 				if (addingRows) // used to avoid adding rows events handling
 					return;
 
-				DataGridViewRow inRow = Rows[e.RowIndex];
+				DataGridViewRow inRow = (DataGridViewRow)Rows[e.RowIndex];
 
 				// update properties
 				if (propertyColumnIndex == e.ColumnIndex)
@@ -1510,7 +1510,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			{
 				DataGridViewBooleanPropertyCell template = new DataGridViewBooleanPropertyCell();
 				template.SetDefaultNewRowValue(new BooleanProperty(false));
-				DataGridViewRow dataGridViewRow = Rows[rowIndex];
+				DataGridViewRow dataGridViewRow = (DataGridViewRow)Rows[rowIndex];
 				if (dataGridViewRow != null)
 				{
 					dataGridViewRow.Cells[propertyValueColumnIndex] = template;
@@ -1522,7 +1522,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 				template.SetDefaultNewRowValue(null);
 				template.Value = null;
 				template.PropertyType = selectedPropertyType;
-				DataGridViewRow dataGridViewRow = Rows[rowIndex];
+				DataGridViewRow dataGridViewRow = (DataGridViewRow)Rows[rowIndex];
 				if (dataGridViewRow != null)
 				{
 					dataGridViewRow.Cells[propertyValueColumnIndex] = template;
@@ -1559,7 +1559,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 			if (addingRows)
 				return;
 
-			DataGridViewRow row = Rows[e.RowIndex];
+			DataGridViewRow row = (DataGridViewRow)Rows[e.RowIndex];
 			if (row.Cells.Count < 2)
 				return;
 

@@ -330,8 +330,8 @@ namespace ZalsaNia.Kernel.WX.Controls {
               break;
             case PropertyTypeId.Integer:
             case PropertyTypeId.Enumeration:
-            case PropertyTypeId.MultilevelType:
-            case PropertyTypeId.MultivalueType:
+            case PropertyTypeId.Classification:
+            case PropertyTypeId.UserEnumeration:
             case PropertyTypeId.Short:
               if (lFilter != null) {
                 if (lFilter.CurrentConditionValues.Count > 0) {

@@ -145,10 +145,8 @@ namespace ZalsaNia.Kernel.WX.Controls
 			switch (inPropertyTypeId)
 			{
 				case PropertyTypeId.Integer:
-				case PropertyTypeId.Real:
-				case PropertyTypeId.Quantity:
+				case PropertyTypeId.Real: // also quantities and times: reals with a unit
 				case PropertyTypeId.ScaleFactor:
-				case PropertyTypeId.Time:
 					return DataGridViewFilterType.Number;
 				default:
 					return DataGridViewFilterType.Text;

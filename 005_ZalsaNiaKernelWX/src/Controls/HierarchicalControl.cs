@@ -20,6 +20,7 @@ using ZalsaNia.Kernel.WX.Drawing;
 using ZalsaNia.Kernel.WX.Pdm.Controls;
 using ZalsaNia.Kernel.WX.ToolStrips;
 using Object = System.Object;
+using String = System.String;
 
 namespace ZalsaNia.Kernel.WX.Controls
 {
@@ -2232,6 +2233,22 @@ namespace ZalsaNia.Kernel.WX.Controls
         public void UpdateContent(bool inFullRowUpdate, bool inFullColumnUpdate)
         {
             UpdateContent(new HierarchicalNodeList { null }, inFullRowUpdate, inFullColumnUpdate);
+        }
+
+        /// <summary>
+        /// Updates content (nodes) from node list, the columns staying as they are.
+        /// </summary>
+        public void UpdateContent(HierarchicalNodeList inParentNodes, bool inFullRowUpdate)
+        {
+            UpdateContent(inParentNodes, inFullRowUpdate, false);
+        }
+
+        /// <summary>
+        /// Updates content from root nodes, the columns staying as they are.
+        /// </summary>
+        public void UpdateContent(bool inFullRowUpdate)
+        {
+            UpdateContent(inFullRowUpdate, false);
         }
 
         /// <summary>

@@ -7,10 +7,41 @@ namespace ZalsaNia.Kernel.WX.Controls
 	/// </summary>
 	public class Panel : System.Windows.Forms.Panel
 	{
+		private System.Windows.Forms.ToolTip toolTip;
+
 		public Panel()
 		{
 			BackColor = Colors.DialogBackColor;
 			ForeColor = Colors.DialogTextColor;
+		}
+
+		/// <summary>
+		/// The tool tip shown over the panel.
+		/// </summary>
+		public string ToolTipText
+		{
+			get
+			{
+				return toolTip == null ? null : toolTip.GetToolTip(this);
+			}
+			set
+			{
+				if (toolTip == null)
+				{
+					toolTip = new System.Windows.Forms.ToolTip();
+				}
+				toolTip.SetToolTip(this, value);
+			}
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && toolTip != null)
+			{
+				toolTip.Dispose();
+				toolTip = null;
+			}
+			base.Dispose(disposing);
 		}
 	}
 }

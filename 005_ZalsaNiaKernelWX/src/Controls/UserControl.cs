@@ -173,5 +173,11 @@ namespace ZalsaNia.Kernel.WX.Controls
 		}
 
 		#endregion Tool tip
+
+		/// <summary>
+		/// The index key of the control's contextual help.
+		/// </summary>
+		[Browsable(false)]
+		public string ControlKeyForHelp { get; set; }
 	}
 }

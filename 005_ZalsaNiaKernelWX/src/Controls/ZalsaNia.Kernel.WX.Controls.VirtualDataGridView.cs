@@ -452,7 +452,7 @@ namespace ZalsaNia.Kernel.WX.Controls
             }
 
             // Sets the Glyph arrow.
-            SetSortGlyphDirection(this.Columns[e.ColumnIndex], newSortOrder);
+            SetSortGlyphDirection((DataGridViewColumn)this.Columns[e.ColumnIndex], newSortOrder);
 
             // The fields set just before by SetSortGlyphDirection are passed on, so they match the
             // clicked column and the new order.

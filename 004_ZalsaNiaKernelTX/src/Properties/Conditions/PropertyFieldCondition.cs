@@ -166,12 +166,17 @@ namespace ZalsaNia.Kernel.TX.Properties.Conditions
 
 		/// <summary>
 		/// Indicates whether the property of the definition in the set satisfies the operator with
-		/// the value; a property missing from the set satisfies nothing.
+		/// the value; a property missing from the set is blank and satisfies no other operator.
 		/// </summary>
 		public override bool IsSatisfiedBy(UniversalPropertyList inProperties)
 		{
 			int lIx = inProperties.IndexOf(definitionId);
 			Property lProperty = lIx < 0 ? null : inProperties[lIx].Value;
+			if (propertyOperator == PropertyOperator.Blank || propertyOperator == PropertyOperator.NotBlank)
+			{
+				bool lIsBlank = lProperty == null || lProperty.IsEmpty || string.IsNullOrEmpty(lProperty.ToString());
+				return lIsBlank == (propertyOperator == PropertyOperator.Blank);
+			}
 			return lProperty != null && lProperty.Satisfies(propertyOperator, value);
 		}
 
