@@ -71,6 +71,19 @@ namespace ZalsaNia.Kernel.TX.Tests
 		}
 
 		[Fact]
+		public void BlankConditionsHoldForMissingAndEmptyProperties()
+		{
+			UniversalPropertyList lProperties = new UniversalPropertyList();
+			lProperties.Add(new UniversalProperty(UniversalPropertyDefinitions.Code.Id, new TextProperty("B-12")));
+			lProperties.Add(new UniversalProperty(UniversalPropertyDefinitions.Author.Id, new TextProperty(string.Empty)));
+
+			Assert.True(new PropertyFieldCondition(UniversalPropertyDefinitions.Code, PropertyOperator.NotBlank, null).IsSatisfiedBy(lProperties));
+			Assert.False(new PropertyFieldCondition(UniversalPropertyDefinitions.Code, PropertyOperator.Blank, null).IsSatisfiedBy(lProperties));
+			Assert.True(new PropertyFieldCondition(UniversalPropertyDefinitions.Author, PropertyOperator.Blank, null).IsSatisfiedBy(lProperties));
+			Assert.True(new PropertyFieldCondition(UniversalPropertyDefinitions.Length, PropertyOperator.Blank, null).IsSatisfiedBy(lProperties));
+		}
+
+		[Fact]
 		public void ConditionsAreWrittenAndReadBackWithTheirDefinitions()
 		{
 			PropertyOrCondition lCondition = new PropertyOrCondition(new PropertyCondition[] { new PropertyFieldCondition(UniversalPropertyDefinitions.Code, PropertyOperator.StartWith, new TextProperty("B-")) });
