@@ -2158,14 +2158,6 @@ namespace ZalsaNia.Kernel.WX
         }
 
         /// <summary>
-        /// Raises the Windows Forms Idle event now, running the updates waiting for the application to be idle.
-        /// </summary>
-        public static void RaiseIdle(EventArgs inEventArgs)
-        {
-            SForms.Application.RaiseIdle(inEventArgs);
-        }
-
-        /// <summary>
         /// Asks application restart to be done on application idle.
         /// </summary>
         public static void RestartOnIdle()
