@@ -216,6 +216,26 @@ namespace ZalsaNia.Kernel.SX.Collections.Generic
 		}
 
 		/// <summary>
+		/// Adds inObject inCount times.
+		/// </summary>
+		public void AddRange(T inObject, int inCount)
+		{
+			EnsureRoomFor(inCount);
+			for (int i = 0; i < inCount; i++)
+				Add(inObject);
+		}
+
+		/// <summary>
+		/// Adds the inCount elements of inItems that start at inIx.
+		/// </summary>
+		public void AddRange(IList<T> inItems, int inIx, int inCount)
+		{
+			EnsureRoomFor(inCount);
+			for (int i = inIx; i < inIx + inCount; i++)
+				Add(inItems[i]);
+		}
+
+		/// <summary>
 		/// Adds inObject unless the list already holds it; tells whether it was added.
 		/// </summary>
 		public bool AddIfNew(T inObject)
