@@ -23,6 +23,7 @@ namespace ZalsaNia.Kernel.WX.Controls
 		private Control templateControl;
 		private System.Windows.Forms.DataGridView dataGridView;
 		private int rowIndex;
+		private System.Windows.Forms.ToolTip toolTip;
 		private bool valueChanged;
 		private bool presetsValue = true;
 		private bool requiresValue;
@@ -409,6 +410,25 @@ namespace ZalsaNia.Kernel.WX.Controls
 		}
 
 		#endregion IDataGridViewEditingControl
+
+		/// <summary>
+		/// The tool tip shown over the combo box.
+		/// </summary>
+		public string ToolTipText
+		{
+			get
+			{
+				return toolTip == null ? null : toolTip.GetToolTip(this);
+			}
+			set
+			{
+				if (toolTip == null)
+				{
+					toolTip = new System.Windows.Forms.ToolTip();
+				}
+				toolTip.SetToolTip(this, value);
+			}
+		}
 
 		#region IPresettableControl
 

@@ -4,6 +4,9 @@ namespace ZalsaNia.Kernel.WX.Controls
 	[System.Flags]
 	public enum TreeNodeState : byte
 	{
+		/// <summary>Indicates none of the states below.</summary>
+		Normal = 0x00,
+
 		/// <summary>Indicates the expanded state of the <c>TreeNode</c>.</summary>
 		Expanded = 0x01,
 

@@ -216,6 +216,16 @@ namespace ZalsaNia.Kernel.SX.Collections.Generic
 		}
 
 		/// <summary>
+		/// Moves the element at inIx by inOffset places (towards the start when negative).
+		/// </summary>
+		public void Move(int inIx, int inOffset)
+		{
+			T lItem = mItems[inIx];
+			RemoveAt(inIx);
+			Insert(inIx + inOffset, lItem);
+		}
+
+		/// <summary>
 		/// Adds inObject inCount times.
 		/// </summary>
 		public void AddRange(T inObject, int inCount)
