@@ -17,7 +17,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
 	{
 		#region Nodes manipulation
 
-		private void MakeNodes(HierarchicalNode inParentNode, System.Collections.Generic.IEnumerable<IPdmAbstractObject> inChildrenObjectsToAdd, bool inFilterTemplateFolders)
+		private void MakeNodes(HierarchicalNode inParentNode, System.Collections.Generic.IEnumerable<IPdmAbstractObject> inChildrenObjectsToAdd, bool inFilterTemplateFolders = false)
 		{
 			if (inChildrenObjectsToAdd == null)
 			{

@@ -309,13 +309,13 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
       // top of the vault.
       if (inTargetPdmObject == null)
       {
-        if (!PdmClientStore.CurrentPdmClient.HasPermission(Right.AddProject, out message))
+        if (!PdmClientStore.CurrentPdmClient.HasPermission(TX.Pdm.Security.Right.AddProject, out message))
         {
           Reporting.ReportWarning(message);
           return;
         }
       }
-      else if (!inTargetPdmObject.HasPermission(Right.AddProject, out message))
+      else if (!inTargetPdmObject.HasPermission(TX.Pdm.Security.Right.AddProject, out message))
       {
         Reporting.ReportWarning(message);
         return;
@@ -423,13 +423,13 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
       string message;
       if (inPdmObject == null)
       {
-        if (!PdmClientStore.CurrentPdmClient.HasPermission(Right.AddProject, out message))
+        if (!PdmClientStore.CurrentPdmClient.HasPermission(TX.Pdm.Security.Right.AddProject, out message))
         {
           Reporting.ReportWarning(message);
           return;
         }
       }
-      else if (!inPdmObject.HasPermission(Right.AddProject, out message))
+      else if (!inPdmObject.HasPermission(TX.Pdm.Security.Right.AddProject, out message))
       {
         Reporting.ReportWarning(message);
         return;
@@ -480,13 +480,13 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
       string message;
       if (inPdmObject == rootProject || inPdmObject == null)
       {
-        if (!PdmClientStore.CurrentPdmClient.HasPermission(Right.AddProject, out message))
+        if (!PdmClientStore.CurrentPdmClient.HasPermission(TX.Pdm.Security.Right.AddProject, out message))
         {
           Reporting.ReportWarning(message);
           return;
         }
       }
-      else if (!inPdmObject.HasPermission(Right.AddProject, out message))
+      else if (!inPdmObject.HasPermission(TX.Pdm.Security.Right.AddProject, out message))
       {
         Reporting.ReportWarning(message);
         return;

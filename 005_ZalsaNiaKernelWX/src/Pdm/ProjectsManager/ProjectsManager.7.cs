@@ -42,7 +42,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
       if (inTargetNode == this.rootNode)
       {
         MakeNodes();
-        this.hierarchicalControl.UpdateContent(true);
+        this.hierarchicalControl.UpdateContent(true, false);
         this.rootNode.TreeNode.Expand();
       }
       else
@@ -51,7 +51,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
         // already shown.
         inTargetNode.Nodes.Clear();
         MakeNodes(inTargetNode, targetContainer.AllObjects);
-        this.hierarchicalControl.UpdateContent(new HierarchicalNodeList { inTargetNode }, true);
+        this.hierarchicalControl.UpdateContent(new HierarchicalNodeList { inTargetNode }, true, false);
         inTargetNode.TreeNode.Expand();
       }
     }
@@ -71,14 +71,14 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
       if (inTargetNode == this.rootNode)
       {
         MakeNodes();
-        this.hierarchicalControl.UpdateContent(true);
+        this.hierarchicalControl.UpdateContent(true, false);
         this.rootNode.TreeNode.Expand();
       }
       else
       {
         inTargetNode.Nodes.Clear();
         MakeNodes(inTargetNode, targetContainer.AllObjects);
-        this.hierarchicalControl.UpdateContent(new HierarchicalNodeList { inTargetNode }, true);
+        this.hierarchicalControl.UpdateContent(new HierarchicalNodeList { inTargetNode }, true, false);
         inTargetNode.TreeNode.Expand();
       }
     }
@@ -406,11 +406,11 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
 
         // Renaming needs the Managing right plus the modification password. Cancelling either one
         // cancels the edit.
-        if (objectToEdit.HasPermission(Right.Managing, out string errorMessage))
+        if (objectToEdit.HasPermission(TX.Pdm.Security.Right.Managing, out string errorMessage))
         {
           List<IPdmObject> pdmObjects = new List<IPdmObject>();
           pdmObjects.Add(objectToEdit);
-          if (!PdmClientStore.CurrentPdmClient.AskModificationPassword(pdmObjects, allowCancel: false))
+          if (!PdmClientStore.CurrentPdmClient.AskModificationPassword(pdmObjects, false))
           {
             e.CancelEdit = true;
             return;
@@ -432,11 +432,11 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
         // modificationPasswordOwned because the password was already asked for above.
         if (folder != null)
         {
-          PdmClientStore.CurrentPdmClient.CheckIn(folder, automaticComments: false, keepingCheckedOut: false, modificationPasswordOwned: true);
+          PdmClientStore.CurrentPdmClient.CheckIn(folder, false, false, true);
         }
         else if (project != null)
         {
-          PdmClientStore.CurrentPdmClient.Save(project, automaticComments: false, keepingCheckedOut: false, keepingLocked: true, modificationPasswordOwned: true);
+          PdmClientStore.CurrentPdmClient.Save(project, false, false, true, true);
         }
 
         UpdateStateImageIndex(node);
@@ -527,7 +527,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
       {
         // Only the first node in the event is examined and populated.
         INodeObject context = e.Nodes[0].Key as INodeObject;
-        if (context != null && !context.HasPermission(Right.Read, out string errorMessage))
+        if (context != null && !context.HasPermission(TX.Pdm.Security.Right.Read, out string errorMessage))
         {
           if (this.showsWarningMessages)
           {
@@ -714,7 +714,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
 
       // gets nodes to display (creates all nodes at first search)
       MakeNodes();
-      this.hierarchicalControl.UpdateContent(true);
+      this.hierarchicalControl.UpdateContent(true, false);
 
       if (selectedProject != null)
       {
