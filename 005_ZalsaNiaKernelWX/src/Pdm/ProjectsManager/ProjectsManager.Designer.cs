@@ -2,9 +2,9 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
 {
     using System.Drawing;
     using System.Windows.Forms;
+    using ZalsaNia.Kernel.SX.Collections.Generic;
     using ZalsaNia.Kernel.TX.Pdm;
     using ZalsaNia.Kernel.WX.Controls;
-    using List = ZalsaNia.Kernel.SX.Collections.Generic.List<ZalsaNia.Kernel.TX.Pdm.IPdmObject>;
 
     /// <summary>
     /// Designer part of the projects manager: its controls, and the tree's mouse and drag handlers
@@ -105,7 +105,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
             }
             // One press starts one drag at most.
             this.dragBoxFromMouseDown = Rectangle.Empty;
-            List draggedObjects = this.GetSelectedObjects();
+            List<IPdmObject> draggedObjects = this.GetSelectedObjects();
             if (!draggedObjects.IsEmpty)
             {
                 treeView.DoDragDrop(draggedObjects, DragDropEffects.Move);
@@ -117,7 +117,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
         /// </summary>
         private void TreeView_DragOver(object sender, DragEventArgs e)
         {
-            List draggedObjects;
+            List<IPdmObject> draggedObjects;
             e.Effect = this.GetDropTarget(e, out draggedObjects) == null ? DragDropEffects.None : DragDropEffects.Move;
         }
 
@@ -127,13 +127,13 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
         /// </summary>
         private void TreeView_DragDrop(object sender, DragEventArgs e)
         {
-            List draggedObjects;
+            List<IPdmObject> draggedObjects;
             INodeObject target = this.GetDropTarget(e, out draggedObjects);
             if (target == null || !PdmClientStore.CurrentPdmClient.AskModificationPassword(draggedObjects, false))
             {
                 return;
             }
-            List movedObjects;
+            List<IPdmObject> movedObjects;
             PdmClientStore.CurrentPdmClient.Move(draggedObjects, target, out movedObjects);
             this.MakeNodes();
             this.hierarchicalControl.UpdateContent(true, false);
@@ -152,9 +152,9 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
         /// Returns the folder or project of the node under the pointer when the dragged data are
         /// objects of this manager that can all move into it; otherwise null.
         /// </summary>
-        private INodeObject GetDropTarget(DragEventArgs inArgs, out List outDraggedObjects)
+        private INodeObject GetDropTarget(DragEventArgs inArgs, out List<IPdmObject> outDraggedObjects)
         {
-            outDraggedObjects = inArgs.Data.GetData(typeof(List)) as List;
+            outDraggedObjects = inArgs.Data.GetData(typeof(List<IPdmObject>)) as List<IPdmObject>;
             DataGridTreeNode treeNode = this.DataGridTreeView.TreeView.GetNodeAt(this.DataGridTreeView.TreeView.PointToClient(new Point(inArgs.X, inArgs.Y))) as DataGridTreeNode;
             HierarchicalNode node = treeNode == null ? null : treeNode.Tag as HierarchicalNode;
             INodeObject target = node == null ? null : node.Key as INodeObject;
