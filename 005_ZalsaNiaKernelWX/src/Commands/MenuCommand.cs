@@ -673,6 +673,13 @@ namespace ZalsaNia.Kernel.WX.Commands {
       }
     }
 
+    /// <summary>
+    /// The value the command hands back to its caller once it has run (e.g. the objects it made).
+    /// </summary>
+    [Obfuscation(Feature = "renaming", Exclude = true)]
+    [XmlIgnore]
+    public object NextCommandValue { get; protected set; }
+
     [Obfuscation(Feature = "renaming", Exclude = true)]
     protected internal virtual int ContextMenuPriority {
       get {

@@ -408,6 +408,16 @@ namespace ZalsaNia.Kernel.SX.Collections.Generic
 			System.Array.Sort(inKeys.Array, mItems, 0, mCount);
 		}
 
+		/// <summary>
+		/// Same as <see cref="Sort{TKey}(ListBase{TKey})"/>, the keys compared by inComparer.
+		/// </summary>
+		public void Sort<TKey>(ListBase<TKey> inKeys, IComparer<TKey> inComparer)
+		{
+			if (inKeys.Count != mCount)
+				throw new ArgumentException("One key is needed per element.", nameof(inKeys));
+			System.Array.Sort(inKeys.Array, mItems, 0, mCount, inComparer);
+		}
+
 		#endregion
 
 		#region Queries
