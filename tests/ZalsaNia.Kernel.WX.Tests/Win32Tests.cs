@@ -23,7 +23,7 @@ namespace ZalsaNia.Kernel.WX.Tests
 			inForm.Size = new System.Drawing.Size(300, 200);
 			inForm.Controls.Add(lTree);
 			inForm.Show();
-			Application.DoEvents();
+			System.Windows.Forms.Application.DoEvents();
 			return lTree;
 		}
 
@@ -148,7 +148,7 @@ namespace ZalsaNia.Kernel.WX.Tests
 			DateTime lEnd = DateTime.Now.AddMilliseconds(inMilliseconds);
 			while (DateTime.Now < lEnd)
 			{
-				Application.DoEvents();
+				System.Windows.Forms.Application.DoEvents();
 				System.Threading.Thread.Sleep(10);
 			}
 		}
