@@ -174,7 +174,8 @@ namespace ZalsaNia.Kernel.WX
         {
             get
             {
-                return statusLabel.Text;
+                // Mono reads the text while the base constructor runs, before the label exists, and refuses a null title.
+                return statusLabel?.Text ?? string.Empty;
             }
             set
             {

@@ -40,9 +40,10 @@ namespace ZalsaNia.Kernel.SX.UI
 		public static string CurrentTheme { get; set; }
 
 		/// <summary>
-		/// False when the process runs without anyone at the screen (a service).
+		/// False when the process runs without anyone at the screen (a service). Mono tells no process interactive: there,
+		/// an X display stands for the screen.
 		/// </summary>
-		public static bool AllowsUserInterface => System.Environment.UserInteractive;
+		public static bool AllowsUserInterface => System.Environment.UserInteractive || !string.IsNullOrEmpty(System.Environment.GetEnvironmentVariable("DISPLAY"));
 
 		public static bool IsStarted { get; set; }
 
