@@ -422,9 +422,10 @@ public static class MessageBox
             else
             {
                 // In a non-interactive session the caller's default result is returned. If that is
-                // None, the caller goes on to show a real box.
-                result = SystemInformation.UserInteractive ? DialogResult.OK : inDefaultResult;
-                mode = SystemInformation.UserInteractive ? "Silent mode" : "Non user-interactive mode";
+                // None, the caller goes on to show a real box. (SX tells an interactive session under Mono too, where
+                // Windows Forms never does.)
+                result = ZalsaNia.Kernel.SX.UI.Application.AllowsUserInterface ? DialogResult.OK : inDefaultResult;
+                mode = ZalsaNia.Kernel.SX.UI.Application.AllowsUserInterface ? "Silent mode" : "Non user-interactive mode";
             }
 
             string debugMessage_Silent = string.Format(mode + ": MESSAGEBOX: {0} - {1} : {2} => RESULT: {3} (automatic)",

@@ -26,6 +26,7 @@ namespace ZalsaNia.Kernel.WX.Tests
 
 		public DockingTests()
 		{
+			Kernel.Start();
 			window = new ApplicationWindow { Size = new Size(900, 700) };
 			Application.Window = window;
 			window.Show();
@@ -251,6 +252,8 @@ namespace ZalsaNia.Kernel.WX.Tests
 		{
 			TabbedGroups groups = window.DockingContainer.DocumentWindowsTabbedGroups;
 			TabGroupLeaf first = groups.FirstLeaf();
+			// The start page opens with the window; the two drawings are the group's only pages.
+			first.TabPages.Clear();
 			TabPage drawing1 = new TabPage("Drawing 1");
 			TabPage drawing2 = new TabPage("Drawing 2");
 			first.TabPages.Add(drawing1);

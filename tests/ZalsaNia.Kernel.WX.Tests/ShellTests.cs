@@ -24,9 +24,7 @@ namespace ZalsaNia.Kernel.WX.Tests
 	{
 		static ShellTests()
 		{
-			Application.Initialize("ZALSANIA", "WXShellTests");
-			SessionManager.Start(typeof(SX.Session));
-			SX.UI.Application.IsSilent = true;
+			Kernel.Start();
 		}
 
 		[Fact]
@@ -80,7 +78,7 @@ namespace ZalsaNia.Kernel.WX.Tests
 			StatisticsManager.Write();
 
 			string lPath = StatisticsManager.GetStatisticsFilePath();
-			Assert.EndsWith("WXShellTests.TopSta", lPath);
+			Assert.EndsWith("WXTests.TopSta", lPath);
 			using (BinaryReader lReader = new BinaryReader(File.OpenRead(lPath)))
 				Assert.Equal("ZalsaNia Statistics Document", lReader.ReadString());
 		}

@@ -835,7 +835,7 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 			// A modal loop would block a non-interactive process forever. The dialog is therefore
 			// cancelled without being shown, and a framed line is written to the trace so the log
 			// records it.
-			if (!SystemInformation.UserInteractive)
+			if (!ZalsaNia.Kernel.SX.UI.Application.AllowsUserInterface)
 			{
 				// Message window which CAN'T be displayed because IsUserInteractive is false!
 				result = DialogResult.Cancel;

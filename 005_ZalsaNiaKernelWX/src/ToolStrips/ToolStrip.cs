@@ -918,7 +918,9 @@ namespace ZalsaNia.Kernel.WX.ToolStrips
 				if (OverflowButton != null && OverflowButton.DropDown != null)
 				{
 					OverflowButton.DropDown.Dispose();
-					OverflowButton.DropDown = null;
+					// Mono's setter refuses null (it gives the new drop-down its owner): there the disposed one stays.
+					if (Type.GetType("Mono.Runtime") == null)
+						OverflowButton.DropDown = null;
 				}
 
 				if (SX.GC.IsCheckingOn)
