@@ -743,7 +743,7 @@ namespace ZalsaNia.Deployment.Update
 			{
 				#region Access
 
-				RegistryKey rkSoftware = inRootKey.OpenSubKey("SOFTWARE");
+				RegistryKey rkSoftware = inRootKey.OpenSubKey("SOFTWARE", inWritable);
 				if (rkSoftware == null)
 				{
 					return UnableToAccessRegistryKeys();
