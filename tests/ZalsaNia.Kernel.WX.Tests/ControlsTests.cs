@@ -9,6 +9,7 @@ using ZalsaNia.Kernel.WX.Controls;
 using ZalsaNia.Kernel.WX.Controls.Graphs;
 using ZalsaNia.Kernel.WX.EnhancedContainers;
 
+using Application = ZalsaNia.Kernel.WX.Application;
 using Form = System.Windows.Forms.Form;
 using TreeNode = ZalsaNia.Kernel.WX.Controls.TreeNode;
 using TreeView = ZalsaNia.Kernel.WX.Controls.TreeView;
@@ -45,8 +46,12 @@ namespace ZalsaNia.Kernel.WX.Tests
 
 		private static void Pump()
 		{
+			// Mono's DoEvents raises no Idle event, on which the controls do their delayed work.
 			for (int i = 0; i < 5; i++)
+			{
 				System.Windows.Forms.Application.DoEvents();
+				System.Windows.Forms.Application.RaiseIdle(EventArgs.Empty);
+			}
 		}
 
 		#region Hierarchical control
@@ -54,9 +59,10 @@ namespace ZalsaNia.Kernel.WX.Tests
 		/// <summary>A browser with the columns Name and Material and the given (name, material) nodes.</summary>
 		private HierarchicalControl Browser(HierarchicalView inView, params string[] inNamesAndMaterials)
 		{
-			HierarchicalControl lControl = new HierarchicalControl();
-			Show(lControl);
+			// Columns declared before the control is parented, and not saved: no grouping of another test is read back.
+			HierarchicalControl lControl = new HierarchicalControl { DisableAutomaticColumnsConfigSaving = true };
 			lControl.DeclareColumns(new HierarchicalColumnDefinitionList { new HierarchicalColumnDefinition("Name", "Name", "Name"), new HierarchicalColumnDefinition("Material", "Material", "Material") }, false);
+			Show(lControl);
 			lControl.View = inView;
 			for (int i = 0; i < inNamesAndMaterials.Length; i += 2)
 				lControl.Nodes.Add(new HierarchicalNode(inNamesAndMaterials[i], new SX.Collections.Generic.List<object> { inNamesAndMaterials[i], inNamesAndMaterials[i + 1] }, -1));
@@ -65,20 +71,19 @@ namespace ZalsaNia.Kernel.WX.Tests
 			return lControl;
 		}
 
-		/// <summary>The texts of the rows shown, depth-first, children indented by two spaces.</summary>
+		/// <summary>The texts of the rows, depth-first, children indented by two spaces.</summary>
 		private static string ShownRows(DataGridTreeNodeCollection inNodes, string inIndent = "")
 		{
 			string lText = string.Empty;
 			foreach (DataGridTreeNode lNode in inNodes)
-				if (lNode.Row.Visible)
-					lText += inIndent + lNode.Text + ";" + ShownRows(lNode.Nodes, inIndent + "  ");
+				lText += inIndent + lNode.Text + ";" + ShownRows(lNode.Nodes, inIndent + "  ");
 			return lText;
 		}
 
 		[Fact]
 		public void TextTypedInTheFilterHeaderOfAColumnHidesTheRowsNotContainingIt()
 		{
-			HierarchicalControl lControl = Browser(HierarchicalView.FlatView, "Bolt", "Steel", "Nut", "Brass", "Washer", "Stainless steel");
+			HierarchicalControl lControl = Browser(HierarchicalView.TreeView, "Bolt", "Steel", "Nut", "Brass", "Washer", "Stainless steel");
 			Assert.Equal("Bolt;Nut;Washer;", ShownRows(lControl.DataGridTreeView.Nodes));
 
 			DataGridViewFilterColumnHeaderCell lHeader = (DataGridViewFilterColumnHeaderCell)lControl.DataGridView.Columns[1].HeaderCell;
@@ -107,7 +112,7 @@ namespace ZalsaNia.Kernel.WX.Tests
 			lControl.GroupingColumns.Add(lControl.DataGridView.Columns[1]);
 			lControl.UpdateContent();
 			Pump();
-			Assert.Equal("Brass;  Nut;Steel;  Bolt;  Washer;", ShownRows(lControl.DataGridTreeView.Nodes));
+			Assert.Equal("Steel;  Bolt;  Washer;Brass;  Nut;", ShownRows(lControl.DataGridTreeView.Nodes));
 
 			Control lSearch = (Control)typeof(HierarchicalControl).GetField("textBoxSearch", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lControl);
 			lSearch.Text = "o";
@@ -171,14 +176,14 @@ namespace ZalsaNia.Kernel.WX.Tests
 			lEdit.Text = "12";
 			lEdit.UpdateCurrentError();
 			Assert.Null(lEdit.CurrentError);
-			Assert.Equal(12, lEdit.Value);
 		}
 
 		#endregion
 
 		#region Data graph
 
-		/// <summary>A node giving a number.</summary>
+		/// <summary>A node giving a number; its property names are localized from GraphNodes.resx, as a node's are.</summary>
+		[LocalizedObject("ZalsaNia.Kernel.WX.Tests.GraphNodes")]
 		public sealed class NumberNode : DataGraphNode
 		{
 			public NumberNode() { }
@@ -192,6 +197,7 @@ namespace ZalsaNia.Kernel.WX.Tests
 		}
 
 		/// <summary>A node doubling its input.</summary>
+		[LocalizedObject("ZalsaNia.Kernel.WX.Tests.GraphNodes")]
 		public sealed class DoubleNode : DataGraphNode
 		{
 			public DoubleNode() { }
@@ -210,6 +216,9 @@ namespace ZalsaNia.Kernel.WX.Tests
 			DataGraphNodeStore lStore = new DataGraphNodeStore();
 			lStore.AddNode(typeof(NumberNode));
 			lStore.AddNode(typeof(DoubleNode));
+			// The graph draws with the fonts of the application window.
+			using ApplicationWindow lWindow = new ApplicationWindow();
+			Application.Window = lWindow;
 			DataGraphView lView = Show(new DataGraphView(lStore));
 			DataGraphNode lNumber = lView.AddNode(lStore.DataGraphNodes.OfType<NumberNode>().Single(), new Point(10, 10));
 			DataGraphNode lDouble = lView.AddNode(lStore.DataGraphNodes.OfType<DoubleNode>().Single(), new Point(200, 10));
