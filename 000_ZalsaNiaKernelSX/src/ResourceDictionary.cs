@@ -46,7 +46,7 @@ namespace ZalsaNia.Kernel.SX
 
 		/// <summary>
 		/// The image of that name in the type's resources (an empty name: the type's own image, named after the type), else the
-		/// embedded "[name].png" or "[name].ico", at <paramref name="inSize"/> (empty: its own size); null when there is none.
+		/// embedded "[name]" when it names its extension, "[name].png" or "[name].ico", at <paramref name="inSize"/> (empty: its own size); null when there is none.
 		/// </summary>
 		public static Bitmap GetResourceBitmap(Type inType, string inName, Size inSize)
 		{
@@ -54,7 +54,7 @@ namespace ZalsaNia.Kernel.SX
 			Image lImage = GetObject(inType, lName) as Image ?? (GetObject(inType, lName) as Icon)?.ToBitmap();
 			if (lImage == null)
 			{
-				using (Stream lStream = Drawing.Bitmap.GetResourceStream(inType, lName + ".png") ?? Drawing.Bitmap.GetResourceStream(inType, lName + ".ico"))
+				using (Stream lStream = (System.IO.Path.HasExtension(lName) ? Drawing.Bitmap.GetResourceStream(inType, lName) : null) ?? Drawing.Bitmap.GetResourceStream(inType, lName + ".png") ?? Drawing.Bitmap.GetResourceStream(inType, lName + ".ico"))
 				{
 					if (lStream == null)
 						return null;

@@ -2473,9 +2473,11 @@ namespace ZalsaNia.Kernel.WX.Controls
             else if (this.View == HierarchicalView.FlatView)
             {
                 // Flat view gets one extra trailing column holding each node's parent path. That
-                // is why dragging from or onto the last column is refused in flat view.
+                // is why dragging from or onto the last column is refused in flat view. It is added
+                // with the other columns only: a rebuild that keeps the columns keeps it too.
                 this.DataGridTreeView.TreeViewShowRootLines = false;
-                this.DataGridTreeView.AddColumn(this.HierarchyColumnName);
+                if (inFullColumnUpdate)
+                    this.DataGridTreeView.AddColumn(this.HierarchyColumnName);
             }
              
             string hierarchy = string.Empty;
