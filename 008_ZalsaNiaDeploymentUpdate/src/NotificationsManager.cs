@@ -271,11 +271,11 @@ namespace ZalsaNia.Deployment.Update
 						}
 					}
 					// An empty country list means every country; a non-empty list with no match
-					// returns here and skips all remaining announcements too.
+					// skips this announcement only.
 					if (notif.CountrysDisplay.Count != 0 && currentCountry == null)
 					{
 						Trace.WriteTimeAndLine("NotificationsManager.ShowNotifications: currentCountry: null");
-						return;
+						continue;
 					}
 				}
 				Language currentLanguage = null;

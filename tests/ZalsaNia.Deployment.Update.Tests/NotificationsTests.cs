@@ -25,9 +25,9 @@ namespace ZalsaNia.Deployment.Update.Tests
 			TestRegistry.Delete(@"SOFTWARE\ZALSANIA\Notifications\" + id + "t");
 		}
 
-		string Entry(string inId, string inAccessLevel)
+		string Entry(string inId, string inAccessLevel, string inCountries = "")
 		{
-			return "<notification id=\"" + inId + "\" accesslevel=\"" + inAccessLevel + "\"><countrysdisplay /><langages>" +
+			return "<notification id=\"" + inId + "\" accesslevel=\"" + inAccessLevel + "\"><countrysdisplay>" + inCountries + "</countrysdisplay><langages>" +
 				"<language name=\"en\" message=\"New release\\nSee what is new\" link=\"https://example.com/news\" image=\"\" /></langages></notification>";
 		}
 
@@ -65,6 +65,22 @@ namespace ZalsaNia.Deployment.Update.Tests
 				Assert.Equal("True", Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ZALSANIA\Notifications\" + id).GetValue("AlreadyDisplayed"));
 
 				Assert.Equal(string.Empty, Show(lNotifications));
+			}
+		}
+
+		[Fact]
+		public void NoticeForAnotherCountryHidesNoLaterNotice()
+		{
+			File.WriteAllText(Path.Combine(folder, "Notifications", "Notifications.xml"), "<root><notifications>" +
+				Entry(id + "t", "Normal", "<countrydisplay name=\"XX\" startdate=\"01.01.2000\" enddate=\"01.01.2100\" />") + Entry(id, "Normal") + "</notifications></root>");
+
+			using (LocalServer lServer = new LocalServer(folder))
+			{
+				NotificationsManager.XmlURL = new Uri(lServer.Address + "/");
+				string lShown = Show(NotificationsManager.LoadNotifications("", "", null, null));
+
+				Assert.DoesNotContain(id + "t]", lShown);
+				Assert.Contains("Toast [" + id + "] New release", lShown);
 			}
 		}
 
