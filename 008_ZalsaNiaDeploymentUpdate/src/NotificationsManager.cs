@@ -293,7 +293,8 @@ namespace ZalsaNia.Deployment.Update
 						currentLanguage = language;
 					}
 				}
-				Trace.WriteTimeAndLine($"NotificationsManager.ShowNotifications: language: {currentLanguage.Name}");
+				// None for a notice in neither the user's language nor English: its toast fails below, traced, and the next notices are shown.
+				Trace.WriteTimeAndLine($"NotificationsManager.ShowNotifications: language: {currentLanguage?.Name}");
 				try
 				{
 					ToastContentBuilder toast = new ToastContentBuilder();

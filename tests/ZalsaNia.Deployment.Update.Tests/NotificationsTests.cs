@@ -25,10 +25,10 @@ namespace ZalsaNia.Deployment.Update.Tests
 			TestRegistry.Delete(@"SOFTWARE\ZALSANIA\Notifications\" + id + "t");
 		}
 
-		string Entry(string inId, string inAccessLevel, string inCountries = "")
+		string Entry(string inId, string inAccessLevel, string inCountries = "", string inLanguage = "en")
 		{
 			return "<notification id=\"" + inId + "\" accesslevel=\"" + inAccessLevel + "\"><countrysdisplay>" + inCountries + "</countrysdisplay><langages>" +
-				"<language name=\"en\" message=\"New release\\nSee what is new\" link=\"https://example.com/news\" image=\"\" /></langages></notification>";
+				"<language name=\"" + inLanguage + "\" message=\"New release\\nSee what is new\" link=\"https://example.com/news\" image=\"\" /></langages></notification>";
 		}
 
 		string Show(Notifications inNotifications)
@@ -69,10 +69,11 @@ namespace ZalsaNia.Deployment.Update.Tests
 		}
 
 		[Fact]
-		public void NoticeForAnotherCountryHidesNoLaterNotice()
+		public void NoticeNotForThisUserHidesNoLaterNotice()
 		{
 			File.WriteAllText(Path.Combine(folder, "Notifications", "Notifications.xml"), "<root><notifications>" +
-				Entry(id + "t", "Normal", "<countrydisplay name=\"XX\" startdate=\"01.01.2000\" enddate=\"01.01.2100\" />") + Entry(id, "Normal") + "</notifications></root>");
+				Entry(id + "t", "Normal", "<countrydisplay name=\"XX\" startdate=\"01.01.2000\" enddate=\"01.01.2100\" />") +
+				Entry(id + "t", "Normal", "", "zz") + Entry(id, "Normal") + "</notifications></root>");
 
 			using (LocalServer lServer = new LocalServer(folder))
 			{
