@@ -4,6 +4,11 @@ using System.Linq;
 using Xunit;
 using ZalsaNia.Kernel.SX;
 using ZalsaNia.Kernel.SX.Protection;
+using ZalsaNia.Kernel.TX.Documents;
+using ZalsaNia.Kernel.TX.Pdm.Globalization;
+using ZalsaNia.Kernel.TX.Undo;
+using ZalsaNia.Kernel.TX.Undo.Generic;
+using ZalsaNia.Kernel.WX.ErrorReporting;
 using ZalsaNia.Kernel.WX.Commands;
 using ZalsaNia.Kernel.WX.Menus;
 using ZalsaNia.Kernel.WX.Statistics;
@@ -13,6 +18,10 @@ using ApplicationWindow = ZalsaNia.Kernel.WX.ApplicationWindow;
 using Menu = ZalsaNia.Kernel.WX.Menus.Menu;
 using MenuItem = ZalsaNia.Kernel.WX.Menus.MenuItem;
 using Trace = ZalsaNia.Kernel.SX.Diagnostics.Trace;
+using LocalizableString = ZalsaNia.Kernel.SX.Globalization.LocalizableString;
+using Form = System.Windows.Forms.Form;
+using Timer = System.Windows.Forms.Timer;
+using SForms = System.Windows.Forms;
 
 namespace ZalsaNia.Kernel.WX.Tests
 {
@@ -83,10 +92,173 @@ namespace ZalsaNia.Kernel.WX.Tests
 				Assert.Equal("ZalsaNia Statistics Document", lReader.ReadString());
 		}
 
+		[Fact]
+		public void UndoAndRedoCommandsUndoAndRedoTheLastSequenceOfTheCurrentDocument()
+		{
+			PdmDictionaryDocument lDocument = new PdmDictionaryDocument();
+			lDocument.Name = new LocalizableString("Before");
+			lDocument.ManagingPdm = new HostPdmClient();
+			lDocument.PdmDocumentId = new TX.Pdm.MinorRevisionId(new TX.Pdm.PdmObjectId(TX.Pdm.PdmClassId.Project, System.Guid.NewGuid().ToString(), "1"), 0, 0).GetIdentifyingString();
+			DocumentStore.AddDocument(lDocument);
+			Application.CurrentDocument = lDocument;
+			try
+			{
+				LocalizableString lNewName = new LocalizableString("After");
+				UndoSequence.Start("Rename", false);
+				lDocument.UndoManager.AddAction(new SetFieldAction<LocalizableString>(lDocument.Name, lNewName, lName => lDocument.Name = lName));
+				lDocument.Name = lNewName;
+				UndoSequence.End();
+
+				MenuCommandStore.CreateCommand(typeof(UndoCommand)).DoInvoke();
+				Assert.Equal("Before", lDocument.Name.ToString());
+
+				MenuCommandStore.CreateCommand(typeof(RedoCommand)).DoInvoke();
+				Assert.Equal("After", lDocument.Name.ToString());
+			}
+			finally
+			{
+				Application.CurrentDocument = null;
+			}
+		}
+
+		[Fact]
+		public void StatisticsDialogReadsTheApplicationFileAndExportsItsRowsAsCsv()
+		{
+			StatisticsManager.DeclareStatistic("Tests", "Exported", "What the export test counts.");
+			StatisticsManager.IncrementValueUseCount("Tests", "Exported", "Counted");
+			StatisticsManager.Write();
+			string lCsv = Path.Combine(Path.GetTempPath(), "WXTests", "Statistics.csv");
+			File.Delete(lCsv);
+
+			using (StatisticsDialog lDialog = new StatisticsDialog(MenuCommandStore.CreateCommand(typeof(StatisticsCommand))))
+			{
+				Invoke(lDialog, "buttonShowMyStatistics_Click");
+				Assert.Contains(Application.Name, ((SForms.ComboBox)Field(lDialog, "comboBoxApplication")).Items.Cast<object>());
+
+				// The file dialog of the export is answered with the path of the file to write.
+				using (Timer lTimer = AnswerFileDialog(lCsv))
+					Invoke(lDialog, "buttonExport_Click");
+			}
+
+			Assert.Contains(File.ReadAllLines(lCsv), lLine => lLine.StartsWith("Counted;"));
+		}
+
+		[Fact]
+		public void ManagedMenuAddedIsWrittenAndReadBack()
+		{
+			using (ApplicationWindow lWindow = new ApplicationWindow())
+			{
+				lWindow.Show();
+				ManageMenuCommand lCommand = (ManageMenuCommand)MenuCommandStore.CreateCommand(typeof(ManageMenuCommand));
+				lCommand.DoInvoke();
+				string lName = "Tests " + System.Guid.NewGuid().ToString("N");
+				int lId = Menu.GetNextAvailableId(Menu.GetCustomizedMenus(typeof(ApplicationWindow), lWindow).Select(lMenu => lMenu.Id).ToList());
+				Forms.AddOrRenameMenuDialog lAdd = new Forms.AddOrRenameMenuDialog(lCommand, null, lId, new System.Collections.Generic.List<string>());
+				((SForms.TextBox)Field(lAdd, "textBoxName")).Text = lName;
+				lAdd.Show();
+				lAdd.NotifyAccept();
+				lCommand.ActiveDialog.NotifyAccept();
+
+				Menu lRead = Menu.GetCustomizedMenus(typeof(ApplicationWindow), lWindow).Single(lMenu => lMenu.Name == lName);
+				Assert.Equal(lId, lRead.Id);
+				Assert.Contains(typeof(SaveCommand).FullName, CommandNames(lRead.SystemMenuStripItems));
+			}
+		}
+
+		[Fact]
+		public void UnhandledExceptionOpensTheErrorReportForm()
+		{
+			Form lShown = null;
+			using (ApplicationWindow lWindow = new ApplicationWindow())
+			using (Timer lContinue = new Timer { Interval = 50 })
+			{
+				lWindow.Show();
+				lContinue.Tick += (inSender, inE) =>
+				{
+					lShown = SForms.Application.OpenForms.OfType<ApplicationErrorForm>().FirstOrDefault();
+					if (lShown != null)
+						lShown.DialogResult = SForms.DialogResult.Ignore;
+				};
+				lContinue.Start();
+				SX.UI.Application.IsSilent = false;
+				try
+				{
+					// As the handler of the thread's unhandled exceptions hands it on.
+					Application.ProcessUnhandledException(new InvalidOperationException("Test failure"), false);
+				}
+				finally
+				{
+					SX.UI.Application.IsSilent = true;
+				}
+			}
+
+			Assert.NotNull(lShown);
+			Assert.Contains("Test failure", ((ApplicationErrorForm)lShown).Exception.Message);
+		}
+
+		private static object Field(object inObject, string inName)
+		{
+			return inObject.GetType().GetField(inName, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(inObject);
+		}
+
+		private static void Invoke(object inObject, string inHandler)
+		{
+			inObject.GetType().GetMethod(inHandler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(inObject, new object[] { null, EventArgs.Empty });
+		}
+
+		/// <summary>
+		/// Answers the next file dialog (Mono's own form) with the given file path.
+		/// </summary>
+		private static Timer AnswerFileDialog(string inPath)
+		{
+			Timer lTimer = new Timer { Interval = 100 };
+			lTimer.Tick += (inSender, inE) =>
+			{
+				Form lForm = SForms.Application.OpenForms.Cast<Form>().FirstOrDefault(lOpen => lOpen.GetType().Name == "DialogForm");
+				if (lForm == null)
+					return;
+				lTimer.Stop();
+				SForms.Control[] lControls = Descendants(lForm).ToArray();
+				SForms.ComboBox lName = lControls.OfType<SForms.ComboBox>().First(lBox => lBox.Text.EndsWith(".csv"));
+				lName.Text = inPath;
+				lControls.OfType<SForms.Button>().First(lButton => lButton.Text.Replace("&", "") == "Save").PerformClick();
+			};
+			lTimer.Start();
+			return lTimer;
+		}
+
+		private static System.Collections.Generic.IEnumerable<SForms.Control> Descendants(SForms.Control inControl)
+		{
+			return inControl.Controls.Cast<SForms.Control>().SelectMany(lChild => new[] { lChild }.Concat(Descendants(lChild)));
+		}
+
 		private static string[] CommandNames(MenuItemList inItems)
 		{
 			return inItems.SelectMany(lItem => lItem is SubMenuItem lSubMenu ? CommandNames(lSubMenu.MenuItems) :
 				lItem is CommandMenuItem lCommandItem ? new[] { lCommandItem.CommandFullName } : new string[0]).ToArray();
+		}
+
+		/// <summary>
+		/// The PDM client a host hands in, keeping nothing.
+		/// </summary>
+		private sealed class HostPdmClient : TX.Pdm.PdmDummyClient
+		{
+			public override void OnDocumentWindowsClosing(DocumentList inDocuments, DocumentClosingEventArgs e, DocumentList ioDocsToSave)
+			{
+			}
+
+			public override void OnDocumentWindowsClosed(DocumentList inDocuments)
+			{
+			}
+
+			public override bool IsDocumentPurgeableFromStore(IDocument inDocument)
+			{
+				return true;
+			}
+
+			public override void OnApplicationClosing(System.ComponentModel.CancelEventArgs ioCancelEventArgs)
+			{
+			}
 		}
 
 		/// <summary>

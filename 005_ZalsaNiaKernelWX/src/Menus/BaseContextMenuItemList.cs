@@ -50,7 +50,11 @@ namespace ZalsaNia.Kernel.WX.Menus
 				DefaultContextMenuItemKey = reader.GetAttribute("DefaultContext");
 			}
 
+			// An empty list is written as an empty element (<ContextMenuItems DefaultContext="" />): it has no end element.
+			bool lIsEmpty = reader.IsEmptyElement;
 			reader.ReadStartElement();
+			if (lIsEmpty)
+				return;
 			// Comments between items are skipped. Every other node goes to the generated
 			// serializer, which reads one item element per call.
 			while (reader.NodeType != XmlNodeType.EndElement)
