@@ -62,6 +62,8 @@ namespace ZalsaNia.Kernel.WX
 			Font = Application.Font;
 			KeyPreview = true;
 			StartPosition = FormStartPosition.WindowsDefaultBounds;
+			// Mono keeps a form's default size for WindowsDefaultBounds, where Windows gives most of the screen.
+			Size = new Size(Screen.PrimaryScreen.WorkingArea.Width * 3 / 4, Screen.PrimaryScreen.WorkingArea.Height * 3 / 4);
 
 			dockingContainer = new ApplicationWindowDockingContainer();
 			dockingContainer.Dock = DockStyle.Fill;
