@@ -87,7 +87,7 @@ namespace ZalsaNia.Kernel.WX.Tests
 				Assert.Equal("ZalsaNia Statistics Document", lReader.ReadString());
 		}
 
-		[Fact(Skip = "Under Mono SX.Diagnostics.Process.StartWithShellExecute cannot open the exported .csv (Access denied): it should hand documents to xdg-open")]
+		[Fact]
 		public void StatisticsDialogReadsTheApplicationFileAndExportsItsRowsAsCsv()
 		{
 			StatisticsManager.DeclareStatistic("Tests", "Exported", "What the export test counts.");
@@ -100,13 +100,14 @@ namespace ZalsaNia.Kernel.WX.Tests
 			{
 				Invoke(lDialog, "buttonShowMyStatistics_Click");
 				Assert.Contains(Application.Name, ((SForms.ComboBox)Field(lDialog, "comboBoxApplication")).Items.Cast<object>());
+				((SForms.Control)Field(lDialog, "menuButtonStatistic")).Text = "Tests/Exported";
 
 				// The file dialog of the export is answered with the path of the file to write.
 				using (Timer lTimer = AnswerFileDialog(lCsv))
 					Invoke(lDialog, "buttonExport_Click");
 			}
 
-			Assert.Contains(File.ReadAllLines(lCsv), lLine => lLine.StartsWith("Counted;"));
+			Assert.Contains(File.ReadAllLines(lCsv), lLine => lLine.Contains(";Counted;"));
 		}
 
 		[Fact]

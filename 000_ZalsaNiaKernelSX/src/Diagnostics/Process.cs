@@ -60,6 +60,12 @@ namespace ZalsaNia.Kernel.SX.Diagnostics
 
 		public static void StartWithShellExecute(string inPath, string inArguments)
 		{
+			// Mono's shell runs a document itself (access denied): there the desktop's opener opens documents and folders.
+			if (Type.GetType("Mono.Runtime") != null && (Directory.Exists(inPath) || File.Exists(inPath) && !inPath.EndsWith(".exe", StringComparison.OrdinalIgnoreCase)))
+			{
+				System.Diagnostics.Process.Start(new ProcessStartInfo("xdg-open", "\"" + inPath + "\"") { UseShellExecute = false });
+				return;
+			}
 			System.Diagnostics.Process.Start(new ProcessStartInfo(inPath, inArguments) { UseShellExecute = true });
 		}
 	}
