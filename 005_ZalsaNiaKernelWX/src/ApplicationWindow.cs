@@ -580,6 +580,8 @@ namespace ZalsaNia.Kernel.WX
 				AddPage(startPage);
 			}
 
+			// The document form from the start, its document tab group active (not on Activated: Mono activates no form on Xvfb).
+			Application.ActiveDocumentForm = this;
 			UpdateTitle();
 		}
 
