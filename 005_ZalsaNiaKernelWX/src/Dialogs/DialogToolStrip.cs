@@ -131,7 +131,8 @@ namespace ZalsaNia.Kernel.WX.Dialogs
 			
 			public void ShowToolTip(int inDuration)
 			{
-				if (Parent == null || string.IsNullOrEmpty(ToolTipText))
+				// Outside a form Windows shows no tool tip, and Mono's Show fails (it casts the top level to a form).
+				if (Parent == null || string.IsNullOrEmpty(ToolTipText) || Parent.FindForm() == null)
 					return;
 
 				if (toolTip == null)
