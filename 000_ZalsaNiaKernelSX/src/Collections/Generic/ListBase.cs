@@ -403,13 +403,11 @@ namespace ZalsaNia.Kernel.SX.Collections.Generic
 		/// </summary>
 		public void Sort<TKey>(ListBase<TKey> inKeys)
 		{
-			if (inKeys.Count != mCount)
-				throw new ArgumentException("One key is needed per element.", nameof(inKeys));
-			System.Array.Sort(inKeys.Array, mItems, 0, mCount);
+			Sort(inKeys, null);
 		}
 
 		/// <summary>
-		/// Same as <see cref="Sort{TKey}(ListBase{TKey})"/>, the keys compared by inComparer.
+		/// Same as <see cref="Sort{TKey}(ListBase{TKey})"/>, the keys compared by inComparer (null: their default order).
 		/// </summary>
 		public void Sort<TKey>(ListBase<TKey> inKeys, IComparer<TKey> inComparer)
 		{

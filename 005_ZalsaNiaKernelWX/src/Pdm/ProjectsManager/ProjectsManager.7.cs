@@ -42,7 +42,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
       if (inTargetNode == this.rootNode)
       {
         MakeNodes();
-        this.hierarchicalControl.UpdateContent(true, false);
+        this.hierarchicalControl.UpdateContent(true);
         this.rootNode.TreeNode.Expand();
       }
       else
@@ -51,7 +51,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
         // already shown.
         inTargetNode.Nodes.Clear();
         MakeNodes(inTargetNode, targetContainer.AllObjects);
-        this.hierarchicalControl.UpdateContent(new HierarchicalNodeList { inTargetNode }, true, false);
+        this.hierarchicalControl.UpdateContent(new HierarchicalNodeList { inTargetNode }, true);
         inTargetNode.TreeNode.Expand();
       }
     }
@@ -71,14 +71,14 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
       if (inTargetNode == this.rootNode)
       {
         MakeNodes();
-        this.hierarchicalControl.UpdateContent(true, false);
+        this.hierarchicalControl.UpdateContent(true);
         this.rootNode.TreeNode.Expand();
       }
       else
       {
         inTargetNode.Nodes.Clear();
         MakeNodes(inTargetNode, targetContainer.AllObjects);
-        this.hierarchicalControl.UpdateContent(new HierarchicalNodeList { inTargetNode }, true, false);
+        this.hierarchicalControl.UpdateContent(new HierarchicalNodeList { inTargetNode }, true);
         inTargetNode.TreeNode.Expand();
       }
     }
@@ -714,7 +714,7 @@ namespace ZalsaNia.Kernel.WX.Pdm.ProjectsManager
 
       // gets nodes to display (creates all nodes at first search)
       MakeNodes();
-      this.hierarchicalControl.UpdateContent(true, false);
+      this.hierarchicalControl.UpdateContent(true);
 
       if (selectedProject != null)
       {
